@@ -1,0 +1,788 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Security;
+using System.Runtime.Remoting.Activation;
+using System.Diagnostics;
+
+using ATL;
+
+internal partial class Module1
+{
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal unsafe static bool JobEditSetting_GetJobData(CDlgDravilixImapJobEditSetting* d, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
+    {
+        cca((CWnd*)d, 1);
+        *(int*)((nint)objST_IMAP_MIGRATION_JOB + 640) = SendMessageW(*(int*)((nint)d + 5304), 327, 0, 0) + 1;
+        *(int*)((nint)objST_IMAP_MIGRATION_JOB + 644) = SendMessageW(*(int*)((nint)d + 7984), 327, 0, 0) + 1;
+        *(int*)((nint)objST_IMAP_MIGRATION_JOB + 648) = SendMessageW(*(int*)((nint)d + 10664), 327, 0, 0) + 1;
+        *(int*)((nint)objST_IMAP_MIGRATION_JOB + 652) = SendMessageW(*(int*)((nint)d + 13344), 327, 0, 0) + 1;
+        if (*(int*)((nint)d + 5264) == 1)
+        {
+            *(int*)((nint)objST_IMAP_MIGRATION_JOB + 700) = *(int*)((nint)d + 15992);
+            if (SendMessageW(*(int*)((nint)d + 16032), 327, 0, 0) == 1)
+            {
+                *(int*)((nint)objST_IMAP_MIGRATION_JOB + 684) = 1;
+            }
+            else
+            {
+                *(int*)((nint)objST_IMAP_MIGRATION_JOB + 684) = 0;
+            }
+        }
+        *(int*)((nint)objST_IMAP_MIGRATION_JOB + 692) = *(int*)((nint)d + 21532) * 60000;
+        *(int*)((nint)objST_IMAP_MIGRATION_JOB + 696) = *(int*)((nint)d + 21528);
+        return true;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal unsafe static bool JobEditSetting_SetJobData(CDlgDravilixImapJobEditSetting* d, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
+    {
+        SendMessageW(*(int*)((nint)d + 5304), 334, (uint)(*(int*)((nint)objST_IMAP_MIGRATION_JOB + 640) - 1), 0);
+        SendMessageW(*(int*)((nint)d + 7984), 334, (uint)(*(int*)((nint)objST_IMAP_MIGRATION_JOB + 644) - 1), 0);
+        SendMessageW(*(int*)((nint)d + 10664), 334, (uint)(*(int*)((nint)objST_IMAP_MIGRATION_JOB + 648) - 1), 0);
+        SendMessageW(*(int*)((nint)d + 13344), 334, (uint)(*(int*)((nint)objST_IMAP_MIGRATION_JOB + 652) - 1), 0);
+        *(int*)((nint)d + 15992) = *(int*)((nint)objST_IMAP_MIGRATION_JOB + 700);
+        if (*(int*)((nint)objST_IMAP_MIGRATION_JOB + 684) != 0)
+        {
+            SendMessageW(*(int*)((nint)d + 16032), 334, 1, 0);
+        }
+        else
+        {
+            SendMessageW(*(int*)((nint)d + 16032), 334, 0, 0);
+        }
+        *(int*)((nint)d + 21528) = *(int*)((nint)objST_IMAP_MIGRATION_JOB + 696);
+        *(int*)((nint)d + 21532) = *(int*)((nint)objST_IMAP_MIGRATION_JOB + 692) / 1000 / 60;
+        cca((CWnd*)d, 0);
+        return true;
+    }
+    internal unsafe static CRuntimeClass* JobEditSetting_GetBaseClass()
+    {
+        return bva();
+    }
+    internal unsafe static void MultipleMailboxes_DoDataExchange(CDlgDravilixImapMultipleMailboxes* d, CDataExchange* pDX)
+    {
+        DDX_Control(pDX, 1015, (CWnd*)((nint)d + 5272));
+        DDX_Control(pDX, 1016, (CWnd*)((nint)d + 8136));
+        DDX_Control(pDX, 1017, (CWnd*)((nint)d + 11000));
+        DDX_Text(pDX, 1088, (ATL.u*)((nint)d + 21232));
+        DDX_Text(pDX, 1089, (int*)((nint)d + 21236));
+        DDX_Control(pDX, 1060, (CWnd*)((nint)d + 21240));
+        DDX_Text(pDX, 1097, (int*)((nint)d + 24104));
+        DDX_Text(pDX, 1096, (ATL.u*)((nint)d + 24108));
+        DDX_Control(pDX, 1129, (CWnd*)((nint)d + 24112));
+    }
+    internal unsafe static AFX_MSGMAP* MultipleMailboxes_GetMessageMap(CDlgDravilixImapMultipleMailboxes* d)
+    {
+        return bnz();
+    }
+    internal unsafe static void MultipleMailboxes_Handler1(CDlgDravilixImapMultipleMailboxes* d)
+    {
+    }
+    internal unsafe static void MultipleMailboxes_Handler2(CDlgDravilixImapMultipleMailboxes* d)
+    {
+    }
+    internal unsafe static void MultipleMailboxes_ToggleFlag(CDlgDravilixImapMultipleMailboxes* d)
+    {
+        var intPtr = (CDlgDravilixImapMultipleMailboxes*)((nint)d + 21192);
+        sbyte b;
+        if (*(byte*)((nint)d + 21192) == 0)
+        {
+            b = 1;
+        }
+        else
+        {
+            b = 0;
+        }
+        *(sbyte*)intPtr = b;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal unsafe static bool MultipleMailboxes_Validate(CDlgDravilixImapMultipleMailboxes* d, ATL.u* strError)
+    {
+        return true;
+    }
+    internal unsafe static void MultipleMailboxes_EnableOptionalControls(CDlgDravilixImapMultipleMailboxes* d, [MarshalAs(UnmanagedType.U1)] bool bIsEnable)
+    {
+        int iSw;
+        if (bIsEnable == true)
+        {
+            iSw = 1;
+        }
+        else
+        {
+            iSw = 0;
+        }
+        cbi(cbj((CWnd*)d, 1096), iSw);
+        cbi(cbj((CWnd*)d, 1097), iSw);
+        cbi(cbj((CWnd*)d, 1099), iSw);
+    }
+    internal unsafe static void MultipleMailboxes_EnableStopButton(CDlgDravilixImapMultipleMailboxes* d, [MarshalAs(UnmanagedType.U1)] bool bIsEnableStopButton)
+    {
+        if (bIsEnableStopButton == true)
+        {
+            *(sbyte*)((nint)d + 5264) = 1;
+            cbi(cbj((CWnd*)d, 1017), 0);
+            cbi(cbj((CWnd*)d, 1016), 0);
+            cbi(cbj((CWnd*)d, 1015), 0);
+            cbi(cbj((CWnd*)d, 1098), 0);
+            ccb(cbj((CWnd*)d, 1100), 5);
+        }
+        else
+        {
+            *(sbyte*)((nint)d + 5264) = 0;
+            cbi(cbj((CWnd*)d, 1017), 1);
+            cbi(cbj((CWnd*)d, 1016), 1);
+            cbi(cbj((CWnd*)d, 1015), 1);
+            cbi(cbj((CWnd*)d, 1098), 1);
+            ccb(cbj((CWnd*)d, 1100), 0);
+        }
+    }
+    internal unsafe static void MultipleMailboxes_OnCheckBoxClicked(CDlgDravilixImapMultipleMailboxes* d)
+    {
+        bool bChk;
+        if (SendMessageW(*(int*)((nint)d + 21272), 240, 0, 0) != 1)
+        {
+            bChk = false;
+        }
+        else
+        {
+            bChk = true;
+        }
+        MultipleMailboxes_EnableOptionalControls(d, bChk);
+    }
+    internal unsafe static void MultipleMailboxes_GetServerInfo(CDlgDravilixImapMultipleMailboxes* d, ST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE* refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE)
+    {
+        bool bChk;
+        if (SendMessageW(*(int*)((nint)d + 21272), 240, 0, 0) != 1)
+        {
+            bChk = false;
+        }
+        else
+        {
+            bChk = true;
+        }
+        byo((ATL.u*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 8), (ATL.u*)((nint)d + 21232));
+        *(int*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 12) = *(int*)((nint)d + 21236);
+        *(bool*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 16) = bChk;
+        byo((ATL.u*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 20), (ATL.u*)((nint)d + 24108));
+        *(int*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 24) = *(int*)((nint)d + 24104);
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal unsafe static bool MultipleMailboxes_IsModeSelected(CDlgDravilixImapMultipleMailboxes* d)
+    {
+        switch (*(int*)((nint)d + 21196))
+        {
+            case 1:
+            case 2:
+                return true;
+            default:
+                return false;
+        }
+    }
+    internal unsafe static CRuntimeClass* MultipleMailboxes_GetBaseClass()
+    {
+        return bva();
+    }
+    internal unsafe static void Office365Multiple_DoDataExchange(CDlgDravilixImapOffice365MultipleMailboxes* d, CDataExchange* pDX)
+    {
+        DDX_Control(pDX, 1021, (CWnd*)((nint)d + 5264));
+        DDX_Control(pDX, 1022, (CWnd*)((nint)d + 5392));
+        DDX_Control(pDX, 1002, (CWnd*)((nint)d + 5520));
+        DDX_Control(pDX, 1024, (CWnd*)((nint)d + 5648));
+        DDX_Control(pDX, 1025, (CWnd*)((nint)d + 5776));
+    }
+    internal unsafe static AFX_MSGMAP* Office365Multiple_GetMessageMap(CDlgDravilixImapOffice365MultipleMailboxes* d)
+    {
+        return bpf();
+    }
+    internal unsafe static void Office365Multiple_Handler1(CDlgDravilixImapOffice365MultipleMailboxes* d)
+    {
+    }
+    internal unsafe static void Office365Multiple_Handler2(CDlgDravilixImapOffice365MultipleMailboxes* d)
+    {
+    }
+    internal unsafe static void Office365Multiple_Handler3(CDlgDravilixImapOffice365MultipleMailboxes* d)
+    {
+    }
+    internal unsafe static void Office365Multiple_UpdateGrid(CDlgDravilixImapOffice365MultipleMailboxes* d)
+    {
+        cbn((CBCGPGridCtrl*)((nint)d + 5904), 1);
+    }
+    internal unsafe static CRuntimeClass* Office365Multiple_GetBaseClass()
+    {
+        return bva();
+    }
+    internal unsafe static void ExchangeSingle_DoDataExchange(CDlgDravilixImapExchangeSingleMailBox* d, CDataExchange* pDX)
+    {
+        DDX_Text(pDX, 1001, (int*)((nint)d + 5264));
+        DDX_Text(pDX, 1000, (ATL.u*)((nint)d + 5268));
+        DDX_Text(pDX, 1002, (ATL.u*)((nint)d + 5272));
+        DDX_Text(pDX, 1003, (ATL.u*)((nint)d + 5276));
+        DDX_Control(pDX, 1129, (CWnd*)((nint)d + 5280));
+        DDX_Control(pDX, 1117, (CWnd*)((nint)d + 8184));
+    }
+    internal unsafe static AFX_MSGMAP* ExchangeSingle_GetMessageMap(CDlgDravilixImapExchangeSingleMailBox* d)
+    {
+        return bpt();
+    }
+    internal unsafe static void ExchangeSingle_Handler1(CDlgDravilixImapExchangeSingleMailBox* d)
+    {
+    }
+    internal unsafe static void ExchangeSingle_Handler2(CDlgDravilixImapExchangeSingleMailBox* d)
+    {
+    }
+    internal unsafe static CRuntimeClass* ExchangeSingle_GetBaseClass()
+    {
+        return bva();
+    }
+    internal unsafe static void SingleMailBox_DoDataExchange(CDlgDravilixImapSingleMailBox* d, CDataExchange* pDX)
+    {
+        DDX_Text(pDX, 1000, (ATL.u*)((nint)d + 5268));
+        DDX_Text(pDX, 1002, (ATL.u*)((nint)d + 5272));
+        DDX_Text(pDX, 1003, (ATL.u*)((nint)d + 5276));
+        DDX_Text(pDX, 1001, (int*)((nint)d + 5264));
+        DDX_Control(pDX, 1060, (CWnd*)((nint)d + 5280));
+        DDX_Text(pDX, 1102, (ATL.u*)((nint)d + 8144));
+        DDX_Text(pDX, 1103, (int*)((nint)d + 8148));
+        DDX_Control(pDX, 1129, (CWnd*)((nint)d + 8184));
+        DDX_Control(pDX, 1117, (CWnd*)((nint)d + 11088));
+    }
+    internal unsafe static AFX_MSGMAP* SingleMailBox_GetMessageMap(CDlgDravilixImapSingleMailBox* d)
+    {
+        return bqf();
+    }
+    internal unsafe static void SingleMailBox_Handler1(CDlgDravilixImapSingleMailBox* d)
+    {
+    }
+    internal unsafe static void SingleMailBox_Handler2(CDlgDravilixImapSingleMailBox* d)
+    {
+    }
+    internal unsafe static void SingleMailBox_GetServerInfo(CDlgDravilixImapSingleMailBox* d, ST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE* refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE)
+    {
+        byo((ATL.u*)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE, (ATL.u*)((nint)d + 5268));
+        byo((ATL.u*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 4), (ATL.u*)((nint)d + 5276));
+        bool bChk;
+        if (SendMessageW(*(int*)((nint)d + 5312), 240, 0, 0) != 1)
+        {
+            bChk = false;
+        }
+        else
+        {
+            bChk = true;
+        }
+        byo((ATL.u*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 8), (ATL.u*)((nint)d + 5272));
+        *(int*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 12) = *(int*)((nint)d + 5264);
+        *(bool*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 16) = bChk;
+        byo((ATL.u*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 20), (ATL.u*)((nint)d + 8144));
+        *(int*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 24) = *(int*)((nint)d + 8148);
+    }
+    internal unsafe static void SingleMailBox_EnableOptionalControls(CDlgDravilixImapSingleMailBox* d, int bStatus)
+    {
+        cbi(cbj((CWnd*)d, 1102), bStatus);
+        cbi(cbj((CWnd*)d, 1103), bStatus);
+        cbi(cbj((CWnd*)d, 1099), bStatus);
+    }
+    internal unsafe static void SingleMailBox_OnCheckBoxClicked(CDlgDravilixImapSingleMailBox* d)
+    {
+        bool bChk;
+        if (SendMessageW(*(int*)((nint)d + 5312), 240, 0, 0) != 1)
+        {
+            bChk = false;
+        }
+        else
+        {
+            bChk = true;
+        }
+        SingleMailBox_EnableOptionalControls(d, bChk ? 1 : 0);
+    }
+    internal unsafe static CRuntimeClass* SingleMailBox_GetBaseClass()
+    {
+        return bva();
+    }
+    internal unsafe static void Office365Single_DoDataExchange(CDlgDravilixImapOffice365SingleMailBox* d, CDataExchange* pDX)
+    {
+        DDX_Text(pDX, 1001, (int*)((nint)d + 5264));
+        DDX_Text(pDX, 1000, (ATL.u*)((nint)d + 5268));
+        DDX_Text(pDX, 1002, (ATL.u*)((nint)d + 5272));
+        DDX_Text(pDX, 1003, (ATL.u*)((nint)d + 5276));
+    }
+    internal unsafe static AFX_MSGMAP* Office365Single_GetMessageMap(CDlgDravilixImapOffice365SingleMailBox* d)
+    {
+        return bra();
+    }
+    internal unsafe static int Office365Single_OnInitDialog(CDlgDravilixImapOffice365SingleMailBox* d)
+    {
+        bvh((CDravilixSimpleDialog*)d);
+        return 1;
+    }
+    internal unsafe static void Office365Single_Handler1(CDlgDravilixImapOffice365SingleMailBox* d)
+    {
+    }
+    internal unsafe static void Office365Single_Handler2(CDlgDravilixImapOffice365SingleMailBox* d)
+    {
+    }
+    internal unsafe static CRuntimeClass* Office365Single_GetBaseClass()
+    {
+        return cea();
+    }
+    internal unsafe static void DlgTest_DoDataExchange(CDlgTest* d, CDataExchange* pDX)
+    {
+    }
+    internal unsafe static CRuntimeClass* DlgTest_GetBaseClass()
+    {
+        return cce();
+    }
+    internal unsafe static AFX_MSGMAP* EditJobTab_GetMessageMap(CEditJobTab* d)
+    {
+        return brs();
+    }
+    internal unsafe static void EditJobTab_SetActiveTab(CEditJobTab* d, int iActiveTab)
+    {
+        var cEditJobTab = (CEditJobTab*)((nint)d + 16064);
+        ccb((CWnd*)cEditJobTab, 0);
+        var cEditJobTab2 = (CEditJobTab*)((nint)d + 21360);
+        ccb((CWnd*)cEditJobTab2, 0);
+        var cEditJobTab3 = (CEditJobTab*)((nint)d + 40464);
+        ccb((CWnd*)cEditJobTab3, 0);
+        var cEditJobTab4 = (CEditJobTab*)((nint)d + 45744);
+        ccb((CWnd*)cEditJobTab4, 0);
+        CEditJobTab* cEditJobTab5 = (CEditJobTab*)((nint)d + 67280);
+        ccb((CWnd*)cEditJobTab5, 0);
+        if (iActiveTab == 0)
+        {
+            ccb((CWnd*)cEditJobTab, 5);
+        }
+        else if (iActiveTab == 1)
+        {
+            ccb((CWnd*)cEditJobTab5, 5);
+        }
+        else if (iActiveTab == 2)
+        {
+            ccb((CWnd*)cEditJobTab2, 5);
+        }
+        else if (iActiveTab == 3)
+        {
+            ccb((CWnd*)cEditJobTab3, 5);
+        }
+        else if (iActiveTab == 4)
+        {
+            var num = 1;
+            ccb((CWnd*)cEditJobTab4, 5);
+            var cWnd = (CWnd*)cEditJobTab5;
+            if (cWnd != null && *(int*)((nint)cWnd + 32) != 0)
+            {
+                cca((CWnd*)cEditJobTab5, 1);
+                int b2;
+                if (*(int*)((nint)d + 82808) == 0)
+                {
+                    b2 = num;
+                }
+                else
+                {
+                    b2 = 0;
+                }
+                num = b2;
+            }
+            bnm((CDlgDravilixImapJobEditSetting*)cEditJobTab4, num, 1);
+        }
+    }
+    internal unsafe static void EditJobTab_OnSize(CEditJobTab* d, uint nType, int cx, int cy)
+    {
+        cbz((CBCGPTabWnd*)d, nType, cx, cy);
+    }
+    internal unsafe static void EditJobTab_SetClientIcon(CEditJobTab* d, int iClientIconID, uint dwData)
+    {
+        *(int*)((nint)d + 88100) = iClientIconID;
+        *(int*)((nint)d + 88104) = (int)dwData;
+        axz((CDlgEditJobCradencial*)((nint)d + 16064), iClientIconID, dwData);
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal unsafe static bool EditJobTab_Validate(CEditJobTab* d, ATL.u* strError)
+    {
+        return ayb((CDlgEditJobCradencial*)((nint)d + 16064), strError);
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal unsafe static bool EditJobTab_GetJobData(CEditJobTab* d, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
+    {
+        var num = true;
+        bool flag = ayc((CDlgEditJobCradencial*)((nint)d + 16064), objST_IMAP_MIGRATION_JOB);
+        if (flag == num)
+        {
+            flag = avt((CDlgEditBackupDirectory*)((nint)d + 67280), objST_IMAP_MIGRATION_JOB);
+            if (flag == num)
+            {
+                flag = ayr((CDlgEditJobFilter*)((nint)d + 21360), objST_IMAP_MIGRATION_JOB);
+                if (flag == num)
+                {
+                    flag = bat((CDlgEditJobScheduler*)((nint)d + 40464), objST_IMAP_MIGRATION_JOB);
+                    if (flag == num)
+                    {
+                        flag = JobEditSetting_GetJobData((CDlgDravilixImapJobEditSetting*)((nint)d + 45744), objST_IMAP_MIGRATION_JOB);
+                        if (flag == num)
+                        {
+                            bdo((CDlgJobItemsOption*)((nint)d + 82816), objST_IMAP_MIGRATION_JOB);
+                        }
+                    }
+                }
+            }
+        }
+        return flag;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal unsafe static bool EditJobTab_SetJobData(CEditJobTab* d, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
+    {
+        var num = true;
+        bool flag = ayd((CDlgEditJobCradencial*)((nint)d + 16064), objST_IMAP_MIGRATION_JOB);
+        if (flag == num)
+        {
+            flag = avu((CDlgEditBackupDirectory*)((nint)d + 67280), objST_IMAP_MIGRATION_JOB);
+            if (flag == num)
+            {
+                flag = ays((CDlgEditJobFilter*)((nint)d + 21360), objST_IMAP_MIGRATION_JOB);
+                if (flag == num)
+                {
+                    flag = bas((CDlgEditJobScheduler*)((nint)d + 40464), objST_IMAP_MIGRATION_JOB);
+                    if (flag == num)
+                    {
+                        flag = JobEditSetting_SetJobData((CDlgDravilixImapJobEditSetting*)((nint)d + 45744), objST_IMAP_MIGRATION_JOB);
+                        if (flag == num)
+                        {
+                            bdp((CDlgJobItemsOption*)((nint)d + 82816), objST_IMAP_MIGRATION_JOB);
+                        }
+                    }
+                }
+            }
+        }
+        return flag;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal unsafe static bool EditJobTab_CheckCredentials(CEditJobTab* d)
+    {
+        bool result = false;
+        if (*(int*)((nint)d + 88104) == 1000)
+        {
+            result = aye((CDlgEditJobCradencial*)((nint)d + 16064));
+        }
+        return result;
+    }
+    internal unsafe static void ButtonProperty_Destruct(ST_BUTTON_PRPPERTY* d)
+    {
+    }
+    internal unsafe static void ButtonProperty_Assign(ST_BUTTON_PRPPERTY* d, ST_BUTTON_PRPPERTY* pST_BUTTON_PRPPERTY)
+    {
+        *(int*)d = *(int*)pST_BUTTON_PRPPERTY;
+        *(int*)((nint)d + 4) = *(int*)((nint)pST_BUTTON_PRPPERTY + 4);
+        *(int*)((nint)d + 8) = *(int*)((nint)pST_BUTTON_PRPPERTY + 8);
+        *(int*)((nint)d + 12) = *(int*)((nint)pST_BUTTON_PRPPERTY + 12);
+        *(int*)((nint)d + 20) = *(int*)((nint)pST_BUTTON_PRPPERTY + 20);
+        *(int*)((nint)d + 24) = *(int*)((nint)pST_BUTTON_PRPPERTY + 24);
+        *(int*)((nint)d + 16) = *(int*)((nint)pST_BUTTON_PRPPERTY + 16);
+        *(int*)((nint)d + 28) = *(int*)((nint)pST_BUTTON_PRPPERTY + 28);
+    }
+    internal unsafe static void App_OnWindowActivated(CPelmeDorApp* d, CWnd* pWndActive)
+    {
+    }
+    internal unsafe static uint WinApp_GetApplicationRecoveryPingInterval(CWinApp* d)
+    {
+        return 5000;
+    }
+    internal unsafe static void* WinApp_GetApplicationRecoveryParameter(CWinApp* d)
+    {
+        return null;
+    }
+    internal unsafe static uint WinApp_GetApplicationRestartFlags(CWinApp* d)
+    {
+        return 0;
+    }
+    internal unsafe static int WinApp_RestoreAutosavedFilesAtRestart(CWinApp* d)
+    {
+        return *(int*)((nint)d + 172) & 32;
+    }
+    internal unsafe static int WinApp_ReopenPreviousFilesAtRestart(CWinApp* d)
+    {
+        return *(int*)((nint)d + 172) & 16;
+    }
+    internal unsafe static int WinApp_SupportsAutosaveAtInterval(CWinApp* d)
+    {
+        return *(int*)((nint)d + 172) & 8;
+    }
+    internal unsafe static int WinApp_SupportsAutosaveAtRestart(CWinApp* d)
+    {
+        return *(int*)((nint)d + 172) & 4;
+    }
+    internal unsafe static int WinApp_SupportsApplicationRecovery(CWinApp* d)
+    {
+        return *(int*)((nint)d + 172) & 2;
+    }
+    internal unsafe static int WinApp_SupportsRestartManager(CWinApp* d)
+    {
+        return *(int*)((nint)d + 172) & 1;
+    }
+    internal unsafe static void AboutDlg_Construct(CAboutDlg* d)
+    {
+        bve((CDravilixSimpleDialog*)d);
+    }
+    internal unsafe static void AboutDlg_DoDataExchange(CAboutDlg* d, CDataExchange* pDX)
+    {
+    }
+    internal unsafe static AFX_MSGMAP* AboutDlg_GetMessageMap(CAboutDlg* d)
+    {
+        return btn();
+    }
+    internal unsafe static void MainDlg_DoDataExchange(CPelmeDorDlg* d, CDataExchange* pDX)
+    {
+    }
+    internal unsafe static AFX_MSGMAP* MainDlg_GetMessageMap(CPelmeDorDlg* d)
+    {
+        return bts();
+    }
+    internal unsafe static int MainDlg_OnCloseRequest(CPelmeDorDlg* d, uint wParam, int lParam)
+    {
+        Sleep(200);
+        cdx((CDialog*)d);
+        return 0;
+    }
+    internal unsafe static HICON__* MainDlg_GetIcon(CPelmeDorDlg* d)
+    {
+        return (HICON__*)*(int*)((nint)d + 5284);
+    }
+    internal unsafe static void AboutDlg_Handler(CAboutDlg* d)
+    {
+    }
+    internal unsafe static int MainDlg_OnCopyData(CPelmeDorDlg* d, CWnd* pWnd, tagCOPYDATASTRUCT* pCopyDataStruct)
+    {
+        var uDataControl = (uint)(*(int*)((nint)pCopyDataStruct + 0));
+        if (uDataControl == 1433)
+        {
+            var lpData = (ST_OPEN_CREATE_EDIT_JOB*)*(int*)((nint)pCopyDataStruct + 8);
+            if (lpData != null)
+            {
+                bue(d, lpData);
+                return 1;
+            }
+        }
+        else if (uDataControl == 1432)
+        {
+            var lpData = (ST_OPEN_CREATE_EDIT_JOB*)*(int*)((nint)pCopyDataStruct + 8);
+            if (lpData != null)
+            {
+                buf(d, lpData);
+                return 1;
+            }
+        }
+
+        return cdv((CWnd*)d);
+    }
+    internal unsafe static void MainDlg_OnWindowPosChanging(CPelmeDorDlg* d, tagWINDOWPOS* lpwndpos)
+    {
+        cdv((CWnd*)d);
+        if (lpwndpos != null)
+        {
+            *(int*)((nint)lpwndpos + 24) = *(int*)((nint)lpwndpos + 24) & -65;
+        }
+    }
+    internal unsafe static CRuntimeClass* MainDlg_GetBaseClass()
+    {
+        return cgb();
+    }
+    internal unsafe static void PropertyWindowLeft_DoDataExchange(CDravilixPropertyWindowLeft* d, CDataExchange* pDX)
+    {
+        DDX_Control(pDX, 1130, (CWnd*)((nint)d + 4160));
+    }
+    internal unsafe static AFX_MSGMAP* PropertyWindowLeft_GetMessageMap(CDravilixPropertyWindowLeft* d)
+    {
+        return bup();
+    }
+    internal unsafe static void PropertyWindowLeft_Handler1(CDravilixPropertyWindowLeft* d)
+    {
+    }
+    internal unsafe static void PropertyWindowLeft_Handler2(CDravilixPropertyWindowLeft* d)
+    {
+    }
+    internal unsafe static void PropertyWindowLeft_SetBackground(CDravilixPropertyWindowLeft* d, uint colorBackgroun, int iBitMapID)
+    {
+        if (iBitMapID != 0)
+        {
+            *(int*)((nint)d + 4640) = iBitMapID;
+            cfx((CBCGPDialog*)d, colorBackgroun, 1);
+            if (Bitmap_LoadBitmap((CBitmap*)((nint)d + 4632), (uint)(*(int*)((nint)d + 4640))) == 0)
+            {
+                *(int*)((nint)d + 4640) = 0;
+            }
+        }
+    }
+    internal unsafe static int Bitmap_LoadBitmap(CBitmap* d, uint nIDResource)
+    {
+        var num = (ushort)nIDResource;
+        void* hObject = (void*)LoadBitmapW(AfxFindResourceHandle(num, 2), num);
+        return cfw((CGdiObject*)d, hObject);
+    }
+    internal unsafe static ST_BUTTON_PRPPERTY* ButtonProperty_Construct(ST_BUTTON_PRPPERTY* d)
+    {
+        *(int*)((nint)d + 0) = 16777215;
+        *(int*)((nint)d + 4) = 15420;
+        *(int*)((nint)d + 8) = 12357692;
+        *(int*)((nint)d + 12) = 15391129;
+        *(int*)((nint)d + 20) = 0;
+        *(int*)((nint)d + 24) = 0;
+        *(int*)((nint)d + 16) = 0;
+        *(int*)((nint)d + 28) = 0;
+        return d;
+    }
+    internal unsafe static CRuntimeClass* PropertyWindowLeft_GetBaseClass()
+    {
+        return cgb();
+    }
+    internal unsafe static AFX_MSGMAP* SimpleDialog_GetMessageMap(CDravilixSimpleDialog* d)
+    {
+        return bvg();
+    }
+    internal unsafe static void SimpleDialog_SetBorderLines(CDravilixSimpleDialog* d, int bIsSetTopBoderLine, int bIsSetBottomBoderLine, int iLineHight, uint clrBoderColor, int iBotomLineMargine)
+    {
+        *(int*)((nint)d + 4296) = iBotomLineMargine;
+        if (bIsSetTopBoderLine != 0 || bIsSetBottomBoderLine != 0)
+        {
+            if (iLineHight >= 1)
+            {
+                *(int*)((nint)d + 4288) = bIsSetTopBoderLine;
+                *(int*)((nint)d + 4292) = bIsSetBottomBoderLine;
+                *(int*)((nint)d + 4300) = iLineHight;
+                var num = (uint)(*(int*)((nint)d + 4304));
+                if (num != 0)
+                {
+                    DeleteObject(num);
+                }
+                *(int*)((nint)d + 4304) = CreateSolidBrush(clrBoderColor);
+            }
+        }
+    }
+    internal unsafe static HBRUSH__* SimpleDialog_OnCtlColor(CDravilixSimpleDialog* d, CDC* pDC, CWnd* pWnd, uint nCtlColor)
+    {
+        if (nCtlColor == 6)
+        {
+            var num = *(int*)((nint)d + 4288);
+            if (num == 1 && cgg(pWnd) == 1130)
+            {
+                cey(pDC, 1);
+                return (HBRUSH__*)*(int*)((nint)d + 4304);
+            }
+            num = *(int*)((nint)d + 4292);
+            if (num == 1 && cgg(pWnd) == 1131)
+            {
+                cey(pDC, 1);
+                return (HBRUSH__*)*(int*)((nint)d + 4304);
+            }
+        }
+        return cfv((CBCGPDialog*)d, pDC, pWnd, nCtlColor);
+    }
+    internal unsafe static  void delete(void* A_0, void* A_1, c.__clr_placement_new_t A_2)
+    {
+    }
+    internal unsafe static void RegisterAtExitCallback()
+    {
+        _atexit_m((delegate*<void>)(&bvu));
+    }
+    internal static void ThrowNestedModuleLoadException(Exception innerException, Exception nestedException)
+    {
+        throw new b.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
+    }
+    internal static void ThrowModuleLoadException(string errorMessage)
+    {
+        throw new b.ModuleLoadException(errorMessage);
+    }
+    internal static void ThrowModuleLoadException(string errorMessage, Exception innerException)
+    {
+        throw new b.ModuleLoadException(errorMessage, innerException);
+    }
+    internal static void RegisterModuleUninitializer(EventHandler handler)
+    {
+        b.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
+    }
+    [SecuritySafeCritical]
+    internal unsafe static Guid ToGuid(_GUID* guid)
+    {
+        var _guid = new Guid((uint)(*(int*)guid), *(ushort*)((nint)guid + 4), *(ushort*)((nint)guid + 6), *(byte*)((nint)guid + 8), *(byte*)((nint)guid + 9), *(byte*)((nint)guid + 10), *(byte*)((nint)guid + 11), *(byte*)((nint)guid + 12), *(byte*)((nint)guid + 13), *(byte*)((nint)guid + 14), *(byte*)((nint)guid + 15));
+        return _guid;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool __scrt_is_safe_for_managed_code()
+    {
+        switch (__scrt_native_dllmain_reason)
+        {
+            case 0:
+            case 1:
+                return false;
+        }
+        return true;
+    }
+    [SecuritySafeCritical]
+    internal unsafe static int DefaultDomainCallback(void* cookie)
+    {
+        GC.KeepAlive(int.MaxValue);
+        return 0;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    [SecuritySafeCritical]
+    internal static bool ShouldInitializeNative()
+    {
+        int reservedChar;
+        if (bwe() && !apo || bwf() && !apv && (int)__scrt_current_native_startup_state == 0)
+        {
+            reservedChar = 1;
+        }
+        else
+        {
+            reservedChar = 0;
+        }
+        return (byte)reservedChar != 0;
+    }
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool GetNativeStartupFlag()
+    {
+        return apm;
+    }
+    internal static void ResetCounter1()
+    {
+        apq = 0;
+    }
+    internal static void ResetCounter2()
+    {
+        apk = 0;
+    }
+    internal static void ResetFlag()
+    {
+        apt = false;
+    }
+    internal static void ResetProgress1()
+    {
+        apu = b.Progress.NotStarted;
+    }
+    internal static void ResetProgress2()
+    {
+        apr = b.Progress.NotStarted;
+    }
+    internal static void ResetProgress3()
+    {
+        api = b.Progress.NotStarted;
+    }
+    internal static void ResetProgress4()
+    {
+        apl = b.Progress.NotStarted;
+    }
+    [SecuritySafeCritical]
+    internal unsafe static void InitializeDefaultAppDomain(b.LanguageSupport* d)
+    {
+        bxg((fy*)d, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        bwi();
+    }
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal unsafe static void InitializeUninitializer(b.LanguageSupport* d)
+    {
+        bxg((fy*)d, "The C++ module failed to load during registration for the unload events.\n");
+        RegisterModuleUninitializer(new EventHandler(bxa));
+    }
+    [SecurityCritical]
+    internal static void AppExitCallback()
+    {
+        _app_exit_callback();
+    }
+}

@@ -1,0 +1,831 @@
+using System;
+using System.Windows.Forms;
+using System.Runtime.InteropServices.ComTypes;
+
+internal static partial class Module1
+{
+	internal static bool SaveEditJobFilter(CDlgEditJobFilter d, ST_IMAP_MIGRATION_JOB objST_IMAP_MIGRATION_JOB)
+	{
+		var m_objMailFilter = objST_IMAP_MIGRATION_JOB.m_objMailFilter;
+		bad(m_objMailFilter);
+		if (car(d.m_cListFrom, 0) > 0 || d.bEmailAddress == 1)
+		{
+			objST_IMAP_MIGRATION_JOB.chEnableEmailAddress = d.bEmailAddress != 0;
+			IntPtr argm_hWnd = d.m_cmbEmailAddressInclude.m_hWnd;
+			objST_IMAP_MIGRATION_JOB.chEmailAddressFilterInclude = SendMessageW(argm_hWnd, 0x147u, 0u, 0) == 0 ? true : false;
+			azb(d, m_objMailFilter.m_pEmailAddressList);
+		}
+		if (SendMessageW(d.m_cmbDateCreaterion.m_hWnd, 0x1004u, 0u, 0) > 0 || d.bDateBased == 1)
+		{
+			objST_IMAP_MIGRATION_JOB.chEnableDateBased = d.bDateBased != 0;
+			IntPtr argm_hWnd1 = d.m_cmbDateInclude.m_hWnd;
+			objST_IMAP_MIGRATION_JOB.chDateBasedInclude = SendMessageW(argm_hWnd1, 0x147u, 0u, 0) == 0 ? true : false;
+			azh(d, objST_IMAP_MIGRATION_JOB.m_arrDateList);
+		}
+		objST_IMAP_MIGRATION_JOB.nMultiDateOption = d.m_bIsMultiple;
+		return true;
+	}
+
+	internal static void ReleaseEditJobFilter(CDlgEditJobFilter d)
+	{
+	}
+
+	internal static void ToggleEditJobFilterEmailAddress(CDlgEditJobFilter d)
+	{
+		d.bEmailAddress = d.bEmailAddress == 0 ? 1 : 0;
+		int bStatus = 0;
+		bStatus = d.bEmailAddress == 1 ? 1 : 0;
+		EnableEditJobFilterEmailControls(d, bStatus);
+	}
+
+	internal static void EnableEditJobFilterDateControls(CDlgEditJobFilter d, int bStatus)
+	{
+		cbi(cbj(d, 1056), bStatus);
+		cbi(cbj(d, 1057), bStatus);
+		cbi(cbj(d, 1058), bStatus);
+		cbi(cbj(d, 1017), bStatus);
+		cbi(cbj(d, 1070), bStatus);
+	}
+
+	internal static void EnableEditJobFilterEmailControls(CDlgEditJobFilter d, int bStatus)
+	{
+		cbi(cbj(d, 1063), bStatus);
+		cbi(cbj(d, 1064), bStatus);
+		cbi(cbj(d, 1059), bStatus);
+		cbi(cbj(d, 1062), bStatus);
+		cbi(cbj(d, 1069), bStatus);
+		cbi(d.m_cListFrom, bStatus);
+	}
+
+	internal static void SelectEditJobFilterEmailInclude(CDlgEditJobFilter d, ref bool m_bMultiDateInclude)
+	{
+		if (m_bMultiDateInclude)
+		{
+			SendMessageW(d.m_cmbEmailAddressInclude.m_hWnd, 0x14Eu, 0u, 0);
+		}
+		else
+		{
+			SendMessageW(d.m_cmbEmailAddressInclude.m_hWnd, 0x14Eu, 1u, 0);
+		}
+	}
+
+	internal static void ToggleEditJobFilterDateBased(CDlgEditJobFilter d)
+	{
+		d.bDateBased = d.bDateBased == 0 ? 1 : 0;
+		int bStatus = 0;
+		bStatus = d.bDateBased == 1 ? 1 : 0;
+		EnableEditJobFilterDateControls(d, bStatus);
+	}
+
+	internal static void SelectEditJobFilterDateInclude(CDlgEditJobFilter d, ref bool m_bFolderNameInclude)
+	{
+		if (m_bFolderNameInclude)
+		{
+			SendMessageW(d.m_cmbDateInclude.m_hWnd, 0x14Eu, 0u, 0);
+		}
+		else
+		{
+			SendMessageW(d.m_cmbDateInclude.m_hWnd, 0x14Eu, 1u, 0);
+		}
+	}
+
+	internal static int GetNextSelectedItem(CListCtrl d, ref int pos)
+	{
+		uint nItem = (uint)(pos - 1);
+		pos = SendMessageW(d.m_hWnd, 0x100Cu, nItem, 2) + 1;
+		return (int)nItem;
+	}
+
+	internal static void SerializeGridItems(CArchive ar, IntPtr pElements, int nCount)
+	{
+		if (nCount != 0 && pElements == IntPtr.Zero)
+		{
+			AfxThrowInvalidArgException();
+		}
+		if ((ar.m_nMode & 1) == 0)
+		{
+			uint nRemaining = (uint)nCount;
+			IntPtr pData = pElements;
+			while (nRemaining > 0u)
+			{
+				uint nChunk = nRemaining >= 0x1FFFFFFFu ? 0x1FFFFFFFu : nRemaining;
+				bzu(ar, pData, nChunk * 4u);
+				nRemaining -= nChunk;
+				pData += (int)(nChunk * 4u);
+			}
+		}
+		else
+		{
+			uint nRemaining = (uint)nCount;
+			IntPtr pData = pElements;
+			while (nRemaining > 0u)
+			{
+				uint nChunk = nRemaining >= 0x1FFFFFFFu ? 0x1FFFFFFFu : nRemaining;
+				uint cbChunk = nChunk * 4u;
+				if (bzw(ar, pData, cbChunk) != cbChunk)
+				{
+					AfxThrowArchiveException((int)CArchiveException.endOfFile, 0);
+					break;
+				}
+				nRemaining -= nChunk;
+				pData += (int)(nChunk * 4u);
+			}
+		}
+	}
+
+	internal static void RemoveAllNodes(dq d)
+	{
+		dq.CNode pNode = d.m_pNodeHead;
+		while (pNode != null)
+		{
+			pNode = pNode.pNext;
+		}
+		d.m_nCount = 0;
+		d.m_pNodeFree = null;
+		d.m_pNodeTail = null;
+		d.m_pNodeHead = null;
+		cay(d.m_pBlocks);
+		d.m_pBlocks = null;
+	}
+
+	internal static ST_FILTER_DATE_RANGE DeleteFilterDateRange(ST_FILTER_DATE_RANGE d, uint nFlags)
+	{
+		if ((nFlags & 1u) != 0u)
+		{
+			delete(d, 24u);
+		}
+		return d;
+	}
+
+	internal static void RemoveAllNodes(dp d)
+	{
+		dp.CNode pNode = d.m_pNodeHead;
+		while (pNode != null)
+		{
+			pNode = pNode.pNext;
+		}
+		d.m_nCount = 0;
+		d.m_pNodeFree = null;
+		d.m_pNodeTail = null;
+		d.m_pNodeHead = null;
+		cay(d.m_pBlocks);
+		d.m_pBlocks = null;
+	}
+
+	internal static void SerializeFilterDateRanges(CArchive ar, IntPtr pElements, int nCount)
+	{
+		if (nCount != 0 && pElements == IntPtr.Zero)
+		{
+			AfxThrowInvalidArgException();
+		}
+		if ((ar.m_nMode & 1) == 0)
+		{
+			uint nRemaining = (uint)nCount;
+			IntPtr pData = pElements;
+			while (nRemaining > 0u)
+			{
+				uint nChunk = nRemaining >= 0x1FFFFFFFu ? 0x1FFFFFFFu : nRemaining;
+				bzu(ar, pData, nChunk * 4u);
+				nRemaining -= nChunk;
+				pData += (int)(nChunk * 4u);
+			}
+		}
+		else
+		{
+			uint nRemaining = (uint)nCount;
+			IntPtr pData = pElements;
+			while (nRemaining > 0u)
+			{
+				uint nChunk = nRemaining >= 0x1FFFFFFFu ? 0x1FFFFFFFu : nRemaining;
+				uint cbChunk = nChunk * 4u;
+				if (bzw(ar, pData, cbChunk) != cbChunk)
+				{
+					AfxThrowArchiveException((int)CArchiveException.endOfFile, 0);
+					break;
+				}
+				nRemaining -= nChunk;
+				pData += (int)(nChunk * 4u);
+			}
+		}
+	}
+
+	internal static CRuntimeClass GetEditJobSchedulerBaseClass()
+	{
+		return bva();
+	}
+
+	internal static void EditJobSchedulerDataExchange(CDlgEditJobScheduler d, CDataExchange pDX)
+	{
+	}
+
+	internal static AFX_MSGMAP GetEditJobSchedulerMessageMap(CDlgEditJobScheduler d)
+	{
+		return ban();
+	}
+
+	internal static void InitEditJobScheduler(CDlgEditJobScheduler d)
+	{
+	}
+
+	internal static void ReleaseEditJobScheduler(CDlgEditJobScheduler d)
+	{
+	}
+
+	internal static void UpdateEditJobSchedulerOption(CDlgEditJobScheduler d)
+	{
+		CWnd pWnd = cbj(d, 1111);
+		if (d.m_nOptionFilebased == 0)
+		{
+			cbi(pWnd, 0);
+		}
+		else
+		{
+			cbi(pWnd, 1);
+		}
+	}
+
+	internal static void OnEditJobSchedulerOptionOff(CDlgEditJobScheduler d)
+	{
+		d.m_nOptionFilebased = 0;
+		UpdateEditJobSchedulerOption(d);
+	}
+
+	internal static void OnEditJobSchedulerOptionOn(CDlgEditJobScheduler d)
+	{
+		d.m_nOptionFilebased = 1;
+		UpdateEditJobSchedulerOption(d);
+		bax(d);
+	}
+
+	internal static int CopyFile(string lpExistingFileName, string lpNewFileName, int bFailIfExists)
+	{
+		return CopyFileW(lpExistingFileName, lpNewFileName, bFailIfExists);
+	}
+
+	internal static CRuntimeClass GetJobAddBackupDirectoryBaseClass()
+	{
+		return bva();
+	}
+
+	internal static void JobAddBackupDirectoryDataExchange(CDlgJobAddBackupDirectory d, CDataExchange pDX)
+	{
+		DDX_Control(pDX, 1083, d.m_editBackupDirectory);
+		DDX_Radio(pDX, 1120, ref d.m_nDirectoryOption);
+	}
+
+	internal static AFX_MSGMAP GetJobAddBackupDirectoryMessageMap(CDlgJobAddBackupDirectory d)
+	{
+		return bbf();
+	}
+
+	internal static void InitJobAddBackupDirectory(CDlgJobAddBackupDirectory d)
+	{
+	}
+
+	internal static void ReleaseJobAddBackupDirectory(CDlgJobAddBackupDirectory d)
+	{
+	}
+
+	internal static CRuntimeClass GetJobCredentialBaseClass()
+	{
+		return bva();
+	}
+
+	internal static void JobCredentialDataExchange(CDlgJobCradencial d, CDataExchange pDX)
+	{
+	}
+
+	internal static void InitJobCredential(CDlgJobCradencial d)
+	{
+	}
+
+	internal static void ReleaseJobCredential(CDlgJobCradencial d)
+	{
+	}
+
+	internal static bool CheckJobCredential(CDlgJobCradencial d, ref string strError)
+	{
+		bool bResult;
+		if (d.m_nCredentialType == 1000)
+		{
+			bResult = boj(d.m_pDlgCredentialList, ref strError);
+		}
+		else
+		{
+			bResult = bqn(d.m_pDlgImapCredential, ref strError);
+		}
+		return bResult;
+	}
+
+	internal static bool VerifyJobCredential(CDlgJobCradencial d, ref string strError)
+	{
+		bool bResult;
+		if (d.m_nCredentialType == 1000)
+		{
+			bResult = bok(d.m_pDlgCredentialList, ref strError);
+		}
+		else
+		{
+			bResult = bqo(d.m_pDlgImapCredential, ref strError);
+		}
+		return bResult;
+	}
+
+	internal static bool SaveJobCredential(CDlgJobCradencial d, ST_IMAP_MIGRATION_JOB objST_IMAP_MIGRATION_JOB)
+	{
+		bool bResult;
+		if (d.m_nCredentialType == 1000)
+		{
+			bResult = bol(d.m_pDlgCredentialList, objST_IMAP_MIGRATION_JOB);
+		}
+		else
+		{
+			bResult = bqp(d.m_pDlgImapCredential, objST_IMAP_MIGRATION_JOB);
+		}
+		return bResult;
+	}
+
+	internal static bool IsJobCredentialConfirmed(CDlgJobCradencial d)
+	{
+		bool bResult = false;
+		if (d.m_nCredentialType == 1000)
+		{
+			bResult = box(d.m_pDlgCredentialList);
+		}
+		return bResult;
+	}
+
+	internal static CRuntimeClass GetJobFilterBaseClass()
+	{
+		return bva();
+	}
+
+	internal static void JobFilterDataExchange(CDlgJobFilter d, CDataExchange pDX)
+	{
+		DDX_Control(pDX, 1058, d.m_cmbDateCriteria);
+		DDX_Control(pDX, 1060, d.m_btnAddDate);
+		DDX_Control(pDX, 1017, d.m_cmbDateCreaterion);
+		DDX_DateTimeCtrl(pDX, 1063, ref d.m_dtFrom);
+		DDX_DateTimeCtrl(pDX, 1064, ref d.m_dtTo);
+		DDX_Control(pDX, 1065, d.m_btnAddEmail);
+		DDX_Control(pDX, 1069, d.m_cmbEmailAddressInclude);
+		DDX_Control(pDX, 1070, d.m_cmbDateInclude);
+		DDX_Check(pDX, 1116, ref d.m_bIsMultiple);
+	}
+
+	internal static AFX_MSGMAP GetJobFilterMessageMap(CDlgJobFilter d)
+	{
+		return bcj();
+	}
+
+	internal static void InitJobFilter(CDlgJobFilter d)
+	{
+	}
+
+	internal static void ReleaseJobFilter(CDlgJobFilter d)
+	{
+	}
+
+	internal static bool SaveJobFilter(CDlgJobFilter d, ST_IMAP_MIGRATION_JOB objST_IMAP_MIGRATION_JOB)
+	{
+		var m_objMailFilter = objST_IMAP_MIGRATION_JOB.m_objMailFilter;
+		bad(m_objMailFilter);
+		int nCountSelected;
+		nCountSelected = car(d.m_cListFrom, 0);
+		if (nCountSelected > 0 && d.bEmailAddress == 1)
+		{
+			objST_IMAP_MIGRATION_JOB.chEnableEmailAddress = true;
+			objST_IMAP_MIGRATION_JOB.chEmailAddressFilterInclude = SendMessageW(d.m_cmbEmailAddressInclude.m_hWnd, 0x147u, 0u, 0) == 0 ? true : false;
+			bcx(d, m_objMailFilter.m_pEmailAddressList);
+		}
+		if (SendMessageW(d.m_cmbDateCreaterion.m_hWnd, 0x1004u, 0u, 0) > 0 && d.bDateBased == 1)
+		{
+			objST_IMAP_MIGRATION_JOB.chEnableDateBased = true;
+			objST_IMAP_MIGRATION_JOB.chDateBasedInclude = SendMessageW(d.m_cmbDateInclude.m_hWnd, 0x147u, 0u, 0) == 0 ? true : false;
+			bdc(d, objST_IMAP_MIGRATION_JOB.m_arrDateList);
+		}
+		cca(d, 1);
+		objST_IMAP_MIGRATION_JOB.nMultiDateOption = d.m_bIsMultiple;
+		return true;
+	}
+
+	internal static void ResetJobFilter(CDlgJobFilter d)
+	{
+	}
+
+	internal static void ToggleJobFilterEmailAddress(CDlgJobFilter d)
+	{
+		d.bEmailAddress = d.bEmailAddress == 0 ? 1 : 0;
+		int bStatus = 0;
+		bStatus = d.bEmailAddress == 1 ? 1 : 0;
+		EnableJobFilterEmailControls(d, bStatus);
+	}
+
+	internal static void EnableJobFilterDateControls(CDlgJobFilter d, int bStatus)
+	{
+		cbi(cbj(d, 1056), bStatus);
+		cbi(cbj(d, 1057), bStatus);
+		cbi(cbj(d, 1058), bStatus);
+		cbi(cbj(d, 1017), bStatus);
+		cbi(cbj(d, 1070), bStatus);
+	}
+
+	internal static void EnableJobFilterEmailControls(CDlgJobFilter d, int bStatus)
+	{
+		cbi(cbj(d, 1063), bStatus);
+		cbi(cbj(d, 1064), bStatus);
+		cbi(cbj(d, 1059), bStatus);
+		cbi(cbj(d, 1062), bStatus);
+		cbi(cbj(d, 1069), bStatus);
+		cbi(d.m_cListFrom, bStatus);
+	}
+
+	internal static void ToggleJobFilterDateBased(CDlgJobFilter d)
+	{
+		d.bDateBased = d.bDateBased == 0 ? 1 : 0;
+		int bStatus = 0;
+		bStatus = d.bDateBased == 1 ? 1 : 0;
+		EnableJobFilterDateControls(d, bStatus);
+	}
+
+	internal static CRuntimeClass GetJobItemsOptionBaseClass()
+	{
+		return bva();
+	}
+
+	internal static void JobItemsOptionDataExchange(CDlgJobItemsOption d, CDataExchange pDX)
+	{
+		DDX_Check(pDX, 1061, ref d.bSkipPreviousFailed);
+		DDX_Radio(pDX, 1134, ref d.m_nMessageOption);
+		DDX_Radio(pDX, 1138, ref d.m_nSelectFileOption);
+	}
+
+	internal static AFX_MSGMAP GetJobItemsOptionMessageMap(CDlgJobItemsOption d)
+	{
+		return bdk();
+	}
+
+	internal static void InitJobItemsOption(CDlgJobItemsOption d)
+	{
+	}
+
+	internal static void ReleaseJobItemsOption(CDlgJobItemsOption d)
+	{
+	}
+
+	internal static bool SaveJobItemsOption(CDlgJobItemsOption d, ST_IMAP_MIGRATION_JOB objST_IMAP_MIGRATION_JOB)
+	{
+		cca(d, 1);
+		objST_IMAP_MIGRATION_JOB.chOption = d.bOption;
+		objST_IMAP_MIGRATION_JOB.chSkipPreviousFailed = d.bSkipPreviousFailed;
+		objST_IMAP_MIGRATION_JOB.chMessageOption = d.m_nMessageOption;
+		if (d.bOption == 1)
+		{
+			objST_IMAP_MIGRATION_JOB.chFileProcOption = d.m_nSelectFileOption;
+		}
+		return true;
+	}
+
+	internal static bool LoadJobItemsOption(CDlgJobItemsOption d, ST_IMAP_MIGRATION_JOB objST_IMAP_MIGRATION_JOB)
+	{
+		d.bOption = objST_IMAP_MIGRATION_JOB.chOption;
+		d.bSkipPreviousFailed = objST_IMAP_MIGRATION_JOB.chSkipPreviousFailed;
+		d.m_nMessageOption = objST_IMAP_MIGRATION_JOB.chMessageOption;
+		if (objST_IMAP_MIGRATION_JOB.chOption == 1)
+		{
+			d.m_nSelectFileOption = objST_IMAP_MIGRATION_JOB.chFileProcOption;
+		}
+		if (objST_IMAP_MIGRATION_JOB.chOption == 1)
+		{
+			SendMessageW(cbj(d, 1060).m_hWnd, 0xF1u, 1u, 0);
+		}
+		d.bOption = d.bOption == 0 ? 1 : 0;
+		cca(d, 0);
+		d.bOption = d.bOption == 0 ? 1 : 0;
+		UpdateJobItemsOptionControls(d);
+		return true;
+	}
+
+	internal static void ToggleJobItemsOption(CDlgJobItemsOption d)
+	{
+		d.bOption = d.bOption == 0 ? 1 : 0;
+		UpdateJobItemsOptionControls(d);
+	}
+
+	internal static void UpdateJobItemsOptionControls(CDlgJobItemsOption d)
+	{
+		int bStatus = 0;
+		bStatus = d.bOption;
+		cbi(cbj(d, 1138), bStatus);
+		cbi(cbj(d, 1139), bStatus);
+		cbi(cbj(d, 1140), bStatus);
+		var bEnableWindow = true;
+		if (bStatus == 1)
+		{
+			bEnableWindow = d.m_nSelectFileOption != 0 ? true : false;
+		}
+		EnableSkipPreviousFailed(d, bEnableWindow ? 1 : 0);
+	}
+
+	internal static void EnableSkipPreviousFailed(CDlgJobItemsOption d, int bEnableWindow)
+	{
+		cbi(cbj(d, 1061), bEnableWindow);
+		if (bEnableWindow == 0)
+		{
+			d.bSkipPreviousFailed = 1;
+			cca(d, 0);
+		}
+	}
+
+	internal static void OnFileOptionFirst(CDlgJobItemsOption d)
+	{
+		EnableSkipPreviousFailed(d, 0);
+	}
+
+	internal static void OnFileOptionSecond(CDlgJobItemsOption d)
+	{
+		EnableSkipPreviousFailed(d, 1);
+	}
+
+	internal static void OnFileOptionThird(CDlgJobItemsOption d)
+	{
+		EnableSkipPreviousFailed(d, 1);
+	}
+
+	internal static CRuntimeClass GetJobSchedulerBaseClass()
+	{
+		return bva();
+	}
+
+	internal static void JobSchedulerDataExchange(CDlgJobScheduler d, CDataExchange pDX)
+	{
+		DDX_Control(pDX, 1060, d.m_cmbJobList);
+	}
+
+	internal static AFX_MSGMAP GetJobSchedulerMessageMap(CDlgJobScheduler d)
+	{
+		return bed();
+	}
+
+	internal static void InitJobScheduler(CDlgJobScheduler d)
+	{
+	}
+
+	internal static void ReleaseJobScheduler(CDlgJobScheduler d)
+	{
+	}
+
+	internal static void UpdateJobSchedulerOption(CDlgJobScheduler d)
+	{
+		CWnd pWnd = cbj(d, 1111);
+		if (d.m_nOptionUser == 0)
+		{
+			cbi(cbj(d, 1060), 1);
+			cbi(pWnd, 0);
+		}
+		else
+		{
+			cbi(cbj(d, 1060), 0);
+			cbi(pWnd, 1);
+		}
+	}
+
+	internal static void OnJobSchedulerOptionOff(CDlgJobScheduler d)
+	{
+		d.m_nOptionUser = 0;
+		UpdateJobSchedulerOption(d);
+	}
+
+	internal static void OnJobSchedulerOptionOn(CDlgJobScheduler d)
+	{
+		d.m_nOptionUser = 1;
+		UpdateJobSchedulerOption(d);
+		bem(d);
+	}
+
+	internal static CRuntimeClass GetJobSettingsBaseClass()
+	{
+		return bva();
+	}
+
+	internal static void JobSettingsDataExchange(CDlgJobSettings d, CDataExchange pDX)
+	{
+		DDX_Control(pDX, 1072, d.m_cmbSubject);
+		DDX_Control(pDX, 1073, d.m_cmbFrom);
+		DDX_Control(pDX, 1076, d.m_cmbTo);
+		DDX_Control(pDX, 1077, d.m_cmbCC);
+		DDX_Text(pDX, 1050, ref d.m_nLogLevel);
+		DDX_Control(pDX, 1078, d.m_cmbTOCreation);
+		DDX_Text(pDX, 1079, ref d.m_strValue1);
+		DDX_Text(pDX, 1080, ref d.m_strValue2);
+		DDX_Text(pDX, 1081, ref d.m_strValue3);
+		DDX_Control(pDX, 1079, d.m_editValue1);
+		DDX_Control(pDX, 1080, d.m_editValue2);
+		DDX_Control(pDX, 1081, d.m_editValue3);
+		DDX_Control(pDX, 1108, d.m_editLog);
+		DDX_Control(pDX, 1118, d.m_editThreads);
+		DDX_Control(pDX, 1114, d.m_editConnectionTimeOut);
+		DDX_Text(pDX, 1115, ref d.m_nConnectioTimeOut);
+		DDX_Text(pDX, 1119, ref d.m_nThreads);
+	}
+
+	internal static void EnableJobSettingsLog(CDlgJobSettings d, int bIsEnable, int bIsGUIUpdate)
+	{
+		d.bLogEvent = bIsEnable;
+		if (bIsGUIUpdate != 0)
+		{
+			ccb(cbj(d, 1128), d.bLogEvent);
+			ccb(cbj(d, 1050), d.bLogEvent);
+			ccb(cbj(d, 1078), d.bLogEvent);
+			ccb(cbj(d, 1108), d.bLogEvent);
+		}
+	}
+
+	internal static void InitJobSettings(CDlgJobSettings d)
+	{
+	}
+
+	internal static void ReleaseJobSettings(CDlgJobSettings d)
+	{
+	}
+
+	internal static bool SaveJobSettings(CDlgJobSettings d, ST_IMAP_MIGRATION_JOB objST_IMAP_MIGRATION_JOB)
+	{
+		cca(d, 1);
+		IntPtr argm_hWnd = d.m_cmbSubject.m_hWnd;
+		objST_IMAP_MIGRATION_JOB.m_nSubject = SendMessageW(argm_hWnd, 0x147u, 0u, 0) + 1;
+		IntPtr argm_hWnd1 = d.m_cmbFrom.m_hWnd;
+		objST_IMAP_MIGRATION_JOB.m_nFrom = SendMessageW(argm_hWnd1, 0x147u, 0u, 0) + 1;
+		IntPtr argm_hWnd2 = d.m_cmbTo.m_hWnd;
+		objST_IMAP_MIGRATION_JOB.m_nTo = SendMessageW(argm_hWnd2, 0x147u, 0u, 0) + 1;
+		IntPtr argm_hWnd3 = d.m_cmbCC.m_hWnd;
+		objST_IMAP_MIGRATION_JOB.m_nCC = SendMessageW(argm_hWnd3, 0x147u, 0u, 0) + 1;
+		if (d.bLogEvent == 1)
+		{
+			objST_IMAP_MIGRATION_JOB.m_nLogLevel = d.m_nLogLevel;
+
+			if (SendMessageW(d.m_cmbTOCreation.m_hWnd, 0x147u, 0u, 0) == 1)
+			{
+				objST_IMAP_MIGRATION_JOB.m_nTOFileCreation = 1;
+			}
+			else
+			{
+				objST_IMAP_MIGRATION_JOB.m_nTOFileCreation = 0;
+			}
+		}
+		objST_IMAP_MIGRATION_JOB.m_nThreads = d.m_nThreads * 60000;
+		objST_IMAP_MIGRATION_JOB.m_nConnectioTimeOut = d.m_nConnectioTimeOut;
+		return true;
+	}
+
+	internal static CRuntimeClass GetMailboxValidateBaseClass()
+	{
+		return bva();
+	}
+
+	internal static void MailboxValidateDataExchange(CDlgMailboxValidate d, CDataExchange pDX)
+	{
+		DDX_Control(pDX, 1101, d.m_ctrlProgress);
+	}
+
+	internal static AFX_MSGMAP GetMailboxValidateMessageMap(CDlgMailboxValidate d)
+	{
+		return bfh();
+	}
+
+	internal static int OnMailboxValidateFinished(CDlgMailboxValidate d, uint wParam, int lParam)
+	{
+		Sleep(100u);
+		d.m_bValidating = 0;
+		cds(d);
+		return 0;
+	}
+
+	internal static void InitMailboxValidate(CDlgMailboxValidate d)
+	{
+	}
+
+	internal static void ReleaseMailboxValidate(CDlgMailboxValidate d)
+	{
+	}
+
+	internal static CRuntimeClass GetOpenSchedulerBaseClass()
+	{
+		return cea();
+	}
+
+	internal static void OpenSchedulerDataExchange(CDlgOpenScheduler d, CDataExchange pDX)
+	{
+	}
+
+	internal static AFX_MSGMAP GetOpenSchedulerMessageMap(CDlgOpenScheduler d)
+	{
+		return bfv();
+	}
+
+	internal static int OnOpenSchedulerFinished(CDlgOpenScheduler d, uint wParam, int lParam)
+	{
+		Sleep(300u);
+		cdx(d);
+		return 0;
+	}
+
+	internal static void InitOpenScheduler(CDlgOpenScheduler d)
+	{
+	}
+
+	internal static void ReleaseOpenScheduler(CDlgOpenScheduler d)
+	{
+	}
+
+	internal static void OnOpenSchedulerWindowPosChanging(CDlgOpenScheduler d, tagWINDOWPOS lpwndpos)
+	{
+		cdv(d);
+		if (lpwndpos != null)
+		{
+			lpwndpos.flags = lpwndpos.flags & ~0x40;
+		}
+	}
+
+	internal static int CreateDialogFromTemplate(CDialog d, uint nIDTemplate, CWnd pParentWnd)
+	{
+		return bgh(d, (ushort)nIDTemplate, pParentWnd);
+	}
+
+	internal static void ReleaseOpenSchedulerSettings(ST_OPEN_SCHDULAR d)
+	{
+	}
+
+	internal static void ReleaseOpenSchedulerTheme(ST_OPEN_SCHDULAR_GUI_THEME d)
+	{
+	}
+
+	internal static CRuntimeClass GetAddBackupDirBaseClass()
+	{
+		return bva();
+	}
+
+	internal static void AddBackupDirDataExchange(CDlgDravilixImapAddBackupDir d, CDataExchange pDX)
+	{
+		DDX_Control(pDX, 1049, d.m_editBackupPath);
+		DDX_Control(pDX, 1050, d.m_btnBrowse);
+	}
+
+	internal static AFX_MSGMAP GetAddBackupDirMessageMap(CDlgDravilixImapAddBackupDir d)
+	{
+		return bgs();
+	}
+
+	internal static CRuntimeClass GetAddNewMailBoxBaseClass()
+	{
+		return bva();
+	}
+
+	internal static void AddNewMailBoxDataExchange(CDlgDravilixImapAddNewMailBox d, CDataExchange pDX)
+	{
+		DDX_Text(pDX, 1001, ref d.m_nPortNumber);
+		DDX_Text(pDX, 1000, ref d.m_strServer);
+		DDX_Text(pDX, 1003, ref d.m_strUserName);
+		DDX_Text(pDX, 1002, ref d.m_strPassword);
+		DDX_Text(pDX, 1106, ref d.m_strNewMailsFromDate);
+		DDX_Control(pDX, 1060, d.m_chkOverride);
+		DDX_Text(pDX, 1107, ref d.m_nFolderTransferLimit);
+		DDX_Control(pDX, 1129, d.m_cmbEncryption);
+		DDX_Control(pDX, 1117, d.m_cmbAuthentication);
+	}
+
+	internal static AFX_MSGMAP GetAddNewMailBoxMessageMap(CDlgDravilixImapAddNewMailBox d)
+	{
+		return bhd();
+	}
+
+	internal static void CloseAddNewMailBox(CDlgDravilixImapAddNewMailBox d)
+	{
+		ceb(d);
+	}
+
+	internal static void EnableAddNewMailBoxLimits(CDlgDravilixImapAddNewMailBox d, int bStatus)
+	{
+		cbi(cbj(d, 1106), bStatus);
+		cbi(cbj(d, 1107), bStatus);
+	}
+
+	internal static void OnAddNewMailBoxOverrideChanged(CDlgDravilixImapAddNewMailBox d)
+	{
+		int nStatus;
+		if (SendMessageW(d.m_chkOverride.m_hWnd, 0xF0u, 0u, 0) == 1)
+		{
+			nStatus = 1;
+		}
+		else
+		{
+			nStatus = 0;
+		}
+		EnableAddNewMailBoxLimits(d, nStatus);
+	}
+
+	internal static CRuntimeClass GetNextDialogBaseClass()
+	{
+		return bva();
+	}
+}

@@ -1,0 +1,1075 @@
+using System;
+using System.Runtime.InteropServices;
+using ATL;
+using std;
+
+internal partial class Module1
+{
+    private const int HResultOutOfMemory = -2147024882;
+    private const int HResultArithmeticOverflow = -2147024362;
+    private const int ArchiveEndOfFile = 3;
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool aqz(COleDateTime* self, COleDateTime* date)
+    {
+        if (*(int*)((IntPtr)self + 8) == 0 && 0 == *(int*)((IntPtr)date + 8))
+        {
+            double right;
+            double left = *(double*)self;
+            double rightCeiling, rightValue, leftCeiling, leftValue;
+
+            if (left > -5.787037037037037e-06)
+            {
+                leftValue = left;
+            }
+            else
+            {
+                leftCeiling = Math.Ceiling(left);
+                leftValue = leftCeiling - (left - leftCeiling);
+            }
+
+            right = *(double*)date;
+            if (right > -5.787037037037037e-06)
+            {
+                rightValue = right;
+            }
+            else
+            {
+                rightCeiling = Math.Ceiling(right);
+                double mirrored = rightCeiling - (right - rightCeiling);
+                rightValue = mirrored;
+            }
+
+            int greater;
+            if (leftValue > rightValue)
+            {
+                greater = 1;
+            }
+            else
+            {
+                greater = 0;
+            }
+
+            return (byte)greater != 0;
+        }
+
+        return false;
+    }
+
+    internal static unsafe void arf(void* pointer)
+    {
+        delete(pointer);
+    }
+
+    internal static unsafe void arh(CObject* self, CArchive* ar)
+    {
+        // No operation
+    }
+
+    internal static unsafe void ari(CObject* self)
+    {
+        // No operation
+    }
+
+    internal static unsafe void arj(CObject* self, CDumpContext* dc)
+    {
+        // No operation
+    }
+
+    internal static unsafe void ark(CObject* self)
+    {
+        // No operation
+    }
+
+    internal static unsafe void arl(CException* self)
+    {
+        // No operation
+    }
+
+    internal static unsafe void aro(bl* self)
+    {
+        uint value = (uint)(*(int*)self);
+        if (value != 0)
+        {
+            bzj(value);
+        }
+    }
+
+    internal static unsafe CArchive* arp(CArchive* archive, u* str)
+    {
+        AfxWriteStringLength(archive, (uint)byz((v*)str), 1);
+        bzu(archive, (void*)byv((v*)str), (uint)(byz((v*)str) << 1));
+        return archive;
+    }
+
+    internal static unsafe void arr(bm* buffer, uint nBytes)
+    {
+        sbyte* memory = (sbyte*)malloc(nBytes);
+        if (memory == null)
+        {
+            ash(HResultOutOfMemory);
+        }
+
+        *(int*)buffer = (int)memory;
+    }
+
+    internal static unsafe void ars(bm* buffer)
+    {
+        void* memory = (void*)*(int*)buffer;
+        free(memory);
+    }
+
+    internal static unsafe void art(bm* buffer)
+    {
+        if (*(int*)buffer != (int)((IntPtr)buffer + 4))
+        {
+            ars(buffer);
+        }
+    }
+
+    internal static unsafe void aru(bn* buffer, uint nBytes)
+    {
+        char* memory = (char*)malloc(nBytes);
+        if (memory == null)
+        {
+            ash(HResultOutOfMemory);
+        }
+
+        *(int*)buffer = (int)memory;
+    }
+
+    internal static uint arv(uint tLeft, uint tRight)
+    {
+        ulong product = (ulong)tLeft * (ulong)tRight;
+        uint result = default;
+        if (product <= 4294967295)
+        {
+            result = (uint)product;
+        }
+        else
+        {
+            ash(HResultArithmeticOverflow);
+        }
+        return result;
+    }
+
+    internal static unsafe void arw(bn* buffer)
+    {
+        void* memory = (void*)*(int*)buffer;
+        free(memory);
+    }
+
+    internal static unsafe void arx(bn* buffer)
+    {
+        if (*(int*)buffer != (int)((IntPtr)buffer + 4))
+        {
+            arw(buffer);
+        }
+    }
+
+    internal static void ash(int hr)
+    {
+        if (hr == HResultOutOfMemory)
+        {
+            AfxThrowMemoryException();
+        }
+        AfxThrowOleException(hr);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool RemoteIMAPCertificateValidationHandler(object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors)
+    {
+        return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
+    }
+
+    internal static unsafe void asq(CFileLarge* file, [MarshalAs(UnmanagedType.U1)] bool bDisplayMessage)
+    {
+        *(bool*)((IntPtr)file + 12) = bDisplayMessage;
+    }
+
+    internal static unsafe void ata(CDravilixCSVFileReadWrite* csvFile, int iCoulem)
+    {
+        cat((CDWordArray*)((IntPtr)csvFile + 24), *(int*)((IntPtr)csvFile + 24 + 8), (uint)iCoulem);
+    }
+
+    internal static unsafe void atd(CDravilixCSVFileReadWrite* csvFile, int iListCoulemNo, int iCSVCoulemNo)
+    {
+        *(int*)((IntPtr)csvFile + 12) = iListCoulemNo;
+        *(int*)((IntPtr)csvFile + 16) = iCSVCoulemNo;
+    }
+
+    internal static unsafe void atj(CDravilixCSVFileReadWrite* csvFile, int iMappingStatusColumn)
+    {
+        *(int*)((IntPtr)csvFile + 4) = iMappingStatusColumn;
+    }
+
+    internal static unsafe void atl(_variant_t* variant)
+    {
+        VariantClear((tagVARIANT*)variant);
+    }
+
+    internal static unsafe void atm(COleVariant* variant)
+    {
+        VariantClear((tagVARIANT*)variant);
+    }
+
+    internal static unsafe void atq(bw* list)
+    {
+        bw.CNode* node = (bw.CNode*)*(int*)((IntPtr)list + 4);
+        if (node != null)
+        {
+            do
+            {
+                node = (bw.CNode*)*(int*)node;
+            }
+            while (node != null);
+        }
+
+        *(int*)((IntPtr)list + 12) = 0;
+        *(int*)((IntPtr)list + 16) = 0;
+        *(int*)((IntPtr)list + 8) = 0;
+        *(int*)((IntPtr)list + 4) = 0;
+        cay(*(int*)((IntPtr)list + 20));
+        *(int*)((IntPtr)list + 20) = 0;
+    }
+
+    internal static unsafe void att(CArchive* ar, ST_CSV_FILE_LINE_DATA** pElements, int nCount)
+    {
+        if (nCount != 0 && pElements == null)
+        {
+            AfxThrowInvalidArgException();
+        }
+
+        uint readRemaining, writeRemaining, readChunk;
+        ST_CSV_FILE_LINE_DATA** readCursor;
+
+        if ((*(int*)((IntPtr)ar + 24) & 1) == 0)
+        {
+            writeRemaining = (uint)nCount;
+            uint writeChunk;
+            ST_CSV_FILE_LINE_DATA** writeCursor = pElements;
+            if ((uint)nCount > 0)
+            {
+                do
+                {
+                    int limited;
+                    if (writeRemaining >= 536870911)
+                    {
+                        limited = 536870911;
+                    }
+                    else
+                    {
+                        limited = (int)writeRemaining;
+                    }
+
+                    writeChunk = (uint)limited;
+                    bzu(ar, (void*)writeCursor, writeChunk * 4);
+                    writeRemaining -= writeChunk;
+                    writeCursor = (ST_CSV_FILE_LINE_DATA**)((IntPtr)writeCursor + (int)(writeChunk * 4));
+                } while (writeRemaining > 0);
+            }
+        }
+        else
+        {
+            readRemaining = (uint)nCount;
+            readCursor = pElements;
+            if ((uint)nCount > 0)
+            {
+                do
+                {
+                    int limited;
+                    if (readRemaining >= 536870911)
+                    {
+                        limited = 536870911;
+                    }
+                    else
+                    {
+                        limited = (int)readRemaining;
+                    }
+
+                    readChunk = (uint)limited;
+                    uint byteCount = readChunk * 4;
+                    if (bzw(ar, (void*)readCursor, byteCount) != byteCount)
+                    {
+                        AfxThrowArchiveException(ArchiveEndOfFile, 0);
+                        return;
+                    }
+
+                    readRemaining -= readChunk;
+                    readCursor = (ST_CSV_FILE_LINE_DATA**)((IntPtr)readCursor + (int)(readChunk * 4));
+                } while (readRemaining > 0);
+            }
+        }
+    }
+
+    internal static unsafe void atz(CSingleInstanceApp* app)
+    {
+        uint handle = (uint)(*(int*)((IntPtr)app + 4));
+        if (handle != 0)
+        {
+            CloseHandle(*(void**)&handle);
+        }
+    }
+
+    internal static unsafe int aua(CSingleInstanceApp* app)
+    {
+        return *(int*)app == 183 ? 1 : 0;
+    }
+
+    internal static unsafe void aue(CCheckBoxBCGPGridCtrl* grid, CBCGPGridRow* pRow)
+    {
+        int newState = cbm(pRow) == 0 ? 1 : 0;
+        cbl(pRow, newState);
+        
+        auh(grid);
+
+        *(int*)((IntPtr)grid + 7312) = newState;
+        auf(grid);
+    }
+
+    internal static unsafe void aug(CCheckBoxBCGPGridCtrl* grid, CBCGPGridRange* range, int bSelect)
+    {
+        cbh((CBCGPGridCtrl*)grid, range, bSelect);
+        auf(grid);
+    }
+
+    internal static unsafe void aui(CCheckBoxBCGPGridCtrl* grid, int iState)
+    {
+        int index;
+        int rowCount = car((CBCGPGridCtrl*)grid, 0);
+        *(int*)((IntPtr)grid + 7316) = rowCount;
+        index = 0;
+        if (0 < rowCount)
+        {
+            do
+            {
+                CBCGPGridRow* row = caq((CBCGPGridCtrl*)grid, index);
+                if (row != null)
+                {
+                    cbl(row, iState);
+                }
+                index += 1;
+            } while (index < rowCount);
+        }
+    }
+
+    internal static unsafe int auj(CCheckBoxBCGPGridCtrl* grid, CBCGPGridRow* pRow1, CBCGPGridRow* pRow2, int iColumn)
+    {
+        if (*(byte*)((IntPtr)grid + 7296) == 0)
+        {
+            return cbf((CBCGPGridCtrl*)grid, pRow1, pRow2, iColumn);
+        }
+
+        int state2;
+        int state1 = cbm(pRow1);
+        state2 = cbm(pRow2);
+
+        if (state1 == 1)
+        {
+            if (state2 == 0)
+            {
+                return -1;
+            }
+        }
+        else if (state1 == 0 && state2 == 1)
+        {
+            return 1;
+        }
+
+        return cbf((CBCGPGridCtrl*)grid, pRow1, pRow2, iColumn);
+    }
+
+    internal static unsafe int auj(CCheckBoxBCGPGridCtrl* grid, CBCGPGridItem* pItem1, CBCGPGridItem* pItem2)
+    {
+        if (*(byte*)((IntPtr)grid + 7296) == 0)
+        {
+            return cbf((CBCGPGridCtrl*)grid, pItem1, pItem2);
+        }
+        return cbf((CBCGPGridCtrl*)grid, pItem1, pItem2);
+    }
+
+    internal static unsafe int auk(CCheckBoxBCGPGridCtrl* grid, CBCGPGridRow* pRow1, CBCGPGridRow* pRow2, int iColumn)
+    {
+        if (*(byte*)((IntPtr)grid + 7296) == 0)
+        {
+            return cbe((CBCGPGridCtrl*)grid, pRow1, pRow2, iColumn);
+        }
+
+        int state2;
+        int state1 = cbm(pRow1);
+        state2 = cbm(pRow2);
+
+        if (state1 == 1)
+        {
+            if (state2 == 0)
+            {
+                return -1;
+            }
+        }
+        else if (state1 == 0 && state2 == 1)
+        {
+            return 1;
+        }
+
+        return cbe((CBCGPGridCtrl*)grid, pRow1, pRow2, iColumn);
+    }
+
+    internal static unsafe int aul(CCheckBoxBCGPGridCtrl* grid, CBCGPGridRow* pRow1, CBCGPGridRow* pRow2)
+    {
+        if (*(byte*)((IntPtr)grid + 7296) == 0)
+        {
+            return cbd((CBCGPGridCtrl*)grid, pRow1, pRow2);
+        }
+
+        int state2;
+        int state1 = cbm(pRow1);
+        state2 = cbm(pRow2);
+
+        if (state1 == 1)
+        {
+            if (state2 == 0)
+            {
+                return -1;
+            }
+        }
+        else if (state1 == 0 && state2 == 1)
+        {
+            return 1;
+        }
+
+        return cbd((CBCGPGridCtrl*)grid, pRow1, pRow2);
+    }
+
+    internal static unsafe void auo(CWnd* window)
+    {
+        EnableWindow(*(int*)((IntPtr)window + 32), 1);
+    }
+
+    internal static unsafe void aup(CWnd* window)
+    {
+        EnableWindow(*(int*)((IntPtr)window + 32), 0);
+    }
+
+    internal static unsafe void auq(CWnd* window, CDataExchange* pDX)
+    {
+        // No operation
+    }
+
+    internal static unsafe CRuntimeClass* aur()
+    {
+        return cce();
+    }
+
+    internal static unsafe AFX_MSGMAP* auw(CCreateJobTab* tab)
+    {
+        return aux();
+    }
+
+    internal static unsafe void auy(CCreateJobTab* tab, int iActiveTab)
+    {
+        ccb((CWnd*)((IntPtr)tab + 16064), 0);
+        ccb((CWnd*)((IntPtr)tab + 21360), 0);
+
+        int enableFlag;
+        CCreateJobTab* settingsPage;
+        CWnd* directoryWindow;
+        CCreateJobTab* directoryPage;
+        CCreateJobTab* schedulerPage = (CCreateJobTab*)((IntPtr)tab + 47488);
+        ccb((CWnd*)schedulerPage, 0);
+        settingsPage = (CCreateJobTab*)((IntPtr)tab + 55624);
+        ccb((CWnd*)settingsPage, 0);
+
+        if (iActiveTab == 0)
+        {
+            ccb((CWnd*)((IntPtr)tab + 16064), 5);
+        }
+        else if (iActiveTab == 1)
+        {
+            ccb((CWnd*)((IntPtr)tab + 77160), 5);
+        }
+        else if (iActiveTab == 2)
+        {
+            ccb((CWnd*)((IntPtr)tab + 21360), 5);
+        }
+        else if (iActiveTab == 3)
+        {
+            ccb((CWnd*)schedulerPage, 5);
+        }
+        else if (iActiveTab == 4)
+        {
+            enableFlag = 1;
+            ccb((CWnd*)settingsPage, 5);
+            directoryPage = (CCreateJobTab*)((IntPtr)tab + 77160);
+            directoryWindow = (CWnd*)directoryPage;
+            if (directoryWindow != null && *(int*)((IntPtr)directoryWindow + 32) != 0)
+            {
+                cca((CWnd*)directoryPage, 1);
+                int flag;
+                if (*(int*)((IntPtr)tab + 82424) == 0)
+                {
+                    flag = enableFlag;
+                }
+                else
+                {
+                    flag = 0;
+                }
+                enableFlag = flag;
+            }
+            bev((CDlgJobSettings*)settingsPage, enableFlag, 1);
+        }
+    }
+
+    internal static unsafe void auz(CCreateJobTab* tab, uint nType, int cx, int cy)
+    {
+        cbz((CBCGPTabWnd*)tab, nType, cx, cy);
+    }
+
+    internal static unsafe void avb(CCreateJobTab* tab, int iClientIconID, uint dwData)
+    {
+        *(int*)((IntPtr)tab + 97980) = iClientIconID;
+        *(int*)((IntPtr)tab + 97984) = (int)dwData;
+        bbx((CDlgJobCradencial*)((IntPtr)tab + 16064), iClientIconID, dwData);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool avd(CCreateJobTab* tab)
+    {
+        return bbi((CDlgJobAddBackupDirectory*)((IntPtr)tab + 77160));
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool ave(CCreateJobTab* tab, u* strError)
+    {
+        return bbz((CDlgJobCradencial*)((IntPtr)tab + 16064), strError);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool avf(CCreateJobTab* tab, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
+    {
+        bool expected = true;
+        bool result = bca((CDlgJobCradencial*)((IntPtr)tab + 16064), objST_IMAP_MIGRATION_JOB);
+        if (result == expected)
+        {
+            result = bbj((CDlgJobAddBackupDirectory*)((IntPtr)tab + 77160), objST_IMAP_MIGRATION_JOB);
+            if (result == expected)
+            {
+                result = bco((CDlgJobFilter*)((IntPtr)tab + 21360), objST_IMAP_MIGRATION_JOB);
+                if (result == expected)
+                {
+                    result = bei((CDlgJobScheduler*)((IntPtr)tab + 47488), objST_IMAP_MIGRATION_JOB);
+                    if (result == expected)
+                    {
+                        result = bez((CDlgJobSettings*)((IntPtr)tab + 55624), objST_IMAP_MIGRATION_JOB);
+                        if (result == expected)
+                        {
+                            result = bdo((CDlgJobItemsOption*)((IntPtr)tab + 92696), objST_IMAP_MIGRATION_JOB);
+                        }
+                    }
+                }
+            }
+        }
+
+        return result;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool avg(CCreateJobTab* tab)
+    {
+        bool result = false;
+        if (*(int*)((IntPtr)tab + 97984) == 1000)
+        {
+            result = bcb((CDlgJobCradencial*)((IntPtr)tab + 16064));
+        }
+
+        return result;
+    }
+
+    internal static unsafe CRuntimeClass* avj()
+    {
+        return bva();
+    }
+
+    internal static unsafe void avo(CDlgEditBackupDirectory* dialog, CDataExchange* pDX)
+    {
+        DDX_Control(pDX, 1083, (CWnd*)((IntPtr)dialog + 12664));
+    }
+
+    internal static unsafe AFX_MSGMAP* avp(CDlgEditBackupDirectory* dialog)
+    {
+        return avq();
+    }
+
+    internal static unsafe void avv(CDlgEditBackupDirectory* dialog)
+    {
+        // No operation
+    }
+
+    internal static unsafe void avw(CDlgEditBackupDirectory* dialog)
+    {
+        // No operation
+    }
+
+    internal static unsafe void avy(ST_LIST_JOB_NAME* item, CArchive* ar)
+    {
+        arp(ar, (u*)((IntPtr)item + 4));
+        arp(ar, (u*)((IntPtr)item + 8));
+        arq(ar, *(int*)((IntPtr)item + 12));
+        arq(ar, *(int*)((IntPtr)item + 16));
+        arq(ar, *(int*)((IntPtr)item + 20));
+        arq(ar, *(int*)((IntPtr)item + 24));
+        arq(ar, *(long*)((IntPtr)item + 32));
+        arq(ar, *(long*)((IntPtr)item + 40));
+        arq(ar, *(double*)((IntPtr)item + 48));
+        arq(ar, *(double*)((IntPtr)item + 56));
+    }
+
+    internal static unsafe void avz(ST_LIST_JOB_NAME* item, CArchive* ar)
+    {
+        ary(ar, (u*)((IntPtr)item + 4));
+        ary(ar, (u*)((IntPtr)item + 8));
+        arz(ar, (int*)((IntPtr)item + 12));
+        arz(ar, (int*)((IntPtr)item + 16));
+        arz(ar, (int*)((IntPtr)item + 20));
+        arz(ar, (int*)((IntPtr)item + 24));
+        arz(ar, (long*)((IntPtr)item + 32));
+        arz(ar, (long*)((IntPtr)item + 40));
+        arz(ar, (double*)((IntPtr)item + 48));
+        arz(ar, (double*)((IntPtr)item + 56));
+    }
+
+    internal static unsafe void awc(ST_JOB_NAME* job, CArchive* ar)
+    {
+        arp(ar, (u*)job);
+        arp(ar, (u*)((IntPtr)job + 4));
+        arp(ar, (u*)((IntPtr)job + 8));
+        arp(ar, (u*)((IntPtr)job + 12));
+        arp(ar, (u*)((IntPtr)job + 16));
+        arp(ar, (u*)((IntPtr)job + 20));
+        arp(ar, (u*)((IntPtr)job + 24));
+        arq(ar, *(int*)((IntPtr)job + 28));
+        arq(ar, *(int*)((IntPtr)job + 32));
+        arq(ar, *(int*)((IntPtr)job + 36));
+        arq(ar, *(int*)((IntPtr)job + 40));
+        arq(ar, *(int*)((IntPtr)job + 44));
+        arq(ar, *(long*)((IntPtr)job + 48));
+        arq(ar, *(long*)((IntPtr)job + 56));
+        arq(ar, *(double*)((IntPtr)job + 64));
+        arq(ar, *(double*)((IntPtr)job + 72));
+    }
+
+    internal static unsafe void awd(ST_JOB_NAME* job, CArchive* ar)
+    {
+        ary(ar, (u*)job);
+        ary(ar, (u*)((IntPtr)job + 4));
+        ary(ar, (u*)((IntPtr)job + 8));
+        ary(ar, (u*)((IntPtr)job + 12));
+        ary(ar, (u*)((IntPtr)job + 16));
+        ary(ar, (u*)((IntPtr)job + 20));
+        ary(ar, (u*)((IntPtr)job + 24));
+        arz(ar, (int*)((IntPtr)job + 28));
+        arz(ar, (int*)((IntPtr)job + 32));
+        arz(ar, (int*)((IntPtr)job + 36));
+        arz(ar, (int*)((IntPtr)job + 40));
+        arz(ar, (int*)((IntPtr)job + 44));
+        arz(ar, (long*)((IntPtr)job + 48));
+        arz(ar, (long*)((IntPtr)job + 56));
+        arz(ar, (double*)((IntPtr)job + 64));
+        arz(ar, (double*)((IntPtr)job + 72));
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool awe(ST_JOB_NAME* job, CArchive* ar)
+    {
+        if ((*(int*)((IntPtr)ar + 24) & 1) == 0)
+        {
+            awc(job, ar);
+        }
+        else
+        {
+            awd(job, ar);
+        }
+
+        return false;
+    }
+
+    internal static unsafe void* awj(ST_JOB_NAME* job, uint flags)
+    {
+        awi(job);
+        if ((flags & 1) != 0)
+        {
+            delete((void*)job, 80u);
+        }
+        return (void*)job;
+    }
+
+    internal static unsafe void awl(da* list)
+    {
+        da.CNode* node = (da.CNode*)*(int*)((IntPtr)list + 4);
+        if (node != null)
+        {
+            do
+            {
+                node = (da.CNode*)*(int*)node;
+            }
+            while (node != null);
+        }
+
+        *(int*)((IntPtr)list + 12) = 0;
+        *(int*)((IntPtr)list + 16) = 0;
+        *(int*)((IntPtr)list + 8) = 0;
+        *(int*)((IntPtr)list + 4) = 0;
+        cay(*(int*)((IntPtr)list + 20));
+        *(int*)((IntPtr)list + 20) = 0;
+    }
+
+    internal static unsafe void awo(CArchive* ar, ST_JOB_NAME** pElements, int nCount)
+    {
+        if (nCount != 0 && pElements == null)
+        {
+            AfxThrowInvalidArgException();
+        }
+
+        uint readRemaining, writeRemaining, readChunk;
+        ST_JOB_NAME** readCursor;
+
+        if ((*(int*)((IntPtr)ar + 24) & 1) == 0)
+        {
+            writeRemaining = (uint)nCount;
+            uint writeChunk;
+            ST_JOB_NAME** writeCursor = pElements;
+            if ((uint)nCount > 0)
+            {
+                do
+                {
+                    int limited;
+                    if (writeRemaining >= 536870911)
+                    {
+                        limited = 536870911;
+                    }
+                    else
+                    {
+                        limited = (int)writeRemaining;
+                    }
+
+                    writeChunk = (uint)limited;
+                    bzu(ar, (void*)writeCursor, writeChunk * 4);
+                    writeRemaining -= writeChunk;
+                    writeCursor = (ST_JOB_NAME**)((IntPtr)writeCursor + (int)(writeChunk * 4));
+                } while (writeRemaining > 0);
+            }
+        }
+        else
+        {
+            readRemaining = (uint)nCount;
+            readCursor = pElements;
+            if ((uint)nCount > 0)
+            {
+                do
+                {
+                    int limited;
+                    if (readRemaining >= 536870911)
+                    {
+                        limited = 536870911;
+                    }
+                    else
+                    {
+                        limited = (int)readRemaining;
+                    }
+
+                    readChunk = (uint)limited;
+                    uint byteCount = readChunk * 4;
+                    if (bzw(ar, (void*)readCursor, byteCount) != byteCount)
+                    {
+                        AfxThrowArchiveException(ArchiveEndOfFile, 0);
+                        return;
+                    }
+
+                    readRemaining -= readChunk;
+                    readCursor = (ST_JOB_NAME**)((IntPtr)readCursor + (int)(readChunk * 4));
+                } while (readRemaining > 0);
+            }
+        }
+    }
+
+    internal static unsafe void awt(ST_LIST_BACKUP_DIRECTORY_NAME* item, CArchive* ar)
+    {
+        arp(ar, (u*)((IntPtr)item + 4));
+        arp(ar, (u*)((IntPtr)item + 8));
+        arq(ar, *(int*)((IntPtr)item + 12));
+        arq(ar, *(int*)((IntPtr)item + 16));
+        arq(ar, *(int*)((IntPtr)item + 20));
+        arq(ar, *(int*)((IntPtr)item + 24));
+        arq(ar, *(long*)((IntPtr)item + 32));
+        arq(ar, *(long*)((IntPtr)item + 40));
+        arq(ar, *(double*)((IntPtr)item + 48));
+        arq(ar, *(double*)((IntPtr)item + 56));
+    }
+
+    internal static unsafe void awu(ST_LIST_BACKUP_DIRECTORY_NAME* item, CArchive* ar)
+    {
+        ary(ar, (u*)((IntPtr)item + 4));
+        ary(ar, (u*)((IntPtr)item + 8));
+        arz(ar, (int*)((IntPtr)item + 12));
+        arz(ar, (int*)((IntPtr)item + 16));
+        arz(ar, (int*)((IntPtr)item + 20));
+        arz(ar, (int*)((IntPtr)item + 24));
+        arz(ar, (long*)((IntPtr)item + 32));
+        arz(ar, (long*)((IntPtr)item + 40));
+        arz(ar, (double*)((IntPtr)item + 48));
+        arz(ar, (double*)((IntPtr)item + 56));
+    }
+
+    internal static unsafe void awx(ST_BACKUP_DIRECTORY_NAME* directory, CArchive* ar)
+    {
+        arp(ar, (u*)directory);
+        arp(ar, (u*)((IntPtr)directory + 4));
+        arp(ar, (u*)((IntPtr)directory + 8));
+        arp(ar, (u*)((IntPtr)directory + 12));
+        arp(ar, (u*)((IntPtr)directory + 16));
+        arq(ar, *(int*)((IntPtr)directory + 20));
+        arq(ar, *(int*)((IntPtr)directory + 24));
+        arq(ar, *(int*)((IntPtr)directory + 28));
+        arq(ar, *(int*)((IntPtr)directory + 32));
+        arq(ar, *(long*)((IntPtr)directory + 40));
+        arq(ar, *(long*)((IntPtr)directory + 48));
+        arq(ar, *(double*)((IntPtr)directory + 56));
+        arq(ar, *(double*)((IntPtr)directory + 64));
+    }
+
+    internal static unsafe void awy(ST_BACKUP_DIRECTORY_NAME* directory, CArchive* ar)
+    {
+        ary(ar, (u*)directory);
+        ary(ar, (u*)((IntPtr)directory + 4));
+        ary(ar, (u*)((IntPtr)directory + 8));
+        ary(ar, (u*)((IntPtr)directory + 12));
+        ary(ar, (u*)((IntPtr)directory + 16));
+        arz(ar, (int*)((IntPtr)directory + 20));
+        arz(ar, (int*)((IntPtr)directory + 24));
+        arz(ar, (int*)((IntPtr)directory + 28));
+        arz(ar, (int*)((IntPtr)directory + 32));
+        arz(ar, (long*)((IntPtr)directory + 40));
+        arz(ar, (long*)((IntPtr)directory + 48));
+        arz(ar, (double*)((IntPtr)directory + 56));
+        arz(ar, (double*)((IntPtr)directory + 64));
+    }
+
+    internal static unsafe void* axd(ST_BACKUP_DIRECTORY_NAME* directory, uint flags)
+    {
+        axc(directory);
+        if ((flags & 1) != 0)
+        {
+            delete((void*)directory, 72u);
+        }
+        return (void*)directory;
+    }
+
+    internal static unsafe void axg(de* list)
+    {
+        de.CNode* node = (de.CNode*)*(int*)((IntPtr)list + 4);
+        if (node != null)
+        {
+            do
+            {
+                node = (de.CNode*)*(int*)node;
+            }
+            while (node != null);
+        }
+
+        *(int*)((IntPtr)list + 12) = 0;
+        *(int*)((IntPtr)list + 16) = 0;
+        *(int*)((IntPtr)list + 8) = 0;
+        *(int*)((IntPtr)list + 4) = 0;
+        cay(*(int*)((IntPtr)list + 20));
+        *(int*)((IntPtr)list + 20) = 0;
+    }
+
+    internal static unsafe void axj(CArchive* ar, ST_BACKUP_DIRECTORY_NAME** pElements, int nCount)
+    {
+        if (nCount != 0 && pElements == null)
+        {
+            AfxThrowInvalidArgException();
+        }
+
+        uint readRemaining, writeRemaining, readChunk;
+        ST_BACKUP_DIRECTORY_NAME** readCursor;
+
+        if ((*(int*)((IntPtr)ar + 24) & 1) == 0)
+        {
+            writeRemaining = (uint)nCount;
+            uint writeChunk;
+            ST_BACKUP_DIRECTORY_NAME** writeCursor = pElements;
+            if ((uint)nCount > 0)
+            {
+                do
+                {
+                    int limited;
+                    if (writeRemaining >= 536870911)
+                    {
+                        limited = 536870911;
+                    }
+                    else
+                    {
+                        limited = (int)writeRemaining;
+                    }
+                    writeChunk = (uint)limited;
+                    bzu(ar, (void*)writeCursor, writeChunk * 4);
+                    writeRemaining -= writeChunk;
+                    writeCursor = (ST_BACKUP_DIRECTORY_NAME**)((IntPtr)writeCursor + (int)(writeChunk * 4));
+                } while (writeRemaining > 0);
+            }
+        }
+        else
+        {
+            readRemaining = (uint)nCount;
+            readCursor = pElements;
+            if ((uint)nCount > 0)
+            {
+                do
+                {
+                    int limited;
+                    if (readRemaining >= 536870911)
+                    {
+                        limited = 536870911;
+                    }
+                    else
+                    {
+                        limited = (int)readRemaining;
+                    }
+                    readChunk = (uint)limited;
+                    uint byteCount = readChunk * 4;
+                    if (bzw(ar, (void*)readCursor, byteCount) != byteCount)
+                    {
+                        AfxThrowArchiveException(ArchiveEndOfFile, 0);
+                        return;
+                    }
+                    readRemaining -= readChunk;
+                    readCursor = (ST_BACKUP_DIRECTORY_NAME**)((IntPtr)readCursor + (int)(readChunk * 4));
+                } while (readRemaining > 0);
+            }
+        }
+    }
+
+    internal static unsafe CRuntimeClass* axp()
+    {
+        return bva();
+    }
+
+    internal static unsafe void axu(CDlgEditJobCradencial* dialog, CDataExchange* pDX)
+    {
+        // No operation
+    }
+
+    internal static unsafe void axx(CDlgEditJobCradencial* dialog)
+    {
+        // No operation
+    }
+
+    internal static unsafe void axy(CDlgEditJobCradencial* dialog)
+    {
+        // No operation
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool aya(CDlgEditJobCradencial* dialog, u* strError)
+    {
+        bool result;
+        if (*(int*)((IntPtr)dialog + 5292) == 1000)
+        {
+            result = blc(*(int*)((IntPtr)dialog + 5268), strError);
+        }
+        else
+        {
+            result = bmj(*(int*)((IntPtr)dialog + 5264), strError);
+        }
+        return result;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool ayb(CDlgEditJobCradencial* dialog, u* strError)
+    {
+        bool result;
+        if (*(int*)((IntPtr)dialog + 5292) == 1000)
+        {
+            result = bld(*(int*)((IntPtr)dialog + 5268), strError);
+        }
+        else
+        {
+            result = bmk(*(int*)((IntPtr)dialog + 5264), strError);
+        }
+        return result;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool ayc(CDlgEditJobCradencial* dialog, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
+    {
+        *(int*)objST_IMAP_MIGRATION_JOB = *(int*)((IntPtr)dialog + 5292);
+        bool result;
+        if (*(int*)((IntPtr)dialog + 5292) == 1000)
+        {
+            result = ble(*(int*)((IntPtr)dialog + 5268), objST_IMAP_MIGRATION_JOB);
+        }
+        else
+        {
+            result = bml(*(int*)((IntPtr)dialog + 5264), objST_IMAP_MIGRATION_JOB);
+        }
+        return result;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool ayd(CDlgEditJobCradencial* dialog, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
+    {
+        bool result;
+        if (*(int*)((IntPtr)dialog + 5292) == 1000)
+        {
+            result = blh(*(int*)((IntPtr)dialog + 5268), objST_IMAP_MIGRATION_JOB);
+        }
+        else
+        {
+            result = bmm(*(int*)((IntPtr)dialog + 5264), objST_IMAP_MIGRATION_JOB);
+        }
+        return result;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool aye(CDlgEditJobCradencial* dialog)
+    {
+        bool result = false;
+        if (*(int*)((IntPtr)dialog + 5292) == 1000)
+        {
+            result = blr(*(int*)((IntPtr)dialog + 5268));
+        }
+        return result;
+    }
+
+    internal static unsafe CRuntimeClass* ayf()
+    {
+        return bva();
+    }
+
+    internal static unsafe void ayk(CDlgEditJobFilter* dialog, CDataExchange* pDX)
+    {
+        DDX_Control(pDX, 1058, (CWnd*)((IntPtr)dialog + 16264));
+        DDX_Control(pDX, 1060, (CWnd*)((IntPtr)dialog + 16136));
+        DDX_Control(pDX, 1017, (CWnd*)((IntPtr)dialog + 15408));
+        DDX_DateTimeCtrl(pDX, 1063, (COleDateTime*)((IntPtr)dialog + 19072));
+        DDX_DateTimeCtrl(pDX, 1064, (COleDateTime*)((IntPtr)dialog + 19084));
+        DDX_Control(pDX, 1065, (CWnd*)((IntPtr)dialog + 5272));
+        DDX_Control(pDX, 1069, (CWnd*)((IntPtr)dialog + 12728));
+        DDX_Control(pDX, 1070, (CWnd*)((IntPtr)dialog + 16392));
+    }
+
+    internal static unsafe AFX_MSGMAP* ayl(CDlgEditJobFilter* dialog)
+    {
+        return aym();
+    }
+
+    internal static unsafe void ayo(CDlgEditJobFilter* dialog)
+    {
+        // No operation
+    }
+
+    internal static unsafe void ayp(CDlgEditJobFilter* dialog)
+    {
+        // No operation
+    }
+}

@@ -1,0 +1,1017 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Security;
+
+internal partial class Module1
+{
+    [SecuritySafeCritical]
+    internal static unsafe Aspose.Email.MailMessage GetMailMessage(cl* root)
+    {
+        System.IntPtr pointer = new IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle gcHandle = (GCHandle)(pointer);
+        return (Aspose.Email.MailMessage)gcHandle.Target;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [SecurityCritical]
+    internal static unsafe cl* SetMailMessage(cl* root, Aspose.Email.MailMessage t)
+    {
+        IntPtr pointer = new IntPtr(*(int*)root);
+        GCHandle gcHandle = (GCHandle)(pointer);
+        gcHandle.Target = t;
+        return root;
+    }
+
+    [return : MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool IsDateTimeLess(ATL.COleDateTime* self, ATL.COleDateTime* date)
+    {
+        if (*(int*)((byte*)self + 8) == 0 && 0 == *(int*)((byte*)date + 8))
+        {
+            double value = *(double*)self;
+            double otherCeiling;
+            double valueCeiling;
+            double adjustedValue;
+            if (value > -5.787037037037037e-06)
+            {
+                adjustedValue = value;
+            }
+            else
+            {
+                valueCeiling = Math.Ceiling(value);
+                adjustedValue = valueCeiling - (value - valueCeiling);
+            }
+            double other = *(double*)date;
+            double adjustedOther;
+            if (other > -5.787037037037037e-06)
+            {
+                adjustedOther = other;
+            }
+            else
+            {
+                otherCeiling = Math.Ceiling(other);
+                double mirrored = otherCeiling - (other - otherCeiling);
+                adjustedOther = mirrored;
+            }
+            byte result;
+            if (adjustedValue < adjustedOther)
+            {
+                result = 1;
+            }
+            else
+            {
+                result = 0;
+            }
+            return (result != 0);
+        }
+
+        return false;
+    }
+
+    [return : MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool IsDateTimeGreater(ATL.COleDateTime* self, ATL.COleDateTime* date)
+    {
+        if (*(int*)((byte*)self + 8) == 0 && 0 == *(int*)((byte*)date + 8))
+        {
+            double value = *(double*)self;
+            double otherCeiling;
+            double valueCeiling;
+            double adjustedValue;
+            if (value > -5.787037037037037e-06)
+            {
+                adjustedValue = value;
+            }
+            else
+            {
+                valueCeiling = Math.Ceiling(value);
+                adjustedValue = valueCeiling - (value - valueCeiling);
+            }
+            double other = *(double*)date;
+            double adjustedOther;
+            if (other > -5.787037037037037e-06)
+            {
+                adjustedOther = other;
+            }
+            else
+            {
+                otherCeiling = Math.Ceiling(other);
+                double mirrored = otherCeiling - (other - otherCeiling);
+                adjustedOther = mirrored;
+            }
+            byte result;
+            if (adjustedValue > adjustedOther)
+            {
+                result = 1;
+            }
+            else
+            {
+                result = 0;
+            }
+            return (result != 0);
+        }
+
+        return false;
+    }
+
+    [return : MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool IsDateTimeEqual(ATL.COleDateTime* self, ATL.COleDateTime* date)
+    {
+        int status = *(int*)((byte*)self + 8);
+        if (status == *(int*)((byte*)date + 8))
+        {
+            if (status == 0)
+            {
+                double value = *(double*)self;
+                double other = *(double*)date;
+                if (value + 5.787037037037037e-06 > other && value - 5.787037037037037e-06 < other)
+                {
+                    return true;
+                }
+
+                return false;
+            }
+
+            return (byte)((status == 2) ? 1u : 0u) != 0;
+        }
+
+        return false;
+    }
+
+    internal static unsafe void CopyFolderItemDetail(ST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL* d, ST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL* pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL)
+    {
+        afw(d);
+        ayl((ATL.q*)(d), (ATL.q*)(pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL));
+        ayl((ATL.q*)((byte*)d + 4), (ATL.q*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 4));
+        ayl((ATL.q*)((byte*)d + 8), (ATL.q*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 8));
+        ayl((ATL.q*)((byte*)d + 12), (ATL.q*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 12));
+        ayl((ATL.q*)((byte*)d + 16), (ATL.q*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 16));
+        ayl((ATL.q*)((byte*)d + 20), (ATL.q*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 20));
+        ayl((ATL.q*)((byte*)d + 24), (ATL.q*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 24));
+        ayl((ATL.q*)((byte*)d + 28), (ATL.q*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 28));
+        ayl((ATL.q*)((byte*)d + 32), (ATL.q*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 32));
+        *(int*)((byte*)d + 36) = *(int*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 36);
+    }
+
+    internal static unsafe CRuntimeClass* GetMBOXRestoreDialogBaseClass()
+    {
+        return bbl();
+    }
+
+    internal static unsafe uint threadMBOXRestoreInImapMBSingleMailbox(void* p)
+    {
+        ake((CDlgThreadRestoreMBOXinSingleMailbox*)p);
+        PostMessageW(*(int*)((byte*)p + 32), 1312u, 0u, 0);
+        return 0u;
+    }
+
+    internal static unsafe void MBOXRestoreDialogDoDataExchange(CDlgThreadRestoreMBOXinSingleMailbox* dialog, CDataExchange* pDX)
+    {
+    }
+
+    internal static unsafe AFX_MSGMAP* GetMBOXRestoreDialogMessageMap(CDlgThreadRestoreMBOXinSingleMailbox* dialog)
+    {
+        return ajh();
+    }
+
+    internal static unsafe void MBOXRestoreDialogOnOK(CDlgThreadRestoreMBOXinSingleMailbox* dialog)
+    {
+    }
+
+    internal static unsafe void MBOXRestoreDialogOnCancel(CDlgThreadRestoreMBOXinSingleMailbox* dialog)
+    {
+    }
+
+    internal static unsafe void ResumeMBOXRestoreJob(CDlgThreadRestoreMBOXinSingleMailbox* dialog)
+    {
+        g_dwJobRunningStatus = 1u;
+    }
+
+    internal static unsafe int WaitWhileMBOXRestoreJobPaused(CDlgThreadRestoreMBOXinSingleMailbox* dialog)
+    {
+        int counter = 0;
+        uint status = g_dwJobRunningStatus;
+        if (status == 3)
+        {
+            do
+            {
+                counter++;
+                if (counter == 5)
+                {
+                    counter = 0;
+                    SingleMBOXRestoreInImapMBMessageLoop((void*)dialog);
+                }
+                else
+                {
+                    Sleep(10u);
+                }
+
+                status = g_dwJobRunningStatus;
+            }
+            while (status == 3);
+        }
+
+        return (status == 1) ? 1 : 0;
+    }
+
+    internal static unsafe void WaitForMBOXRestoreLogProcesses(CDlgThreadRestoreMBOXinSingleMailbox* dialog)
+    {
+        bool finished = true;
+        if (arw(*(int*)((byte*)dialog + 292), 200, true) != finished)
+        {
+            do
+            {
+                SingleMBOXRestoreInImapMBMessageLoop((void*)dialog);
+            }
+            while (arw(*(int*)((byte*)dialog + 292), 200, true) != finished);
+        }
+    }
+
+    internal static unsafe ST_MULTI_PROCESS* GetFreeMBOXRestoreProcess(CDlgThreadRestoreMBOXinSingleMailbox* dialog)
+    {
+        ST_MULTI_PROCESS* process = ary(*(int*)((byte*)dialog + 284), 200);
+        if (process == null)
+        {
+            do
+            {
+                SingleMBOXRestoreInImapMBMessageLoop((void*)dialog);
+                process = ary(*(int*)((byte*)dialog + 284), 200);
+            }
+            while (process == null);
+        }
+
+        return process;
+    }
+
+    internal static unsafe void WaitForAllMBOXRestoreProcesses(CDlgThreadRestoreMBOXinSingleMailbox* dialog)
+    {
+        bool finished = true;
+        if (arw(*(int*)((byte*)dialog + 284), 200, true) != finished)
+        {
+            do
+            {
+                SingleMBOXRestoreInImapMBMessageLoop((void*)dialog);
+            }
+            while (arw(*(int*)((byte*)dialog + 284), 200, true) != finished);
+        }
+
+        uint logManager = (uint)(*(int*)((byte*)dialog + 208));
+        if (logManager != 0)
+        {
+            adk(logManager, false);
+        }
+
+        WaitForMBOXRestoreLogProcesses(dialog);
+    }
+
+    internal static unsafe void MBOXRestoreDialogOnWindowPosChanging(CDlgThreadRestoreMBOXinSingleMailbox* dialog, tagWINDOWPOS* lpwndpos)
+    {
+        bbg((CWnd*)dialog);
+        if (lpwndpos != null)
+        {
+            *(int*)((byte*)lpwndpos + 24) = *(int*)((byte*)lpwndpos + 24) & -65;
+        }
+    }
+
+    [SecuritySafeCritical]
+    internal static unsafe Aspose.Email.Storage.Mbox.MboxrdStorageReader GetMboxReader(dg* root)
+    {
+        IntPtr pointer = new IntPtr(*(int*)root);
+        GCHandle gcHandle = (GCHandle)(pointer);
+        return (Aspose.Email.Storage.Mbox.MboxrdStorageReader)gcHandle.Target;
+    }
+
+    [SecuritySafeCritical]
+    internal static unsafe Aspose.Email.Storage.Mbox.MboxrdStorageReader GetMboxReaderTarget(dg* root)
+    {
+        IntPtr pointer = new IntPtr(*(int*)root);
+        GCHandle gcHandle = (GCHandle)(pointer);
+        return (Aspose.Email.Storage.Mbox.MboxrdStorageReader)gcHandle.Target;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [SecurityCritical]
+    internal static unsafe dg* SetMboxReader(dg* root, Aspose.Email.Storage.Mbox.MboxrdStorageReader t)
+    {
+        IntPtr pointer = new IntPtr(*(int*)root);
+        GCHandle gcHandle = (GCHandle)(pointer);
+        gcHandle.Target = t;
+        return root;
+    }
+
+    [SecurityCritical]
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe void FreeMboxReader(dg* root)
+    {
+        IntPtr pointer = new IntPtr(*(int*)root);
+        GCHandle gcHandle = (GCHandle)(pointer);
+        gcHandle.Free();
+        *(int*)(root) = 0;
+    }
+
+    internal static unsafe CRuntimeClass* GetMSGRestoreDialogBaseClass()
+    {
+        return bbl();
+    }
+
+    internal static unsafe uint threadMSGRestoreInImapMBSingleMailbox(void* p)
+    {
+        alt((CDlgThreadRestoreMSGinSingleMailbox*)p);
+        PostMessageW(*(int*)((byte*)p + 32), 1312u, 0u, 0);
+        return 0u;
+    }
+
+    internal static unsafe void MSGRestoreDialogDoDataExchange(CDlgThreadRestoreMSGinSingleMailbox* dialog, CDataExchange* pDX)
+    {
+    }
+
+    internal static unsafe AFX_MSGMAP* GetMSGRestoreDialogMessageMap(CDlgThreadRestoreMSGinSingleMailbox* dialog)
+    {
+        return akw();
+    }
+
+    internal static unsafe void MSGRestoreDialogOnOK(CDlgThreadRestoreMSGinSingleMailbox* dialog)
+    {
+    }
+
+    internal static unsafe void MSGRestoreDialogOnCancel(CDlgThreadRestoreMSGinSingleMailbox* dialog)
+    {
+    }
+
+    internal static unsafe void ResumeMSGRestoreJob(CDlgThreadRestoreMSGinSingleMailbox* dialog)
+    {
+        g_dwJobRunningStatus = 1u;
+    }
+
+    internal static unsafe int WaitWhileMSGRestoreJobPaused(CDlgThreadRestoreMSGinSingleMailbox* dialog)
+    {
+        int counter = 0;
+        uint status = g_dwJobRunningStatus;
+        if (status == 3)
+        {
+            do
+            {
+                counter++;
+                if (counter == 5)
+                {
+                    counter = 0;
+                    SingleMSGRestoreInImapMBMessageLoop((void*)dialog);
+                }
+                else
+                {
+                    Sleep(10u);
+                }
+
+                status = g_dwJobRunningStatus;
+            }
+            while (status == 3);
+        }
+
+        return (status == 1) ? 1 : 0;
+    }
+
+    internal static unsafe void WaitForMSGRestoreLogProcesses(CDlgThreadRestoreMSGinSingleMailbox* dialog)
+    {
+        bool finished = true;
+        if (arw(*(int*)((byte*)dialog + 288), 200, true) != finished)
+        {
+            do
+            {
+                SingleMSGRestoreInImapMBMessageLoop((void*)dialog);
+            }
+            while (arw(*(int*)((byte*)dialog + 288), 200, true) != finished);
+        }
+    }
+
+    internal static unsafe ST_MULTI_PROCESS* GetFreeMSGRestoreProcess(CDlgThreadRestoreMSGinSingleMailbox* dialog)
+    {
+        ST_MULTI_PROCESS* process = ary(*(int*)((byte*)dialog + 280), 200);
+        if (process == null)
+        {
+            do
+            {
+                SingleMSGRestoreInImapMBMessageLoop((void*)dialog);
+                process = ary(*(int*)((byte*)dialog + 280), 200);
+            }
+            while (process == null);
+        }
+
+        return process;
+    }
+
+    internal static unsafe void WaitForAllMSGRestoreProcesses(CDlgThreadRestoreMSGinSingleMailbox* dialog)
+    {
+        bool finished = true;
+        if (arw(*(int*)((byte*)dialog + 280), 200, true) != finished)
+        {
+            do
+            {
+                SingleMSGRestoreInImapMBMessageLoop((void*)dialog);
+            }
+            while (arw(*(int*)((byte*)dialog + 280), 200, true) != finished);
+        }
+
+        uint logManager = (uint)(*(int*)((byte*)dialog + 204));
+        if (logManager != 0)
+        {
+            adk(logManager, false);
+        }
+
+        WaitForMSGRestoreLogProcesses(dialog);
+    }
+
+    internal static unsafe void MSGRestoreDialogOnWindowPosChanging(CDlgThreadRestoreMSGinSingleMailbox* dialog, tagWINDOWPOS* lpwndpos)
+    {
+        bbg((CWnd*)dialog);
+        if (lpwndpos != null)
+        {
+            *(int*)((byte*)lpwndpos + 24) = *(int*)((byte*)lpwndpos + 24) & -65;
+        }
+    }
+
+    [SecuritySafeCritical]
+    internal static unsafe Aspose.Email.Mapi.MapiMessage GetMapiMessage(cj* root)
+    {
+        IntPtr pointer = new IntPtr(*(int*)root);
+        GCHandle gcHandle = (GCHandle)(pointer);
+        return (Aspose.Email.Mapi.MapiMessage)gcHandle.Target;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [SecurityCritical]
+    internal static unsafe cj* SetMapiMessage(cj* root, Aspose.Email.Mapi.MapiMessage t)
+    {
+        IntPtr pointer = new IntPtr(*(int*)root);
+        GCHandle gcHandle = (GCHandle)(pointer);
+        gcHandle.Target = t;
+        return root;
+    }
+
+    internal static unsafe CRuntimeClass* GetOLMRestoreDialogBaseClass()
+    {
+        return bbl();
+    }
+
+    internal static unsafe uint threadOLMRestoreInImapMBSingleMailbox(void* p)
+    {
+        ani((CDlgThreadRestoreOLMinSingleMailbox*)p);
+        PostMessageW(*(int*)((byte*)p + 32), 1312u, 0u, 0);
+        return 0u;
+    }
+
+    internal static unsafe void OLMRestoreDialogDoDataExchange(CDlgThreadRestoreOLMinSingleMailbox* dialog, CDataExchange* pDX)
+    {
+    }
+
+    internal static unsafe AFX_MSGMAP* GetOLMRestoreDialogMessageMap(CDlgThreadRestoreOLMinSingleMailbox* dialog)
+    {
+        return amm();
+    }
+
+    internal static unsafe void OLMRestoreDialogOnOK(CDlgThreadRestoreOLMinSingleMailbox* dialog)
+    {
+    }
+
+    internal static unsafe void OLMRestoreDialogOnCancel(CDlgThreadRestoreOLMinSingleMailbox* dialog)
+    {
+    }
+
+    internal static unsafe void ResumeOLMRestoreJob(CDlgThreadRestoreOLMinSingleMailbox* dialog)
+    {
+        g_dwJobRunningStatus = 1u;
+    }
+
+    internal static unsafe int WaitWhileOLMRestoreJobPaused(CDlgThreadRestoreOLMinSingleMailbox* dialog)
+    {
+        int counter = 0;
+        uint status = g_dwJobRunningStatus;
+        if (status == 3)
+        {
+            do
+            {
+                counter++;
+                if (counter == 5)
+                {
+                    counter = 0;
+                    SingleOLMRestoreInImapMBMessageLoop((void*)dialog);
+                }
+                else
+                {
+                    Sleep(10u);
+                }
+
+                status = g_dwJobRunningStatus;
+            }
+            while (status == 3);
+        }
+
+        return (status == 1) ? 1 : 0;
+    }
+
+    internal static unsafe void WaitForOLMRestoreLogProcesses(CDlgThreadRestoreOLMinSingleMailbox* dialog)
+    {
+        bool finished = true;
+        if (arw(*(int*)((byte*)dialog + 292), 200, true) != finished)
+        {
+            do
+            {
+                SingleOLMRestoreInImapMBMessageLoop((void*)dialog);
+            }
+            while (arw(*(int*)((byte*)dialog + 292), 200, true) != finished);
+        }
+    }
+
+    internal static unsafe ST_MULTI_PROCESS* GetFreeOLMRestoreProcess(CDlgThreadRestoreOLMinSingleMailbox* dialog)
+    {
+        ST_MULTI_PROCESS* process = ary(*(int*)((byte*)dialog + 284), 200);
+        if (process == null)
+        {
+            do
+            {
+                SingleOLMRestoreInImapMBMessageLoop((void*)dialog);
+                process = ary(*(int*)((byte*)dialog + 284), 200);
+            }
+            while (process == null);
+        }
+
+        return process;
+    }
+
+    internal static unsafe void WaitForAllOLMRestoreProcesses(CDlgThreadRestoreOLMinSingleMailbox* dialog)
+    {
+        bool finished = true;
+        if (arw(*(int*)((byte*)dialog + 284), 200, true) != finished)
+        {
+            do
+            {
+                SingleOLMRestoreInImapMBMessageLoop((void*)dialog);
+            }
+            while (arw(*(int*)((byte*)dialog + 284), 200, true) != finished);
+        }
+
+        uint logManager = (uint)(*(int*)((byte*)dialog + 208));
+        if (logManager != 0)
+        {
+            adk(logManager, false);
+        }
+
+        WaitForOLMRestoreLogProcesses(dialog);
+    }
+
+    internal static unsafe void OLMRestoreDialogOnWindowPosChanging(CDlgThreadRestoreOLMinSingleMailbox* dialog, tagWINDOWPOS* lpwndpos)
+    {
+        bbg((CWnd*)dialog);
+        if (lpwndpos != null)
+        {
+            *(int*)((byte*)lpwndpos + 24) = *(int*)((byte*)lpwndpos + 24) & -65;
+        }
+    }
+
+    [SecuritySafeCritical]
+    internal static unsafe CAsposeEmailOLMManager GetOLMManager(dj* root)
+    {
+        IntPtr pointer = new IntPtr(*(int*)root);
+        GCHandle gcHandle = (GCHandle)(pointer);
+        return (CAsposeEmailOLMManager)gcHandle.Target;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [SecurityCritical]
+    internal static unsafe dj* SetOLMManager(dj* root, CAsposeEmailOLMManager t)
+    {
+        IntPtr pointer = new IntPtr(*(int*)root);
+        GCHandle gcHandle = (GCHandle)(pointer);
+        gcHandle.Target = t;
+        return root;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [SecurityCritical]
+    internal static unsafe void FreeOLMManager(dj* root)
+    {
+        IntPtr pointer = new IntPtr(*(int*)root);
+        GCHandle gcHandle = (GCHandle)(pointer);
+        gcHandle.Free();
+        *(int*)(root) = 0;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [SecuritySafeCritical]
+    internal static unsafe dj* AllocOLMManager(dj* root)
+    {
+        IntPtr pointer = (IntPtr)GCHandle.Alloc(null);
+        *(int*)(root) = (int)pointer.ToPointer();
+        return root;
+    }
+
+    [SecuritySafeCritical]
+    internal static unsafe Aspose.Email.Mapi.MapiMessage GetMapiMessageTarget(cj* root)
+    {
+        IntPtr pointer = new IntPtr(*(int*)root);
+        GCHandle gcHandle = (GCHandle)(pointer);
+        return (Aspose.Email.Mapi.MapiMessage)gcHandle.Target;
+    }
+
+    [SecuritySafeCritical]
+    internal static unsafe Aspose.Email.Storage.Olm.OlmMessageInfo GetOlmMessageInfo(cm* root)
+    {
+        IntPtr pointer = new IntPtr(*(int*)root);
+        GCHandle gcHandle = (GCHandle)(pointer);
+        return (Aspose.Email.Storage.Olm.OlmMessageInfo)gcHandle.Target;
+    }
+
+    [SecuritySafeCritical]
+    internal static unsafe Aspose.Email.Storage.Olm.OlmMessageInfo GetOlmMessageInfoTarget(cm* root)
+    {
+        IntPtr pointer = new IntPtr(*(int*)root);
+        GCHandle gcHandle = (GCHandle)(pointer);
+        return (Aspose.Email.Storage.Olm.OlmMessageInfo)gcHandle.Target;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [SecurityCritical]
+    internal static unsafe cm* SetOlmMessageInfo(cm* root, Aspose.Email.Storage.Olm.OlmMessageInfo t)
+    {
+        IntPtr pointer = new IntPtr(*(int*)root);
+        GCHandle gcHandle = (GCHandle)(pointer);
+        gcHandle.Target = t;
+        return root;
+    }
+
+    internal static unsafe CRuntimeClass* GetPSTRestoreDialogBaseClass()
+    {
+        return bbl();
+    }
+
+    internal static unsafe uint threadPSTRestoreInImapMBSingleMailbox(void* p)
+    {
+        apb((CDlgThreadRestorePSTinSingleMailbox*)p);
+        PostMessageW(*(int*)((byte*)p + 32), 1312u, 0u, 0);
+        return 0u;
+    }
+
+    internal static unsafe void PSTRestoreDialogDoDataExchange(CDlgThreadRestorePSTinSingleMailbox* dialog, CDataExchange* pDX)
+    {
+    }
+
+    internal static unsafe AFX_MSGMAP* GetPSTRestoreDialogMessageMap(CDlgThreadRestorePSTinSingleMailbox* dialog)
+    {
+        return aoe();
+    }
+
+    internal static unsafe void PSTRestoreDialogOnOK(CDlgThreadRestorePSTinSingleMailbox* dialog)
+    {
+    }
+
+    internal static unsafe void PSTRestoreDialogOnCancel(CDlgThreadRestorePSTinSingleMailbox* dialog)
+    {
+    }
+
+    internal static unsafe void ResumePSTRestoreJob(CDlgThreadRestorePSTinSingleMailbox* dialog)
+    {
+        g_dwJobRunningStatus = 1u;
+    }
+
+    internal static unsafe int WaitWhilePSTRestoreJobPaused(CDlgThreadRestorePSTinSingleMailbox* dialog)
+    {
+        int counter = 0;
+        uint status = g_dwJobRunningStatus;
+        if (status == 3)
+        {
+            do
+            {
+                counter++;
+                if (counter == 5)
+                {
+                    counter = 0;
+                    SinglePSTRestoreInImapMBMessageLoop((void*)dialog);
+                }
+                else
+                {
+                    Sleep(10u);
+                }
+
+                status = g_dwJobRunningStatus;
+            }
+            while (status == 3);
+        }
+
+        return (status == 1) ? 1 : 0;
+    }
+
+    internal static unsafe void WaitForPSTRestoreLogProcesses(CDlgThreadRestorePSTinSingleMailbox* dialog)
+    {
+        bool finished = true;
+        if (arw(*(int*)((byte*)dialog + 292), 200, true) != finished)
+        {
+            do
+            {
+                SinglePSTRestoreInImapMBMessageLoop((void*)dialog);
+            }
+            while (arw(*(int*)((byte*)dialog + 292), 200, true) != finished);
+        }
+    }
+
+    internal static unsafe ST_MULTI_PROCESS* GetFreePSTRestoreProcess(CDlgThreadRestorePSTinSingleMailbox* dialog)
+    {
+        ST_MULTI_PROCESS* process = ary(*(int*)((byte*)dialog + 284), 200);
+        if (process == null)
+        {
+            do
+            {
+                SinglePSTRestoreInImapMBMessageLoop((void*)dialog);
+                process = ary(*(int*)((byte*)dialog + 284), 200);
+            }
+            while (process == null);
+        }
+
+        return process;
+    }
+
+    internal static unsafe void WaitForAllPSTRestoreProcesses(CDlgThreadRestorePSTinSingleMailbox* dialog)
+    {
+        bool finished = true;
+        if (arw(*(int*)((byte*)dialog + 284), 200, true) != finished)
+        {
+            do
+            {
+                SinglePSTRestoreInImapMBMessageLoop((void*)dialog);
+            }
+            while (arw(*(int*)((byte*)dialog + 284), 200, true) != finished);
+        }
+
+        uint logManager = (uint)(*(int*)((byte*)dialog + 208));
+        if (logManager != 0)
+        {
+            adk(logManager, false);
+        }
+
+        WaitForPSTRestoreLogProcesses(dialog);
+    }
+
+    internal static unsafe void PSTRestoreDialogOnWindowPosChanging(CDlgThreadRestorePSTinSingleMailbox* dialog, tagWINDOWPOS* lpwndpos)
+    {
+        bbg((CWnd*)dialog);
+        if (lpwndpos != null)
+        {
+            *(int*)((byte*)lpwndpos + 24) = *(int*)((byte*)lpwndpos + 24) & -65;
+        }
+    }
+
+    [SecuritySafeCritical]
+    internal static unsafe CAsposeEmailPSTManager GetPSTManager(dk* root)
+    {
+        IntPtr pointer = new IntPtr(*(int*)root);
+        GCHandle gcHandle = (GCHandle)(pointer);
+        return (CAsposeEmailPSTManager)gcHandle.Target;
+    }
+
+    [SecurityCritical]
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe dk* SetPSTManager(dk* root, CAsposeEmailPSTManager t)
+    {
+        IntPtr pointer = new IntPtr(*(int*)root);
+        GCHandle gcHandle = (GCHandle)(pointer);
+        gcHandle.Target = t;
+        return root;
+    }
+
+    [SecurityCritical]
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe void FreePSTManager(dk* root)
+    {
+        IntPtr pointer = new IntPtr(*(int*)root);
+        GCHandle gcHandle = (GCHandle)(pointer);
+        gcHandle.Free();
+        *(int*)(root) = 0;
+    }
+
+    [SecuritySafeCritical]
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe dk* AllocPSTManager(dk* root)
+    {
+        IntPtr pointer = (IntPtr)GCHandle.Alloc(null);
+        *(int*)(root) = (int)pointer.ToPointer();
+        return root;
+    }
+
+    [SecuritySafeCritical]
+    internal static unsafe Aspose.Email.Storage.Pst.MessageInfo GetPstMessageInfo(ck* root)
+    {
+        IntPtr pointer = new IntPtr(*(int*)root);
+        GCHandle gcHandle = (GCHandle)(pointer);
+        return (Aspose.Email.Storage.Pst.MessageInfo)gcHandle.Target;
+    }
+
+    [SecuritySafeCritical]
+    internal static unsafe Aspose.Email.Storage.Pst.MessageInfo GetPstMessageInfoTarget(ck* root)
+    {
+        IntPtr pointer = new IntPtr(*(int*)root);
+        GCHandle gcHandle = (GCHandle)(pointer);
+        return (Aspose.Email.Storage.Pst.MessageInfo)gcHandle.Target;
+    }
+
+    [SecurityCritical]
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe ck* SetPstMessageInfo(ck* root, Aspose.Email.Storage.Pst.MessageInfo t)
+    {
+        IntPtr pointer = new IntPtr(*(int*)root);
+        GCHandle gcHandle = (GCHandle)(pointer);
+        gcHandle.Target = t;
+        return root;
+    }
+
+    internal static unsafe void DestroyAllDuplicateItemData(ST_ALL_DUPLICATE_ITEM_DATA* data)
+    {
+        apy(data);
+    }
+
+    internal static unsafe void SetInsertDataInThread(CSCDuplicateItemDataManager* manager, [MarshalAs(UnmanagedType.U1)] bool bIsInsertDataInThread)
+    {
+        *(bool*)((byte*)manager + 84) = bIsInsertDataInThread;
+    }
+
+    internal static unsafe void ReleaseDuplicateItemData(CSCDuplicateItemDataManager* manager)
+    {
+        *(int*)((byte*)manager + 88) = 0;
+        apy((ST_ALL_DUPLICATE_ITEM_DATA*)((byte*)manager + 72));
+        apy((ST_ALL_DUPLICATE_ITEM_DATA*)((byte*)manager + 60));
+    }
+
+    internal static unsafe void ResetDuplicateItemData(CSCDuplicateItemDataManager* manager)
+    {
+        WaitForDuplicateItemProcesses(manager);
+        *(int*)((byte*)manager + 88) = 0;
+        ST_ALL_DUPLICATE_ITEM_DATA* data = (ST_ALL_DUPLICATE_ITEM_DATA*)((byte*)manager + 72);
+        apz(data);
+        apx(data);
+        data = (ST_ALL_DUPLICATE_ITEM_DATA*)((byte*)manager + 60);
+        apz(data);
+        apx(data);
+        uint existing = (uint)(*(int*)((byte*)manager + 16));
+        if (existing != 0)
+        {
+            CSCDuplicateItemLogThread* oldThread = (CSCDuplicateItemLogThread*)existing;
+            arm(oldThread);
+            delete((void*)oldThread, 808u);
+        }
+
+        *(int*)((byte*)manager + 16) = 0;
+        CSCDuplicateItemLogThread* allocated = (CSCDuplicateItemLogThread*)@new(808u);
+        CSCDuplicateItemLogThread* logThread = null;
+        bool constructed = false;
+        try
+        {
+            if (allocated != null)
+            {
+                logThread = arl(allocated, 50);
+            }
+
+            constructed = true;
+        }
+        finally
+        {
+            if (!constructed)
+            {
+                delete((void*)allocated, 808u);
+            }
+        }
+
+        *(int*)((byte*)manager + 16) = (int)logThread;
+    }
+
+    internal static unsafe void ClearDuplicateItemData(CSCDuplicateItemDataManager* manager)
+    {
+        *(int*)((byte*)manager + 88) = 0;
+        apz((ST_ALL_DUPLICATE_ITEM_DATA*)((byte*)manager + 72));
+        apz((ST_ALL_DUPLICATE_ITEM_DATA*)((byte*)manager + 60));
+        *(sbyte*)((byte*)manager + 85) = 0;
+        aql(manager);
+        aqs(manager);
+    }
+
+    internal static unsafe ST_DUPLICATE_ITEM_MULTI_PROCESS* GetFreeDuplicateItemProcess(CSCDuplicateItemDataManager* manager)
+    {
+        uint logThread = (uint)(*(int*)((byte*)manager + 16));
+        if (logThread == 0)
+        {
+            return null;
+        }
+
+        ST_DUPLICATE_ITEM_MULTI_PROCESS* process = arq(logThread, 200);
+        if (process == null)
+        {
+            do
+            {
+                process = arq(*(int*)((byte*)manager + 16), 200);
+            }
+            while (process == null);
+        }
+
+        return process;
+    }
+
+    internal static unsafe void WaitForDuplicateItemProcesses(CSCDuplicateItemDataManager* manager)
+    {
+        bool finished = true;
+        uint logThread = (uint)(*(int*)((byte*)manager + 16));
+        if (logThread != 0 && aro(logThread, 200, true) != finished)
+        {
+            while (aro(*(int*)((byte*)manager + 16), 200, true) != finished)
+            {
+            }
+        }
+    }
+
+    internal static unsafe void RemoveAllListNodes(cn* list)
+    {
+        cn.CNode* node = (cn.CNode*)*(int*)((byte*)list + 4);
+        if (node != null)
+        {
+            do
+            {
+                node = (cn.CNode*)*(int*)node;
+            }
+            while (node != null);
+        }
+
+        *(int*)((byte*)list + 12) = 0;
+        *(int*)((byte*)list + 16) = 0;
+        *(int*)((byte*)list + 8) = 0;
+        *(int*)((byte*)list + 4) = 0;
+        baj(*(int*)((byte*)list + 20));
+        *(int*)((byte*)list + 20) = 0;
+    }
+
+    internal static unsafe void SerializeTableDuplicateItemElements(CArchive* ar, ST_TABLE_DUPLICATE_ITEM_DATA** pElements, int nCount)
+    {
+        if (nCount != 0 && pElements == null)
+        {
+            AfxThrowInvalidArgException();
+        }
+
+        if ((*(int*)((byte*)ar + 24) & 1) == 0)
+        {
+            uint remaining = (uint)nCount;
+            ST_TABLE_DUPLICATE_ITEM_DATA** element = pElements;
+            if ((uint)nCount > 0)
+            {
+                do
+                {
+                    int chunk;
+                    if (remaining >= 536870911)
+                    {
+                        chunk = 536870911;
+                    }
+                    else
+                    {
+                        chunk = (int)remaining;
+                    }
+
+                    uint chunkCount = (uint)chunk;
+                    bam(ar, (void*)element, chunkCount * 4);
+                    remaining -= chunkCount;
+                    element = (ST_TABLE_DUPLICATE_ITEM_DATA**)((byte*)element + chunkCount * 4);
+                }
+                while (remaining > 0);
+            }
+        }
+        else
+        {
+            uint remaining = (uint)nCount;
+            ST_TABLE_DUPLICATE_ITEM_DATA** element = pElements;
+            if ((uint)nCount <= 0)
+            {
+                return;
+            }
+
+            do
+            {
+                int chunk;
+                if (remaining >= 536870911)
+                {
+                    chunk = 536870911;
+                }
+                else
+                {
+                    chunk = (int)remaining;
+                }
+
+                uint chunkCount = (uint)chunk;
+                uint byteCount = chunkCount * 4;
+                if (ban(ar, (void*)element, byteCount) != byteCount)
+                {
+                    AfxThrowArchiveException(3, 0);
+                    return;
+                }
+
+                remaining -= chunkCount;
+                element = (ST_TABLE_DUPLICATE_ITEM_DATA**)((byte*)element + chunkCount * 4);
+            }
+            while (remaining > 0);
+        }
+    }
+
+    internal unsafe static int CopyFile(char* lpExistingFileName, char* lpNewFileName, int bFailIfExists)
+    {
+        return CopyFileW(lpExistingFileName, lpNewFileName, bFailIfExists);
+    }
+}
