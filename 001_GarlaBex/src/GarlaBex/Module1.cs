@@ -710,7 +710,7 @@ internal partial class Module1
 
     internal static unsafe void MainFrameSetView(CMainFrame* frame, CDravilixExchangeMigratorView* pView)
     {
-        *(CDravilixExchangeMigratorView**)((nint)frame + 1240) = pView;
+        *(int*)((nint)frame + 1240) = (int)pView;
     }
 
     internal static unsafe void MainFrameSelectPage(CMainFrame* frame, int nPage, int nIndex)
