@@ -46,7 +46,7 @@ internal partial class Module1
     // The info box about the view, owned by the main frame, which its buttons report to.
     internal static unsafe void MainFrameOnViewInfoBox(CMainFrame* frame)
     {
-        if (s_infoBox != null && FindWnd(((CWnd*)s_infoBox)->m_hWnd) != null)
+        if (s_infoBox != null && FindWnd(((CWnd*)s_infoBox)->m_hWnd)?.Object == s_infoBox)
         {
             return;
         }
@@ -293,10 +293,11 @@ internal partial class Module1
     internal static unsafe void TopLeftBackupJobDashboardOnTimer(CDlgTopLeftBackupJobDeshboard* dashboard, uint nIDEvent)
     {
         int hWnd = *(int*)((nint)dashboard + 32);
-        if (nIDEvent != 1002u || KillTimer(hWnd, 1002u) == 0 || *(byte*)((nint)dashboard + 8976) != 0)
+        if (nIDEvent != 1002u || *(byte*)((nint)dashboard + 8976) != 0)
         {
             return;
         }
+        KillTimer(hWnd, 1002u);
         CreateDialog((void*)((nint)dashboard + 1576), hWnd, true);
         *(byte*)((nint)dashboard + 8976) = 1;
         Wnd window = FindWnd(hWnd);
