@@ -158,60 +158,50 @@ internal partial class Module1
 
     internal static unsafe void FailedItemsPathDetailDestruct(ST_FAILED_ITEMS_PATH_DETAIL* detail) => FailedItemsLogDetailDestruct((ST_FAILED_ITEMS_LOG_DETAIL*)detail);
 
-    // The folder (or source) path, the count, then each detail.
-    internal static unsafe void FolderFailedItemsLogStore(ST_FOLDER_FAILED_ITEMS_LOG* log, CArchive* ar)
+    // A folder log or a path list: the folder (or source) path, the count, then each detail.
+    private static unsafe void StoreFailedItems(void* record, CArchive* ar, delegate*<void*, CArchive*, void> storeDetail)
     {
-        ArchiveStoreString(ar, (CString*)log);
-        WriteCount(ar, (uint)*(int*)((nint)log + 4 + 12));
-        for (int node = *(int*)((nint)log + 4 + 4); node != 0; node = *(int*)node)
+        ArchiveStoreString(ar, (CString*)record);
+        WriteCount(ar, (uint)*(int*)((nint)record + 4 + 12));
+        for (int node = *(int*)((nint)record + 4 + 4); node != 0; node = *(int*)node)
         {
-            FailedItemsLogDetailStore((ST_FAILED_ITEMS_LOG_DETAIL*)*(int*)(node + 8), ar);
+            storeDetail((void*)*(int*)(node + 8), ar);
         }
     }
 
-    internal static unsafe void FolderFailedItemsLogLoad(ST_FOLDER_FAILED_ITEMS_LOG* log, CArchive* ar)
+    // The details already in the list are deleted, then the stored ones are read into new ones.
+    private static unsafe void LoadFailedItems(void* record, CArchive* ar, delegate*<void*, CArchive*, void> loadDetail, delegate*<void*, uint, void*> scalarDelete, delegate*<void*, void> removeAll)
     {
-        ArchiveLoadString(ar, (CString*)log);
-        TFailedItemsLogList* list = (TFailedItemsLogList*)((nint)log + 4);
+        ArchiveLoadString(ar, (CString*)record);
+        void* list = (void*)((nint)record + 4);
         for (int node = *(int*)((nint)list + 4); node != 0; node = *(int*)node)
         {
-            FailedItemsLogDetailScalarDelete((ST_FAILED_ITEMS_LOG_DETAIL*)*(int*)(node + 8), 1u);
+            scalarDelete((void*)*(int*)(node + 8), 1u);
         }
-        FailedItemsLogListRemoveAll(list);
+        removeAll(list);
         for (uint count = ReadCount(ar); count > 0u; count--)
         {
-            ST_FAILED_ITEMS_LOG_DETAIL* detail = (ST_FAILED_ITEMS_LOG_DETAIL*)@new(48u);
+            void* detail = @new(48u);
             ListAddTail(list, (int)detail);
-            FailedItemsLogDetailLoad(detail, ar);
+            loadDetail(detail, ar);
         }
     }
 
-    internal static unsafe void FailedItemsPathsStore(ST_FAILED_ITEMS_PATHS* paths, CArchive* ar)
-    {
-        ArchiveStoreString(ar, (CString*)paths);
-        WriteCount(ar, (uint)*(int*)((nint)paths + 4 + 12));
-        for (int node = *(int*)((nint)paths + 4 + 4); node != 0; node = *(int*)node)
-        {
-            FailedItemsPathDetailStore((ST_FAILED_ITEMS_PATH_DETAIL*)*(int*)(node + 8), ar);
-        }
-    }
+    internal static unsafe void FolderFailedItemsLogStore(ST_FOLDER_FAILED_ITEMS_LOG* log, CArchive* ar) =>
+        StoreFailedItems(log, ar, (delegate*<void*, CArchive*, void>)(delegate*<ST_FAILED_ITEMS_LOG_DETAIL*, CArchive*, void>)&FailedItemsLogDetailStore);
 
-    internal static unsafe void FailedItemsPathsLoad(ST_FAILED_ITEMS_PATHS* paths, CArchive* ar)
-    {
-        ArchiveLoadString(ar, (CString*)paths);
-        TFailedItemsPathList* list = (TFailedItemsPathList*)((nint)paths + 4);
-        for (int node = *(int*)((nint)list + 4); node != 0; node = *(int*)node)
-        {
-            FailedItemsPathDetailScalarDelete((ST_FAILED_ITEMS_PATH_DETAIL*)*(int*)(node + 8), 1u);
-        }
-        FailedItemsPathListRemoveAll(list);
-        for (uint count = ReadCount(ar); count > 0u; count--)
-        {
-            ST_FAILED_ITEMS_PATH_DETAIL* detail = (ST_FAILED_ITEMS_PATH_DETAIL*)@new(48u);
-            ListAddTail(list, (int)detail);
-            FailedItemsPathDetailLoad(detail, ar);
-        }
-    }
+    internal static unsafe void FolderFailedItemsLogLoad(ST_FOLDER_FAILED_ITEMS_LOG* log, CArchive* ar) =>
+        LoadFailedItems(log, ar, (delegate*<void*, CArchive*, void>)(delegate*<ST_FAILED_ITEMS_LOG_DETAIL*, CArchive*, void>)&FailedItemsLogDetailLoad,
+            (delegate*<void*, uint, void*>)(delegate*<ST_FAILED_ITEMS_LOG_DETAIL*, uint, void*>)&FailedItemsLogDetailScalarDelete,
+            (delegate*<void*, void>)(delegate*<TFailedItemsLogList*, void>)&FailedItemsLogListRemoveAll);
+
+    internal static unsafe void FailedItemsPathsStore(ST_FAILED_ITEMS_PATHS* paths, CArchive* ar) =>
+        StoreFailedItems(paths, ar, (delegate*<void*, CArchive*, void>)(delegate*<ST_FAILED_ITEMS_PATH_DETAIL*, CArchive*, void>)&FailedItemsPathDetailStore);
+
+    internal static unsafe void FailedItemsPathsLoad(ST_FAILED_ITEMS_PATHS* paths, CArchive* ar) =>
+        LoadFailedItems(paths, ar, (delegate*<void*, CArchive*, void>)(delegate*<ST_FAILED_ITEMS_PATH_DETAIL*, CArchive*, void>)&FailedItemsPathDetailLoad,
+            (delegate*<void*, uint, void*>)(delegate*<ST_FAILED_ITEMS_PATH_DETAIL*, uint, void*>)&FailedItemsPathDetailScalarDelete,
+            (delegate*<void*, void>)(delegate*<TFailedItemsPathList*, void>)&FailedItemsPathListRemoveAll);
 
     // =========================================================================
     // ExportGriedDataInHTMLFile
