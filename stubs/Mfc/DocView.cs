@@ -85,8 +85,6 @@ public static unsafe partial class Mfc
 
     public static void* AfxGetApp() => s_app;
 
-    public static int AfxGetMainWnd() => s_app == null || ((CWinApp*)s_app)->m_pMainWnd == 0 ? 0 : ((CWnd*)((CWinApp*)s_app)->m_pMainWnd)->m_hWnd;
-
     static CRuntimeClass* BaseClass(ref CRuntimeClass* cache, string name, uint size) => cache != null ? cache : cache = RuntimeClass(name, size, 0, 0);
 
     static CRuntimeClass* s_appClass, s_frameClass, s_viewClass, s_docClass, s_buttonClass, s_tabClass, s_paneClass;

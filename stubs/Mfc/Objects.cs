@@ -83,8 +83,7 @@ public static unsafe partial class Mfc
     // AfxSig: the handler shapes a message-map entry can call
     public const int AfxSig_vv = 1, AfxSig_lwl = 2, AfxSig_vwii = 3, AfxSig_vw = 4, AfxSig_is = 5;
 
-    public const uint WM_CREATE = 0x1, WM_DESTROY = 0x2, WM_SIZE = 0x5, WM_SETTEXT = 0xC, WM_CLOSE = 0x10, WM_QUIT = 0x12,
-        WM_COPYDATA = 0x4A, WM_INITDIALOG = 0x110, WM_COMMAND = 0x111, WM_SYSCOMMAND = 0x112, WM_TIMER = 0x113, WM_USER = 0x400;
+    public const uint WM_CREATE = 0x1, WM_DESTROY = 0x2, WM_SIZE = 0x5, WM_CLOSE = 0x10, WM_COMMAND = 0x111, WM_TIMER = 0x113, WM_USER = 0x400;
     public const uint BN_CLICKED = 0, EN_CHANGE = 0x300;
     public const int IDOK = 1, IDCANCEL = 2;
 

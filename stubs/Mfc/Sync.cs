@@ -26,7 +26,7 @@ public struct CWinThread
 
 public static unsafe partial class Mfc
 {
-    public const uint WAIT_OBJECT_0 = 0, WAIT_ABANDONED = 128, WAIT_TIMEOUT = 258, INFINITE = 0xFFFFFFFF;
+    public const uint WAIT_OBJECT_0 = 0, WAIT_TIMEOUT = 258, INFINITE = 0xFFFFFFFF;
     static readonly List<WaitHandle> s_handles = new List<WaitHandle> { null };
 
     static int NewHandle(WaitHandle h)

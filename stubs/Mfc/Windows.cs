@@ -227,8 +227,6 @@ public static unsafe partial class Mfc
         return result;
     }
 
-    public static int SendMessageW(uint hWnd, uint msg, uint wParam, int lParam) => SendMessageW((int)hWnd, msg, wParam, lParam);
-
     public static int PostMessageW(int hWnd, uint msg, uint wParam, int lParam)
     {
         if (FindWnd(hWnd) == null)
@@ -263,17 +261,6 @@ public static unsafe partial class Mfc
         if (w != null)
         {
             w.Enabled = bEnable != 0;
-        }
-        return was ? 1 : 0;
-    }
-
-    public static int ShowWindow(CWnd* wnd, int nCmdShow)
-    {
-        Wnd w = FindWnd(wnd->m_hWnd);
-        bool was = w != null && w.Visible;
-        if (w != null)
-        {
-            w.Visible = nCmdShow != 0;
         }
         return was ? 1 : 0;
     }
