@@ -222,6 +222,18 @@ public static unsafe class Desktop
             return;
         }
         Print("> " + line.Trim());
+        try
+        {
+            Act(words);
+        }
+        catch (FormatException)
+        {
+            Print("an ID or MS is a number");
+        }
+    }
+
+    static void Act(string[] words)
+    {
         Wnd c;
         switch (words[0])
         {
@@ -231,7 +243,7 @@ public static unsafe class Desktop
                     PrintTree(top, "");
                 }
                 break;
-            case "click" when (words[1] == "1" || words[1] == "2") && Find(Mfc.ActiveWindow.Handle, int.Parse(words[1])) == null:
+            case "click" when words.Length == 2 && Mfc.ActiveWindow != null && (words[1] == "1" || words[1] == "2") && Find(Mfc.ActiveWindow.Handle, int.Parse(words[1])) == null:
                 // Enter and Esc: IDOK and IDCANCEL, also where the dialog has no such button
                 Mfc.SendMessageW(Mfc.ActiveWindow.Handle, Mfc.WM_COMMAND, uint.Parse(words[1]), 0);
                 break;

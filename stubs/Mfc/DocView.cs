@@ -220,7 +220,7 @@ public static unsafe partial class Mfc
     static void CFrameWndOnSize(CWnd* frame, uint nType, int cx, int cy)
     {
         int left = 0;
-        foreach (Wnd pane in Children(frame->m_hWnd).Where(w => w.Kind != null && IsPane(w.Object)))
+        foreach (Wnd pane in Children(frame->m_hWnd).Where(w => IsPane(w.Object)))
         {
             pane.Cy = cy;
             left += pane.Cx;
