@@ -108,15 +108,9 @@ public static unsafe partial class Mfc
 
     static AFX_MSGMAP* FrameMessageMap(void* obj) => CFrameWndGetThisMessageMap();
 
-    static nint* BaseVtable(ref nint* cache, delegate*<CRuntimeClass*> thisClass, delegate*<void*, AFX_MSGMAP*> getMap, params (int, nint)[] more)
-    {
-        if (cache == null)
-        {
-            cache = Vtable(null, (VtGetRuntimeClass, (nint)thisClass), (VtGetMessageMap, (nint)getMap));
-            cache = Vtable(cache, more);
-        }
-        return cache;
-    }
+    // A base class's vtable: its class record, its message map and the given virtuals.
+    static nint* BaseVtable(ref nint* cache, CRuntimeClass* thisClass, delegate*<void*, AFX_MSGMAP*> getMap, params (int slot, nint fn)[] more) =>
+        cache != null ? cache : cache = ClassVtable(null, thisClass, more.Append((VtGetMessageMap, (nint)getMap)).ToArray());
 
     // ---- application ----
 
@@ -126,7 +120,7 @@ public static unsafe partial class Mfc
 
     public static void WinHelp(CWinApp* app, uint dwData, uint nCmd) => Desktop.Print($"help: no help file here (data {dwData}, command {nCmd})");
 
-    public static nint* CWinAppVtable() => BaseVtable(ref s_appVtable, &CWinAppGetThisClass, &EmptyMessageMap,
+    public static nint* CWinAppVtable() => BaseVtable(ref s_appVtable, CWinAppGetThisClass(), &EmptyMessageMap,
         (VtExitInstance, (nint)(delegate*<CWinApp*, int>)&CWinAppExitInstance),
         (VtWinHelp, (nint)(delegate*<CWinApp*, uint, uint, void>)&WinHelp));
 
@@ -200,7 +194,7 @@ public static unsafe partial class Mfc
 
     public static int CFrameWndPreCreateWindow(CWnd* frame, tagCREATESTRUCTW* cs) => 1;
 
-    public static nint* CFrameWndVtable() => BaseVtable(ref s_frameVtable, &CBCGPFrameWndGetThisClass, &FrameMessageMap,
+    public static nint* CFrameWndVtable() => BaseVtable(ref s_frameVtable, CBCGPFrameWndGetThisClass(), &FrameMessageMap,
         (VtPreCreateWindow, (nint)(delegate*<CWnd*, tagCREATESTRUCTW*, int>)&CFrameWndPreCreateWindow));
 
     // CFrameWnd::OnCreate: OnCreateClient makes the view of the document being opened.
@@ -246,7 +240,7 @@ public static unsafe partial class Mfc
     {
     }
 
-    public static nint* CViewVtable() => BaseVtable(ref s_viewVtable, &CViewGetThisClass, &EmptyMessageMap,
+    public static nint* CViewVtable() => BaseVtable(ref s_viewVtable, CViewGetThisClass(), &EmptyMessageMap,
         (VtPreCreateWindow, (nint)(delegate*<CView*, tagCREATESTRUCTW*, int>)&CViewPreCreateWindow),
         (VtOnInitialUpdate, (nint)(delegate*<void*, void>)&CViewNoOp));
 
@@ -256,12 +250,12 @@ public static unsafe partial class Mfc
         return 1;
     }
 
-    public static nint* CDocumentVtable() => BaseVtable(ref s_docVtable, &CDocumentGetThisClass, &EmptyMessageMap,
+    public static nint* CDocumentVtable() => BaseVtable(ref s_docVtable, CDocumentGetThisClass(), &EmptyMessageMap,
         (VtOnNewDocument, (nint)(delegate*<CDocument*, int>)&CDocumentOnNewDocument));
 
     // ---- BCGControlBar controls ----
 
-    public static nint* CBCGPButtonVtable() => BaseVtable(ref s_buttonVtable, &CBCGPButtonGetThisClass, &EmptyMessageMap);
+    public static nint* CBCGPButtonVtable() => BaseVtable(ref s_buttonVtable, CBCGPButtonGetThisClass(), &EmptyMessageMap);
 
     // CBCGPButton::SetMouseCursorHand: there is no mouse cursor here.
     public static void SetMouseCursorHand(CBCGPButton* button)
@@ -275,7 +269,7 @@ public static unsafe partial class Mfc
     // The tab strip's height from the stand-in's font: 16-pixel text and 3 pixels above and below.
     public static int GetTabsHeight(CBCGPBaseTabWnd* tab) => 16 + 2 * 3;
 
-    public static nint* CBCGPTabWndVtable() => BaseVtable(ref s_tabVtable, &CBCGPTabWndGetThisClass, &TabMessageMap,
+    public static nint* CBCGPTabWndVtable() => BaseVtable(ref s_tabVtable, CBCGPTabWndGetThisClass(), &TabMessageMap,
         (VtGetTabsHeight, (nint)(delegate*<CBCGPBaseTabWnd*, int>)&GetTabsHeight));
 
     // RecalcLayout: the tab strip takes the height the (virtual) GetTabsHeight gives.
@@ -287,7 +281,7 @@ public static unsafe partial class Mfc
 
     public static CRuntimeClass* CBCGPDockingControlBarGetThisClass() => BaseClass(ref s_paneClass, "CBCGPDockingControlBar", 2048);
 
-    public static nint* CBCGPDockingControlBarVtable() => BaseVtable(ref s_paneVtable, &CBCGPDockingControlBarGetThisClass, &EmptyMessageMap);
+    public static nint* CBCGPDockingControlBarVtable() => BaseVtable(ref s_paneVtable, CBCGPDockingControlBarGetThisClass(), &EmptyMessageMap);
 
     static bool IsPane(void* obj)
     {
