@@ -6,11 +6,21 @@ using System.Runtime.InteropServices;
 using System.Text;
 
 [StructLayout(LayoutKind.Explicit, Size = 64)]
-public struct CArchive
+public unsafe struct CArchive
 {
     public const int store = 0, load = 1;
     [FieldOffset(24)] public int m_nMode;
     [FieldOffset(28)] public int m_pFile;
+
+    public void Write(void* lpBuf, uint nMax)
+    {
+        fixed (CArchive* self = &this) Mfc.Write(self, lpBuf, nMax);
+    }
+
+    public uint Read(void* lpBuf, uint nMax)
+    {
+        fixed (CArchive* self = &this) return Mfc.Read(self, lpBuf, nMax);
+    }
 }
 
 public class CArchiveException : Exception
@@ -28,6 +38,8 @@ public class CInvalidArgException : Exception
 public static unsafe partial class Mfc
 {
     public static void AfxThrowArchiveException(int cause, char* lpszArchiveName) => throw new CArchiveException(cause, lpszArchiveName == null ? "" : new string(lpszArchiveName));
+
+    public static void AfxThrowArchiveException(int cause, int lpszArchiveName) => AfxThrowArchiveException(cause, (char*)lpszArchiveName);
 
     public static void AfxThrowInvalidArgException() => throw new CInvalidArgException();
 
@@ -101,7 +113,10 @@ public static unsafe partial class Mfc
         StoreInt(ar, text.Length / 2);
         fixed (byte* p = text)
         {
-            Write(ar, p, (uint)text.Length);
+            if (text.Length > 0)
+            {
+                Write(ar, p, (uint)text.Length);
+            }
         }
     }
 

@@ -200,7 +200,7 @@ public static unsafe class Desktop
 
     static Wnd Find(int hParent, int id)
     {
-        foreach (Wnd c in Mfc.Children(hParent))
+        foreach (Wnd c in Mfc.Children(hParent).Where(w => w.Visible))
         {
             Wnd found = c.Id == id ? c : Find(c.Handle, id);
             if (found != null)
@@ -266,19 +266,79 @@ public static unsafe class Desktop
                     Mfc.SendMessageW(Mfc.ActiveWindow.Handle, Mfc.WM_COMMAND, uint.Parse(words[1]) & 0xFFFF, 0);
                 }
                 break;
+            case "check" when words.Length == 3:
+                if ((c = Control(words[1])) != null)
+                {
+                    c.Check = int.Parse(words[2]);
+                    Notify(c, Mfc.BN_CLICKED);
+                }
+                break;
+            case "select" when words.Length == 3:
+                if ((c = Control(words[1])) != null)
+                {
+                    c.Selection = int.Parse(words[2]) < c.Items.Count ? int.Parse(words[2]) : -1;
+                    Notify(c, Mfc.CBN_SELCHANGE);
+                }
+                break;
+            case "date" when words.Length == 3:
+                if ((c = Control(words[1])) != null)
+                {
+                    c.Text = DateTime.ParseExact(words[2], "yyyy-MM-dd", null).ToString("yyyy-MM-dd");
+                }
+                break;
+            case "copydata" when words.Length >= 3:
+                CopyData(string.Join(" ", words.Skip(1)).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
+                break;
             case "close":
+                // the window's Close box: WM_SYSCOMMAND SC_CLOSE
                 if (Mfc.ActiveWindow != null)
                 {
-                    Mfc.SendMessageW(Mfc.ActiveWindow.Handle, Mfc.WM_CLOSE, 0, 0);
+                    Mfc.SendMessageW(Mfc.ActiveWindow.Handle, Mfc.WM_SYSCOMMAND, Mfc.SC_CLOSE, 0);
                 }
                 break;
             case "wait" when words.Length == 2:
                 PumpMessages(int.Parse(words[1]));
                 break;
             default:
-                Print("commands: windows, click ID, type ID TEXT, menu ID, close, wait MS");
+                Print("commands: windows, click ID, check ID 0|1, select ID N, type ID TEXT, date ID YYYY-MM-DD, menu ID, close, wait MS, copydata DWDATA SIZE [OFFSET:TYPE=VALUE]...");
                 break;
         }
+    }
+
+    // Another program's WM_COPYDATA to the main window: a zeroed block of SIZE bytes with the given
+    // fields (u32, i32 or NUL-terminated UTF-16 wstr) at their offsets.
+    static void CopyData(string[] args)
+    {
+        uint size = uint.Parse(args[1]);
+        byte* data = (byte*)Mfc.malloc(size);
+        foreach (string field in args.Skip(2))
+        {
+            string[] parts = field.Split(new[] { ':', '=' }, 3);
+            int offset = int.Parse(parts[0]);
+            if (parts.Length != 3 || offset < 0 || offset + (parts[1] == "wstr" ? 2 * parts[2].Length + 2 : 4) > size)
+            {
+                Print($"the field {field} does not fit: OFFSET:TYPE=VALUE within SIZE, TYPE u32, i32 or wstr");
+                return;
+            }
+            if (parts[1] == "wstr")
+            {
+                for (int i = 0; i < parts[2].Length; i++)
+                {
+                    ((char*)(data + offset))[i] = parts[2][i];
+                }
+            }
+            else
+            {
+                *(int*)(data + offset) = parts[1] == "u32" ? (int)uint.Parse(parts[2]) : int.Parse(parts[2]);
+            }
+        }
+        tagCOPYDATASTRUCT* cds = (tagCOPYDATASTRUCT*)Mfc.malloc((uint)sizeof(tagCOPYDATASTRUCT));
+        cds->dwData = (int)uint.Parse(args[0]);
+        cds->cbData = size;
+        cds->lpData = (int)data;
+        CWinApp* app = (CWinApp*)Mfc.AfxGetApp();
+        int result = Mfc.SendMessageW(((CWnd*)app->m_pMainWnd)->m_hWnd, Mfc.WM_COPYDATA, 0, (int)cds);
+        Print($"copydata {args[0]} answered {result}");
     }
 
     static void PrintTree(Wnd w, string indent)

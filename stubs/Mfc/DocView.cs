@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 public struct CWinApp
 {
     [FieldOffset(32)] public int m_pMainWnd;
-    [FieldOffset(172)] public uint m_dwRestartManagerSupportFlags;
+    [FieldOffset(172)] public int m_dwRestartManagerSupportFlags;
 }
 
 [StructLayout(LayoutKind.Explicit, Size = 400)]
@@ -52,9 +52,23 @@ public struct CDC
 }
 
 [StructLayout(LayoutKind.Explicit, Size = 2880)]
-public struct CBCGPButton
+public unsafe struct CBCGPButton
 {
     [FieldOffset(32)] public int m_hWnd;
+
+    public HWND__* GetSafeHwnd() => (HWND__*)m_hWnd;
+}
+
+[StructLayout(LayoutKind.Explicit, Size = 8)]
+public struct CGdiObject
+{
+    [FieldOffset(4)] public int m_hObject;
+}
+
+[StructLayout(LayoutKind.Explicit, Size = 8)]
+public struct CBitmap
+{
+    [FieldOffset(4)] public int m_hObject;
 }
 
 [StructLayout(LayoutKind.Explicit, Size = 35016)]
@@ -131,16 +145,23 @@ public static unsafe partial class Mfc
     }
 
     // AfxWinMain: InitInstance through the vtable, the message loop, then ExitInstance.
+    // (An InitInstance that returns FALSE, as a dialog-based application's does, skips the loop.)
     public static int AfxWinMain(void* app)
     {
-        int exitCode = -1;
         if (((delegate*<void*, int>)Virtual(app, VtInitInstance))(app) != 0)
         {
             Desktop.RunLoop(() => false);
-            exitCode = 0;
         }
-        int exitInstance = ((delegate*<void*, int>)Virtual(app, VtExitInstance))(app);
-        return exitCode == 0 ? exitInstance : exitCode;
+        return ((delegate*<void*, int>)Virtual(app, VtExitInstance))(app);
+    }
+
+    // ~CWinApp: the application object is gone.
+    public static void CWinAppDestruct(void* app)
+    {
+        if (s_app == app)
+        {
+            s_app = null;
+        }
     }
 
     public static CSingleDocTemplate* NewSingleDocTemplate(uint nIDResource, CRuntimeClass* pDocClass, CRuntimeClass* pFrameClass, CRuntimeClass* pViewClass)
@@ -256,6 +277,53 @@ public static unsafe partial class Mfc
     // ---- BCGControlBar controls ----
 
     public static nint* CBCGPButtonVtable() => BaseVtable(ref s_buttonVtable, CBCGPButtonGetThisClass(), &EmptyMessageMap);
+
+    // ---- drawing: there is no screen, so colours, brushes and bitmaps are kept as handles and not drawn ----
+
+    static int s_lastGdiHandle;
+
+    public static int CreateSolidBrush(uint color) => System.Threading.Interlocked.Increment(ref s_lastGdiHandle);
+
+    public static int DeleteObject(uint hObject) => hObject != 0 ? 1 : 0;
+
+    public static int SetBkMode(CDC* pDC, int nBkMode) => 0;
+
+    // No resources are built into the programs here: a bitmap resource is never found.
+    public static int AfxFindResourceHandle(ushort lpszName, int lpszType) => 0;
+
+    public static int LoadBitmapW(int hInstance, ushort lpBitmapName) => 0;
+
+    public static int Attach(CGdiObject* obj, void* hObject)
+    {
+        obj->m_hObject = (int)hObject;
+        return hObject != null ? 1 : 0;
+    }
+
+    public static void SetFaceColor(CBCGPButton* button, uint crFace, int bRedraw, int bIsPressed)
+    {
+    }
+
+    public static void SetTextColor(CBCGPButton* button, uint clrText)
+    {
+    }
+
+    public static void SetTextHotColor(CBCGPButton* button, uint clrTextHot)
+    {
+    }
+
+    public static void SetBackgroundColor(CBCGPDialog* dialog, uint color, int bRepaint)
+    {
+    }
+
+    public static HBRUSH__* OnCtlColor(void* wnd, CDC* pDC, CWnd* pWnd, uint nCtlColor) => null;
+
+    public static CObject* AfxDynamicDownCast(CRuntimeClass* pClass, CObject* pObject)
+    {
+        CRuntimeClass* c = pObject == null ? null : GetRuntimeClass(pObject);
+        return c != null && CRuntimeClass.IsDerivedFrom(c, pClass) ? pObject : null;
+    }
+
+    public static int GetDlgCtrlID(CWnd* wnd) => FindWnd(wnd->m_hWnd)?.Id ?? 0;
 
     // CBCGPButton::SetMouseCursorHand: there is no mouse cursor here.
     public static void SetMouseCursorHand(CBCGPButton* button)

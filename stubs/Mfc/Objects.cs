@@ -59,17 +59,60 @@ public unsafe struct CString
 
     public static string Get(CString* s) => s->m_pszData == 0 ? "" : new string((char*)s->m_pszData);
 
-    public static void Set(CString* s, string value)
+    // The parts copy CString slots as plain values, so one text may have several holders: the
+    // stand-in never frees a text, and a copy stays valid whatever its source does next.
+    public static void Set(CString* s, string value) => s->m_pszData = string.IsNullOrEmpty(value) ? 0 : (int)Mfc.AllocText(value);
+
+    public static void Release(CString* s) => s->m_pszData = 0;
+
+    static char s_empty;
+
+    public char* GetString()
     {
-        Release(s);
-        s->m_pszData = string.IsNullOrEmpty(value) ? 0 : (int)Mfc.AllocText(value);
+        fixed (char* empty = &s_empty)
+        {
+            return m_pszData == 0 ? empty : (char*)m_pszData;
+        }
     }
 
-    public static void Release(CString* s)
+    public int Compare(char* psz) => string.CompareOrdinal(m_pszData == 0 ? "" : new string((char*)m_pszData), new string(psz));
+}
+
+// A pointer member of a 32-bit object: a 4-byte slot that converts to and from the pointer.
+[StructLayout(LayoutKind.Sequential)]
+public unsafe struct Ptr32<T> where T : unmanaged
+{
+    public int value;
+
+    public static implicit operator T*(Ptr32<T> p) => (T*)p.value;
+
+    public static implicit operator Ptr32<T>(void* p) => new Ptr32<T> { value = (int)p };
+}
+
+// MFC CList (of 4-byte elements): head, tail, count, free list and CPlex block chain at +4..+20.
+[StructLayout(LayoutKind.Sequential)]
+public struct CList
+{
+    public int vptr;
+    public Ptr32<CNode> m_pNodeHead, m_pNodeTail;
+    public int m_nCount;
+    public Ptr32<CNode> m_pNodeFree;
+    public Ptr32<CPlex> m_pBlocks;
+    public int m_nBlockSize;
+
+    [StructLayout(LayoutKind.Sequential)]
+    public struct CNode
     {
-        Mfc.free((void*)s->m_pszData);
-        s->m_pszData = 0;
+        public Ptr32<CNode> pNext, pPrev;
+        public int data;
     }
+}
+
+public unsafe struct CPlex
+{
+    public int pNext;
+
+    public static void FreeDataChain(CPlex* p) => Mfc.FreeDataChain((int)p);
 }
 
 public static unsafe partial class Mfc
@@ -78,13 +121,14 @@ public static unsafe partial class Mfc
     public const int VtGetRuntimeClass = 0, VtDestructor = 1, VtSerialize = 2, VtGetMessageMap = 3, VtDoDataExchange = 4,
         VtOnInitDialog = 5, VtOnOK = 6, VtOnCancel = 7, VtPreCreateWindow = 8, VtOnDraw = 9, VtInitInstance = 10,
         VtExitInstance = 11, VtOnSetActive = 12, VtOnKillActive = 13, VtOnNewDocument = 14, VtOnInitialUpdate = 15,
-        VtWinHelp = 16, VtGetTabsHeight = 17, VtClassRecord = 23, VtSlots = 24;
+        VtWinHelp = 16, VtGetTabsHeight = 17, VtOnWizardFinish = 18, VtClassRecord = 23, VtSlots = 24;
 
     // AfxSig: the handler shapes a message-map entry can call
-    public const int AfxSig_vv = 1, AfxSig_lwl = 2, AfxSig_vwii = 3, AfxSig_vw = 4, AfxSig_is = 5;
+    public const int AfxSig_vv = 1, AfxSig_lwl = 2, AfxSig_vwii = 3, AfxSig_vw = 4, AfxSig_is = 5, AfxSig_vwl = 6, AfxSig_iWC = 7, AfxSig_hv = 8, AfxSig_vPOS = 9, AfxSig_hDWw = 10;
 
-    public const uint WM_CREATE = 0x1, WM_DESTROY = 0x2, WM_SIZE = 0x5, WM_CLOSE = 0x10, WM_COMMAND = 0x111, WM_TIMER = 0x113, WM_USER = 0x400;
-    public const uint BN_CLICKED = 0, EN_CHANGE = 0x300;
+    public const uint WM_CREATE = 0x1, WM_DESTROY = 0x2, WM_SIZE = 0x5, WM_CLOSE = 0x10, WM_QUERYDRAGICON = 0x37, WM_WINDOWPOSCHANGING = 0x46,
+        WM_COPYDATA = 0x4A, WM_COMMAND = 0x111, WM_SYSCOMMAND = 0x112, WM_TIMER = 0x113, WM_CTLCOLOR = 0x19, WM_USER = 0x400;
+    public const uint BN_CLICKED = 0, CBN_SELCHANGE = 1, EN_CHANGE = 0x300, SC_CLOSE = 0xF060;
     public const int IDOK = 1, IDCANCEL = 2;
 
     // A vtable built from its base's, with the given (slot, function) overrides.
@@ -167,6 +211,16 @@ public static unsafe partial class Mfc
 
     public static AFX_MSGMAP_ENTRY ON_WM_CLOSE<T>(delegate*<T*, void> fn) where T : unmanaged => Entry(WM_CLOSE, 0, 0, AfxSig_vv, (nint)fn);
 
+    public static AFX_MSGMAP_ENTRY ON_WM_SYSCOMMAND<T>(delegate*<T*, uint, int, void> fn) where T : unmanaged => Entry(WM_SYSCOMMAND, 0, 0, AfxSig_vwl, (nint)fn);
+
+    public static AFX_MSGMAP_ENTRY ON_WM_COPYDATA<T>(delegate*<T*, CWnd*, tagCOPYDATASTRUCT*, int> fn) where T : unmanaged => Entry(WM_COPYDATA, 0, 0, AfxSig_iWC, (nint)fn);
+
+    public static AFX_MSGMAP_ENTRY ON_WM_QUERYDRAGICON<T>(delegate*<T*, HICON__*> fn) where T : unmanaged => Entry(WM_QUERYDRAGICON, 0, 0, AfxSig_hv, (nint)fn);
+
+    public static AFX_MSGMAP_ENTRY ON_WM_WINDOWPOSCHANGING<T>(delegate*<T*, tagWINDOWPOS*, void> fn) where T : unmanaged => Entry(WM_WINDOWPOSCHANGING, 0, 0, AfxSig_vPOS, (nint)fn);
+
+    public static AFX_MSGMAP_ENTRY ON_WM_CTLCOLOR<T>(delegate*<T*, CDC*, CWnd*, uint, HBRUSH__*> fn) where T : unmanaged => Entry(WM_CTLCOLOR, 0, 0, AfxSig_hDWw, (nint)fn);
+
     // Finds the handler for a message in the object's map chain and calls it; false when none.
     internal static bool DispatchToMap(void* obj, uint message, uint wParam, int lParam, out int result)
     {
@@ -193,10 +247,26 @@ public static unsafe partial class Mfc
                     case AfxSig_vwii: ((delegate*<void*, uint, int, int, void>)e->pfn)(obj, wParam, (short)(lParam & 0xFFFF), (short)(lParam >> 16)); break;
                     case AfxSig_vw: ((delegate*<void*, uint, void>)e->pfn)(obj, wParam); break;
                     case AfxSig_is: result = ((delegate*<void*, tagCREATESTRUCTW*, int>)e->pfn)(obj, (tagCREATESTRUCTW*)lParam); break;
+                    case AfxSig_vwl: ((delegate*<void*, uint, int, void>)e->pfn)(obj, wParam, lParam); break;
+                    case AfxSig_iWC: result = ((delegate*<void*, CWnd*, tagCOPYDATASTRUCT*, int>)e->pfn)(obj, FromHandle((int)wParam), (tagCOPYDATASTRUCT*)lParam); break;
+                    case AfxSig_hv: result = (int)((delegate*<void*, HICON__*>)e->pfn)(obj); break;
+                    case AfxSig_vPOS: ((delegate*<void*, tagWINDOWPOS*, void>)e->pfn)(obj, (tagWINDOWPOS*)lParam); break;
+                    case AfxSig_hDWw: result = (int)((delegate*<void*, CDC*, CWnd*, uint, HBRUSH__*>)e->pfn)(obj, null, FromHandle((int)wParam), (uint)lParam); break;
                 }
                 return true;
             }
         }
         return false;
+    }
+}
+
+namespace ATL
+{
+    // COleDateTime: days since 1899-12-30 (OLE automation date) and a status (0 valid).
+    [StructLayout(LayoutKind.Explicit, Size = 16)]
+    public struct COleDateTime
+    {
+        [FieldOffset(0)] public double m_dt;
+        [FieldOffset(8)] public int m_status;
     }
 }

@@ -10,9 +10,79 @@ using System.Runtime.InteropServices;
 using System.Threading;
 
 [StructLayout(LayoutKind.Explicit, Size = 84)]
-public struct CWnd
+public unsafe struct CWnd
 {
     [FieldOffset(32)] public int m_hWnd;
+
+    public int EnableWindow(int bEnable) => Mfc.EnableWindow(m_hWnd, bEnable);
+
+    public int ShowWindow(int nCmdShow) => Mfc.ShowWindow(m_hWnd, nCmdShow);
+}
+
+// Win32 handles: a pointer to one of these holds the small integer handle.
+public struct HWND__ { }
+public struct HICON__ { }
+public struct HBRUSH__ { }
+public struct HMENU__ { }
+public struct __POSITION { }
+
+[StructLayout(LayoutKind.Explicit, Size = 8)]
+public struct CMenu
+{
+    [FieldOffset(4)] public int m_hMenu;
+}
+
+[StructLayout(LayoutKind.Explicit, Size = 12)]
+public struct tagCOPYDATASTRUCT
+{
+    [FieldOffset(0)] public int dwData;
+    [FieldOffset(4)] public uint cbData;
+    [FieldOffset(8)] public int lpData;
+}
+
+[StructLayout(LayoutKind.Explicit, Size = 28)]
+public struct tagWINDOWPOS
+{
+    [FieldOffset(0)] public int hwnd;
+    [FieldOffset(24)] public int flags;
+}
+
+// The controls the parts keep as members: the window handle at +32, as in CWnd.
+[StructLayout(LayoutKind.Explicit, Size = 2680)]
+public unsafe struct CBCGPComboBox
+{
+    [FieldOffset(32)] public int m_hWnd;
+
+    public HWND__* GetSafeHwnd() => (HWND__*)m_hWnd;
+}
+
+[StructLayout(LayoutKind.Explicit, Size = 472)]
+public unsafe struct CBCGPEdit
+{
+    [FieldOffset(32)] public int m_hWnd;
+
+    public HWND__* GetSafeHwnd() => (HWND__*)m_hWnd;
+}
+
+[StructLayout(LayoutKind.Explicit, Size = 84)]
+public unsafe struct CListCtrl
+{
+    [FieldOffset(32)] public int m_hWnd;
+
+    public HWND__* GetSafeHwnd() => (HWND__*)m_hWnd;
+
+    public int EnableWindow(int bEnable) => Mfc.EnableWindow(m_hWnd, bEnable);
+}
+
+// BCG grid: its rows are the window's items.
+[StructLayout(LayoutKind.Explicit, Size = 7320)]
+public unsafe struct CBCGPGridCtrl
+{
+    [FieldOffset(32)] public int m_hWnd;
+
+    public int GetRowCount(int bIncludeHidden) => Mfc.ListGetItemCount(m_hWnd);
+
+    public int EnableWindow(int bEnable) => Mfc.EnableWindow(m_hWnd, bEnable);
 }
 
 [StructLayout(LayoutKind.Explicit, Size = 4160)]
@@ -24,9 +94,11 @@ public struct CDialog
 }
 
 [StructLayout(LayoutKind.Explicit, Size = 4160)]
-public struct CBCGPDialog
+public unsafe struct CBCGPDialog
 {
     [FieldOffset(32)] public int m_hWnd;
+
+    public static CRuntimeClass* GetThisClass() => Mfc.CDialogGetThisClass();
 }
 
 [StructLayout(LayoutKind.Sequential)]
@@ -62,7 +134,7 @@ public unsafe sealed class Wnd
     public int Handle, Id, Parent, Owner;
     public void* Object;
     public string Kind, Text = "";
-    public bool Enabled = true, Visible = true, Child, Modal, Ended;
+    public bool Enabled = true, Visible = true, Child, Modal, Ended, CloseDisabled;
     public int Check, Selection = -1, Result, X, Y, Cx, Cy;
     public List<string> Items = new List<string>();
 }
@@ -210,9 +282,13 @@ public static unsafe partial class Mfc
             return 0;
         }
         int result = 0;
-        if (w.Object != null && DispatchToMap(w.Object, msg, wParam, lParam, out result))
+        if (ControlMessage(w, msg, wParam, lParam, ref result) || (w.Object != null && DispatchToMap(w.Object, msg, wParam, lParam, out result)))
         {
             return result;
+        }
+        if (msg == WM_SYSCOMMAND)
+        {
+            DefSysCommand(hWnd, wParam);
         }
         if (msg == WM_COMMAND && lParam == 0 && w.Object != null)
         {
@@ -239,6 +315,142 @@ public static unsafe partial class Mfc
 
     public static int PostMessageW(uint hWnd, uint msg, uint wParam, int lParam) => PostMessageW((int)hWnd, msg, wParam, lParam);
 
+    public static int SendMessageW(HWND__* hWnd, uint msg, uint wParam, int lParam) => SendMessageW((int)hWnd, msg, wParam, lParam);
+
+    public static int PostMessageW(HWND__* hWnd, uint msg, uint wParam, int lParam) => PostMessageW((int)hWnd, msg, wParam, lParam);
+
+    public const uint BM_GETCHECK = 0xF0, BM_SETCHECK = 0xF1, CB_ADDSTRING = 0x143, CB_GETCURSEL = 0x147, CB_SETCURSEL = 0x14E,
+        LVM_GETITEMCOUNT = 0x1004, LVM_DELETEITEM = 0x1008, LVM_GETNEXTITEM = 0x100C, PSM_SETWIZBUTTONS = 0x470;
+
+    // What the common controls (buttons, combo boxes, list views, the property sheet) answer themselves.
+    static bool ControlMessage(Wnd w, uint msg, uint wParam, int lParam, ref int result)
+    {
+        switch (msg)
+        {
+            case BM_GETCHECK: result = w.Check; return true;
+            case BM_SETCHECK: w.Check = (int)wParam; return true;
+            case CB_ADDSTRING: w.Items.Add(new string((char*)lParam)); result = w.Items.Count - 1; return true;
+            case CB_GETCURSEL: result = w.Selection; return true;
+            case CB_SETCURSEL: w.Selection = wParam < (uint)w.Items.Count ? (int)wParam : -1; result = w.Selection; return true;
+            case LVM_GETITEMCOUNT: result = w.Items.Count; return true;
+            case LVM_DELETEITEM:
+                result = wParam < (uint)w.Items.Count ? 1 : 0;
+                if (result == 1)
+                {
+                    w.Items.RemoveAt((int)wParam);
+                    w.Selection = -1;
+                }
+                return true;
+            case LVM_GETNEXTITEM:
+                // the next item after wParam (-1: from the start); with LVNI_SELECTED (2) the selected one
+                int next = (int)wParam + 1;
+                result = (lParam & 2) == 0 ? (next < w.Items.Count ? next : -1) : (w.Selection >= next ? w.Selection : -1);
+                return true;
+            case PSM_SETWIZBUTTONS:
+                // PSWIZB_BACK 1, PSWIZB_NEXT 2, PSWIZB_FINISH 4
+                foreach (Wnd c in Children(w.Handle).Where(c => c.Id >= ID_WIZBACK && c.Id <= ID_WIZFINISH))
+                {
+                    c.Enabled = (lParam & (1 << (c.Id - ID_WIZBACK))) != 0;
+                }
+                return true;
+        }
+        return false;
+    }
+
+    // DefWindowProc for WM_SYSCOMMAND: SC_CLOSE closes the window unless its system menu disables Close.
+    public static void DefSysCommand(int hWnd, uint nID)
+    {
+        Wnd w = FindWnd(hWnd);
+        if ((nID & 0xFFF0) == SC_CLOSE && w != null && !w.CloseDisabled)
+        {
+            SendMessageW(hWnd, WM_CLOSE, 0, 0);
+        }
+    }
+
+    // CWnd::Default: DefWindowProc of the current message; for the messages the parts pass on it does nothing here.
+    public static int Default(void* wnd) => 0;
+
+    public static HWND__* GetParent(HWND__* hWnd)
+    {
+        Wnd w = FindWnd((int)hWnd);
+        return w == null ? null : (HWND__*)(w.Child ? w.Parent : w.Owner);
+    }
+
+    // CWnd::FromHandle: the window's object; a window the code made no object for gets a plain CWnd.
+    public static CWnd* FromHandle(int hWnd)
+    {
+        Wnd w = FindWnd(hWnd);
+        if (w == null)
+        {
+            return null;
+        }
+        if (w.Object == null)
+        {
+            w.Object = malloc((uint)sizeof(CWnd));
+            ((CWnd*)w.Object)->m_hWnd = hWnd;
+        }
+        return (CWnd*)w.Object;
+    }
+
+    public static CWnd* GetDlgItem(CWnd* wnd, int nID) => FromHandle(GetControl(wnd->m_hWnd, nID).Handle);
+
+    // The system menu's handle is its window's handle.
+    public static HMENU__* GetSystemMenu(HWND__* hWnd, int bRevert) => (HMENU__*)hWnd;
+
+    public static CMenu* FromHandle(HMENU__* hMenu)
+    {
+        CMenu* menu = (CMenu*)malloc((uint)sizeof(CMenu));
+        menu->m_hMenu = (int)hMenu;
+        return menu;
+    }
+
+    // MF_GRAYED 1, MF_DISABLED 2: only the system menu's Close is kept.
+    public static int EnableMenuItem(HMENU__* hMenu, uint uIDEnableItem, uint uEnable)
+    {
+        Wnd w = FindWnd((int)hMenu);
+        if (w == null || uIDEnableItem != SC_CLOSE)
+        {
+            return -1;
+        }
+        int previous = w.CloseDisabled ? 2 : 0;
+        w.CloseDisabled = (uEnable & 3u) != 0;
+        return previous;
+    }
+
+    // ShowWindow: showing asks the window first (WM_WINDOWPOSCHANGING with SWP_SHOWWINDOW), which may keep it hidden.
+    public static int ShowWindow(int hWnd, int nCmdShow)
+    {
+        Wnd w = FindWnd(hWnd);
+        if (w == null)
+        {
+            return 0;
+        }
+        bool was = w.Visible;
+        if (nCmdShow == 0)
+        {
+            w.Visible = false;
+            return was ? 1 : 0;
+        }
+        tagWINDOWPOS* pos = (tagWINDOWPOS*)malloc((uint)sizeof(tagWINDOWPOS));
+        pos->hwnd = hWnd;
+        pos->flags = 0x40;
+        SendMessageW(hWnd, WM_WINDOWPOSCHANGING, 0, (int)pos);
+        w.Visible = (pos->flags & 0x40) != 0;
+        free(pos);
+        return was ? 1 : 0;
+    }
+
+    public static int EnableWindow(int hWnd, int bEnable)
+    {
+        Wnd w = FindWnd(hWnd);
+        bool was = w != null && !w.Enabled;
+        if (w != null)
+        {
+            w.Enabled = bEnable != 0;
+        }
+        return was ? 1 : 0;
+    }
+
     public static int PeekMessageW(tagMSG* lpMsg, int hWnd, uint wMsgFilterMin, uint wMsgFilterMax, uint wRemoveMsg)
     {
         bool got = Desktop.PeekMessage(out tagMSG msg);
@@ -254,16 +466,7 @@ public static unsafe partial class Mfc
 
     public static int MAKELPARAM(int lo, int hi) => (lo & 0xFFFF) | (hi << 16);
 
-    public static int EnableWindow(CWnd* wnd, int bEnable)
-    {
-        Wnd w = FindWnd(wnd->m_hWnd);
-        bool was = w != null && !w.Enabled;
-        if (w != null)
-        {
-            w.Enabled = bEnable != 0;
-        }
-        return was ? 1 : 0;
-    }
+    public static int EnableWindow(CWnd* wnd, int bEnable) => EnableWindow(wnd->m_hWnd, bEnable);
 
     // CWnd::MoveWindow: sets the rectangle and sends WM_SIZE with the new client size.
     public static void MoveWindow(CWnd* wnd, int x, int y, int nWidth, int nHeight, int bRepaint)
@@ -344,6 +547,7 @@ public static unsafe partial class Mfc
         {
             ((delegate*<void*, int>)init)(dlg);
         }
+        ShowWindow(h, 5);
         return h;
     }
 
@@ -416,11 +620,52 @@ public static unsafe partial class Mfc
 
     static int DialogWindow(CDataExchange* pDX) => ((CWnd*)pDX->m_pDlgWnd)->m_hWnd;
 
-    public static void DDX_Control(CDataExchange* pDX, int nIDC, CWnd* rControl)
+    public static void DDX_Control<T>(CDataExchange* pDX, int nIDC, T* rControl) where T : unmanaged
     {
-        if (rControl->m_hWnd == 0)
+        if (((CWnd*)rControl)->m_hWnd == 0)
         {
             GetControl(DialogWindow(pDX), nIDC, rControl);
+        }
+    }
+
+    public static void DDX_Check(CDataExchange* pDX, int nIDC, int* value)
+    {
+        Wnd c = GetControl(DialogWindow(pDX), nIDC, null, "button");
+        if (pDX->m_bSaveAndValidate != 0)
+        {
+            *value = c.Check;
+        }
+        else
+        {
+            c.Check = *value;
+        }
+    }
+
+    public static void DDX_Text(CDataExchange* pDX, int nIDC, int* value)
+    {
+        Wnd c = GetControl(DialogWindow(pDX), nIDC, null, "edit");
+        if (pDX->m_bSaveAndValidate != 0)
+        {
+            int.TryParse(c.Text, out *value);
+        }
+        else
+        {
+            c.Text = (*value).ToString();
+        }
+    }
+
+    // A date-time picker shows its date as YYYY-MM-DD.
+    public static void DDX_DateTimeCtrl(CDataExchange* pDX, int nIDC, ATL.COleDateTime* value)
+    {
+        Wnd c = GetControl(DialogWindow(pDX), nIDC, null, "CDateTimeCtrl");
+        if (pDX->m_bSaveAndValidate != 0)
+        {
+            value->m_status = DateTime.TryParseExact(c.Text, "yyyy-MM-dd", null, System.Globalization.DateTimeStyles.None, out DateTime date) ? 0 : 1;
+            value->m_dt = value->m_status == 0 ? date.ToOADate() : 0;
+        }
+        else
+        {
+            c.Text = value->m_status == 0 ? DateTime.FromOADate(value->m_dt).ToString("yyyy-MM-dd") : "";
         }
     }
 
@@ -451,4 +696,8 @@ public static unsafe partial class Mfc
     public static string[] ListGetRow(int hList, int nItem) => FindWnd(hList).Items[nItem].Split('\t');
 
     public static void AfxMessageBox(string text) => Desktop.Print("message box: " + text);
+}
+
+public struct CBCGPGridItem
+{
 }

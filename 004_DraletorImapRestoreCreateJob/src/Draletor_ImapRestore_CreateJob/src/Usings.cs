@@ -1,0 +1,2 @@
+global using static Mfc;
+global using COleDateTime = ATL.COleDateTime;
