@@ -80,10 +80,11 @@ internal partial class Module1
         delete(sheet, (uint)sizeof(CDravilixImapSRSheet));
     }
 
-    // CDravilixSimplePropertySheet::OnInitDialog: the left picture pane beside the pages
+    // CDravilixSimplePropertySheet::OnInitDialog: the buttons' colours, the left picture pane beside the pages
     internal static unsafe int SimplePropertySheetOnInitDialog(CDravilixSimplePropertySheet* sheet)
     {
         CPropertySheetOnInitDialog(sheet);
+        bjl(sheet);
         CreateDialog((void*)((nint)sheet + 35600), *(int*)((nint)sheet + 32), true);
         PostMessageW(*(int*)((nint)sheet + 32), WM_SHOW_LEFT_WINDOW, 0u, 0);
         return 1;
