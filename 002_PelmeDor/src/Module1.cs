@@ -4,7 +4,7 @@ using System.Runtime.InteropServices.ComTypes;
 
 internal static partial class Module1
 {
-	internal static bool SaveEditJobFilter(CDlgEditJobFilter d, ST_IMAP_MIGRATION_JOB objST_IMAP_MIGRATION_JOB)
+	internal static bool SaveEditJobFilter(ref CDlgEditJobFilter d, ref ST_IMAP_MIGRATION_JOB objST_IMAP_MIGRATION_JOB)
 	{
 		var m_objMailFilter = objST_IMAP_MIGRATION_JOB.m_objMailFilter;
 		bad(m_objMailFilter);
@@ -30,7 +30,7 @@ internal static partial class Module1
 	{
 	}
 
-	internal static void ToggleEditJobFilterEmailAddress(CDlgEditJobFilter d)
+	internal static void ToggleEditJobFilterEmailAddress(ref CDlgEditJobFilter d)
 	{
 		d.bEmailAddress = d.bEmailAddress == 0 ? 1 : 0;
 		int bStatus = 0;
@@ -38,7 +38,7 @@ internal static partial class Module1
 		EnableEditJobFilterEmailControls(d, bStatus);
 	}
 
-	internal static void EnableEditJobFilterDateControls(CDlgEditJobFilter d, int bStatus)
+	internal static void EnableEditJobFilterDateControls(in CDlgEditJobFilter d, int bStatus)
 	{
 		cbi(cbj(d, 1056), bStatus);
 		cbi(cbj(d, 1057), bStatus);
@@ -47,7 +47,7 @@ internal static partial class Module1
 		cbi(cbj(d, 1070), bStatus);
 	}
 
-	internal static void EnableEditJobFilterEmailControls(CDlgEditJobFilter d, int bStatus)
+	internal static void EnableEditJobFilterEmailControls(in CDlgEditJobFilter d, int bStatus)
 	{
 		cbi(cbj(d, 1063), bStatus);
 		cbi(cbj(d, 1064), bStatus);
@@ -57,7 +57,7 @@ internal static partial class Module1
 		cbi(d.m_cListFrom, bStatus);
 	}
 
-	internal static void SelectEditJobFilterEmailInclude(CDlgEditJobFilter d, ref bool m_bMultiDateInclude)
+	internal static void SelectEditJobFilterEmailInclude(in CDlgEditJobFilter d, ref bool m_bMultiDateInclude)
 	{
 		if (m_bMultiDateInclude)
 		{
@@ -69,7 +69,7 @@ internal static partial class Module1
 		}
 	}
 
-	internal static void ToggleEditJobFilterDateBased(CDlgEditJobFilter d)
+	internal static void ToggleEditJobFilterDateBased(ref CDlgEditJobFilter d)
 	{
 		d.bDateBased = d.bDateBased == 0 ? 1 : 0;
 		int bStatus = 0;
@@ -77,7 +77,7 @@ internal static partial class Module1
 		EnableEditJobFilterDateControls(d, bStatus);
 	}
 
-	internal static void SelectEditJobFilterDateInclude(CDlgEditJobFilter d, ref bool m_bFolderNameInclude)
+	internal static void SelectEditJobFilterDateInclude(in CDlgEditJobFilter d, ref bool m_bFolderNameInclude)
 	{
 		if (m_bFolderNameInclude)
 		{
@@ -133,7 +133,7 @@ internal static partial class Module1
 		}
 	}
 
-	internal static void RemoveAllNodes(dq d)
+	internal static void RemoveAllNodes(ref dq d)
 	{
 		dq.CNode pNode = d.m_pNodeHead;
 		while (pNode != null)
@@ -148,7 +148,7 @@ internal static partial class Module1
 		d.m_pBlocks = null;
 	}
 
-	internal static ST_FILTER_DATE_RANGE DeleteFilterDateRange(ST_FILTER_DATE_RANGE d, uint nFlags)
+	internal static ST_FILTER_DATE_RANGE DeleteFilterDateRange(ref ST_FILTER_DATE_RANGE d, uint nFlags)
 	{
 		if ((nFlags & 1u) != 0u)
 		{
@@ -157,7 +157,7 @@ internal static partial class Module1
 		return d;
 	}
 
-	internal static void RemoveAllNodes(dp d)
+	internal static void RemoveAllNodes(ref dp d)
 	{
 		dp.CNode pNode = d.m_pNodeHead;
 		while (pNode != null)
@@ -214,11 +214,11 @@ internal static partial class Module1
 		return bva();
 	}
 
-	internal static void EditJobSchedulerDataExchange(CDlgEditJobScheduler d, CDataExchange pDX)
+	internal static void EditJobSchedulerDataExchange(ref CDlgEditJobScheduler d, in CDataExchange pDX)
 	{
 	}
 
-	internal static AFX_MSGMAP GetEditJobSchedulerMessageMap(CDlgEditJobScheduler d)
+	internal static unsafe AFX_MSGMAP* GetEditJobSchedulerMessageMap(ref CDlgEditJobScheduler d)
 	{
 		return ban();
 	}
@@ -231,7 +231,7 @@ internal static partial class Module1
 	{
 	}
 
-	internal static void UpdateEditJobSchedulerOption(CDlgEditJobScheduler d)
+	internal static void UpdateEditJobSchedulerOption(in CDlgEditJobScheduler d)
 	{
 		CWnd pWnd = cbj(d, 1111);
 		if (d.m_nOptionFilebased == 0)
@@ -244,13 +244,13 @@ internal static partial class Module1
 		}
 	}
 
-	internal static void OnEditJobSchedulerOptionOff(CDlgEditJobScheduler d)
+	internal static void OnEditJobSchedulerOptionOff(ref CDlgEditJobScheduler d)
 	{
 		d.m_nOptionFilebased = 0;
 		UpdateEditJobSchedulerOption(d);
 	}
 
-	internal static void OnEditJobSchedulerOptionOn(CDlgEditJobScheduler d)
+	internal static void OnEditJobSchedulerOptionOn(ref CDlgEditJobScheduler d)
 	{
 		d.m_nOptionFilebased = 1;
 		UpdateEditJobSchedulerOption(d);
@@ -267,13 +267,13 @@ internal static partial class Module1
 		return bva();
 	}
 
-	internal static void JobAddBackupDirectoryDataExchange(CDlgJobAddBackupDirectory d, CDataExchange pDX)
+	internal static void JobAddBackupDirectoryDataExchange(ref CDlgJobAddBackupDirectory d, in CDataExchange pDX)
 	{
 		DDX_Control(pDX, 1083, d.m_editBackupDirectory);
 		DDX_Radio(pDX, 1120, ref d.m_nDirectoryOption);
 	}
 
-	internal static AFX_MSGMAP GetJobAddBackupDirectoryMessageMap(CDlgJobAddBackupDirectory d)
+	internal static unsafe AFX_MSGMAP* GetJobAddBackupDirectoryMessageMap(ref CDlgJobAddBackupDirectory d)
 	{
 		return bbf();
 	}
@@ -291,7 +291,7 @@ internal static partial class Module1
 		return bva();
 	}
 
-	internal static void JobCredentialDataExchange(CDlgJobCradencial d, CDataExchange pDX)
+	internal static void JobCredentialDataExchange(ref CDlgJobCradencial d, in CDataExchange pDX)
 	{
 	}
 
@@ -303,7 +303,7 @@ internal static partial class Module1
 	{
 	}
 
-	internal static bool CheckJobCredential(CDlgJobCradencial d, ref string strError)
+	internal static bool CheckJobCredential(in CDlgJobCradencial d, ref string strError)
 	{
 		bool bResult;
 		if (d.m_nCredentialType == 1000)
@@ -317,7 +317,7 @@ internal static partial class Module1
 		return bResult;
 	}
 
-	internal static bool VerifyJobCredential(CDlgJobCradencial d, ref string strError)
+	internal static bool VerifyJobCredential(in CDlgJobCradencial d, ref string strError)
 	{
 		bool bResult;
 		if (d.m_nCredentialType == 1000)
@@ -331,7 +331,7 @@ internal static partial class Module1
 		return bResult;
 	}
 
-	internal static bool SaveJobCredential(CDlgJobCradencial d, ST_IMAP_MIGRATION_JOB objST_IMAP_MIGRATION_JOB)
+	internal static bool SaveJobCredential(in CDlgJobCradencial d, ref ST_IMAP_MIGRATION_JOB objST_IMAP_MIGRATION_JOB)
 	{
 		bool bResult;
 		if (d.m_nCredentialType == 1000)
@@ -345,7 +345,7 @@ internal static partial class Module1
 		return bResult;
 	}
 
-	internal static bool IsJobCredentialConfirmed(CDlgJobCradencial d)
+	internal static bool IsJobCredentialConfirmed(in CDlgJobCradencial d)
 	{
 		bool bResult = false;
 		if (d.m_nCredentialType == 1000)
@@ -360,7 +360,7 @@ internal static partial class Module1
 		return bva();
 	}
 
-	internal static void JobFilterDataExchange(CDlgJobFilter d, CDataExchange pDX)
+	internal static void JobFilterDataExchange(ref CDlgJobFilter d, in CDataExchange pDX)
 	{
 		DDX_Control(pDX, 1058, d.m_cmbDateCriteria);
 		DDX_Control(pDX, 1060, d.m_btnAddDate);
@@ -373,7 +373,7 @@ internal static partial class Module1
 		DDX_Check(pDX, 1116, ref d.m_bIsMultiple);
 	}
 
-	internal static AFX_MSGMAP GetJobFilterMessageMap(CDlgJobFilter d)
+	internal static unsafe AFX_MSGMAP* GetJobFilterMessageMap(ref CDlgJobFilter d)
 	{
 		return bcj();
 	}
@@ -386,7 +386,7 @@ internal static partial class Module1
 	{
 	}
 
-	internal static bool SaveJobFilter(CDlgJobFilter d, ST_IMAP_MIGRATION_JOB objST_IMAP_MIGRATION_JOB)
+	internal static bool SaveJobFilter(ref CDlgJobFilter d, ref ST_IMAP_MIGRATION_JOB objST_IMAP_MIGRATION_JOB)
 	{
 		var m_objMailFilter = objST_IMAP_MIGRATION_JOB.m_objMailFilter;
 		bad(m_objMailFilter);
@@ -413,7 +413,7 @@ internal static partial class Module1
 	{
 	}
 
-	internal static void ToggleJobFilterEmailAddress(CDlgJobFilter d)
+	internal static void ToggleJobFilterEmailAddress(ref CDlgJobFilter d)
 	{
 		d.bEmailAddress = d.bEmailAddress == 0 ? 1 : 0;
 		int bStatus = 0;
@@ -421,7 +421,7 @@ internal static partial class Module1
 		EnableJobFilterEmailControls(d, bStatus);
 	}
 
-	internal static void EnableJobFilterDateControls(CDlgJobFilter d, int bStatus)
+	internal static void EnableJobFilterDateControls(in CDlgJobFilter d, int bStatus)
 	{
 		cbi(cbj(d, 1056), bStatus);
 		cbi(cbj(d, 1057), bStatus);
@@ -430,7 +430,7 @@ internal static partial class Module1
 		cbi(cbj(d, 1070), bStatus);
 	}
 
-	internal static void EnableJobFilterEmailControls(CDlgJobFilter d, int bStatus)
+	internal static void EnableJobFilterEmailControls(in CDlgJobFilter d, int bStatus)
 	{
 		cbi(cbj(d, 1063), bStatus);
 		cbi(cbj(d, 1064), bStatus);
@@ -440,7 +440,7 @@ internal static partial class Module1
 		cbi(d.m_cListFrom, bStatus);
 	}
 
-	internal static void ToggleJobFilterDateBased(CDlgJobFilter d)
+	internal static void ToggleJobFilterDateBased(ref CDlgJobFilter d)
 	{
 		d.bDateBased = d.bDateBased == 0 ? 1 : 0;
 		int bStatus = 0;
@@ -453,14 +453,14 @@ internal static partial class Module1
 		return bva();
 	}
 
-	internal static void JobItemsOptionDataExchange(CDlgJobItemsOption d, CDataExchange pDX)
+	internal static void JobItemsOptionDataExchange(ref CDlgJobItemsOption d, in CDataExchange pDX)
 	{
 		DDX_Check(pDX, 1061, ref d.bSkipPreviousFailed);
 		DDX_Radio(pDX, 1134, ref d.m_nMessageOption);
 		DDX_Radio(pDX, 1138, ref d.m_nSelectFileOption);
 	}
 
-	internal static AFX_MSGMAP GetJobItemsOptionMessageMap(CDlgJobItemsOption d)
+	internal static unsafe AFX_MSGMAP* GetJobItemsOptionMessageMap(ref CDlgJobItemsOption d)
 	{
 		return bdk();
 	}
@@ -473,7 +473,7 @@ internal static partial class Module1
 	{
 	}
 
-	internal static bool SaveJobItemsOption(CDlgJobItemsOption d, ST_IMAP_MIGRATION_JOB objST_IMAP_MIGRATION_JOB)
+	internal static bool SaveJobItemsOption(ref CDlgJobItemsOption d, ref ST_IMAP_MIGRATION_JOB objST_IMAP_MIGRATION_JOB)
 	{
 		cca(d, 1);
 		objST_IMAP_MIGRATION_JOB.chOption = d.bOption;
@@ -486,7 +486,7 @@ internal static partial class Module1
 		return true;
 	}
 
-	internal static bool LoadJobItemsOption(CDlgJobItemsOption d, ST_IMAP_MIGRATION_JOB objST_IMAP_MIGRATION_JOB)
+	internal static bool LoadJobItemsOption(ref CDlgJobItemsOption d, in ST_IMAP_MIGRATION_JOB objST_IMAP_MIGRATION_JOB)
 	{
 		d.bOption = objST_IMAP_MIGRATION_JOB.chOption;
 		d.bSkipPreviousFailed = objST_IMAP_MIGRATION_JOB.chSkipPreviousFailed;
@@ -502,17 +502,17 @@ internal static partial class Module1
 		d.bOption = d.bOption == 0 ? 1 : 0;
 		cca(d, 0);
 		d.bOption = d.bOption == 0 ? 1 : 0;
-		UpdateJobItemsOptionControls(d);
+		UpdateJobItemsOptionControls(ref d);
 		return true;
 	}
 
-	internal static void ToggleJobItemsOption(CDlgJobItemsOption d)
+	internal static void ToggleJobItemsOption(ref CDlgJobItemsOption d)
 	{
 		d.bOption = d.bOption == 0 ? 1 : 0;
-		UpdateJobItemsOptionControls(d);
+		UpdateJobItemsOptionControls(ref d);
 	}
 
-	internal static void UpdateJobItemsOptionControls(CDlgJobItemsOption d)
+	internal static void UpdateJobItemsOptionControls(ref CDlgJobItemsOption d)
 	{
 		int bStatus = 0;
 		bStatus = d.bOption;
@@ -524,10 +524,10 @@ internal static partial class Module1
 		{
 			bEnableWindow = d.m_nSelectFileOption != 0 ? true : false;
 		}
-		EnableSkipPreviousFailed(d, bEnableWindow ? 1 : 0);
+		EnableSkipPreviousFailed(ref d, bEnableWindow ? 1 : 0);
 	}
 
-	internal static void EnableSkipPreviousFailed(CDlgJobItemsOption d, int bEnableWindow)
+	internal static void EnableSkipPreviousFailed(ref CDlgJobItemsOption d, int bEnableWindow)
 	{
 		cbi(cbj(d, 1061), bEnableWindow);
 		if (bEnableWindow == 0)
@@ -537,19 +537,19 @@ internal static partial class Module1
 		}
 	}
 
-	internal static void OnFileOptionFirst(CDlgJobItemsOption d)
+	internal static void OnFileOptionFirst(ref CDlgJobItemsOption d)
 	{
-		EnableSkipPreviousFailed(d, 0);
+		EnableSkipPreviousFailed(ref d, 0);
 	}
 
-	internal static void OnFileOptionSecond(CDlgJobItemsOption d)
+	internal static void OnFileOptionSecond(ref CDlgJobItemsOption d)
 	{
-		EnableSkipPreviousFailed(d, 1);
+		EnableSkipPreviousFailed(ref d, 1);
 	}
 
-	internal static void OnFileOptionThird(CDlgJobItemsOption d)
+	internal static void OnFileOptionThird(ref CDlgJobItemsOption d)
 	{
-		EnableSkipPreviousFailed(d, 1);
+		EnableSkipPreviousFailed(ref d, 1);
 	}
 
 	internal static CRuntimeClass GetJobSchedulerBaseClass()
@@ -557,12 +557,12 @@ internal static partial class Module1
 		return bva();
 	}
 
-	internal static void JobSchedulerDataExchange(CDlgJobScheduler d, CDataExchange pDX)
+	internal static void JobSchedulerDataExchange(ref CDlgJobScheduler d, in CDataExchange pDX)
 	{
 		DDX_Control(pDX, 1060, d.m_cmbJobList);
 	}
 
-	internal static AFX_MSGMAP GetJobSchedulerMessageMap(CDlgJobScheduler d)
+	internal static unsafe AFX_MSGMAP* GetJobSchedulerMessageMap(ref CDlgJobScheduler d)
 	{
 		return bed();
 	}
@@ -575,7 +575,7 @@ internal static partial class Module1
 	{
 	}
 
-	internal static void UpdateJobSchedulerOption(CDlgJobScheduler d)
+	internal static void UpdateJobSchedulerOption(in CDlgJobScheduler d)
 	{
 		CWnd pWnd = cbj(d, 1111);
 		if (d.m_nOptionUser == 0)
@@ -590,13 +590,13 @@ internal static partial class Module1
 		}
 	}
 
-	internal static void OnJobSchedulerOptionOff(CDlgJobScheduler d)
+	internal static void OnJobSchedulerOptionOff(ref CDlgJobScheduler d)
 	{
 		d.m_nOptionUser = 0;
 		UpdateJobSchedulerOption(d);
 	}
 
-	internal static void OnJobSchedulerOptionOn(CDlgJobScheduler d)
+	internal static void OnJobSchedulerOptionOn(ref CDlgJobScheduler d)
 	{
 		d.m_nOptionUser = 1;
 		UpdateJobSchedulerOption(d);
@@ -608,7 +608,7 @@ internal static partial class Module1
 		return bva();
 	}
 
-	internal static void JobSettingsDataExchange(CDlgJobSettings d, CDataExchange pDX)
+	internal static void JobSettingsDataExchange(ref CDlgJobSettings d, in CDataExchange pDX)
 	{
 		DDX_Control(pDX, 1072, d.m_cmbSubject);
 		DDX_Control(pDX, 1073, d.m_cmbFrom);
@@ -629,7 +629,7 @@ internal static partial class Module1
 		DDX_Text(pDX, 1119, ref d.m_nThreads);
 	}
 
-	internal static void EnableJobSettingsLog(CDlgJobSettings d, int bIsEnable, int bIsGUIUpdate)
+	internal static void EnableJobSettingsLog(ref CDlgJobSettings d, int bIsEnable, int bIsGUIUpdate)
 	{
 		d.bLogEvent = bIsEnable;
 		if (bIsGUIUpdate != 0)
@@ -649,7 +649,7 @@ internal static partial class Module1
 	{
 	}
 
-	internal static bool SaveJobSettings(CDlgJobSettings d, ST_IMAP_MIGRATION_JOB objST_IMAP_MIGRATION_JOB)
+	internal static bool SaveJobSettings(ref CDlgJobSettings d, ref ST_IMAP_MIGRATION_JOB objST_IMAP_MIGRATION_JOB)
 	{
 		cca(d, 1);
 		IntPtr argm_hWnd = d.m_cmbSubject.m_hWnd;
@@ -683,17 +683,17 @@ internal static partial class Module1
 		return bva();
 	}
 
-	internal static void MailboxValidateDataExchange(CDlgMailboxValidate d, CDataExchange pDX)
+	internal static void MailboxValidateDataExchange(ref CDlgMailboxValidate d, in CDataExchange pDX)
 	{
 		DDX_Control(pDX, 1101, d.m_ctrlProgress);
 	}
 
-	internal static AFX_MSGMAP GetMailboxValidateMessageMap(CDlgMailboxValidate d)
+	internal static unsafe AFX_MSGMAP* GetMailboxValidateMessageMap(ref CDlgMailboxValidate d)
 	{
 		return bfh();
 	}
 
-	internal static int OnMailboxValidateFinished(CDlgMailboxValidate d, uint wParam, int lParam)
+	internal static int OnMailboxValidateFinished(ref CDlgMailboxValidate d, uint wParam, int lParam)
 	{
 		Sleep(100u);
 		d.m_bValidating = 0;
@@ -714,16 +714,16 @@ internal static partial class Module1
 		return cea();
 	}
 
-	internal static void OpenSchedulerDataExchange(CDlgOpenScheduler d, CDataExchange pDX)
+	internal static void OpenSchedulerDataExchange(ref CDlgOpenScheduler d, in CDataExchange pDX)
 	{
 	}
 
-	internal static AFX_MSGMAP GetOpenSchedulerMessageMap(CDlgOpenScheduler d)
+	internal static unsafe AFX_MSGMAP* GetOpenSchedulerMessageMap(ref CDlgOpenScheduler d)
 	{
 		return bfv();
 	}
 
-	internal static int OnOpenSchedulerFinished(CDlgOpenScheduler d, uint wParam, int lParam)
+	internal static int OnOpenSchedulerFinished(ref CDlgOpenScheduler d, uint wParam, int lParam)
 	{
 		Sleep(300u);
 		cdx(d);
@@ -738,16 +738,16 @@ internal static partial class Module1
 	{
 	}
 
-	internal static void OnOpenSchedulerWindowPosChanging(CDlgOpenScheduler d, tagWINDOWPOS lpwndpos)
+	internal static unsafe void OnOpenSchedulerWindowPosChanging(ref CDlgOpenScheduler d, tagWINDOWPOS* lpwndpos)
 	{
 		cdv(d);
 		if (lpwndpos != null)
 		{
-			lpwndpos.flags = lpwndpos.flags & ~0x40;
+			lpwndpos->flags = lpwndpos->flags & ~0x40;
 		}
 	}
 
-	internal static int CreateDialogFromTemplate(CDialog d, uint nIDTemplate, CWnd pParentWnd)
+	internal static int CreateDialogFromTemplate(in CDialog d, uint nIDTemplate, in CWnd pParentWnd)
 	{
 		return bgh(d, (ushort)nIDTemplate, pParentWnd);
 	}
@@ -765,13 +765,13 @@ internal static partial class Module1
 		return bva();
 	}
 
-	internal static void AddBackupDirDataExchange(CDlgDravilixImapAddBackupDir d, CDataExchange pDX)
+	internal static void AddBackupDirDataExchange(ref CDlgDravilixImapAddBackupDir d, in CDataExchange pDX)
 	{
 		DDX_Control(pDX, 1049, d.m_editBackupPath);
 		DDX_Control(pDX, 1050, d.m_btnBrowse);
 	}
 
-	internal static AFX_MSGMAP GetAddBackupDirMessageMap(CDlgDravilixImapAddBackupDir d)
+	internal static unsafe AFX_MSGMAP* GetAddBackupDirMessageMap(ref CDlgDravilixImapAddBackupDir d)
 	{
 		return bgs();
 	}
@@ -781,7 +781,7 @@ internal static partial class Module1
 		return bva();
 	}
 
-	internal static void AddNewMailBoxDataExchange(CDlgDravilixImapAddNewMailBox d, CDataExchange pDX)
+	internal static void AddNewMailBoxDataExchange(ref CDlgDravilixImapAddNewMailBox d, in CDataExchange pDX)
 	{
 		DDX_Text(pDX, 1001, ref d.m_nPortNumber);
 		DDX_Text(pDX, 1000, ref d.m_strServer);
@@ -794,23 +794,23 @@ internal static partial class Module1
 		DDX_Control(pDX, 1117, d.m_cmbAuthentication);
 	}
 
-	internal static AFX_MSGMAP GetAddNewMailBoxMessageMap(CDlgDravilixImapAddNewMailBox d)
+	internal static unsafe AFX_MSGMAP* GetAddNewMailBoxMessageMap(ref CDlgDravilixImapAddNewMailBox d)
 	{
 		return bhd();
 	}
 
-	internal static void CloseAddNewMailBox(CDlgDravilixImapAddNewMailBox d)
+	internal static void CloseAddNewMailBox(in CDlgDravilixImapAddNewMailBox d)
 	{
 		ceb(d);
 	}
 
-	internal static void EnableAddNewMailBoxLimits(CDlgDravilixImapAddNewMailBox d, int bStatus)
+	internal static void EnableAddNewMailBoxLimits(in CDlgDravilixImapAddNewMailBox d, int bStatus)
 	{
 		cbi(cbj(d, 1106), bStatus);
 		cbi(cbj(d, 1107), bStatus);
 	}
 
-	internal static void OnAddNewMailBoxOverrideChanged(CDlgDravilixImapAddNewMailBox d)
+	internal static void OnAddNewMailBoxOverrideChanged(in CDlgDravilixImapAddNewMailBox d)
 	{
 		int nStatus;
 		if (SendMessageW(d.m_chkOverride.m_hWnd, 0xF0u, 0u, 0) == 1)

@@ -124,3 +124,13 @@ public static unsafe partial class Mfc
     {
     }
 }
+
+namespace b
+{
+    public enum Progress
+    {
+        NotStarted,
+        Started,
+        Finished
+    }
+}

@@ -270,6 +270,10 @@ public static unsafe class Desktop
                 if ((c = Control(words[1])) != null)
                 {
                     c.Check = int.Parse(words[2]);
+                    foreach (Wnd other in Mfc.Children(c.Parent).Where(w => c.Check == 1 && w != c && w.Kind == c.Kind && c.Kind.StartsWith("radio")))
+                    {
+                        other.Check = 0;
+                    }
                     Notify(c, Mfc.BN_CLICKED);
                 }
                 break;

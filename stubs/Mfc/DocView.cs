@@ -330,7 +330,7 @@ public static unsafe partial class Mfc
     {
     }
 
-    static CRuntimeClass* CBCGPTabWndGetThisClass() => BaseClass(ref s_tabClass, "CBCGPTabWnd", 35016);
+    public static CRuntimeClass* CBCGPTabWndGetThisClass() => BaseClass(ref s_tabClass, "CBCGPTabWnd", 35016);
 
     static AFX_MSGMAP* TabMessageMap(void* tab) => s_tabMap != null ? s_tabMap : s_tabMap = MessageMap(null, ON_WM_SIZE<CBCGPBaseTabWnd>(&CBCGPTabWndOnSize));
 

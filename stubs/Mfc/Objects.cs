@@ -201,6 +201,8 @@ public static unsafe partial class Mfc
 
     public static AFX_MSGMAP_ENTRY ON_BN_CLICKED<T>(uint id, delegate*<T*, void> fn) where T : unmanaged => Entry(WM_COMMAND, BN_CLICKED, id, AfxSig_vv, (nint)fn);
 
+    public static AFX_MSGMAP_ENTRY ON_CONTROL<T>(uint code, uint id, delegate*<T*, void> fn) where T : unmanaged => Entry(WM_COMMAND, code, id, AfxSig_vv, (nint)fn);
+
     public static AFX_MSGMAP_ENTRY ON_MESSAGE<T>(uint message, delegate*<T*, uint, int, int> fn) where T : unmanaged => Entry(message, 0, 0, AfxSig_lwl, (nint)fn);
 
     public static AFX_MSGMAP_ENTRY ON_WM_SIZE<T>(delegate*<T*, uint, int, int, void> fn) where T : unmanaged => Entry(WM_SIZE, 0, 0, AfxSig_vwii, (nint)fn);

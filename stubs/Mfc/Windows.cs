@@ -317,6 +317,8 @@ public static unsafe partial class Mfc
 
     public static int SendMessageW(HWND__* hWnd, uint msg, uint wParam, int lParam) => SendMessageW((int)hWnd, msg, wParam, lParam);
 
+    public static int SendMessageW(IntPtr hWnd, uint msg, uint wParam, int lParam) => SendMessageW((int)hWnd, msg, wParam, lParam);
+
     public static int PostMessageW(HWND__* hWnd, uint msg, uint wParam, int lParam) => PostMessageW((int)hWnd, msg, wParam, lParam);
 
     public const uint BM_GETCHECK = 0xF0, BM_SETCHECK = 0xF1, CB_ADDSTRING = 0x143, CB_GETCURSEL = 0x147, CB_SETCURSEL = 0x14E,
@@ -641,6 +643,29 @@ public static unsafe partial class Mfc
         }
     }
 
+    // A radio group: the buttons nIDC, nIDC + 1, ...; the value is the index of the checked one.
+    public static void DDX_Radio(CDataExchange* pDX, int nIDC, int* value)
+    {
+        int hDlg = DialogWindow(pDX);
+        List<Wnd> group = Children(hDlg).Where(w => w.Id >= nIDC && w.Id < nIDC + 8).OrderBy(w => w.Id).ToList();
+        if (group.Count == 0)
+        {
+            group.Add(GetControl(hDlg, nIDC, null, "button"));
+        }
+        if (pDX->m_bSaveAndValidate != 0)
+        {
+            Wnd on = group.FirstOrDefault(w => w.Check == 1);
+            *value = on == null ? -1 : on.Id - nIDC;
+            return;
+        }
+        GetControl(hDlg, nIDC + Math.Max(*value, 0), null, "button");
+        foreach (Wnd w in Children(hDlg).Where(w => w.Id >= nIDC && w.Id < nIDC + 8))
+        {
+            w.Check = w.Id - nIDC == *value ? 1 : 0;
+            w.Kind = "radio " + nIDC;
+        }
+    }
+
     public static void DDX_Text(CDataExchange* pDX, int nIDC, int* value)
     {
         Wnd c = GetControl(DialogWindow(pDX), nIDC, null, "edit");
@@ -700,4 +725,100 @@ public static unsafe partial class Mfc
 
 public struct CBCGPGridItem
 {
+}
+
+// A grid row: its grid window, its index among the window's items, its check box.
+public struct CBCGPGridRow
+{
+    public int m_hGrid, m_nIndex, m_nCheck;
+}
+
+public struct CBCGPGridRange
+{
+}
+
+[StructLayout(LayoutKind.Explicit, Size = 16)]
+public struct tagVARIANT
+{
+    [FieldOffset(0)] public ushort vt;
+}
+
+[StructLayout(LayoutKind.Explicit, Size = 16)]
+public struct COleVariant
+{
+}
+
+[StructLayout(LayoutKind.Explicit, Size = 16)]
+public struct _variant_t
+{
+}
+
+public struct CException
+{
+}
+
+public struct CDumpContext
+{
+}
+
+[StructLayout(LayoutKind.Explicit, Size = 16064)]
+public struct CBCGPTabWnd
+{
+    [FieldOffset(32)] public int m_hWnd;
+}
+
+// CDWordArray: m_pData +4, m_nSize +8, m_nMaxSize +12
+[StructLayout(LayoutKind.Explicit, Size = 20)]
+public unsafe struct CDWordArray
+{
+    [FieldOffset(4)] public int m_pData;
+    [FieldOffset(8)] public int m_nSize;
+    [FieldOffset(12)] public int m_nMaxSize;
+
+    public void SetAtGrow(int nIndex, uint newElement)
+    {
+        if (nIndex >= m_nMaxSize)
+        {
+            int max = Math.Max(nIndex + 1, m_nMaxSize * 2);
+            uint* data = (uint*)Mfc.malloc((uint)max * 4u);
+            for (int i = 0; i < m_nSize; i++)
+            {
+                data[i] = ((uint*)m_pData)[i];
+            }
+            Mfc.free((void*)m_pData);
+            m_pData = (int)data;
+            m_nMaxSize = max;
+        }
+        ((uint*)m_pData)[nIndex] = newElement;
+        m_nSize = Math.Max(m_nSize, nIndex + 1);
+    }
+}
+
+public static unsafe partial class Mfc
+{
+    static readonly Dictionary<(int, int), IntPtr> s_rows = new Dictionary<(int, int), IntPtr>();
+
+    // CBCGPGridCtrl::GetRow: one row object for each row of the grid window.
+    public static CBCGPGridRow* GetRow(CBCGPGridCtrl* grid, int nIndex)
+    {
+        if (nIndex < 0 || nIndex >= ListGetItemCount(grid->m_hWnd))
+        {
+            return null;
+        }
+        lock (s_rows)
+        {
+            if (!s_rows.TryGetValue((grid->m_hWnd, nIndex), out IntPtr row))
+            {
+                CBCGPGridRow* r = (CBCGPGridRow*)malloc((uint)sizeof(CBCGPGridRow));
+                r->m_hGrid = grid->m_hWnd;
+                r->m_nIndex = nIndex;
+                s_rows[(grid->m_hWnd, nIndex)] = row = (IntPtr)r;
+            }
+            return (CBCGPGridRow*)row;
+        }
+    }
+
+    // CBCGPGridCtrl::CompareRows: the rows' texts in order.
+    public static int CompareRows(CBCGPGridCtrl* grid, CBCGPGridRow* pRow1, CBCGPGridRow* pRow2, int iColumn) =>
+        Math.Sign(string.CompareOrdinal(FindWnd(pRow1->m_hGrid).Items[pRow1->m_nIndex], FindWnd(pRow2->m_hGrid).Items[pRow2->m_nIndex]));
 }

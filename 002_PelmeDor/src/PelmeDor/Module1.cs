@@ -478,6 +478,7 @@ internal partial class Module1
         ccb((CWnd*)schedulerPage, 0);
         settingsPage = (CCreateJobTab*)((IntPtr)tab + 55624);
         ccb((CWnd*)settingsPage, 0);
+        ccb((CWnd*)((IntPtr)tab + 77160), 0);
 
         if (iActiveTab == 0)
         {

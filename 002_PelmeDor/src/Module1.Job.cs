@@ -1,0 +1,391 @@
+// The pages' own functions (filter, backup directory, scheduler, settings, item options), their
+// message maps, the list housekeeping, and the migration job file (written with CArchive).
+using System;
+using System.IO;
+using System.Linq;
+
+internal static unsafe partial class Module1
+{
+    internal const int IDC_SCHEDULER_OFF = 1109, IDC_SCHEDULER_ON = 1110;
+
+    private static void SetItems(int hDlg, int id, params string[] items)
+    {
+        Wnd combo = GetControl(hDlg, id);
+        combo.Items.AddRange(items);
+        combo.Selection = 0;
+    }
+
+    private static string TextOf<T>(in T control) where T : unmanaged => FindWnd(HandleOf(in control))?.Text ?? "";
+
+    // ---- filter: e-mail addresses (grid) and date ranges (list 1017), each with include/exclude ----
+
+    internal static int FilterPageOnInitDialog(CDlgJobFilter* d)
+    {
+        GetControl(*(int*)((nint)d + 32), IDC_EMAIL_FILTER, null, "button");
+        GetControl(*(int*)((nint)d + 32), IDC_DATE_FILTER, null, "button");
+        bvh((CDravilixSimpleDialog*)d);
+        CreateWindowFor(&d->m_cListFrom, "CBCGPGridCtrl", "", *(int*)((nint)d + 32), IDC_EMAIL_LIST, true);
+        SetItems(*(int*)((nint)d + 32), 1069, "Include", "Exclude");
+        SetItems(*(int*)((nint)d + 32), 1070, "Include", "Exclude");
+        EnableJobFilterEmailControls(*d, 0);
+        EnableJobFilterDateControls(*d, 0);
+        return 1;
+    }
+
+    internal static AFX_MSGMAP* bcj() => s_filterMap != null ? s_filterMap : s_filterMap = MessageMap(bvg(),
+        ON_BN_CLICKED<CDlgJobFilter>(IDC_EMAIL_FILTER, (delegate*<CDlgJobFilter*, void>)(delegate*<ref CDlgJobFilter, void>)&ToggleJobFilterEmailAddress),
+        ON_BN_CLICKED<CDlgJobFilter>(IDC_DATE_FILTER, (delegate*<CDlgJobFilter*, void>)(delegate*<ref CDlgJobFilter, void>)&ToggleJobFilterDateBased),
+        ON_BN_CLICKED<CDlgJobFilter>(1065, &FilterOnAddEmail),
+        ON_BN_CLICKED<CDlgJobFilter>(1060, &FilterOnAddDate));
+
+    internal static AFX_MSGMAP* aym() => s_editFilterMap != null ? s_editFilterMap : s_editFilterMap = MessageMap(bvg(),
+        ON_BN_CLICKED<CDlgEditJobFilter>(IDC_EMAIL_FILTER, (delegate*<CDlgEditJobFilter*, void>)(delegate*<ref CDlgEditJobFilter, void>)&ToggleEditJobFilterEmailAddress),
+        ON_BN_CLICKED<CDlgEditJobFilter>(IDC_DATE_FILTER, (delegate*<CDlgEditJobFilter*, void>)(delegate*<ref CDlgEditJobFilter, void>)&ToggleEditJobFilterDateBased),
+        ON_BN_CLICKED<CDlgJobFilter>(1065, &FilterOnAddEmail),
+        ON_BN_CLICKED<CDlgJobFilter>(1060, &FilterOnAddDate));
+
+    // Add: the address typed in 1062 becomes a row of the grid (both filter pages share this layout).
+    internal static void FilterOnAddEmail(CDlgJobFilter* d)
+    {
+        Wnd text = GetControl(*(int*)((nint)d + 32), 1062, null, "edit");
+        if (text.Text.Trim().Length > 0)
+        {
+            ListInsertRow(HandleOf(in d->m_cListFrom), text.Text.Trim());
+            text.Text = "";
+        }
+    }
+
+    // Add: the range From 1063 - To 1064 becomes a row of list 1017, unless it ends before it starts.
+    internal static void FilterOnAddDate(CDlgJobFilter* d)
+    {
+        cca((CWnd*)d, 1);
+        if (d->m_dtFrom.m_status != 0 || d->m_dtTo.m_status != 0 || aqz(&d->m_dtFrom, &d->m_dtTo))
+        {
+            AfxMessageBox("enter a date range whose first day is not after its last day");
+            return;
+        }
+        ListInsertRow(HandleOf(in d->m_cmbDateCreaterion), DateTime.FromOADate(d->m_dtFrom.m_dt).ToString("yyyy-MM-dd"), DateTime.FromOADate(d->m_dtTo.m_dt).ToString("yyyy-MM-dd"));
+    }
+
+    // The filter's e-mail list emptied (the date list is replaced when it is saved).
+    internal static void bad(ST_MAIL_FILTER filter) => RemoveAllNodes(ref *(dq*)(CList*)filter.m_pEmailAddressList);
+
+    internal static void azb(in CDlgEditJobFilter d, Ptr32<CList> list) => ListAddWindowItems(list, HandleOf(in d.m_cListFrom));
+
+    internal static void bcx(in CDlgJobFilter d, Ptr32<CList> list) => ListAddWindowItems(list, HandleOf(in d.m_cListFrom));
+
+    internal static void azh(in CDlgEditJobFilter d, Ptr32<CList> list) => ListSetWindowItems(list, HandleOf(in d.m_cmbDateCreaterion));
+
+    internal static void bdc(in CDlgJobFilter d, Ptr32<CList> list) => ListSetWindowItems(list, HandleOf(in d.m_cmbDateCreaterion));
+
+    internal static bool ayr(CDlgEditJobFilter* d, ST_IMAP_MIGRATION_JOB* job) => SaveEditJobFilter(ref *d, ref *job);
+
+    internal static bool bco(CDlgJobFilter* d, ST_IMAP_MIGRATION_JOB* job) => SaveJobFilter(ref *d, ref *job);
+
+    // The job's filter into the edit page: toggles, include choices, addresses and ranges.
+    internal static bool ays(CDlgEditJobFilter* d, ST_IMAP_MIGRATION_JOB* job)
+    {
+        d->bEmailAddress = job->chEnableEmailAddress ? 1 : 0;
+        d->bDateBased = job->chEnableDateBased ? 1 : 0;
+        d->m_bIsMultiple = job->nMultiDateOption;
+        SelectEditJobFilterEmailInclude(*d, ref job->chEmailAddressFilterInclude);
+        SelectEditJobFilterDateInclude(*d, ref job->chDateBasedInclude);
+        FindWnd(HandleOf(in d->m_cListFrom)).Items.AddRange(ListGetStrings(job->m_objMailFilter.m_pEmailAddressList));
+        FindWnd(HandleOf(in d->m_cmbDateCreaterion)).Items.AddRange(ListGetStrings(job->m_arrDateList));
+        EnableEditJobFilterEmailControls(*d, d->bEmailAddress);
+        EnableEditJobFilterDateControls(*d, d->bDateBased);
+        return true;
+    }
+
+    // ---- backup directory: option 0 keeps the job's data in the directory typed in 1083 ----
+
+    internal static int DirectoryPageOnInitDialog(CDlgJobAddBackupDirectory* d)
+    {
+        GetControl(*(int*)((nint)d + 32), 1121, null, "button");
+        return bvh((CDravilixSimpleDialog*)d);
+    }
+
+    internal static bool bbi(CDlgJobAddBackupDirectory* d)
+    {
+        cca((CWnd*)d, 1);
+        string path = TextOf(in d->m_editBackupDirectory);
+        if (d->m_nDirectoryOption == 0 && (path.Length == 0 || !Directory.Exists(path)))
+        {
+            AfxMessageBox($"the backup directory \"{path}\" does not exist");
+            return false;
+        }
+        return true;
+    }
+
+    internal static bool bbj(CDlgJobAddBackupDirectory* d, ST_IMAP_MIGRATION_JOB* job)
+    {
+        job->m_nDirectoryOption = d->m_nDirectoryOption;
+        CString.Set(&job->m_strBackupDirectory, TextOf(in d->m_editBackupDirectory));
+        return true;
+    }
+
+    internal static bool avt(CDlgEditBackupDirectory* d, ST_IMAP_MIGRATION_JOB* job)
+    {
+        job->m_nDirectoryOption = *(int*)((nint)d + 15528);
+        CString.Set(&job->m_strBackupDirectory, FindWnd(*(int*)((nint)d + 12664 + 32)).Text);
+        return true;
+    }
+
+    internal static bool avu(CDlgEditBackupDirectory* d, ST_IMAP_MIGRATION_JOB* job)
+    {
+        *(int*)((nint)d + 15528) = job->m_nDirectoryOption;
+        FindWnd(*(int*)((nint)d + 12664 + 32)).Text = CString.Get(&job->m_strBackupDirectory);
+        return true;
+    }
+
+    // ---- scheduler: off (1109) runs after the job chosen in 1060, on (1110) by the file-based schedule 1111 ----
+
+    internal static int SchedulerPageOnInitDialog(CDlgJobScheduler* d)
+    {
+        bvh((CDravilixSimpleDialog*)d);
+        UpdateJobSchedulerOption(*d);
+        return 1;
+    }
+
+    internal static AFX_MSGMAP* bed() => s_schedulerMap != null ? s_schedulerMap : s_schedulerMap = MessageMap(bvg(),
+        ON_BN_CLICKED<CDlgJobScheduler>(IDC_SCHEDULER_OFF, (delegate*<CDlgJobScheduler*, void>)(delegate*<ref CDlgJobScheduler, void>)&OnJobSchedulerOptionOff),
+        ON_BN_CLICKED<CDlgJobScheduler>(IDC_SCHEDULER_ON, (delegate*<CDlgJobScheduler*, void>)(delegate*<ref CDlgJobScheduler, void>)&OnJobSchedulerOptionOn));
+
+    internal static AFX_MSGMAP* ban() => s_editSchedulerMap != null ? s_editSchedulerMap : s_editSchedulerMap = MessageMap(bvg(),
+        ON_BN_CLICKED<CDlgEditJobScheduler>(IDC_SCHEDULER_OFF, (delegate*<CDlgEditJobScheduler*, void>)(delegate*<ref CDlgEditJobScheduler, void>)&OnEditJobSchedulerOptionOff),
+        ON_BN_CLICKED<CDlgEditJobScheduler>(IDC_SCHEDULER_ON, (delegate*<CDlgEditJobScheduler*, void>)(delegate*<ref CDlgEditJobScheduler, void>)&OnEditJobSchedulerOptionOn));
+
+    // The Windows task scheduler is not here: choosing the schedule opens nothing more.
+    internal static void bax(in CDlgEditJobScheduler d)
+    {
+    }
+
+    internal static void bem(in CDlgJobScheduler d)
+    {
+    }
+
+    internal static bool bei(CDlgJobScheduler* d, ST_IMAP_MIGRATION_JOB* job)
+    {
+        job->m_nSchedulerOption = d->m_nOptionUser;
+        job->m_nSchedulerJob = SendMessageW(HandleOf(in d->m_cmbJobList), CB_GETCURSEL, 0u, 0);
+        return true;
+    }
+
+    internal static bool bat(CDlgEditJobScheduler* d, ST_IMAP_MIGRATION_JOB* job)
+    {
+        job->m_nSchedulerOption = d->m_nOptionFilebased;
+        return true;
+    }
+
+    internal static bool bas(CDlgEditJobScheduler* d, ST_IMAP_MIGRATION_JOB* job)
+    {
+        d->m_nOptionFilebased = job->m_nSchedulerOption;
+        UpdateEditJobSchedulerOption(*d);
+        return true;
+    }
+
+    // ---- settings: the header mappings (columns 1-4), TO-file creation, log level, interval and timeout ----
+
+    internal static int SettingsPageOnInitDialog(CDlgJobSettings* d)
+    {
+        bvh((CDravilixSimpleDialog*)d);
+        foreach (int id in new[] { 1072, 1073, 1076, 1077 })
+        {
+            SetItems(*(int*)((nint)d + 32), id, "1", "2", "3", "4");
+        }
+        SetItems(*(int*)((nint)d + 32), 1078, "No", "Yes");
+        return 1;
+    }
+
+    internal static void bev(CDlgJobSettings* d, int bIsEnable, int bIsGUIUpdate) => EnableJobSettingsLog(ref *d, bIsEnable, bIsGUIUpdate);
+
+    internal static void bnm(CDlgDravilixImapJobEditSetting* d, int bIsEnable, int bIsGUIUpdate) => EnableJobSettingsLog(ref *(CDlgJobSettings*)d, bIsEnable, bIsGUIUpdate);
+
+    internal static bool bez(CDlgJobSettings* d, ST_IMAP_MIGRATION_JOB* job) => SaveJobSettings(ref *d, ref *job);
+
+    // ---- item options ----
+
+    internal static int ItemsOptionPageOnInitDialog(CDlgJobItemsOption* d)
+    {
+        foreach (int id in new[] { 1135, 1139, 1140, 1060 })
+        {
+            GetControl(*(int*)((nint)d + 32), id, null, "button");
+        }
+        bvh((CDravilixSimpleDialog*)d);
+        UpdateJobItemsOptionControls(ref *d);
+        return 1;
+    }
+
+    internal static AFX_MSGMAP* bdk() => s_itemsMap != null ? s_itemsMap : s_itemsMap = MessageMap(bvg(),
+        ON_BN_CLICKED<CDlgJobItemsOption>(1060, (delegate*<CDlgJobItemsOption*, void>)(delegate*<ref CDlgJobItemsOption, void>)&ToggleJobItemsOption),
+        ON_BN_CLICKED<CDlgJobItemsOption>(1138, (delegate*<CDlgJobItemsOption*, void>)(delegate*<ref CDlgJobItemsOption, void>)&OnFileOptionFirst),
+        ON_BN_CLICKED<CDlgJobItemsOption>(1139, (delegate*<CDlgJobItemsOption*, void>)(delegate*<ref CDlgJobItemsOption, void>)&OnFileOptionSecond),
+        ON_BN_CLICKED<CDlgJobItemsOption>(1140, (delegate*<CDlgJobItemsOption*, void>)(delegate*<ref CDlgJobItemsOption, void>)&OnFileOptionThird));
+
+    internal static bool bdo(CDlgJobItemsOption* d, ST_IMAP_MIGRATION_JOB* job) => SaveJobItemsOption(ref *d, ref *job);
+
+    internal static bool bdp(CDlgJobItemsOption* d, ST_IMAP_MIGRATION_JOB* job) => LoadJobItemsOption(ref *d, in *job);
+
+    // ---- the message maps with no handler the code names ----
+
+    private static AFX_MSGMAP* SimpleMap() => s_emptyMap != null ? s_emptyMap : s_emptyMap = MessageMap(bvg());
+
+    internal static AFX_MSGMAP* bbf() => SimpleMap();
+    internal static AFX_MSGMAP* bgs() => SimpleMap();
+    internal static AFX_MSGMAP* avq() => SimpleMap();
+    internal static AFX_MSGMAP* bpf() => SimpleMap();
+    internal static AFX_MSGMAP* bpt() => SimpleMap();
+    internal static AFX_MSGMAP* bra() => SimpleMap();
+    internal static AFX_MSGMAP* bup() => CDialogGetThisMessageMap();
+
+    internal static AFX_MSGMAP* bfv() => s_openSchedulerMap != null ? s_openSchedulerMap : s_openSchedulerMap = MessageMap(CDialogGetThisMessageMap(),
+        ON_WM_WINDOWPOSCHANGING<CDlgOpenScheduler>((delegate*<CDlgOpenScheduler*, tagWINDOWPOS*, void>)(delegate*<ref CDlgOpenScheduler, tagWINDOWPOS*, void>)&OnOpenSchedulerWindowPosChanging));
+
+    private static AFX_MSGMAP* s_openSchedulerMap;
+
+    // ---- the check-box grid has no screen to refresh ----
+
+    internal static void auf(CCheckBoxBCGPGridCtrl* grid)
+    {
+    }
+
+    internal static void auh(CCheckBoxBCGPGridCtrl* grid)
+    {
+    }
+
+    // ~ST_JOB_NAME, ~ST_BACKUP_DIRECTORY_NAME: their texts
+    internal static void awi(ST_JOB_NAME* job) => ReleaseStrings(job, 7);
+
+    internal static void axc(ST_BACKUP_DIRECTORY_NAME* directory) => ReleaseStrings(directory, 5);
+
+    private static void ReleaseStrings(void* record, int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            CString.Release((CString*)((nint)record + 4 * i));
+        }
+    }
+
+    // ---- lists of texts ----
+
+    private static void ListAddWindowItems(CList* list, int hWnd)
+    {
+        foreach (string item in FindWnd(hWnd).Items)
+        {
+            CString.Set((CString*)(ListAddTail(list, 0) + 8), item);
+        }
+    }
+
+    private static void ListSetWindowItems(CList* list, int hWnd)
+    {
+        RemoveAllNodes(ref *(dq*)list);
+        ListAddWindowItems(list, hWnd);
+    }
+
+    private static string[] ListGetStrings(CList* list)
+    {
+        string[] items = new string[list->m_nCount];
+        int i = 0;
+        for (CList.CNode* node = list->m_pNodeHead; node != null; node = node->pNext)
+        {
+            items[i++] = CString.Get((CString*)&node->data);
+        }
+        return items;
+    }
+
+    private static void ListRemoveAll(CList* list) => RemoveAllNodes(ref *(dq*)list);
+
+    // ---- the migration job and its file ----
+
+    internal static ST_IMAP_MIGRATION_JOB* MigrationJobConstruct(ST_IMAP_MIGRATION_JOB* job)
+    {
+        job->m_objMailFilter.m_pEmailAddressList = @new((uint)sizeof(CList));
+        job->m_arrDateList = @new((uint)sizeof(CList));
+        job->m_pMailboxList = @new((uint)sizeof(CList));
+        return job;
+    }
+
+    // the job's int fields in the file: credential type, port, folder transfer limit, directory option,
+    // multi-date option, item options, scheduler, header mappings, TO-file creation, interval, timeout, log level
+    private static readonly int[] MigrationJobIntFields = { 0, 16, 28, 36, 52, 56, 60, 64, 68, 72, 76, 640, 644, 648, 652, 684, 692, 696, 700 };
+
+    private static void Exchange(CArchive* ar, void* value, bool text)
+    {
+        bool storing = (ar->m_nMode & 1) == 0;
+        if (text) { if (storing) StoreString(ar, (CString*)value); else LoadString(ar, (CString*)value); }
+        else if (storing) StoreInt(ar, *(int*)value); else LoadInt(ar, (int*)value);
+    }
+
+    private static void ExchangeList(CArchive* ar, CList* list)
+    {
+        if ((ar->m_nMode & 1) == 0)
+        {
+            WriteCount(ar, (uint)list->m_nCount);
+            foreach (string item in ListGetStrings(list))
+            {
+                CString text;
+                CString.Set(&text, item);
+                StoreString(ar, &text);
+            }
+            return;
+        }
+        for (uint count = ReadCount(ar); count > 0; count--)
+        {
+            LoadString(ar, (CString*)(ListAddTail(list, 0) + 8));
+        }
+    }
+
+    internal static void MigrationJobSerialize(ST_IMAP_MIGRATION_JOB* job, CArchive* ar)
+    {
+        foreach (int offset in new[] { 4, 8, 12, 24, 32 })
+        {
+            Exchange(ar, (void*)((nint)job + offset), true);
+        }
+        foreach (int offset in MigrationJobIntFields)
+        {
+            Exchange(ar, (void*)((nint)job + offset), false);
+        }
+        int flags = (job->m_stServerInfo.bOverride ? 1 : 0) | (job->chEnableEmailAddress ? 2 : 0) | (job->chEmailAddressFilterInclude ? 4 : 0) | (job->chEnableDateBased ? 8 : 0) | (job->chDateBasedInclude ? 16 : 0);
+        Exchange(ar, &flags, false);
+        (job->m_stServerInfo.bOverride, job->chEnableEmailAddress, job->chEmailAddressFilterInclude, job->chEnableDateBased, job->chDateBasedInclude) = ((flags & 1) != 0, (flags & 2) != 0, (flags & 4) != 0, (flags & 8) != 0, (flags & 16) != 0);
+        ExchangeList(ar, job->m_objMailFilter.m_pEmailAddressList);
+        ExchangeList(ar, job->m_arrDateList);
+        ExchangeList(ar, job->m_pMailboxList);
+    }
+
+    internal static void SaveMigrationJob(ST_IMAP_MIGRATION_JOB* job, string path)
+    {
+        CArchive* ar = (CArchive*)@new((uint)sizeof(CArchive));
+        ArchiveOpen(ar, path, CArchive.store);
+        try
+        {
+            MigrationJobSerialize(job, ar);
+        }
+        finally
+        {
+            ArchiveClose(ar);
+        }
+    }
+
+    internal static bool LoadMigrationJob(ST_IMAP_MIGRATION_JOB* job, string path)
+    {
+        CArchive* ar = (CArchive*)@new((uint)sizeof(CArchive));
+        try
+        {
+            ArchiveOpen(ar, path, CArchive.load);
+            MigrationJobSerialize(job, ar);
+            return true;
+        }
+        catch (Exception e) when (e is CArchiveException || e is IOException)
+        {
+            return false;
+        }
+        finally
+        {
+            if (ar->m_pFile != 0)
+            {
+                ArchiveClose(ar);
+            }
+        }
+    }
+}

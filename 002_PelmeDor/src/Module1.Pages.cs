@@ -1,0 +1,345 @@
+// The job pages of the create-job and edit-job tabs (credentials, backup directory, filter,
+// scheduler, settings, item options), the mailbox dialogs behind the credential page, and the
+// page functions the tabs call under their other names.
+using System;
+using System.IO;
+
+internal static unsafe partial class Module1
+{
+    // control ids the first commit does not give
+    internal const int IDC_EMAIL_FILTER = 1066, IDC_DATE_FILTER = 1067, IDC_EMAIL_LIST = 1068, IDC_ADD_MAILBOX = 1015, IDC_MAILBOX_LIST = 1090;
+    private static CRuntimeClass* s_credentialClass, s_directoryClass, s_filterClass, s_schedulerClass, s_settingsClass, s_itemsClass,
+        s_editCredentialClass, s_editDirectoryClass, s_editFilterClass, s_editSchedulerClass, s_editSettingsClass, s_singleClass, s_multipleClass, s_addMailboxClass, s_validateClass;
+    private static AFX_MSGMAP* s_directoryMap, s_filterMap, s_itemsMap, s_schedulerMap, s_editDirectoryMap, s_editFilterMap, s_editSchedulerMap,
+        s_singleMap, s_multipleMap, s_addMailboxMap, s_validateMap, s_emptyMap;
+
+    private static nint* PageVtable(ref CRuntimeClass* cache, string name, uint size, params (int slot, nint fn)[] overrides) =>
+        ClassVtable(SimpleDialogVtable(), ClassRecord(ref cache, name, size, &SimpleDialogClass), overrides);
+
+    private static (int, nint) DDX<T>(delegate*<ref T, in CDataExchange, void> fn) where T : unmanaged => (VtDoDataExchange, (nint)fn);
+
+    private static (int, nint) Map<T>(delegate*<ref T, AFX_MSGMAP*> fn) where T : unmanaged => (VtGetMessageMap, (nint)fn);
+
+    private static (int, nint) Init<T>(delegate*<T*, int> fn) where T : unmanaged => (VtOnInitDialog, (nint)fn);
+
+    // The six pages at their offsets in the tab, each a child dialog of it (CDialog::Create).
+    private static void ConstructJobPages(void* tab, int[] offsets, bool edit)
+    {
+        nint*[] vtables =
+        {
+            edit ? PageVtable(ref s_editCredentialClass, "CDlgEditJobCradencial", 5296, (VtDoDataExchange, (nint)(delegate*<CDlgEditJobCradencial*, CDataExchange*, void>)&axu))
+                 : PageVtable(ref s_credentialClass, "CDlgJobCradencial", 5296, DDX<CDlgJobCradencial>(&JobCredentialDataExchange)),
+            edit ? PageVtable(ref s_editDirectoryClass, "CDlgEditBackupDirectory", 15536, (VtDoDataExchange, (nint)(delegate*<CDlgEditBackupDirectory*, CDataExchange*, void>)&avo), (VtGetMessageMap, (nint)(delegate*<CDlgEditBackupDirectory*, AFX_MSGMAP*>)&avp))
+                 : PageVtable(ref s_directoryClass, "CDlgJobAddBackupDirectory", 15536, DDX<CDlgJobAddBackupDirectory>(&JobAddBackupDirectoryDataExchange), Map<CDlgJobAddBackupDirectory>(&GetJobAddBackupDirectoryMessageMap), Init<CDlgJobAddBackupDirectory>(&DirectoryPageOnInitDialog)),
+            edit ? PageVtable(ref s_editFilterClass, "CDlgEditJobFilter", 19104, (VtDoDataExchange, (nint)(delegate*<CDlgEditJobFilter*, CDataExchange*, void>)&ayk), (VtGetMessageMap, (nint)(delegate*<CDlgEditJobFilter*, AFX_MSGMAP*>)&ayl), Init<CDlgJobFilter>(&FilterPageOnInitDialog))
+                 : PageVtable(ref s_filterClass, "CDlgJobFilter", 26128, DDX<CDlgJobFilter>(&JobFilterDataExchange), Map<CDlgJobFilter>(&GetJobFilterMessageMap), Init<CDlgJobFilter>(&FilterPageOnInitDialog)),
+            edit ? PageVtable(ref s_editSchedulerClass, "CDlgEditJobScheduler", 5280, DDX<CDlgEditJobScheduler>(&EditJobSchedulerDataExchange), Map<CDlgEditJobScheduler>(&GetEditJobSchedulerMessageMap))
+                 : PageVtable(ref s_schedulerClass, "CDlgJobScheduler", 8136, DDX<CDlgJobScheduler>(&JobSchedulerDataExchange), Map<CDlgJobScheduler>(&GetJobSchedulerMessageMap), Init<CDlgJobScheduler>(&SchedulerPageOnInitDialog)),
+            edit ? PageVtable(ref s_editSettingsClass, "CDlgDravilixImapJobEditSetting", 21536, DDX<CDlgJobSettings>(&JobSettingsDataExchange), Init<CDlgJobSettings>(&SettingsPageOnInitDialog))
+                 : PageVtable(ref s_settingsClass, "CDlgJobSettings", 21536, DDX<CDlgJobSettings>(&JobSettingsDataExchange), Init<CDlgJobSettings>(&SettingsPageOnInitDialog)),
+            PageVtable(ref s_itemsClass, "CDlgJobItemsOption", 5284, DDX<CDlgJobItemsOption>(&JobItemsOptionDataExchange), Map<CDlgJobItemsOption>(&GetJobItemsOptionMessageMap), Init<CDlgJobItemsOption>(&ItemsOptionPageOnInitDialog)),
+        };
+        uint[] ids = { IDD_CREDENTIAL_PAGE, IDD_DIRECTORY_PAGE, IDD_FILTER_PAGE, IDD_SCHEDULER_PAGE, IDD_SETTINGS_PAGE, IDD_ITEMS_OPTION_PAGE };
+        for (int i = 0; i < offsets.Length; i++)
+        {
+            CDialog* page = (CDialog*)((nint)tab + offsets[i]);
+            bve((CDravilixSimpleDialog*)page);
+            CDialogConstruct(page, ids[i], (CWnd*)tab, vtables[i]);
+            CreateDialogFromTemplate(*page, ids[i], *(CWnd*)tab);
+        }
+    }
+
+    // ---- credentials: the single IMAP mailbox, or (type 1000) the list of mailboxes ----
+
+    internal static void bbx(CDlgJobCradencial* page, int iClientIconID, uint dwData) => CredentialPageSetMode(page, dwData);
+
+    internal static void axz(CDlgEditJobCradencial* page, int iClientIconID, uint dwData) => CredentialPageSetMode(page, dwData);
+
+    private static void CredentialPageSetMode(void* page, uint dwData)
+    {
+        *(int*)((nint)page + 5292) = (int)dwData;
+        CDialog* dialog;
+        if (dwData == 1000)
+        {
+            dialog = (CDialog*)@new((uint)sizeof(CDlgDravilixImapMultipleMailboxes));
+            bve((CDravilixSimpleDialog*)dialog);
+            CDialogConstruct(dialog, IDD_MULTIPLE_MAILBOXES, (CWnd*)page, PageVtable(ref s_multipleClass, "CDlgDravilixImapMultipleMailboxes", (uint)sizeof(CDlgDravilixImapMultipleMailboxes),
+                (VtDoDataExchange, (nint)(delegate*<CDlgDravilixImapMultipleMailboxes*, CDataExchange*, void>)&MultipleMailboxes_DoDataExchange),
+                (VtGetMessageMap, (nint)(delegate*<CDlgDravilixImapMultipleMailboxes*, AFX_MSGMAP*>)&MultipleMailboxes_GetMessageMap),
+                Init<CDlgDravilixImapMultipleMailboxes>(&MultipleMailboxesOnInitDialog)));
+            *(int*)((nint)page + 5268) = (int)dialog;
+        }
+        else
+        {
+            dialog = (CDialog*)@new((uint)sizeof(CDlgDravilixImapSingleMailBox));
+            bve((CDravilixSimpleDialog*)dialog);
+            CDialogConstruct(dialog, IDD_SINGLE_MAILBOX, (CWnd*)page, PageVtable(ref s_singleClass, "CDlgDravilixImapSingleMailBox", (uint)sizeof(CDlgDravilixImapSingleMailBox),
+                (VtDoDataExchange, (nint)(delegate*<CDlgDravilixImapSingleMailBox*, CDataExchange*, void>)&SingleMailBox_DoDataExchange),
+                (VtGetMessageMap, (nint)(delegate*<CDlgDravilixImapSingleMailBox*, AFX_MSGMAP*>)&SingleMailBox_GetMessageMap),
+                Init<CDlgDravilixImapSingleMailBox>(&SingleMailBoxOnInitDialog)));
+            *(int*)((nint)page + 5264) = (int)dialog;
+        }
+        CreateDialogFromTemplate(*dialog, dialog->m_nIDTemplate, *(CWnd*)page);
+    }
+
+    // Encryption 1129: none or SSL; authentication 1117: plain login.
+    private static void FillMailboxCombos(int hDlg)
+    {
+        GetControl(hDlg, 1129).Items.AddRange(new[] { "None", "SSL/TLS" });
+        GetControl(hDlg, 1129).Selection = 0;
+        GetControl(hDlg, 1117).Items.Add("Plain");
+        GetControl(hDlg, 1117).Selection = 0;
+    }
+
+    internal static int SingleMailBoxOnInitDialog(CDlgDravilixImapSingleMailBox* dialog)
+    {
+        bvh((CDravilixSimpleDialog*)dialog);
+        FillMailboxCombos(*(int*)((nint)dialog + 32));
+        SingleMailBox_EnableOptionalControls(dialog, 0);
+        return 1;
+    }
+
+    internal static AFX_MSGMAP* bqf() => s_singleMap != null ? s_singleMap : s_singleMap = MessageMap(bvg(),
+        ON_BN_CLICKED<CDlgDravilixImapSingleMailBox>(1060, &SingleMailBox_OnCheckBoxClicked));
+
+    // check: the server, port and user are given
+    internal static bool bqn(Ptr32<CDlgDravilixImapSingleMailBox> pDialog, ref string strError)
+    {
+        CDlgDravilixImapSingleMailBox* dialog = pDialog;
+        cca((CWnd*)dialog, 1);
+        ST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE info;
+        SingleMailBox_GetServerInfo(dialog, &info);
+        bool given = CString.Get(&info.strServer).Length > 0 && info.nPort > 0 && CString.Get(&info.strUser).Length > 0;
+        strError = given ? strError : "enter the IMAP server, its port and the user";
+        return given;
+    }
+
+    // verify: log in to the IMAP server, while the validation dialog shows
+    internal static bool bqo(Ptr32<CDlgDravilixImapSingleMailBox> pDialog, ref string strError)
+    {
+        CDlgDravilixImapSingleMailBox* dialog = pDialog;
+        if (!bqn(dialog, ref strError))
+        {
+            return false;
+        }
+        ST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE info;
+        SingleMailBox_GetServerInfo(dialog, &info);
+        bool ssl = SendMessageW(*(int*)((nint)dialog + 8184 + 32), CB_GETCURSEL, 0u, 0) == 1;
+        string answer = ValidateMailbox((CWnd*)dialog, CString.Get(&info.strServer), info.nPort, ssl, CString.Get(&info.strUser), CString.Get(&info.strPassword));
+        strError = answer ?? strError;
+        return answer == null;
+    }
+
+    internal static bool bqp(Ptr32<CDlgDravilixImapSingleMailBox> pDialog, in ST_IMAP_MIGRATION_JOB job)
+    {
+        CDlgDravilixImapSingleMailBox* dialog = pDialog;
+        cca((CWnd*)dialog, 1);
+        SingleMailBox_GetServerInfo(dialog, &Address(in job)->m_stServerInfo);
+        return true;
+    }
+
+    internal static bool bmj(int dialog, ATL.u* strError) => WithError(strError, (ref string error) => bqn((CDlgDravilixImapSingleMailBox*)dialog, ref error));
+
+    internal static bool bmk(int dialog, ATL.u* strError) => WithError(strError, (ref string error) => bqo((CDlgDravilixImapSingleMailBox*)dialog, ref error));
+
+    internal static bool bml(int dialog, ST_IMAP_MIGRATION_JOB* job) => bqp((CDlgDravilixImapSingleMailBox*)dialog, in *job);
+
+    // load: the job's server info into the dialog
+    internal static bool bmm(int dialog, ST_IMAP_MIGRATION_JOB* job)
+    {
+        ST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE* info = &job->m_stServerInfo;
+        *(int*)(dialog + 5264) = info->nPort;
+        *(CString*)(dialog + 5268) = info->strPassword;
+        *(CString*)(dialog + 5272) = info->strServer;
+        *(CString*)(dialog + 5276) = info->strUser;
+        *(CString*)(dialog + 8144) = info->strNewMailsFrom;
+        *(int*)(dialog + 8148) = info->nFolderTransferLimit;
+        SendMessageW(*(int*)(dialog + 5312), BM_SETCHECK, info->bOverride ? 1u : 0u, 0);
+        cca((CWnd*)dialog, 0);
+        SingleMailBox_OnCheckBoxClicked((CDlgDravilixImapSingleMailBox*)dialog);
+        return true;
+    }
+
+    private delegate bool ErrorCall(ref string error);
+
+    private static bool WithError(ATL.u* strError, ErrorCall call)
+    {
+        string error = CString.Get((CString*)strError);
+        bool result = call(ref error);
+        CString.Set((CString*)strError, error);
+        return result;
+    }
+
+    // ---- the list of mailboxes (type 1000): the server, and the mailboxes added to its list ----
+
+    internal static int MultipleMailboxesOnInitDialog(CDlgDravilixImapMultipleMailboxes* dialog)
+    {
+        bvh((CDravilixSimpleDialog*)dialog);
+        CreateWindowFor(null, "CCheckBoxBCGPGridCtrl", "", *(int*)((nint)dialog + 32), IDC_MAILBOX_LIST, true);
+        FillMailboxCombos(*(int*)((nint)dialog + 32));
+        MultipleMailboxes_EnableOptionalControls(dialog, false);
+        MultipleMailboxes_EnableStopButton(dialog, false);
+        return 1;
+    }
+
+    internal static AFX_MSGMAP* bnz() => s_multipleMap != null ? s_multipleMap : s_multipleMap = MessageMap(bvg(),
+        ON_BN_CLICKED<CDlgDravilixImapMultipleMailboxes>(1060, &MultipleMailboxes_OnCheckBoxClicked),
+        ON_BN_CLICKED<CDlgDravilixImapMultipleMailboxes>(IDC_ADD_MAILBOX, &MultipleMailboxesOnAdd));
+
+    // Add: the add-mailbox dialog; its user and password become a row of the list.
+    internal static void MultipleMailboxesOnAdd(CDlgDravilixImapMultipleMailboxes* dialog)
+    {
+        CDlgDravilixImapAddNewMailBox* add = (CDlgDravilixImapAddNewMailBox*)@new((uint)sizeof(CDlgDravilixImapAddNewMailBox));
+        bve((CDravilixSimpleDialog*)add);
+        CDialogConstruct(add, IDD_ADD_NEW_MAILBOX, (CWnd*)dialog, PageVtable(ref s_addMailboxClass, "CDlgDravilixImapAddNewMailBox", (uint)sizeof(CDlgDravilixImapAddNewMailBox),
+            DDX<CDlgDravilixImapAddNewMailBox>(&AddNewMailBoxDataExchange), Map<CDlgDravilixImapAddNewMailBox>(&GetAddNewMailBoxMessageMap), Init<CDlgDravilixImapAddNewMailBox>(&AddNewMailBoxOnInitDialog)));
+        if (DoModal(add) == IDOK)
+        {
+            ListInsertRow(GetControl(*(int*)((nint)dialog + 32), IDC_MAILBOX_LIST).Handle, CString.Get(&add->m_strUserName.value), CString.Get(&add->m_strPassword.value));
+        }
+        delete(add, (uint)sizeof(CDlgDravilixImapAddNewMailBox));
+    }
+
+    internal static int AddNewMailBoxOnInitDialog(CDlgDravilixImapAddNewMailBox* dialog)
+    {
+        bvh((CDravilixSimpleDialog*)dialog);
+        FillMailboxCombos(*(int*)((nint)dialog + 32));
+        EnableAddNewMailBoxLimits(*dialog, 0);
+        return 1;
+    }
+
+    internal static AFX_MSGMAP* bhd() => s_addMailboxMap != null ? s_addMailboxMap : s_addMailboxMap = MessageMap(bvg(),
+        ON_BN_CLICKED<CDlgDravilixImapAddNewMailBox>(1060, (delegate*<CDlgDravilixImapAddNewMailBox*, void>)(delegate*<in CDlgDravilixImapAddNewMailBox, void>)&OnAddNewMailBoxOverrideChanged),
+        ON_COMMAND<CDlgDravilixImapAddNewMailBox>(IDCANCEL, (delegate*<CDlgDravilixImapAddNewMailBox*, void>)(delegate*<in CDlgDravilixImapAddNewMailBox, void>)&CloseAddNewMailBox));
+
+    private static string MailboxRow(CDlgDravilixImapMultipleMailboxes* dialog, int row, int column) => ListGetRow(GetControl(*(int*)((nint)dialog + 32), IDC_MAILBOX_LIST).Handle, row)[column];
+
+    private static int MailboxCount(CDlgDravilixImapMultipleMailboxes* dialog) => ListGetItemCount(GetControl(*(int*)((nint)dialog + 32), IDC_MAILBOX_LIST).Handle);
+
+    // check: the server and at least one mailbox
+    internal static bool boj(Ptr32<CDlgDravilixImapMultipleMailboxes> pDialog, ref string strError)
+    {
+        CDlgDravilixImapMultipleMailboxes* dialog = pDialog;
+        cca((CWnd*)dialog, 1);
+        ATL.u error;
+        bool valid = MultipleMailboxes_Validate(dialog, &error) && CString.Get((CString*)((nint)dialog + 21232)).Length > 0 && MailboxCount(dialog) > 0;
+        strError = valid ? strError : "enter the IMAP server and add its mailboxes";
+        return valid;
+    }
+
+    // verify: each mailbox logs in, in the stop state
+    internal static bool bok(Ptr32<CDlgDravilixImapMultipleMailboxes> pDialog, ref string strError)
+    {
+        CDlgDravilixImapMultipleMailboxes* dialog = pDialog;
+        if (!boj(dialog, ref strError))
+        {
+            return false;
+        }
+        MultipleMailboxes_EnableStopButton(dialog, true);
+        bool ssl = SendMessageW(*(int*)((nint)dialog + 24112 + 32), CB_GETCURSEL, 0u, 0) == 1;
+        string answer = null;
+        for (int row = 0; row < MailboxCount(dialog) && answer == null; row++)
+        {
+            answer = ValidateMailbox((CWnd*)dialog, CString.Get((CString*)((nint)dialog + 21232)), *(int*)((nint)dialog + 21236), ssl, MailboxRow(dialog, row, 0), MailboxRow(dialog, row, 1));
+        }
+        MultipleMailboxes_EnableStopButton(dialog, false);
+        strError = answer ?? strError;
+        return answer == null;
+    }
+
+    // save: the server info, and the mailboxes as "user\tpassword" texts
+    internal static bool bol(Ptr32<CDlgDravilixImapMultipleMailboxes> pDialog, in ST_IMAP_MIGRATION_JOB job)
+    {
+        CDlgDravilixImapMultipleMailboxes* dialog = pDialog;
+        cca((CWnd*)dialog, 1);
+        ST_IMAP_MIGRATION_JOB* j = Address(in job);
+        MultipleMailboxes_GetServerInfo(dialog, &j->m_stServerInfo);
+        ListRemoveAll(j->m_pMailboxList);
+        ListAddWindowItems(j->m_pMailboxList, GetControl(*(int*)((nint)dialog + 32), IDC_MAILBOX_LIST).Handle);
+        return true;
+    }
+
+    internal static bool box(Ptr32<CDlgDravilixImapMultipleMailboxes> pDialog) => MultipleMailboxes_IsModeSelected(pDialog);
+
+    internal static bool blc(int dialog, ATL.u* strError) => WithError(strError, (ref string error) => boj((CDlgDravilixImapMultipleMailboxes*)dialog, ref error));
+
+    internal static bool bld(int dialog, ATL.u* strError) => WithError(strError, (ref string error) => bok((CDlgDravilixImapMultipleMailboxes*)dialog, ref error));
+
+    internal static bool ble(int dialog, ST_IMAP_MIGRATION_JOB* job) => bol((CDlgDravilixImapMultipleMailboxes*)dialog, in *job);
+
+    internal static bool blr(int dialog) => box((CDlgDravilixImapMultipleMailboxes*)dialog);
+
+    internal static bool blh(int dialog, ST_IMAP_MIGRATION_JOB* job)
+    {
+        *(CString*)(dialog + 21232) = job->m_stServerInfo.strServer;
+        *(int*)(dialog + 21236) = job->m_stServerInfo.nPort;
+        cca((CWnd*)dialog, 0);
+        FindWnd(GetControl(*(int*)(dialog + 32), IDC_MAILBOX_LIST).Handle).Items.AddRange(ListGetStrings(job->m_pMailboxList));
+        return true;
+    }
+
+    // ---- the mailbox validation dialog: a login in a thread of its own, the dialog closing on its finished message ----
+
+    private static string s_validateAnswer;
+
+    private static string ValidateMailbox(CWnd* owner, string host, int port, bool ssl, string user, string password)
+    {
+        CDlgMailboxValidate* dialog = (CDlgMailboxValidate*)@new((uint)sizeof(CDlgMailboxValidate));
+        bve((CDravilixSimpleDialog*)dialog);
+        CDialogConstruct(dialog, IDD_MAILBOX_VALIDATE, owner, PageVtable(ref s_validateClass, "CDlgMailboxValidate", (uint)sizeof(CDlgMailboxValidate),
+            DDX<CDlgMailboxValidate>(&MailboxValidateDataExchange), Map<CDlgMailboxValidate>(&GetMailboxValidateMessageMap), Init<CDlgMailboxValidate>(&MailboxValidateOnInitDialog)));
+        s_validateAnswer = null;
+        s_validateLogin = (host, port, ssl, user, password);
+        DoModal(dialog);
+        delete(dialog, (uint)sizeof(CDlgMailboxValidate));
+        return s_validateAnswer;
+    }
+
+    private static (string host, int port, bool ssl, string user, string password) s_validateLogin;
+
+    internal static int MailboxValidateOnInitDialog(CDlgMailboxValidate* dialog)
+    {
+        bvh((CDravilixSimpleDialog*)dialog);
+        dialog->m_bValidating = 1;
+        int hWnd = *(int*)((nint)dialog + 32);
+        var login = s_validateLogin;
+        new System.Threading.Thread(() =>
+        {
+            s_validateAnswer = ImapLogin(login.host, login.port, login.ssl, login.user, login.password);
+            PostMessageW(hWnd, WM_MAILBOX_VALIDATE_FINISHED, 0u, 0);
+        }) { IsBackground = true }.Start();
+        return 1;
+    }
+
+    internal static AFX_MSGMAP* bfh() => s_validateMap != null ? s_validateMap : s_validateMap = MessageMap(bvg(),
+        ON_MESSAGE<CDlgMailboxValidate>(WM_MAILBOX_VALIDATE_FINISHED, (delegate*<CDlgMailboxValidate*, uint, int, int>)(delegate*<ref CDlgMailboxValidate, uint, int, int>)&OnMailboxValidateFinished));
+
+    // null when the server accepts the login, else why not
+    private static string ImapLogin(string host, int port, bool ssl, string user, string password)
+    {
+        try
+        {
+            using (MailKit.Net.Imap.ImapClient client = new MailKit.Net.Imap.ImapClient())
+            {
+                client.Timeout = 20000;
+                client.ServerCertificateValidationCallback = RemoteIMAPCertificateValidationHandler;
+                client.Connect(host, port, ssl ? MailKit.Security.SecureSocketOptions.SslOnConnect : MailKit.Security.SecureSocketOptions.None);
+                client.Authenticate(user, password);
+                client.Disconnect(true);
+            }
+            return null;
+        }
+        catch (Exception e)
+        {
+            return $"{user} cannot log in to {host}:{port}: {e.Message}";
+        }
+    }
+
+    // ---- the credential page functions under their other names ----
+
+    internal static bool bbz(CDlgJobCradencial* page, ATL.u* strError) => WithError(strError, (ref string error) => VerifyJobCredential(in *page, ref error));
+
+    internal static bool bca(CDlgJobCradencial* page, ST_IMAP_MIGRATION_JOB* job) => SaveJobCredential(in *page, ref *job);
+
+    internal static bool bcb(CDlgJobCradencial* page) => IsJobCredentialConfirmed(in *page);
+}
