@@ -142,6 +142,8 @@ internal static unsafe partial class Module1
 
     internal static int SchedulerPageOnInitDialog(CDlgJobScheduler* d)
     {
+        GetControl(*(int*)((nint)d + 32), IDC_SCHEDULER_OFF, null, "button");
+        GetControl(*(int*)((nint)d + 32), IDC_SCHEDULER_ON, null, "button");
         bvh((CDravilixSimpleDialog*)d);
         UpdateJobSchedulerOption(*d);
         return 1;

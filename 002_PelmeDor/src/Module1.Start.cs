@@ -204,6 +204,7 @@ internal static unsafe partial class Module1
         else
         {
             s_job = MigrationJobConstruct((ST_IMAP_MIGRATION_JOB*)@new((uint)sizeof(ST_IMAP_MIGRATION_JOB)));
+            s_job->m_nCredentialType = *(int*)((nint)s_jobTab + 97984);
             done = ave((CCreateJobTab*)s_jobTab, (ATL.u*)&error) && avd((CCreateJobTab*)s_jobTab) && avf((CCreateJobTab*)s_jobTab, s_job);
         }
         if (!done)

@@ -1,0 +1,46 @@
+global using static Mfc;
+using System;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Runs PelmeDor.exe's Main in-process on typed input, then its exit callbacks (which free the
+// single-instance mutex); JOB is a migration job file of the test's own. The IMAP server is the
+// repo's Dovecot (dovecot/start) on 127.0.0.1:10143 with the users ann and bob.
+internal static class Desk
+{
+    public static string JobFile;
+
+    public static string Run(string input, string jobFile = null)
+    {
+        JobFile = jobFile ?? Path.Combine(Path.GetTempPath(), "pelmedor-" + Guid.NewGuid().ToString("N") + ".job");
+        Desktop.Reset(new StringReader(input.Replace("JOB", JobFile)), new StringWriter());
+        Assert.Equal(0, Module1.Main(new string[0]));
+        b.ModuleUninitializer._ModuleUninitializer.Uninitialize();
+        return Desktop.Output.ToString().Replace("\r", "");
+    }
+
+    public static string Request(int command, int credentialType = 0) => $"copydata {command} 524 0:wstr=JOB 520:i32={credentialType}\n";
+
+    // The single IMAP mailbox and an existing backup directory: enough for OK.
+    public static string Mailbox(string password = "ann-secret") => $"type 1002 127.0.0.1\ntype 1001 10143\ntype 1003 ann\ntype 1000 {password}\nselect 1200 1\ntype 1083 {Path.GetTempPath()}\n";
+
+    public static unsafe ST_IMAP_MIGRATION_JOB* Load(string path)
+    {
+        ST_IMAP_MIGRATION_JOB* job = Module1.MigrationJobConstruct((ST_IMAP_MIGRATION_JOB*)@new((uint)sizeof(ST_IMAP_MIGRATION_JOB)));
+        Assert.True(Module1.LoadMigrationJob(job, path));
+        return job;
+    }
+
+    public static unsafe string[] Texts(CList* list)
+    {
+        string[] texts = new string[list->m_nCount];
+        int i = 0;
+        for (CList.CNode* node = list->m_pNodeHead; node != null; node = node->pNext)
+        {
+            texts[i++] = CString.Get((CString*)&node->data);
+        }
+        return texts;
+    }
+}
