@@ -24,7 +24,7 @@ public unsafe class JobTests
         string output = Desk.Run(Desk.Request(1433) + Desk.Mailbox() +
             "select 1200 2\nclick 1066\ntype 1062 boss@x.org\nclick 1065\nclick 1067\ndate 1063 2024-01-01\ndate 1064 2024-02-01\nclick 1060\nselect 1070 1\n" +
             "select 1200 3\nclick 1110\nselect 1200 4\nselect 1072 1\nselect 1078 1\ntype 1050 2\ntype 1119 5\ntype 1115 30\n" +
-            "check 1060 1\ncheck 1139 1\nclick 1139\nclick 1\nwait 1000\n");
+            "check 1060 1\ncheck 1139 1\nclick 1139\nclick 1\nwait 3000\n");
 
         Assert.Contains("<- message 1125", output);
         ST_IMAP_MIGRATION_JOB* job = Desk.Load(Desk.JobFile);
@@ -42,7 +42,7 @@ public unsafe class JobTests
     [Fact]
     public void Edit_loads_the_job_into_the_edit_tabs_and_OK_writes_the_changes_back()
     {
-        Desk.Run(Desk.Request(1433) + Desk.Mailbox() + "select 1200 4\ntype 1119 5\nclick 1\nwait 1000\n");
+        Desk.Run(Desk.Request(1433) + Desk.Mailbox() + "select 1200 4\ntype 1119 5\nclick 1\nwait 3000\n");
         string output = Desk.Run(Desk.Request(1432) + "windows\ntype 1003 ann\nselect 1200 4\ntype 1119 7\nselect 1077 3\nclick 1\n", Desk.JobFile);
 
         Assert.Contains("id 1002 edit \"127.0.0.1\"", output);
@@ -55,9 +55,9 @@ public unsafe class JobTests
     public void Mailbox_list_adds_mailboxes_logs_each_in_and_a_wrong_password_fails_with_the_servers_error()
     {
         string list = Desk.Run(Desk.Request(1433, 1000) + "type 1088 127.0.0.1\ntype 1089 10143\nclick 1015\ncheck 1060 1\nwindows\ntype 1003 bob\ntype 1002 bob-secret\nclick 1\n" +
-            $"select 1200 1\ntype 1083 {Path.GetTempPath()}\nclick 1\nwait 1000\n");
+            $"select 1200 1\ntype 1083 {Path.GetTempPath()}\nclick 1\nwait 3000\n");
         string listJob = Desk.JobFile;
-        string wrong = Desk.Run(Desk.Request(1433) + Desk.Mailbox("nope") + "click 1\nwait 8000\nclick 2\n");
+        string wrong = Desk.Run(Desk.Request(1433) + Desk.Mailbox("nope") + "click 1\nwait 6000\nclick 2\n");
 
         Assert.Matches("id 1106 edit \"\" enabled", list);
         ST_IMAP_MIGRATION_JOB* job = Desk.Load(listJob);

@@ -8,7 +8,7 @@ public unsafe class RuleTests
     [Fact]
     public void A_switched_on_filter_with_no_rows_stays_out_and_the_first_file_option_forces_skip_previous_failed()
     {
-        Desk.Run(Desk.Request(1433) + Desk.Mailbox() + "select 1200 2\nclick 1066\nclick 1067\ndate 1063 2024-03-01\ndate 1064 2024-02-01\nclick 1060\nselect 1200 4\ncheck 1060 1\ncheck 1138 1\nclick 1138\nclick 1\nwait 1000\n");
+        Desk.Run(Desk.Request(1433) + Desk.Mailbox() + "select 1200 2\nclick 1066\nclick 1067\ndate 1063 2024-03-01\ndate 1064 2024-02-01\nclick 1060\nselect 1200 4\ncheck 1060 1\ncheck 1138 1\nclick 1138\nclick 1\nwait 3000\n");
 
         ST_IMAP_MIGRATION_JOB* job = Desk.Load(Desk.JobFile);
         Assert.Equal((false, false, 0), (job->chEnableEmailAddress, job->chEnableDateBased, job->m_arrDateList.value == 0 ? -1 : ((CList*)job->m_arrDateList)->m_nCount));
