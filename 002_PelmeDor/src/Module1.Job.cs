@@ -284,7 +284,7 @@ internal static unsafe partial class Module1
         ListAddWindowItems(list, hWnd);
     }
 
-    private static string[] ListGetStrings(CList* list)
+    internal static string[] ListGetStrings(CList* list)
     {
         string[] items = new string[list->m_nCount];
         int i = 0;

@@ -9,7 +9,7 @@ internal static unsafe partial class Module1
     // control ids the first commit does not give
     internal const int IDC_EMAIL_FILTER = 1066, IDC_DATE_FILTER = 1067, IDC_EMAIL_LIST = 1068, IDC_ADD_MAILBOX = 1015, IDC_MAILBOX_LIST = 1090;
     private static CRuntimeClass* s_credentialClass, s_directoryClass, s_filterClass, s_schedulerClass, s_settingsClass, s_itemsClass,
-        s_editCredentialClass, s_editDirectoryClass, s_editFilterClass, s_editSchedulerClass, s_editSettingsClass, s_singleClass, s_multipleClass, s_addMailboxClass, s_validateClass;
+        s_exchangeClass, s_office365Class, s_editCredentialClass, s_editDirectoryClass, s_editFilterClass, s_editSchedulerClass, s_editSettingsClass, s_singleClass, s_multipleClass, s_addMailboxClass, s_validateClass;
     private static AFX_MSGMAP* s_directoryMap, s_filterMap, s_itemsMap, s_schedulerMap, s_editDirectoryMap, s_editFilterMap, s_editSchedulerMap,
         s_singleMap, s_multipleMap, s_addMailboxMap, s_validateMap, s_emptyMap;
 
@@ -68,6 +68,23 @@ internal static unsafe partial class Module1
                 (VtGetMessageMap, (nint)(delegate*<CDlgDravilixImapMultipleMailboxes*, AFX_MSGMAP*>)&MultipleMailboxes_GetMessageMap),
                 Init<CDlgDravilixImapMultipleMailboxes>(&MultipleMailboxesOnInitDialog)));
             *(int*)((nint)page + 5268) = (int)dialog;
+        }
+        else if (dwData == 1001 || dwData == 1002)
+        {
+            // Exchange (1001) and Office 365 (1002) mailboxes share the single mailbox's first fields and its IMAP login;
+            // both get the larger size, as the single mailbox's functions read up to +8148
+            bool exchange = dwData == 1001;
+            dialog = (CDialog*)@new((uint)sizeof(CDlgDravilixImapExchangeSingleMailBox));
+            bve((CDravilixSimpleDialog*)dialog);
+            CDialogConstruct(dialog, exchange ? IDD_EXCHANGE_MAILBOX : IDD_OFFICE365_MAILBOX, (CWnd*)page, exchange
+                ? PageVtable(ref s_exchangeClass, "CDlgDravilixImapExchangeSingleMailBox", (uint)sizeof(CDlgDravilixImapExchangeSingleMailBox),
+                    (VtDoDataExchange, (nint)(delegate*<CDlgDravilixImapExchangeSingleMailBox*, CDataExchange*, void>)&ExchangeSingle_DoDataExchange),
+                    (VtGetMessageMap, (nint)(delegate*<CDlgDravilixImapExchangeSingleMailBox*, AFX_MSGMAP*>)&ExchangeSingle_GetMessageMap))
+                : PageVtable(ref s_office365Class, "CDlgDravilixImapOffice365SingleMailBox", (uint)sizeof(CDlgDravilixImapOffice365SingleMailBox),
+                    (VtDoDataExchange, (nint)(delegate*<CDlgDravilixImapOffice365SingleMailBox*, CDataExchange*, void>)&Office365Single_DoDataExchange),
+                    (VtGetMessageMap, (nint)(delegate*<CDlgDravilixImapOffice365SingleMailBox*, AFX_MSGMAP*>)&Office365Single_GetMessageMap),
+                    Init<CDlgDravilixImapOffice365SingleMailBox>(&Office365Single_OnInitDialog)));
+            *(int*)((nint)page + 5264) = (int)dialog;
         }
         else
         {
@@ -314,7 +331,7 @@ internal static unsafe partial class Module1
     internal static AFX_MSGMAP* bfh() => s_validateMap != null ? s_validateMap : s_validateMap = MessageMap(bvg(),
         ON_MESSAGE<CDlgMailboxValidate>(WM_MAILBOX_VALIDATE_FINISHED, (delegate*<CDlgMailboxValidate*, uint, int, int>)(delegate*<ref CDlgMailboxValidate, uint, int, int>)&OnMailboxValidateFinished));
 
-    // null when the server accepts the login, else why not
+    // null when the server accepts the login (PLAIN, the authentication 1117 offers), else why not
     private static string ImapLogin(string host, int port, bool ssl, string user, string password)
     {
         try
@@ -324,7 +341,7 @@ internal static unsafe partial class Module1
                 client.Timeout = 20000;
                 client.ServerCertificateValidationCallback = RemoteIMAPCertificateValidationHandler;
                 client.Connect(host, port, ssl ? MailKit.Security.SecureSocketOptions.SslOnConnect : MailKit.Security.SecureSocketOptions.None);
-                client.Authenticate(user, password);
+                client.Authenticate(new MailKit.Security.SaslMechanismPlain(user, password));
                 client.Disconnect(true);
             }
             return null;

@@ -12,6 +12,17 @@ internal static class Desk
 {
     public static string JobFile;
 
+    // MailKit's first connection in a process is slow under Mono; the jobs' waits are for the login alone.
+    static Desk()
+    {
+        using (MailKit.Net.Imap.ImapClient client = new MailKit.Net.Imap.ImapClient())
+        {
+            client.Connect("127.0.0.1", 10143, MailKit.Security.SecureSocketOptions.None);
+            client.Authenticate("bob", "bob-secret");
+            client.Disconnect(true);
+        }
+    }
+
     public static string Run(string input, string jobFile = null)
     {
         JobFile = jobFile ?? Path.Combine(Path.GetTempPath(), "pelmedor-" + Guid.NewGuid().ToString("N") + ".job");
@@ -33,14 +44,5 @@ internal static class Desk
         return job;
     }
 
-    public static unsafe string[] Texts(CList* list)
-    {
-        string[] texts = new string[list->m_nCount];
-        int i = 0;
-        for (CList.CNode* node = list->m_pNodeHead; node != null; node = node->pNext)
-        {
-            texts[i++] = CString.Get((CString*)&node->data);
-        }
-        return texts;
-    }
+    public static unsafe string[] Texts(CList* list) => Module1.ListGetStrings(list);
 }

@@ -52,17 +52,21 @@ public unsafe class JobTests
     }
 
     [Fact]
-    public void Mailbox_list_adds_mailboxes_logs_each_in_and_a_wrong_password_fails_with_the_servers_error()
+    public void Mailbox_list_and_Exchange_mailbox_log_in_and_a_wrong_password_fails_with_the_servers_error()
     {
         string list = Desk.Run(Desk.Request(1433, 1000) + "type 1088 127.0.0.1\ntype 1089 10143\nclick 1015\ncheck 1060 1\nwindows\ntype 1003 bob\ntype 1002 bob-secret\nclick 1\n" +
             $"select 1200 1\ntype 1083 {Path.GetTempPath()}\nclick 1\nwait 3000\n");
         string listJob = Desk.JobFile;
-        string wrong = Desk.Run(Desk.Request(1433) + Desk.Mailbox("nope") + "click 1\nwait 6000\nclick 2\n");
+        Desk.Run(Desk.Request(1433, 1001) + Desk.Mailbox().Replace("ann-secret", "bob-secret").Replace("1003 ann", "1003 bob") + "click 1\nwait 3000\n");
+        string exchangeJob = Desk.JobFile;
+        string wrong = Desk.Run(Desk.Request(1433) + Desk.Mailbox("nope") + "click 1\nwait 3000\nclick 2\n");
 
         Assert.Matches("id 1106 edit \"\" enabled", list);
         ST_IMAP_MIGRATION_JOB* job = Desk.Load(listJob);
         Assert.Equal((1000, "127.0.0.1", 10143), (job->m_nCredentialType, CString.Get(&job->m_stServerInfo.strServer), job->m_stServerInfo.nPort));
         Assert.Equal(new[] { "bob\tbob-secret" }, Desk.Texts(job->m_pMailboxList));
+        job = Desk.Load(exchangeJob);
+        Assert.Equal((1001, "bob", "bob-secret"), (job->m_nCredentialType, CString.Get(&job->m_stServerInfo.strUser), CString.Get(&job->m_stServerInfo.strPassword)));
         Assert.Matches("message box: ann cannot log in to 127.0.0.1:10143: .*[Aa]uthentication failed", wrong);
         Assert.False(File.Exists(Desk.JobFile));
     }
