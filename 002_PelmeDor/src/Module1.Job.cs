@@ -2,7 +2,6 @@
 // message maps, the list housekeeping, and the migration job file (written with CArchive).
 using System;
 using System.IO;
-using System.Linq;
 
 internal static unsafe partial class Module1
 {
@@ -274,7 +273,7 @@ internal static unsafe partial class Module1
     {
         foreach (string item in FindWnd(hWnd).Items)
         {
-            CString.Set((CString*)(ListAddTail(list, 0) + 8), item);
+            ListAddString(list, item);
         }
     }
 
@@ -282,17 +281,6 @@ internal static unsafe partial class Module1
     {
         RemoveAllNodes(ref *(dq*)list);
         ListAddWindowItems(list, hWnd);
-    }
-
-    internal static string[] ListGetStrings(CList* list)
-    {
-        string[] items = new string[list->m_nCount];
-        int i = 0;
-        for (CList.CNode* node = list->m_pNodeHead; node != null; node = node->pNext)
-        {
-            items[i++] = CString.Get((CString*)&node->data);
-        }
-        return items;
     }
 
     private static void ListRemoveAll(CList* list) => RemoveAllNodes(ref *(dq*)list);
@@ -311,83 +299,26 @@ internal static unsafe partial class Module1
     // multi-date option, item options, scheduler, header mappings, TO-file creation, interval, timeout, log level
     private static readonly int[] MigrationJobIntFields = { 0, 16, 28, 36, 52, 56, 60, 64, 68, 72, 76, 640, 644, 648, 652, 684, 692, 696, 700 };
 
-    private static void Exchange(CArchive* ar, void* value, bool text)
-    {
-        bool storing = (ar->m_nMode & 1) == 0;
-        if (text) { if (storing) StoreString(ar, (CString*)value); else LoadString(ar, (CString*)value); }
-        else if (storing) StoreInt(ar, *(int*)value); else LoadInt(ar, (int*)value);
-    }
-
-    private static void ExchangeList(CArchive* ar, CList* list)
-    {
-        if ((ar->m_nMode & 1) == 0)
-        {
-            WriteCount(ar, (uint)list->m_nCount);
-            foreach (string item in ListGetStrings(list))
-            {
-                CString text;
-                CString.Set(&text, item);
-                StoreString(ar, &text);
-            }
-            return;
-        }
-        for (uint count = ReadCount(ar); count > 0; count--)
-        {
-            LoadString(ar, (CString*)(ListAddTail(list, 0) + 8));
-        }
-    }
-
     internal static void MigrationJobSerialize(ST_IMAP_MIGRATION_JOB* job, CArchive* ar)
     {
         foreach (int offset in new[] { 4, 8, 12, 24, 32 })
         {
-            Exchange(ar, (void*)((nint)job + offset), true);
+            Serialize(ar, (CString*)((nint)job + offset));
         }
         foreach (int offset in MigrationJobIntFields)
         {
-            Exchange(ar, (void*)((nint)job + offset), false);
+            Serialize(ar, (int*)((nint)job + offset));
         }
-        int flags = (job->m_stServerInfo.bOverride ? 1 : 0) | (job->chEnableEmailAddress ? 2 : 0) | (job->chEmailAddressFilterInclude ? 4 : 0) | (job->chEnableDateBased ? 8 : 0) | (job->chDateBasedInclude ? 16 : 0);
-        Exchange(ar, &flags, false);
-        (job->m_stServerInfo.bOverride, job->chEnableEmailAddress, job->chEmailAddressFilterInclude, job->chEnableDateBased, job->chDateBasedInclude) = ((flags & 1) != 0, (flags & 2) != 0, (flags & 4) != 0, (flags & 8) != 0, (flags & 16) != 0);
-        ExchangeList(ar, job->m_objMailFilter.m_pEmailAddressList);
-        ExchangeList(ar, job->m_arrDateList);
-        ExchangeList(ar, job->m_pMailboxList);
+        foreach (bool* flag in new[] { &job->m_stServerInfo.bOverride, &job->chEnableEmailAddress, &job->chEmailAddressFilterInclude, &job->chEnableDateBased, &job->chDateBasedInclude })
+        {
+            Serialize(ar, flag);
+        }
+        SerializeStringList(ar, job->m_objMailFilter.m_pEmailAddressList);
+        SerializeStringList(ar, job->m_arrDateList);
+        SerializeStringList(ar, job->m_pMailboxList);
     }
 
-    internal static void SaveMigrationJob(ST_IMAP_MIGRATION_JOB* job, string path)
-    {
-        CArchive* ar = (CArchive*)@new((uint)sizeof(CArchive));
-        ArchiveOpen(ar, path, CArchive.store);
-        try
-        {
-            MigrationJobSerialize(job, ar);
-        }
-        finally
-        {
-            ArchiveClose(ar);
-        }
-    }
+    internal static void SaveMigrationJob(ST_IMAP_MIGRATION_JOB* job, string path) => SerializeFile(path, CArchive.store, job, &MigrationJobSerialize);
 
-    internal static bool LoadMigrationJob(ST_IMAP_MIGRATION_JOB* job, string path)
-    {
-        CArchive* ar = (CArchive*)@new((uint)sizeof(CArchive));
-        try
-        {
-            ArchiveOpen(ar, path, CArchive.load);
-            MigrationJobSerialize(job, ar);
-            return true;
-        }
-        catch (Exception e) when (e is CArchiveException || e is IOException)
-        {
-            return false;
-        }
-        finally
-        {
-            if (ar->m_pFile != 0)
-            {
-                ArchiveClose(ar);
-            }
-        }
-    }
+    internal static bool LoadMigrationJob(ST_IMAP_MIGRATION_JOB* job, string path) => SerializeFile(path, CArchive.load, job, &MigrationJobSerialize);
 }

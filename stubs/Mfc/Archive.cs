@@ -129,6 +129,81 @@ public static unsafe partial class Mfc
         CString.Set(s, new string(text, 0, length));
     }
 
+    // CArchive::IsStoring, and operator<< or operator>> by that direction, as a Serialize writes them
+    public static bool IsStoring(CArchive* ar) => (ar->m_nMode & 1) == 0;
+
+    public static void Serialize(CArchive* ar, int* value)
+    {
+        if (IsStoring(ar)) StoreInt(ar, *value); else LoadInt(ar, value);
+    }
+
+    public static void Serialize(CArchive* ar, bool* value)
+    {
+        int flag = *value ? 1 : 0;
+        Serialize(ar, &flag);
+        *value = flag != 0;
+    }
+
+    public static void Serialize(CArchive* ar, CString* value)
+    {
+        if (IsStoring(ar)) StoreString(ar, value); else LoadString(ar, value);
+    }
+
+    // CStringList: texts kept in a CList's 4-byte elements; Serialize writes the count, then each text.
+    public static void ListAddString(CList* list, string text) => CString.Set((CString*)(ListAddTail(list, 0) + 8), text);
+
+    public static string[] ListGetStrings(CList* list)
+    {
+        string[] texts = new string[list->m_nCount];
+        int i = 0;
+        for (CList.CNode* node = list->m_pNodeHead; node != null; node = node->pNext)
+        {
+            texts[i++] = CString.Get((CString*)&node->data);
+        }
+        return texts;
+    }
+
+    public static void SerializeStringList(CArchive* ar, CList* list)
+    {
+        if (IsStoring(ar))
+        {
+            WriteCount(ar, (uint)list->m_nCount);
+            for (CList.CNode* node = list->m_pNodeHead; node != null; node = node->pNext)
+            {
+                StoreString(ar, (CString*)&node->data);
+            }
+            return;
+        }
+        for (uint count = ReadCount(ar); count > 0; count--)
+        {
+            LoadString(ar, (CString*)(ListAddTail(list, 0) + 8));
+        }
+    }
+
+    // A CFile and a CArchive on it for one object's Serialize; a load that cannot read the file answers false.
+    public static bool SerializeFile<T>(string path, int nMode, T* obj, delegate*<T*, CArchive*, void> serialize) where T : unmanaged
+    {
+        CArchive* ar = (CArchive*)malloc((uint)sizeof(CArchive));
+        try
+        {
+            ArchiveOpen(ar, path, nMode);
+            serialize(obj, ar);
+            return true;
+        }
+        catch (Exception e) when (nMode == CArchive.load && (e is CArchiveException || e is IOException))
+        {
+            return false;
+        }
+        finally
+        {
+            if (ar->m_pFile != 0)
+            {
+                ArchiveClose(ar);
+            }
+            free(ar);
+        }
+    }
+
     // CPlex::FreeDataChain: frees a list's chain of node blocks (each block: next block, then nodes).
     public static void FreeDataChain(int pBlocks)
     {

@@ -30,8 +30,8 @@ public unsafe class JobTests
         int source = ((CList.CNode*)job->listSource.m_pNodeHead)->data;
         Assert.Equal(("Ann.pst", "/mail/Ann.pst"), (CString.Get((CString*)source), CString.Get((CString*)(source + 4))));
         ST_IMAP_RESTORE_FILTER* filter = &job->stFilter;
-        Assert.Equal(new[] { "2024-01-01\t2024-03-31" }, Module1.ListGetStrings(filter->nListStrTo));
-        Assert.Equal(new[] { "Inbox" }, Module1.ListGetStrings(&filter->listFolderName));
+        Assert.Equal(new[] { "2024-01-01\t2024-03-31" }, ListGetStrings(filter->nListStrTo));
+        Assert.Equal(new[] { "Inbox" }, ListGetStrings(&filter->listFolderName));
         Assert.Equal((1, true, 1, false), (filter->bMultiTo, filter->bMultiDateInclude, filter->bFolderName, filter->bFolderNameInclude));
         Assert.Equal((3, 1, 1, 1, 1, 3, 600000), (job->nCreateIndexLevel, job->nDeleteIndexLevel, job->nDuplicatedIndexLevel, job->nMsgFileIndexLevel, job->bSaveEmlFile, job->nLogLevel, job->nLogSize));
     }

@@ -44,5 +44,5 @@ internal static class Desk
         return job;
     }
 
-    public static unsafe string[] Texts(CList* list) => Module1.ListGetStrings(list);
+    public static unsafe string[] Texts(CList* list) => ListGetStrings(list);
 }

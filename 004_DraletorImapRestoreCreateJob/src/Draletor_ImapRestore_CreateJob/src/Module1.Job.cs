@@ -2,7 +2,6 @@
 // sources (ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME records), the filter's lists, and the IMAP server
 // check that the wizard and the job dialog run in a thread of their own.
 using System;
-using System.IO;
 using System.Threading;
 using MailKit.Net.Imap;
 using MailKit.Security;
@@ -13,65 +12,26 @@ internal partial class Module1
     // the settings page's check, the index levels, EML, log size and level, delete source
     private static readonly int[] RestoreJobIntFields = { 12, 16, 28, 32, 36, 40, 4, 368, 372, 376, 380, 412, 420, 424, 428 };
 
-    private static unsafe bool IsStoring(CArchive* ar) => (ar->m_nMode & 1) == 0;
-
-    private static unsafe void Exchange(CArchive* ar, int* value)
-    {
-        if (IsStoring(ar)) StoreInt(ar, *value); else LoadInt(ar, value);
-    }
-
-    private static unsafe void Exchange(CArchive* ar, CString* value)
-    {
-        if (IsStoring(ar)) StoreString(ar, value); else LoadString(ar, value);
-    }
-
-    private static unsafe void Exchange(CArchive* ar, bool* value)
-    {
-        int flag = *value ? 1 : 0;
-        Exchange(ar, &flag);
-        *value = flag != 0;
-    }
-
-    // A list of texts: the count, then each text.
-    private static unsafe void ExchangeStrings(CArchive* ar, CList* list)
-    {
-        if (IsStoring(ar))
-        {
-            WriteCount(ar, (uint)list->m_nCount);
-            for (CList.CNode* node = list->m_pNodeHead; node != null; node = node->pNext)
-            {
-                StoreString(ar, (CString*)&node->data);
-            }
-            return;
-        }
-        for (uint count = ReadCount(ar); count > 0; count--)
-        {
-            CString text;
-            LoadString(ar, &text);
-            ListAddTail(list, text.m_pszData);
-        }
-    }
-
     internal static unsafe void RestoreJobSerialize(ST_IMAP_RESTORE_JOB* job, CArchive* ar)
     {
         if (!IsStoring(ar))
         {
             ClearFilter(&job->stFilter);
         }
-        Exchange(ar, &job->strIPAddress);
-        Exchange(ar, &job->strID);
-        Exchange(ar, &job->strPassword);
+        Serialize(ar, &job->strIPAddress);
+        Serialize(ar, &job->strID);
+        Serialize(ar, &job->strPassword);
         foreach (int offset in RestoreJobIntFields)
         {
-            Exchange(ar, (int*)((nint)job + offset));
+            Serialize(ar, (int*)((nint)job + offset));
         }
         ST_IMAP_RESTORE_FILTER* filter = &job->stFilter;
-        Exchange(ar, &filter->bMultiTo);
-        Exchange(ar, &filter->bMultiDateInclude);
-        ExchangeStrings(ar, filter->nListStrTo);
-        Exchange(ar, &filter->bFolderName);
-        Exchange(ar, &filter->bFolderNameInclude);
-        ExchangeStrings(ar, &filter->listFolderName);
+        Serialize(ar, &filter->bMultiTo);
+        Serialize(ar, &filter->bMultiDateInclude);
+        SerializeStringList(ar, filter->nListStrTo);
+        Serialize(ar, &filter->bFolderName);
+        Serialize(ar, &filter->bFolderNameInclude);
+        SerializeStringList(ar, &filter->listFolderName);
         if (IsStoring(ar))
         {
             WriteCount(ar, (uint)job->listSource.m_nCount);
@@ -104,43 +64,9 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void SaveRestoreJob(ST_IMAP_RESTORE_JOB* job, string path)
-    {
-        CArchive* ar = (CArchive*)@new((uint)sizeof(CArchive));
-        ArchiveOpen(ar, path, CArchive.store);
-        try
-        {
-            RestoreJobSerialize(job, ar);
-        }
-        finally
-        {
-            ArchiveClose(ar);
-            delete(ar, (uint)sizeof(CArchive));
-        }
-    }
+    internal static unsafe void SaveRestoreJob(ST_IMAP_RESTORE_JOB* job, string path) => SerializeFile(path, CArchive.store, job, &RestoreJobSerialize);
 
-    internal static unsafe bool LoadRestoreJob(ST_IMAP_RESTORE_JOB* job, string path)
-    {
-        CArchive* ar = (CArchive*)@new((uint)sizeof(CArchive));
-        try
-        {
-            ArchiveOpen(ar, path, CArchive.load);
-            RestoreJobSerialize(job, ar);
-            return true;
-        }
-        catch (Exception e) when (e is CArchiveException || e is IOException)
-        {
-            return false;
-        }
-        finally
-        {
-            if (ar->m_pFile != 0)
-            {
-                ArchiveClose(ar);
-            }
-            delete(ar, (uint)sizeof(CArchive));
-        }
-    }
+    internal static unsafe bool LoadRestoreJob(ST_IMAP_RESTORE_JOB* job, string path) => SerializeFile(path, CArchive.load, job, &RestoreJobSerialize);
 
     internal static unsafe void RestoreJobRelease(ST_IMAP_RESTORE_JOB* job)
     {
@@ -181,19 +107,8 @@ internal partial class Module1
     {
         foreach (string item in FindWnd(hWnd).Items)
         {
-            CString.Set((CString*)(ListAddTail(list, 0) + 8), item);
+            ListAddString(list, item);
         }
-    }
-
-    internal static unsafe string[] ListGetStrings(CList* list)
-    {
-        string[] items = new string[list->m_nCount];
-        int i = 0;
-        for (CList.CNode* node = list->m_pNodeHead; node != null; node = node->pNext)
-        {
-            items[i++] = CString.Get((CString*)&node->data);
-        }
-        return items;
     }
 
     // ---- the IMAP server check: connect and log in, then tell the window ----
