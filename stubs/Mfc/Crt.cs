@@ -55,22 +55,7 @@ namespace b
             }
         }
 
-        public void Uninitialize()
-        {
-            while (true)
-            {
-                EventHandler handler;
-                lock (m_handlers)
-                {
-                    if (m_handlers.Count == 0)
-                    {
-                        return;
-                    }
-                    handler = m_handlers.Pop();
-                }
-                handler(null, EventArgs.Empty);
-            }
-        }
+        public void Uninitialize() => Mfc.CallLastFirst(m_handlers, handler => handler(null, EventArgs.Empty));
     }
 }
 
@@ -98,20 +83,23 @@ public static unsafe partial class Mfc
     }
 
     // Calls the atexit functions, last registered first.
-    public static void _app_exit_callback()
+    public static void _app_exit_callback() => CallLastFirst(s_atexit, function => ((delegate*<void>)function)());
+
+    // Takes each registered item off the stack, last first, and calls it outside the lock (it may register more).
+    internal static void CallLastFirst<T>(Stack<T> registered, Action<T> call)
     {
         while (true)
         {
-            IntPtr function;
-            lock (s_atexit)
+            T item;
+            lock (registered)
             {
-                if (s_atexit.Count == 0)
+                if (registered.Count == 0)
                 {
                     return;
                 }
-                function = s_atexit.Pop();
+                item = registered.Pop();
             }
-            ((delegate*<void>)function)();
+            call(item);
         }
     }
 
