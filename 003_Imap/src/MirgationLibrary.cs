@@ -215,25 +215,25 @@ internal partial class Module1
     internal static unsafe void WaitForMBOXRestoreLogProcesses(CDlgThreadRestoreMBOXinSingleMailbox* dialog)
     {
         bool finished = true;
-        if (arw(*(int*)((byte*)dialog + 292), 200, true) != finished)
+        if (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true) != finished)
         {
             do
             {
                 SingleMBOXRestoreInImapMBMessageLoop((void*)dialog);
             }
-            while (arw(*(int*)((byte*)dialog + 292), 200, true) != finished);
+            while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true) != finished);
         }
     }
 
     internal static unsafe ST_MULTI_PROCESS* GetFreeMBOXRestoreProcess(CDlgThreadRestoreMBOXinSingleMailbox* dialog)
     {
-        ST_MULTI_PROCESS* process = ary(*(int*)((byte*)dialog + 284), 200);
+        ST_MULTI_PROCESS* process = ExportMultiItemThreadGetIndexedObject((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200);
         if (process == null)
         {
             do
             {
                 SingleMBOXRestoreInImapMBMessageLoop((void*)dialog);
-                process = ary(*(int*)((byte*)dialog + 284), 200);
+                process = ExportMultiItemThreadGetIndexedObject((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200);
             }
             while (process == null);
         }
@@ -244,13 +244,13 @@ internal partial class Module1
     internal static unsafe void WaitForAllMBOXRestoreProcesses(CDlgThreadRestoreMBOXinSingleMailbox* dialog)
     {
         bool finished = true;
-        if (arw(*(int*)((byte*)dialog + 284), 200, true) != finished)
+        if (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true) != finished)
         {
             do
             {
                 SingleMBOXRestoreInImapMBMessageLoop((void*)dialog);
             }
-            while (arw(*(int*)((byte*)dialog + 284), 200, true) != finished);
+            while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true) != finished);
         }
 
         uint logManager = (uint)(*(int*)((byte*)dialog + 208));
@@ -371,25 +371,25 @@ internal partial class Module1
     internal static unsafe void WaitForMSGRestoreLogProcesses(CDlgThreadRestoreMSGinSingleMailbox* dialog)
     {
         bool finished = true;
-        if (arw(*(int*)((byte*)dialog + 288), 200, true) != finished)
+        if (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 288), 200, true) != finished)
         {
             do
             {
                 SingleMSGRestoreInImapMBMessageLoop((void*)dialog);
             }
-            while (arw(*(int*)((byte*)dialog + 288), 200, true) != finished);
+            while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 288), 200, true) != finished);
         }
     }
 
     internal static unsafe ST_MULTI_PROCESS* GetFreeMSGRestoreProcess(CDlgThreadRestoreMSGinSingleMailbox* dialog)
     {
-        ST_MULTI_PROCESS* process = ary(*(int*)((byte*)dialog + 280), 200);
+        ST_MULTI_PROCESS* process = ExportMultiItemThreadGetIndexedObject((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 280), 200);
         if (process == null)
         {
             do
             {
                 SingleMSGRestoreInImapMBMessageLoop((void*)dialog);
-                process = ary(*(int*)((byte*)dialog + 280), 200);
+                process = ExportMultiItemThreadGetIndexedObject((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 280), 200);
             }
             while (process == null);
         }
@@ -400,13 +400,13 @@ internal partial class Module1
     internal static unsafe void WaitForAllMSGRestoreProcesses(CDlgThreadRestoreMSGinSingleMailbox* dialog)
     {
         bool finished = true;
-        if (arw(*(int*)((byte*)dialog + 280), 200, true) != finished)
+        if (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 280), 200, true) != finished)
         {
             do
             {
                 SingleMSGRestoreInImapMBMessageLoop((void*)dialog);
             }
-            while (arw(*(int*)((byte*)dialog + 280), 200, true) != finished);
+            while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 280), 200, true) != finished);
         }
 
         uint logManager = (uint)(*(int*)((byte*)dialog + 204));
@@ -509,25 +509,25 @@ internal partial class Module1
     internal static unsafe void WaitForOLMRestoreLogProcesses(CDlgThreadRestoreOLMinSingleMailbox* dialog)
     {
         bool finished = true;
-        if (arw(*(int*)((byte*)dialog + 292), 200, true) != finished)
+        if (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true) != finished)
         {
             do
             {
                 SingleOLMRestoreInImapMBMessageLoop((void*)dialog);
             }
-            while (arw(*(int*)((byte*)dialog + 292), 200, true) != finished);
+            while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true) != finished);
         }
     }
 
     internal static unsafe ST_MULTI_PROCESS* GetFreeOLMRestoreProcess(CDlgThreadRestoreOLMinSingleMailbox* dialog)
     {
-        ST_MULTI_PROCESS* process = ary(*(int*)((byte*)dialog + 284), 200);
+        ST_MULTI_PROCESS* process = ExportMultiItemThreadGetIndexedObject((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200);
         if (process == null)
         {
             do
             {
                 SingleOLMRestoreInImapMBMessageLoop((void*)dialog);
-                process = ary(*(int*)((byte*)dialog + 284), 200);
+                process = ExportMultiItemThreadGetIndexedObject((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200);
             }
             while (process == null);
         }
@@ -538,13 +538,13 @@ internal partial class Module1
     internal static unsafe void WaitForAllOLMRestoreProcesses(CDlgThreadRestoreOLMinSingleMailbox* dialog)
     {
         bool finished = true;
-        if (arw(*(int*)((byte*)dialog + 284), 200, true) != finished)
+        if (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true) != finished)
         {
             do
             {
                 SingleOLMRestoreInImapMBMessageLoop((void*)dialog);
             }
-            while (arw(*(int*)((byte*)dialog + 284), 200, true) != finished);
+            while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true) != finished);
         }
 
         uint logManager = (uint)(*(int*)((byte*)dialog + 208));
@@ -700,25 +700,25 @@ internal partial class Module1
     internal static unsafe void WaitForPSTRestoreLogProcesses(CDlgThreadRestorePSTinSingleMailbox* dialog)
     {
         bool finished = true;
-        if (arw(*(int*)((byte*)dialog + 292), 200, true) != finished)
+        if (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true) != finished)
         {
             do
             {
                 SinglePSTRestoreInImapMBMessageLoop((void*)dialog);
             }
-            while (arw(*(int*)((byte*)dialog + 292), 200, true) != finished);
+            while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true) != finished);
         }
     }
 
     internal static unsafe ST_MULTI_PROCESS* GetFreePSTRestoreProcess(CDlgThreadRestorePSTinSingleMailbox* dialog)
     {
-        ST_MULTI_PROCESS* process = ary(*(int*)((byte*)dialog + 284), 200);
+        ST_MULTI_PROCESS* process = ExportMultiItemThreadGetIndexedObject((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200);
         if (process == null)
         {
             do
             {
                 SinglePSTRestoreInImapMBMessageLoop((void*)dialog);
-                process = ary(*(int*)((byte*)dialog + 284), 200);
+                process = ExportMultiItemThreadGetIndexedObject((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200);
             }
             while (process == null);
         }
@@ -729,13 +729,13 @@ internal partial class Module1
     internal static unsafe void WaitForAllPSTRestoreProcesses(CDlgThreadRestorePSTinSingleMailbox* dialog)
     {
         bool finished = true;
-        if (arw(*(int*)((byte*)dialog + 284), 200, true) != finished)
+        if (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true) != finished)
         {
             do
             {
                 SinglePSTRestoreInImapMBMessageLoop((void*)dialog);
             }
-            while (arw(*(int*)((byte*)dialog + 284), 200, true) != finished);
+            while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true) != finished);
         }
 
         uint logManager = (uint)(*(int*)((byte*)dialog + 208));
@@ -850,7 +850,7 @@ internal partial class Module1
         if (existing != 0)
         {
             CSCDuplicateItemLogThread* oldThread = (CSCDuplicateItemLogThread*)existing;
-            arm(oldThread);
+            DuplicateItemLogThreadDestruct(oldThread);
             delete((void*)oldThread, 808u);
         }
 
@@ -862,7 +862,7 @@ internal partial class Module1
         {
             if (allocated != null)
             {
-                logThread = arl(allocated, 50);
+                logThread = DuplicateItemLogThreadConstruct(allocated, 50);
             }
 
             constructed = true;
@@ -896,12 +896,12 @@ internal partial class Module1
             return null;
         }
 
-        ST_DUPLICATE_ITEM_MULTI_PROCESS* process = arq(logThread, 200);
+        ST_DUPLICATE_ITEM_MULTI_PROCESS* process = DuplicateItemLogThreadGetIndexedObject((CSCDuplicateItemLogThread*)logThread, 200);
         if (process == null)
         {
             do
             {
-                process = arq(*(int*)((byte*)manager + 16), 200);
+                process = DuplicateItemLogThreadGetIndexedObject((CSCDuplicateItemLogThread*)*(int*)((byte*)manager + 16), 200);
             }
             while (process == null);
         }
@@ -913,9 +913,9 @@ internal partial class Module1
     {
         bool finished = true;
         uint logThread = (uint)(*(int*)((byte*)manager + 16));
-        if (logThread != 0 && aro(logThread, 200, true) != finished)
+        if (logThread != 0 && DuplicateItemLogThreadLockAll((CSCDuplicateItemLogThread*)logThread, 200, true) != finished)
         {
-            while (aro(*(int*)((byte*)manager + 16), 200, true) != finished)
+            while (DuplicateItemLogThreadLockAll((CSCDuplicateItemLogThread*)*(int*)((byte*)manager + 16), 200, true) != finished)
             {
             }
         }

@@ -15,8 +15,9 @@ public static unsafe class Desktop
     static readonly object s_lock = new object();
     static readonly Queue<tagMSG> s_posted = new Queue<tagMSG>();
     static readonly Queue<string> s_lines = new Queue<string>();
-    static Thread s_reader;
+    static Thread s_reader, s_uiThread;
     static bool s_endOfInput, s_quit;
+    static Func<bool> s_loopDone = () => false;
 
     public static void Print(string line)
     {
@@ -57,12 +58,12 @@ public static unsafe class Desktop
         }
     }
 
-    // PeekMessage(PM_REMOVE) for the program's queue.
+    // PeekMessage(PM_REMOVE) for the program's queue; another thread has no windows, so its queue is empty.
     public static bool PeekMessage(out tagMSG msg)
     {
         lock (s_lock)
         {
-            msg = s_posted.Count > 0 ? s_posted.Dequeue() : default;
+            msg = s_posted.Count > 0 && (s_uiThread == null || s_uiThread == Thread.CurrentThread) ? s_posted.Dequeue() : default;
             return msg.message != 0;
         }
     }
@@ -80,7 +81,7 @@ public static unsafe class Desktop
         Mfc.SendMessageW(msg.hwnd, msg.message, msg.wParam, msg.lParam);
     }
 
-    // Dispatches the messages waiting now, and those that come within the given time.
+    // Dispatches the messages waiting now, and those that come within the given time, or until the loop it runs in is done.
     public static void PumpMessages(int milliseconds = 0)
     {
         DateTime end = DateTime.UtcNow.AddMilliseconds(milliseconds);
@@ -93,18 +94,33 @@ public static unsafe class Desktop
             lock (s_lock)
             {
                 int left = (int)(end - DateTime.UtcNow).TotalMilliseconds;
-                if (left > 0 && s_posted.Count == 0)
+                if (left > 0 && s_posted.Count == 0 && !s_loopDone())
                 {
                     Monitor.Wait(s_lock, left);
                 }
             }
-        } while (DateTime.UtcNow < end);
+        } while (DateTime.UtcNow < end && !s_loopDone());
     }
 
     // The message loop (CWinThread::Run, or a modal dialog's): runs until done() or the end of input.
     public static void RunLoop(Func<bool> done)
     {
         StartReader();
+        s_uiThread = Thread.CurrentThread;
+        Func<bool> outer = s_loopDone;
+        s_loopDone = done;
+        try
+        {
+            Loop(done);
+        }
+        finally
+        {
+            s_loopDone = outer;
+        }
+    }
+
+    static void Loop(Func<bool> done)
+    {
         while (!done())
         {
             tagMSG msg = default;
@@ -176,7 +192,7 @@ public static unsafe class Desktop
             Output = output;
             s_posted.Clear();
             s_lines.Clear();
-            s_reader = null;
+            s_reader = s_uiThread = null;
             s_endOfInput = s_quit = false;
         }
         Mfc.ResetWindows();

@@ -252,6 +252,7 @@ public static unsafe partial class Mfc
         {
             ((CWnd*)w.Object)->m_hWnd = 0;
         }
+        EndUiThreadOf(hWnd);
         return 1;
     }
 
