@@ -40,9 +40,9 @@ namespace Aspose.Email.Mapi
         public MailMessage ToMailMessage()
         {
             MimeMessage message = new MimeMessage();
-            message.From.AddRange(InternetAddressList.Parse(m_message.GetEmailSenderRfc822Format() ?? ""));
-            message.To.AddRange(InternetAddressList.Parse(m_message.GetEmailRecipientsRfc822Format(MsgReader.Outlook.RecipientType.To) ?? ""));
-            message.Cc.AddRange(InternetAddressList.Parse(m_message.GetEmailRecipientsRfc822Format(MsgReader.Outlook.RecipientType.Cc) ?? ""));
+            message.From.AddRange(Addresses(m_message.GetEmailSenderRfc822Format()));
+            message.To.AddRange(Addresses(m_message.GetEmailRecipientsRfc822Format(MsgReader.Outlook.RecipientType.To)));
+            message.Cc.AddRange(Addresses(m_message.GetEmailRecipientsRfc822Format(MsgReader.Outlook.RecipientType.Cc)));
             message.Subject = m_message.Subject ?? "";
             if (m_message.SentOn != null)
             {
@@ -63,6 +63,8 @@ namespace Aspose.Email.Mapi
             message.Body = body.ToMessageBody();
             return new MailMessage(message);
         }
+
+        static InternetAddressList Addresses(string text) => string.IsNullOrEmpty(text) ? new InternetAddressList() : InternetAddressList.Parse(text);
     }
 }
 
