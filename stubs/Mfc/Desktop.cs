@@ -17,7 +17,7 @@ public static unsafe class Desktop
     static readonly Queue<string> s_lines = new Queue<string>();
     static Thread s_reader, s_uiThread;
     static bool s_endOfInput, s_quit;
-    static Func<bool> s_loopDone = () => false;
+    static DateTime s_waitEnd;
 
     public static void Print(string line)
     {
@@ -81,25 +81,13 @@ public static unsafe class Desktop
         Mfc.SendMessageW(msg.hwnd, msg.message, msg.wParam, msg.lParam);
     }
 
-    // Dispatches the messages waiting now, and those that come within the given time, or until the loop it runs in is done.
-    public static void PumpMessages(int milliseconds = 0)
+    // Dispatches the messages waiting now.
+    public static void PumpMessages()
     {
-        DateTime end = DateTime.UtcNow.AddMilliseconds(milliseconds);
-        do
+        while (PeekMessage(out tagMSG msg))
         {
-            while (PeekMessage(out tagMSG msg))
-            {
-                DispatchMessage(msg);
-            }
-            lock (s_lock)
-            {
-                int left = (int)(end - DateTime.UtcNow).TotalMilliseconds;
-                if (left > 0 && s_posted.Count == 0 && !s_loopDone())
-                {
-                    Monitor.Wait(s_lock, left);
-                }
-            }
-        } while (DateTime.UtcNow < end && !s_loopDone());
+            DispatchMessage(msg);
+        }
     }
 
     // The message loop (CWinThread::Run, or a modal dialog's): runs until done() or the end of input.
@@ -107,16 +95,7 @@ public static unsafe class Desktop
     {
         StartReader();
         s_uiThread = Thread.CurrentThread;
-        Func<bool> outer = s_loopDone;
-        s_loopDone = done;
-        try
-        {
-            Loop(done);
-        }
-        finally
-        {
-            s_loopDone = outer;
-        }
+        Loop(done);
     }
 
     static void Loop(Func<bool> done)
@@ -127,9 +106,11 @@ public static unsafe class Desktop
             string line = null;
             lock (s_lock)
             {
-                while (!s_quit && s_posted.Count == 0 && s_lines.Count == 0 && !s_endOfInput)
+                // a typed `wait` holds the next line back until its time is over, in whichever loop runs then
+                TimeSpan left;
+                while (!s_quit && s_posted.Count == 0 && ((left = s_waitEnd - DateTime.UtcNow) > TimeSpan.Zero || (s_lines.Count == 0 && !s_endOfInput)))
                 {
-                    Monitor.Wait(s_lock);
+                    Monitor.Wait(s_lock, left > TimeSpan.Zero ? left : Timeout.InfiniteTimeSpan);
                 }
                 if (s_quit || (s_posted.Count == 0 && s_lines.Count == 0))
                 {
@@ -194,6 +175,7 @@ public static unsafe class Desktop
             s_lines.Clear();
             s_reader = s_uiThread = null;
             s_endOfInput = s_quit = false;
+            s_waitEnd = default;
         }
         Mfc.ResetWindows();
     }
@@ -317,7 +299,7 @@ public static unsafe class Desktop
                 }
                 break;
             case "wait" when words.Length == 2:
-                PumpMessages(int.Parse(words[1]));
+                s_waitEnd = DateTime.UtcNow.AddMilliseconds(int.Parse(words[1]));
                 break;
             default:
                 Print("commands: windows, click ID, check ID 0|1, select ID N, type ID TEXT, date ID YYYY-MM-DD, menu ID, close, wait MS, copydata DWDATA SIZE [OFFSET:TYPE=VALUE]...");
