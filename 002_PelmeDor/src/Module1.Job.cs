@@ -156,13 +156,32 @@ internal static unsafe partial class Module1
         ON_BN_CLICKED<CDlgEditJobScheduler>(IDC_SCHEDULER_OFF, (delegate*<CDlgEditJobScheduler*, void>)(delegate*<ref CDlgEditJobScheduler, void>)&OnEditJobSchedulerOptionOff),
         ON_BN_CLICKED<CDlgEditJobScheduler>(IDC_SCHEDULER_ON, (delegate*<CDlgEditJobScheduler*, void>)(delegate*<ref CDlgEditJobScheduler, void>)&OnEditJobSchedulerOptionOn));
 
-    // The Windows task scheduler is not here: choosing the schedule opens nothing more.
-    internal static void bax(in CDlgEditJobScheduler d)
+    // Choosing the schedule opens the hidden CDlgOpenScheduler, which hands the scheduler settings and theme
+    // to the Dravilix scheduler program and ends on the finished message it posts when that has answered.
+    internal static void bax(in CDlgEditJobScheduler d) => OpenScheduler((CWnd*)Address(in d));
+
+    internal static void bem(in CDlgJobScheduler d) => OpenScheduler((CWnd*)Address(in d));
+
+    private static CRuntimeClass* s_openSchedulerClass;
+
+    private static void OpenScheduler(CWnd* owner)
     {
+        CDlgOpenScheduler* dialog = (CDlgOpenScheduler*)@new((uint)sizeof(CDlgOpenScheduler));
+        CDialogConstruct(dialog, IDD_OPEN_SCHEDULER, owner, ClassVtable(CDialogVtable(), ClassRecord(ref s_openSchedulerClass, "CDlgOpenScheduler", (uint)sizeof(CDlgOpenScheduler), &CDialogGetThisClass),
+            DDX<CDlgOpenScheduler>(&OpenSchedulerDataExchange), Map<CDlgOpenScheduler>(&GetOpenSchedulerMessageMap), Init<CDlgOpenScheduler>(&OpenSchedulerOnInitDialog)));
+        DoModal(dialog);
+        delete(dialog, (uint)sizeof(CDlgOpenScheduler));
     }
 
-    internal static void bem(in CDlgJobScheduler d)
+    internal static int OpenSchedulerOnInitDialog(CDlgOpenScheduler* dialog)
     {
+        ST_OPEN_SCHDULAR settings = default;
+        ST_OPEN_SCHDULAR_GUI_THEME theme = default;
+        int answer = SchedulerProgram.Open(&settings, &theme);
+        ReleaseOpenSchedulerSettings(settings);
+        ReleaseOpenSchedulerTheme(theme);
+        PostMessageW(*(int*)((nint)dialog + 32), WM_OPEN_SCHEDULER_FINISHED, (uint)answer, 0);
+        return 1;
     }
 
     internal static bool bei(CDlgJobScheduler* d, ST_IMAP_MIGRATION_JOB* job)
@@ -240,6 +259,7 @@ internal static unsafe partial class Module1
     internal static AFX_MSGMAP* bup() => CDialogGetThisMessageMap();
 
     internal static AFX_MSGMAP* bfv() => s_openSchedulerMap != null ? s_openSchedulerMap : s_openSchedulerMap = MessageMap(CDialogGetThisMessageMap(),
+        ON_MESSAGE<CDlgOpenScheduler>(WM_OPEN_SCHEDULER_FINISHED, (delegate*<CDlgOpenScheduler*, uint, int, int>)(delegate*<ref CDlgOpenScheduler, uint, int, int>)&OnOpenSchedulerFinished),
         ON_WM_WINDOWPOSCHANGING<CDlgOpenScheduler>((delegate*<CDlgOpenScheduler*, tagWINDOWPOS*, void>)(delegate*<ref CDlgOpenScheduler, tagWINDOWPOS*, void>)&OnOpenSchedulerWindowPosChanging));
 
     private static AFX_MSGMAP* s_openSchedulerMap;

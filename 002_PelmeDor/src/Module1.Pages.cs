@@ -308,8 +308,10 @@ internal static unsafe partial class Module1
         s_validateAnswer = null;
         s_validateLogin = (host, port, ssl, user, password);
         DoModal(dialog);
+        // only a login the server answered counts: a check closed before its finished message was stopped
+        string answer = dialog->m_bValidating == 0 ? s_validateAnswer : $"the check of {user} at {host}:{port} was stopped";
         delete(dialog, (uint)sizeof(CDlgMailboxValidate));
-        return s_validateAnswer;
+        return answer;
     }
 
     private static (string host, int port, bool ssl, string user, string password) s_validateLogin;

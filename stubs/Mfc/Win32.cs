@@ -48,7 +48,17 @@ public static unsafe partial class Mfc
             int handle = ++s_lastMutex;
             try
             {
-                s_mutexes[handle] = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
+                FileStream held = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
+                try
+                {
+                    held.Lock(0, 1); // a lock that another process sees; the share mode covers this one
+                }
+                catch (IOException)
+                {
+                    held.Dispose();
+                    throw;
+                }
+                s_mutexes[handle] = held;
                 s_lastError = 0;
             }
             catch (IOException)

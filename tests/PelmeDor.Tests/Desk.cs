@@ -32,6 +32,15 @@ internal static class Desk
         return Desktop.Output.ToString().Replace("\r", "");
     }
 
+    // PelmeDor.exe in a process of its own, its first typed line `windows` answered: it holds the single-instance mutex.
+    public static System.Diagnostics.Process Start()
+    {
+        System.Diagnostics.Process process = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono", typeof(Module1).Assembly.Location)
+            { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false });
+        process.StandardInput.WriteLine("windows");
+        return process;
+    }
+
     public static string Request(int command, int credentialType = 0) => $"copydata {command} 524 0:wstr=JOB 520:i32={credentialType}\n";
 
     // The single IMAP mailbox and an existing backup directory: enough for OK.
