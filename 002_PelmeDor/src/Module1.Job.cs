@@ -148,6 +148,13 @@ internal static unsafe partial class Module1
         return 1;
     }
 
+    internal static int EditSchedulerPageOnInitDialog(CDlgEditJobScheduler* d)
+    {
+        GetControl(*(int*)((nint)d + 32), IDC_SCHEDULER_OFF, null, "button");
+        GetControl(*(int*)((nint)d + 32), IDC_SCHEDULER_ON, null, "button");
+        return bvh((CDravilixSimpleDialog*)d);
+    }
+
     internal static AFX_MSGMAP* bed() => s_schedulerMap != null ? s_schedulerMap : s_schedulerMap = MessageMap(bvg(),
         ON_BN_CLICKED<CDlgJobScheduler>(IDC_SCHEDULER_OFF, (delegate*<CDlgJobScheduler*, void>)(delegate*<ref CDlgJobScheduler, void>)&OnJobSchedulerOptionOff),
         ON_BN_CLICKED<CDlgJobScheduler>(IDC_SCHEDULER_ON, (delegate*<CDlgJobScheduler*, void>)(delegate*<ref CDlgJobScheduler, void>)&OnJobSchedulerOptionOn));
