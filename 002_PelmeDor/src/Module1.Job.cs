@@ -141,18 +141,17 @@ internal static unsafe partial class Module1
 
     internal static int SchedulerPageOnInitDialog(CDlgJobScheduler* d)
     {
-        GetControl(*(int*)((nint)d + 32), IDC_SCHEDULER_OFF, null, "button");
-        GetControl(*(int*)((nint)d + 32), IDC_SCHEDULER_ON, null, "button");
-        bvh((CDravilixSimpleDialog*)d);
+        SchedulerOptionsOnInitDialog((CDravilixSimpleDialog*)d);
         UpdateJobSchedulerOption(*d);
         return 1;
     }
 
-    internal static int EditSchedulerPageOnInitDialog(CDlgEditJobScheduler* d)
+    // both scheduler pages, create and edit: their two option buttons
+    internal static int SchedulerOptionsOnInitDialog(CDravilixSimpleDialog* d)
     {
         GetControl(*(int*)((nint)d + 32), IDC_SCHEDULER_OFF, null, "button");
         GetControl(*(int*)((nint)d + 32), IDC_SCHEDULER_ON, null, "button");
-        return bvh((CDravilixSimpleDialog*)d);
+        return bvh(d);
     }
 
     internal static AFX_MSGMAP* bed() => s_schedulerMap != null ? s_schedulerMap : s_schedulerMap = MessageMap(bvg(),
