@@ -93,6 +93,8 @@ internal static unsafe partial class Module1
         FindWnd(HandleOf(in d->m_cmbDateCreaterion)).Items.AddRange(ListGetStrings(job->m_arrDateList));
         EnableEditJobFilterEmailControls(*d, d->bEmailAddress);
         EnableEditJobFilterDateControls(*d, d->bDateBased);
+        SendMessageW(cbj(*d, IDC_EMAIL_FILTER).m_hWnd, BM_SETCHECK, (uint)d->bEmailAddress, 0);
+        SendMessageW(cbj(*d, IDC_DATE_FILTER).m_hWnd, BM_SETCHECK, (uint)d->bDateBased, 0);
         return true;
     }
 

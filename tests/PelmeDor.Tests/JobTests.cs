@@ -50,11 +50,12 @@ public unsafe class JobTests
     [Fact]
     public void Edit_loads_the_job_into_the_edit_tabs_and_OK_writes_the_changes_back()
     {
-        Desk.Run(Desk.Request(1433) + Desk.Mailbox() + "select 1200 4\ntype 1119 5\nclick 1\nwait 3000\n");
+        Desk.Run(Desk.Request(1433) + Desk.Mailbox() + "select 1200 2\nclick 1066\ntype 1062 boss@x.org\nclick 1065\nselect 1200 4\ntype 1119 5\nclick 1\nwait 3000\n");
         string output = Desk.Run(Desk.Request(1432) + "windows\ntype 1003 ann\nselect 1200 3\nclick 1110\nselect 1200 4\ntype 1119 7\nselect 1077 3\nclick 1\nwait 3000\n", Desk.JobFile);
 
         Assert.Contains("id 1002 edit \"127.0.0.1\"", output);
         Assert.Contains("id 1119 edit \"5\"", output);
+        Assert.Contains("id 1066 button \"\" enabled check 1", output);
         ST_IMAP_MIGRATION_JOB* job = Desk.Load(Desk.JobFile);
         Assert.Contains("<- message 1126 wParam 1", output);
         Assert.Equal((420000, 4, 1), (job->m_nThreads, job->m_nCC, job->m_nSchedulerOption));
