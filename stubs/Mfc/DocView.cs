@@ -92,6 +92,7 @@ public unsafe struct CSingleDocTemplate
 public static unsafe partial class Mfc
 {
     public const int AFX_IDW_PANE_FIRST = 0xE900;
+    public const uint ID_APP_EXIT = 0xE141;
     static void* s_app;
     static CSingleDocTemplate* s_docTemplate;
     static void* s_creatingDocument;
@@ -103,7 +104,7 @@ public static unsafe partial class Mfc
 
     static CRuntimeClass* s_appClass, s_frameClass, s_viewClass, s_docClass, s_buttonClass, s_tabClass, s_paneClass;
     static nint* s_appVtable, s_frameVtable, s_viewVtable, s_docVtable, s_buttonVtable, s_tabVtable, s_paneVtable;
-    static AFX_MSGMAP* s_emptyMap, s_frameMap, s_tabMap;
+    static AFX_MSGMAP* s_emptyMap, s_frameMap, s_tabMap, s_appMap;
 
     public static CRuntimeClass* CBCGPFrameWndGetThisClass() => BaseClass(ref s_frameClass, "CBCGPFrameWnd", 1240);
 
@@ -133,6 +134,11 @@ public static unsafe partial class Mfc
     public static int CWinAppExitInstance(CWinApp* app) => 0;
 
     public static void WinHelp(CWinApp* app, uint dwData, uint nCmd) => Desktop.Print($"help: no help file here (data {dwData}, command {nCmd})");
+
+    // CWinApp's own map: ID_APP_EXIT closes the main window.
+    public static AFX_MSGMAP* CWinAppGetThisMessageMap() => s_appMap != null ? s_appMap : s_appMap = MessageMap(null, ON_COMMAND<CWinApp>(ID_APP_EXIT, &CWinAppOnAppExit));
+
+    static void CWinAppOnAppExit(CWinApp* app) => SendMessageW(((CWnd*)app->m_pMainWnd)->m_hWnd, WM_CLOSE, 0, 0);
 
     public static nint* CWinAppVtable() => BaseVtable(ref s_appVtable, CWinAppGetThisClass(), &EmptyMessageMap,
         (VtExitInstance, (nint)(delegate*<CWinApp*, int>)&CWinAppExitInstance),

@@ -7,7 +7,7 @@ using Xunit;
 public unsafe class JobTests
 {
     [Fact]
-    public void Start_makes_the_frame_its_view_and_the_tab_under_the_header_then_ends_with_the_input()
+    public void Start_makes_the_frame_its_view_and_the_tab_under_the_header_then_ends_with_the_input_or_ID_APP_EXIT()
     {
         string output = Desk.Run("windows\n");
 
@@ -17,6 +17,7 @@ public unsafe class JobTests
         CWinApp* app = (CWinApp*)AfxGetApp();
         int frame = app->m_pMainWnd, view = (int)FindWnd(GetDlgItem(((CWnd*)frame)->m_hWnd, 59648)).Object;
         Assert.Equal(view, *(int*)(frame + 1240));
+        Assert.DoesNotContain("> windows", Desk.Run("menu 57665\nwindows\n"));
     }
 
     [Fact]

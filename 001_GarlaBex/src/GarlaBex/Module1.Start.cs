@@ -50,7 +50,7 @@ internal partial class Module1
 
     private static unsafe CRuntimeClass* ViewClass() => ClassRecord(ref s_viewClass, "CDravilixExchangeMigratorView", 36624, (nint)(delegate*<CObject*>)&ViewCreateObject, &ViewGetBaseClass);
 
-    internal static unsafe AFX_MSGMAP* AppGetThisMessageMap() => s_appMap != null ? s_appMap : s_appMap = MessageMap(CWndGetThisMessageMap(),
+    internal static unsafe AFX_MSGMAP* AppGetThisMessageMap() => s_appMap != null ? s_appMap : s_appMap = MessageMap(CWinAppGetThisMessageMap(),
         ON_COMMAND<CDravilixExchangeMigratorApp>(ID_APP_ABOUT, &AppOnAppAbout));
 
     internal static unsafe void AppOnAppAbout(CDravilixExchangeMigratorApp* app)

@@ -39,8 +39,18 @@ internal partial class Module1
         while (!RefreshThreadIsStopRequested(thread))
         {
             SingleThreadLockLock(s_backupDirectoryLock);
-            int jobFolders = Directory.Exists(directory) ? Directory.GetDirectories(directory).Length : 0;
-            SingleThreadLockUnlock(s_backupDirectoryLock);
+            int jobFolders = 0;
+            try
+            {
+                jobFolders = Directory.Exists(directory) ? Directory.GetDirectories(directory).Length : 0;
+            }
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+            {
+            }
+            finally
+            {
+                SingleThreadLockUnlock(s_backupDirectoryLock);
+            }
             PostMessageW(hWnd, BackupDirectoryRefreshedMessage, (uint)jobFolders, 0);
             for (int slice = 0; slice < 20 && !RefreshThreadIsStopRequested(thread); slice++)
             {

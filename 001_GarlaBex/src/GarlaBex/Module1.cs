@@ -805,11 +805,6 @@ internal partial class Module1
             waitResult = WaitForLockObject(*(int*)((nint)threadLock + 16), 1000u, 0, 0u);
         }
 
-        if (waitResult == 128u)
-        {
-            ReleaseLockHandle(threadLock);
-        }
-
         SingleThreadLockSetOwner(threadLock);
     }
 
