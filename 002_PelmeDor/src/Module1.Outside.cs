@@ -79,7 +79,7 @@ internal static unsafe partial class Module1
 
     // the BCG grid
     internal static int car(CBCGPGridCtrl* grid, int bCountHidden) => grid->GetRowCount(bCountHidden);
-    internal static int car<T>(in T grid, int bCountHidden) where T : unmanaged => ListGetItemCount(HandleOf(in grid));
+    internal static int car<T>(in T grid, int bCountHidden) where T : unmanaged => car((CBCGPGridCtrl*)Address(in grid), bCountHidden);
     internal static CBCGPGridRow* caq(CBCGPGridCtrl* grid, int nIndex) => GetRow(grid, nIndex);
     internal static int cbf(CBCGPGridCtrl* grid, CBCGPGridRow* pRow1, CBCGPGridRow* pRow2, int iColumn) => CompareRows(grid, pRow1, pRow2, iColumn);
     internal static int cbf(CBCGPGridCtrl* grid, CBCGPGridItem* pItem1, CBCGPGridItem* pItem2) => 0;

@@ -297,7 +297,8 @@ internal static unsafe partial class Module1
 
     // ---- the mailbox validation dialog: a login in a thread of its own, the dialog closing on its finished message ----
 
-    private static string s_validateAnswer;
+    // each check's answer, so that a stopped check's thread cannot answer the next one
+    private static System.Runtime.CompilerServices.StrongBox<string> s_validateAnswer;
 
     private static string ValidateMailbox(CWnd* owner, string host, int port, bool ssl, string user, string password)
     {
@@ -305,11 +306,11 @@ internal static unsafe partial class Module1
         bve((CDravilixSimpleDialog*)dialog);
         CDialogConstruct(dialog, IDD_MAILBOX_VALIDATE, owner, PageVtable(ref s_validateClass, "CDlgMailboxValidate", (uint)sizeof(CDlgMailboxValidate),
             DDX<CDlgMailboxValidate>(&MailboxValidateDataExchange), Map<CDlgMailboxValidate>(&GetMailboxValidateMessageMap), Init<CDlgMailboxValidate>(&MailboxValidateOnInitDialog)));
-        s_validateAnswer = null;
+        s_validateAnswer = new System.Runtime.CompilerServices.StrongBox<string>();
         s_validateLogin = (host, port, ssl, user, password);
         DoModal(dialog);
         // only a login the server answered counts: a check closed before its finished message was stopped
-        string answer = dialog->m_bValidating == 0 ? s_validateAnswer : $"the check of {user} at {host}:{port} was stopped";
+        string answer = dialog->m_bValidating == 0 ? s_validateAnswer.Value : $"the check of {user} at {host}:{port} was stopped";
         delete(dialog, (uint)sizeof(CDlgMailboxValidate));
         return answer;
     }
@@ -322,9 +323,10 @@ internal static unsafe partial class Module1
         dialog->m_bValidating = 1;
         int hWnd = *(int*)((nint)dialog + 32);
         var login = s_validateLogin;
+        var answer = s_validateAnswer;
         new System.Threading.Thread(() =>
         {
-            s_validateAnswer = ImapLogin(login.host, login.port, login.ssl, login.user, login.password);
+            answer.Value = ImapLogin(login.host, login.port, login.ssl, login.user, login.password);
             PostMessageW(hWnd, WM_MAILBOX_VALIDATE_FINISHED, 0u, 0);
         }) { IsBackground = true }.Start();
         return 1;
