@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
@@ -31,6 +32,10 @@ public unsafe class JobTests
         Assert.Equal(new[] { "first", "second" }, Desk.Subjects("ann", mbox));
         Assert.Contains("duplicate \"first\" skipped", Desk.Log(mboxJob));
         Assert.Contains("2 restored, 0 filtered out, 1 duplicates skipped", Desk.Log(mboxJob));
+        string many = Desk.Source(".mbox", string.Concat(Enumerable.Range(0, 12).Select(i => Desk.Mbox.Replace("<m", $"<{i}m")))), next = Desk.Source(".mbox", Desk.Mbox);
+        string twoJob = Desk.Job("ann", "ann-secret", new[] { many, next });
+        Desk.Run(twoJob, "wait 20000\n");
+        Assert.Contains("26 restored, 0 filtered out, 13 duplicates skipped", Desk.Log(twoJob));
 
         string emls = Desk.NewPath("");
         Directory.CreateDirectory(emls);
