@@ -164,11 +164,11 @@ internal partial class Module1
             for (CList.CNode* node = job->listSource.m_pNodeHead; node != null; node = node->pNext)
             {
                 string path = CString.Get((CString*)(node->data + 4));
+                ClearDuplicateItemData(duplicates);
                 IMailFolder folder;
                 lock (client.SyncRoot)
                 {
                     folder = DestinationFolder(client, Path.GetFileNameWithoutExtension(path));
-                    ClearDuplicateItemData(duplicates);
                     LoadFolderItems(duplicates, folder);
                 }
                 foreach (MailMessage message in read(d + 212, path))
