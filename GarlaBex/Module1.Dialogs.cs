@@ -152,7 +152,7 @@ internal partial class Module1
     {
         for (int offset = 0; offset < 16; offset += 4)
         {
-            ReleaseString((CString*)((nint)detail + offset));
+            CString.Release((CString*)((nint)detail + offset));
         }
     }
 
@@ -214,7 +214,7 @@ internal partial class Module1
         *(int*)((nint)exporter + 12) = *(int*)((nint)dialog + 5264 + 32);
         int rows = ExportGridDataToHtml(exporter);
         AfxMessageBox($"{rows} rows exported to {FailedItemsReportHtmlFile}");
-        ReleaseString((CString*)exporter);
+        CString.Release((CString*)exporter);
         delete(exporter, (uint)sizeof(CExportGriedDataInHTMLFile));
     }
 
@@ -322,7 +322,7 @@ internal partial class Module1
         DoModal(dialog);
         for (int offset = 9080; offset <= 9088; offset += 4)
         {
-            ReleaseString((CString*)((nint)dialog + offset));
+            CString.Release((CString*)((nint)dialog + offset));
         }
         delete(dialog, (uint)sizeof(CDlgUpdateLicense));
     }
@@ -345,9 +345,9 @@ internal partial class Module1
         DoModal(dialog);
         for (int offset = 12592; offset <= 12600; offset += 4)
         {
-            ReleaseString((CString*)((nint)dialog + offset));
+            CString.Release((CString*)((nint)dialog + offset));
         }
-        ReleaseString((CString*)((nint)dialog + 5268));
+        CString.Release((CString*)((nint)dialog + 5268));
         delete(dialog, (uint)sizeof(CDlgUpdateOnlineLicense));
     }
 

@@ -1,7 +1,6 @@
 // The names this part uses for members of MFC, BCGControlBar, ATL and the CRT (stubs/Mfc).
 internal partial class Module1
 {
-    internal static unsafe void ReleaseObjectMemory(void* p) => delete(p);
     internal static unsafe void ArchiveStoreString(CArchive* ar, CString* s) => StoreString(ar, s);
     internal static unsafe void ArchiveStoreValue(CArchive* ar, int value) => StoreInt(ar, value);
     internal static unsafe void ArchiveStoreValue(CArchive* ar, long value) => StoreLong(ar, value);
@@ -10,8 +9,6 @@ internal partial class Module1
     internal static unsafe void ArchiveLoadValue(CArchive* ar, long* value) => LoadLong(ar, value);
     internal static unsafe void ArchiveWrite(CArchive* ar, void* lpBuf, uint nMax) => Write(ar, lpBuf, nMax);
     internal static unsafe uint ArchiveRead(CArchive* ar, void* lpBuf, uint nMax) => Read(ar, lpBuf, nMax);
-    internal static unsafe int SetControlState(CWnd* wnd, int bEnable) => EnableWindow(wnd, bEnable);
-    internal static unsafe void ReleaseString(CString* s) => CString.Release(s);
     internal static unsafe uint WaitForLockObject(int pMultiLock, uint dwTimeOut, int bWaitForAll, uint dwWakeMask) => Lock((CMultiLock*)pMultiLock, dwTimeOut, bWaitForAll, dwWakeMask);
     internal static unsafe CRuntimeClass* GetBCGPDialogClass() => CDialogGetThisClass();
     internal static unsafe CRuntimeClass* GetBCGPFrameWndClass() => CBCGPFrameWndGetThisClass();
@@ -25,5 +22,4 @@ internal partial class Module1
     internal static unsafe int DocumentOnNewDocument(CDocument* doc) => CDocumentOnNewDocument(doc);
     internal static unsafe int ViewBasePreCreateWindow(CView* view, tagCREATESTRUCTW* cs) => CViewPreCreateWindow(view, cs);
     internal static unsafe int BCGPBaseTabWndGetTabsHeight(CBCGPBaseTabWnd* tab) => GetTabsHeight(tab);
-    internal static unsafe void BCGPButtonApplyStyle(CBCGPButton* button) => SetMouseCursorHand(button);
 }

@@ -49,14 +49,14 @@ internal partial class Module1
 
     internal static unsafe void InfoBoxResetButtons(CDlgDravilixInfoBox* dialog)
     {
-        SetControlState((CWnd*)((nint)dialog + 4296), 0);
-        SetControlState((CWnd*)((nint)dialog + 7176), 0);
-        SetControlState((CWnd*)((nint)dialog + 10056), 0);
-        SetControlState((CWnd*)((nint)dialog + 12936), 0);
-        SetControlState((CWnd*)((nint)dialog + 15816), 0);
-        SetControlState((CWnd*)((nint)dialog + 18696), 0);
-        SetControlState((CWnd*)((nint)dialog + 21576), 0);
-        SetControlState((CWnd*)((nint)dialog + 24456), 0);
+        EnableWindow((CWnd*)((nint)dialog + 4296), 0);
+        EnableWindow((CWnd*)((nint)dialog + 7176), 0);
+        EnableWindow((CWnd*)((nint)dialog + 10056), 0);
+        EnableWindow((CWnd*)((nint)dialog + 12936), 0);
+        EnableWindow((CWnd*)((nint)dialog + 15816), 0);
+        EnableWindow((CWnd*)((nint)dialog + 18696), 0);
+        EnableWindow((CWnd*)((nint)dialog + 21576), 0);
+        EnableWindow((CWnd*)((nint)dialog + 24456), 0);
     }
 
     internal static unsafe void InfoBoxSetButtonProperty(CDlgDravilixInfoBox* dialog, ST_BUTTON_PRPPERTY* objST_BUTTON_PRPPERTY)
@@ -483,7 +483,7 @@ internal partial class Module1
         }
         catch
         {
-            ReleaseObjectMemory((void*)dashboard);
+            delete((void*)dashboard);
             throw;
         }
     }
@@ -608,7 +608,7 @@ internal partial class Module1
 
     internal static unsafe void LicenceAutoSelectCsvReleaseText(CDravilixLicenceAutoSelectCSV* selector)
     {
-        ReleaseString((CString*)((nint)selector + 20));
+        CString.Release((CString*)((nint)selector + 20));
     }
 
     internal static unsafe uint threedOnlineLicenceUpdate(void* p)
@@ -635,7 +635,7 @@ internal partial class Module1
         void* node = (void*)*(int*)((nint)list + 4);
         while (node != null)
         {
-            ReleaseString((CString*)((nint)node + 8));
+            CString.Release((CString*)((nint)node + 8));
             node = (void*)*(int*)node;
         }
 
@@ -679,7 +679,7 @@ internal partial class Module1
         }
         catch
         {
-            ReleaseObjectMemory((void*)frame);
+            delete((void*)frame);
             throw;
         }
     }
@@ -999,7 +999,7 @@ internal partial class Module1
         }
         catch
         {
-            ReleaseObjectMemory((void*)view);
+            delete((void*)view);
             throw;
         }
     }
@@ -1075,7 +1075,7 @@ internal partial class Module1
     {
         *(int*)((nint)button + 128) = 3;
         *(int*)((nint)button + 168) = 0;
-        BCGPButtonApplyStyle((CBCGPButton*)button);
+        SetMouseCursorHand((CBCGPButton*)button);
         *(int*)((nint)button + 144) = 1;
     }
 }
