@@ -52,7 +52,7 @@ internal unsafe partial class Module1
 		{
 			if (lockMemory != null)
 			{
-				multiLock = bbd(lockMemory, (CSyncObject**)((nint)thread + 404), (uint)(*(int*)thread), 0);
+				multiLock = CMultiLockConstruct(lockMemory, (CSyncObject**)((nint)thread + 404), (uint)(*(int*)thread), 0);
 			}
 			lockConstructed = true;
 		}
@@ -73,7 +73,7 @@ internal unsafe partial class Module1
 		CMultiLock* multiLock = (CMultiLock*)(*(int*)((nint)thread + 804));
 		if (multiLock != null)
 		{
-			bbc(multiLock);
+			CMultiLockDestruct(multiLock);
 			delete((void*)multiLock, 80u);
 		}
 		*(int*)((nint)thread + 804) = 0;
@@ -97,7 +97,7 @@ internal unsafe partial class Module1
 	internal static unsafe bool DuplicateItemLogThreadLockAll(CSCDuplicateItemLogThread* thread, int iLockTime, [MarshalAs(UnmanagedType.U1)] bool bReleseAll)
 	{
 		bool locked = true;
-		uint result = bbb((CMultiLock*)(*(int*)((nint)thread + 804)), (uint)iLockTime, 1, 0u);
+		uint result = Lock((CMultiLock*)(*(int*)((nint)thread + 804)), (uint)iLockTime, 1, 0u);
 		if (result == 128u || result == 258u)
 		{
 			locked = false;
@@ -114,7 +114,7 @@ internal unsafe partial class Module1
 
 	internal static unsafe ST_DUPLICATE_ITEM_MULTI_PROCESS* DuplicateItemLogThreadGetIndexedObject(CSCDuplicateItemLogThread* thread, int iLockTime)
 	{
-		uint index = bbb((CMultiLock*)(*(int*)((nint)thread + 804)), (uint)iLockTime, 0, 0u);
+		uint index = Lock((CMultiLock*)(*(int*)((nint)thread + 804)), (uint)iLockTime, 0, 0u);
 		if (index == 128u || index == 258u || index >= 100u)
 		{
 			return null;
@@ -170,7 +170,7 @@ internal unsafe partial class Module1
 		{
 			if (lockMemory != null)
 			{
-				multiLock = bbd(lockMemory, (CSyncObject**)((nint)thread + 168), (uint)(*(int*)thread), 0);
+				multiLock = CMultiLockConstruct(lockMemory, (CSyncObject**)((nint)thread + 168), (uint)(*(int*)thread), 0);
 			}
 			lockConstructed = true;
 		}
@@ -193,7 +193,7 @@ internal unsafe partial class Module1
 		if (lockAddress != 0)
 		{
 			CMultiLock* multiLock = (CMultiLock*)lockAddress;
-			bbc(multiLock);
+			CMultiLockDestruct(multiLock);
 			delete((void*)multiLock, 80u);
 			*(int*)((nint)thread + 328) = 0;
 		}
@@ -227,7 +227,7 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool ExportMultiItemThreadLockAll(CSCExportMultiItemThread* thread, int iLockTime, [MarshalAs(UnmanagedType.U1)] bool bReleseAll)
 	{
-		uint index = bbb((CMultiLock*)(*(int*)((nint)thread + 328)), (uint)iLockTime, 1, 0u);
+		uint index = Lock((CMultiLock*)(*(int*)((nint)thread + 328)), (uint)iLockTime, 1, 0u);
 		index = ExportMultiItemThreadAdjustIndex(thread, index);
 		bool locked = true;
 		if (index == 128u || index == 258u)
@@ -251,7 +251,7 @@ internal unsafe partial class Module1
 			uint index;
 			while (true)
 			{
-				index = bbb((CMultiLock*)(*(int*)((nint)thread + 328)), 1000u, 1, 0u);
+				index = Lock((CMultiLock*)(*(int*)((nint)thread + 328)), 1000u, 1, 0u);
 				index = ExportMultiItemThreadAdjustIndex(thread, index);
 				if (index < (uint)(*(int*)thread))
 				{
@@ -263,7 +263,7 @@ internal unsafe partial class Module1
 		}
 		else
 		{
-			bbb((CMultiLock*)(*(int*)((nint)thread + 328)), uint.MaxValue, 1, 0u);
+			Lock((CMultiLock*)(*(int*)((nint)thread + 328)), uint.MaxValue, 1, 0u);
 			for (int i = 0; i < *(int*)thread; i++)
 			{
 				art((ST_MULTI_PROCESS*)(*(int*)((nint)thread + 4 + i * 4)));
@@ -273,7 +273,7 @@ internal unsafe partial class Module1
 
 	internal static unsafe ST_MULTI_PROCESS* ExportMultiItemThreadGetIndexedObject(CSCExportMultiItemThread* thread, int iLockTime)
 	{
-		uint index = bbb((CMultiLock*)(*(int*)((nint)thread + 328)), (uint)iLockTime, 0, 0u);
+		uint index = Lock((CMultiLock*)(*(int*)((nint)thread + 328)), (uint)iLockTime, 0, 0u);
 		index = ExportMultiItemThreadAdjustIndex(thread, index);
 		if (index < (uint)(*(int*)thread))
 		{
@@ -425,12 +425,12 @@ internal unsafe partial class Module1
 
 	internal static unsafe void DestructApp(CBelviTorApp* app)
 	{
-		bbr((CWinApp*)app);
+		CWinAppDestruct(app);
 	}
 
 	internal static unsafe void DestructMainDialog(CBelviTorDlg* dialog)
 	{
-		bbj((CDialog*)dialog);
+		CDialogDestruct((CDialog*)dialog);
 	}
 
 	internal static unsafe void ReleaseAllResource(CBelviTorApp* app)
@@ -453,7 +453,7 @@ internal unsafe partial class Module1
 
 	internal static unsafe int AppExitInstance(CBelviTorApp* app)
 	{
-		return bbo((CWinApp*)app);
+		return CWinAppExitInstance((CWinApp*)app);
 	}
 
 	internal static unsafe uint GetDefaultInterval(CWinApp* app)
@@ -503,7 +503,7 @@ internal unsafe partial class Module1
 
 	internal static unsafe void DestructAboutDialog(CAboutDlg* dialog)
 	{
-		bbj((CDialog*)dialog);
+		CDialogDestruct((CDialog*)dialog);
 	}
 
 	internal static unsafe void AboutDialogDoDataExchange(CAboutDlg* dialog, CDataExchange* pDX)
@@ -528,7 +528,7 @@ internal unsafe partial class Module1
 	{
 		if (pCopyDataStruct == null)
 		{
-			return bbg((CWnd*)dialog);
+			return Default(dialog);
 		}
 		uint dataId = (uint)(*(int*)pCopyDataStruct);
 		if (dataId == 2048u || dataId == 2049u)
@@ -567,12 +567,12 @@ internal unsafe partial class Module1
 				}
 			}
 		}
-		return bbg((CWnd*)dialog);
+		return Default(dialog);
 	}
 
 	internal static unsafe void MainDialogOnWindowPosChanging(CBelviTorDlg* dialog, tagWINDOWPOS* lpwndpos)
 	{
-		bbg((CWnd*)dialog);
+		Default(dialog);
 		if (lpwndpos != null)
 		{
 			*(int*)((nint)lpwndpos + 24) = *(int*)((nint)lpwndpos + 24) & -65;
@@ -581,7 +581,7 @@ internal unsafe partial class Module1
 
 	internal static unsafe CRuntimeClass* GetRestoreImapMailboxesRuntimeClass()
 	{
-		return bcf();
+		return CWinThreadGetThisClass();
 	}
 
 	internal static unsafe int RestoreImapMailboxesInitInstance(CThreadRestoreImapMailboxes* thread)
@@ -601,7 +601,7 @@ internal unsafe partial class Module1
 		{
 			if (!constructed)
 			{
-				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&zv), (void*)memory);
+				___CxxCallUnwindDelDtor(&delete, memory);
 			}
 		}
 		*(int*)((nint)thread + 68) = (int)dialog;
@@ -618,7 +618,7 @@ internal unsafe partial class Module1
 	{
 		ave(thread);
 		PostQuitMessage(0);
-		return bcc((CWinThread*)thread);
+		return CWinThreadExitInstance((CWinThread*)thread);
 	}
 
 	internal static unsafe CObject* CreateSingleImapUserMailboxThread()
@@ -638,7 +638,7 @@ internal unsafe partial class Module1
 		{
 			if (!constructed)
 			{
-				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&zv), (void*)memory);
+				___CxxCallUnwindDelDtor(&delete, memory);
 			}
 		}
 		return (CObject*)thread;
@@ -646,7 +646,7 @@ internal unsafe partial class Module1
 
 	internal static unsafe CRuntimeClass* GetSingleImapUserMailboxRuntimeClass()
 	{
-		return bcf();
+		return CWinThreadGetThisClass();
 	}
 
 	internal static unsafe int SingleImapUserMailboxCreateRestoreDialog(CThreadRestoreSingleImapUserMailbox* thread, int iRestoreType)
@@ -672,7 +672,7 @@ internal unsafe partial class Module1
 			{
 				if (!constructed)
 				{
-					___CxxCallUnwindDelDtor((delegate*<void*, void>)(&zv), (void*)memory);
+					___CxxCallUnwindDelDtor(&delete, memory);
 				}
 			}
 			*(int*)((nint)thread + 72) = (int)dialog;
@@ -696,7 +696,7 @@ internal unsafe partial class Module1
 			{
 				if (!constructed)
 				{
-					___CxxCallUnwindDelDtor((delegate*<void*, void>)(&zv), (void*)memory);
+					___CxxCallUnwindDelDtor(&delete, memory);
 				}
 			}
 			*(int*)((nint)thread + 88) = (int)dialog;
@@ -720,7 +720,7 @@ internal unsafe partial class Module1
 			{
 				if (!constructed)
 				{
-					___CxxCallUnwindDelDtor((delegate*<void*, void>)(&zv), (void*)memory);
+					___CxxCallUnwindDelDtor(&delete, memory);
 				}
 			}
 			*(int*)((nint)thread + 84) = (int)dialog;
@@ -744,7 +744,7 @@ internal unsafe partial class Module1
 			{
 				if (!constructed)
 				{
-					___CxxCallUnwindDelDtor((delegate*<void*, void>)(&zv), (void*)memory);
+					___CxxCallUnwindDelDtor(&delete, memory);
 				}
 			}
 			*(int*)((nint)thread + 76) = (int)dialog;
@@ -768,7 +768,7 @@ internal unsafe partial class Module1
 			{
 				if (!constructed)
 				{
-					___CxxCallUnwindDelDtor((delegate*<void*, void>)(&zv), (void*)memory);
+					___CxxCallUnwindDelDtor(&delete, memory);
 				}
 			}
 			*(int*)((nint)thread + 80) = (int)dialog;
@@ -788,6 +788,6 @@ internal unsafe partial class Module1
 	{
 		avr(thread);
 		PostQuitMessage(0);
-		return bcc((CWinThread*)thread);
+		return CWinThreadExitInstance((CWinThread*)thread);
 	}
 }

@@ -455,7 +455,7 @@ internal partial class Module1
     // CSCDuplicateItemLogThread::Wait: all items free, then reset
     internal static unsafe void arp(CSCDuplicateItemLogThread* thread, int hWnd)
     {
-        bbb((CMultiLock*)(*(int*)((nint)thread + 804)), INFINITE, 1, 0u);
+        Lock((CMultiLock*)(*(int*)((nint)thread + 804)), INFINITE, 1, 0u);
         for (int i = 0; i < *(int*)thread; i++)
         {
             ark((ST_DUPLICATE_ITEM_MULTI_PROCESS*)(*(int*)((nint)thread + 4 + i * 4)));

@@ -139,21 +139,21 @@ internal partial class Module1
     internal static unsafe void CopyFolderItemDetail(ST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL* d, ST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL* pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL)
     {
         afw(d);
-        ayl((ATL.q*)(d), (ATL.q*)(pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL));
-        ayl((ATL.q*)((byte*)d + 4), (ATL.q*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 4));
-        ayl((ATL.q*)((byte*)d + 8), (ATL.q*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 8));
-        ayl((ATL.q*)((byte*)d + 12), (ATL.q*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 12));
-        ayl((ATL.q*)((byte*)d + 16), (ATL.q*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 16));
-        ayl((ATL.q*)((byte*)d + 20), (ATL.q*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 20));
-        ayl((ATL.q*)((byte*)d + 24), (ATL.q*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 24));
-        ayl((ATL.q*)((byte*)d + 28), (ATL.q*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 28));
-        ayl((ATL.q*)((byte*)d + 32), (ATL.q*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 32));
+        *(CString*)d = *(CString*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL;
+        *(CString*)((byte*)d + 4) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 4);
+        *(CString*)((byte*)d + 8) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 8);
+        *(CString*)((byte*)d + 12) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 12);
+        *(CString*)((byte*)d + 16) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 16);
+        *(CString*)((byte*)d + 20) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 20);
+        *(CString*)((byte*)d + 24) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 24);
+        *(CString*)((byte*)d + 28) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 28);
+        *(CString*)((byte*)d + 32) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 32);
         *(int*)((byte*)d + 36) = *(int*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 36);
     }
 
     internal static unsafe CRuntimeClass* GetMBOXRestoreDialogBaseClass()
     {
-        return bbl();
+        return CDialogGetThisClass();
     }
 
     internal static unsafe uint threadMBOXRestoreInImapMBSingleMailbox(void* p)
@@ -264,7 +264,7 @@ internal partial class Module1
 
     internal static unsafe void MBOXRestoreDialogOnWindowPosChanging(CDlgThreadRestoreMBOXinSingleMailbox* dialog, tagWINDOWPOS* lpwndpos)
     {
-        bbg((CWnd*)dialog);
+        Default(dialog);
         if (lpwndpos != null)
         {
             *(int*)((byte*)lpwndpos + 24) = *(int*)((byte*)lpwndpos + 24) & -65;
@@ -309,7 +309,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* GetMSGRestoreDialogBaseClass()
     {
-        return bbl();
+        return CDialogGetThisClass();
     }
 
     internal static unsafe uint threadMSGRestoreInImapMBSingleMailbox(void* p)
@@ -420,7 +420,7 @@ internal partial class Module1
 
     internal static unsafe void MSGRestoreDialogOnWindowPosChanging(CDlgThreadRestoreMSGinSingleMailbox* dialog, tagWINDOWPOS* lpwndpos)
     {
-        bbg((CWnd*)dialog);
+        Default(dialog);
         if (lpwndpos != null)
         {
             *(int*)((byte*)lpwndpos + 24) = *(int*)((byte*)lpwndpos + 24) & -65;
@@ -447,7 +447,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* GetOLMRestoreDialogBaseClass()
     {
-        return bbl();
+        return CDialogGetThisClass();
     }
 
     internal static unsafe uint threadOLMRestoreInImapMBSingleMailbox(void* p)
@@ -558,7 +558,7 @@ internal partial class Module1
 
     internal static unsafe void OLMRestoreDialogOnWindowPosChanging(CDlgThreadRestoreOLMinSingleMailbox* dialog, tagWINDOWPOS* lpwndpos)
     {
-        bbg((CWnd*)dialog);
+        Default(dialog);
         if (lpwndpos != null)
         {
             *(int*)((byte*)lpwndpos + 24) = *(int*)((byte*)lpwndpos + 24) & -65;
@@ -638,7 +638,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* GetPSTRestoreDialogBaseClass()
     {
-        return bbl();
+        return CDialogGetThisClass();
     }
 
     internal static unsafe uint threadPSTRestoreInImapMBSingleMailbox(void* p)
@@ -749,7 +749,7 @@ internal partial class Module1
 
     internal static unsafe void PSTRestoreDialogOnWindowPosChanging(CDlgThreadRestorePSTinSingleMailbox* dialog, tagWINDOWPOS* lpwndpos)
     {
-        bbg((CWnd*)dialog);
+        Default(dialog);
         if (lpwndpos != null)
         {
             *(int*)((byte*)lpwndpos + 24) = *(int*)((byte*)lpwndpos + 24) & -65;
@@ -937,7 +937,7 @@ internal partial class Module1
         *(int*)((byte*)list + 16) = 0;
         *(int*)((byte*)list + 8) = 0;
         *(int*)((byte*)list + 4) = 0;
-        baj(*(int*)((byte*)list + 20));
+        FreeDataChain(*(int*)((byte*)list + 20));
         *(int*)((byte*)list + 20) = 0;
     }
 
@@ -967,7 +967,7 @@ internal partial class Module1
                     }
 
                     uint chunkCount = (uint)chunk;
-                    bam(ar, (void*)element, chunkCount * 4);
+                    Write(ar, (void*)element, chunkCount * 4);
                     remaining -= chunkCount;
                     element = (ST_TABLE_DUPLICATE_ITEM_DATA**)((byte*)element + chunkCount * 4);
                 }
@@ -997,7 +997,7 @@ internal partial class Module1
 
                 uint chunkCount = (uint)chunk;
                 uint byteCount = chunkCount * 4;
-                if (ban(ar, (void*)element, byteCount) != byteCount)
+                if (Read(ar, (void*)element, byteCount) != byteCount)
                 {
                     AfxThrowArchiveException(3, 0);
                     return;

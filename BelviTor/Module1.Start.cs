@@ -193,8 +193,8 @@ internal partial class Module1
     internal static unsafe void ave(CThreadRestoreImapMailboxes* thread)
     {
         CDialog* dialog = (CDialog*)*(int*)((nint)thread + 68);
-        bbj(dialog);
-        zv(dialog);
+        CDialogDestruct(dialog);
+        delete(dialog);
         PostMessageW(((CWnd*)((CWinApp*)AfxGetApp())->m_pMainWnd)->m_hWnd, WM_RESTORE_THREAD_END, 0u, 0);
     }
 
@@ -205,8 +205,8 @@ internal partial class Module1
         int* slot = (int*)((nint)thread + (type <= 1 ? 72 : type == 2 ? 88 : type == 3 ? 84 : type == 4 ? 76 : 80));
         if (*slot != 0)
         {
-            bbj((CDialog*)*slot);
-            zv((void*)*slot);
+            CDialogDestruct((CDialog*)*slot);
+            delete((void*)*slot);
             *slot = 0;
         }
     }

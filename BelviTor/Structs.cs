@@ -175,15 +175,6 @@ internal struct cn
     }
 }
 
-namespace ATL
-{
-    // CStringW under its other name
-    [StructLayout(LayoutKind.Explicit, Size = 4)]
-    internal struct q
-    {
-    }
-}
-
 // gcroot<T> holders: a GCHandle in 4 bytes (IAsyncResult, FolderInfo, MapiMessage, MessageInfo,
 // MailMessage, OlmMessageInfo, MboxrdStorageReader, CAsposeEmailOLMManager, CAsposeEmailPSTManager)
 [StructLayout(LayoutKind.Explicit, Size = 4)] internal struct ch { }
