@@ -286,7 +286,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe ch* AsyncResultRootAssign(ch* root, IAsyncResult value)
+	internal static unsafe gcroot<IAsyncResult>* AsyncResultRootAssign(gcroot<IAsyncResult>* root, IAsyncResult value)
 	{
 		IntPtr intPtr = new IntPtr(*(int*)root);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -296,7 +296,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void AsyncResultRootFree(ch* root)
+	internal static unsafe void AsyncResultRootFree(gcroot<IAsyncResult>* root)
 	{
 		IntPtr intPtr = new IntPtr(*(int*)root);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -306,7 +306,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static unsafe ch* AsyncResultRootInit(ch* root)
+	internal static unsafe gcroot<IAsyncResult>* AsyncResultRootInit(gcroot<IAsyncResult>* root)
 	{
 		IntPtr value = (IntPtr)GCHandle.Alloc(null);
 		*(int*)root = (int)value.ToPointer();
@@ -315,7 +315,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe ci* FolderInfoRootAssign(ci* root, FolderInfo value)
+	internal static unsafe gcroot<FolderInfo>* FolderInfoRootAssign(gcroot<FolderInfo>* root, FolderInfo value)
 	{
 		IntPtr intPtr = new IntPtr(*(int*)root);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -325,7 +325,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FolderInfoRootFree(ci* root)
+	internal static unsafe void FolderInfoRootFree(gcroot<FolderInfo>* root)
 	{
 		IntPtr intPtr = new IntPtr(*(int*)root);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -335,7 +335,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static unsafe ci* FolderInfoRootInit(ci* root)
+	internal static unsafe gcroot<FolderInfo>* FolderInfoRootInit(gcroot<FolderInfo>* root)
 	{
 		IntPtr value = (IntPtr)GCHandle.Alloc(null);
 		*(int*)root = (int)value.ToPointer();
@@ -344,7 +344,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeRootCj(cj* root)
+	internal static unsafe void FreeMapiMessage(gcroot<Aspose.Email.Mapi.MapiMessage>* root)
 	{
 		IntPtr intPtr = new IntPtr(*(int*)root);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -354,7 +354,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static unsafe cj* InitRootCj(cj* root)
+	internal static unsafe gcroot<Aspose.Email.Mapi.MapiMessage>* AllocMapiMessage(gcroot<Aspose.Email.Mapi.MapiMessage>* root)
 	{
 		IntPtr value = (IntPtr)GCHandle.Alloc(null);
 		*(int*)root = (int)value.ToPointer();
@@ -363,7 +363,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeRootCk(ck* root)
+	internal static unsafe void FreePstMessageInfo(gcroot<MessageInfo>* root)
 	{
 		IntPtr intPtr = new IntPtr(*(int*)root);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -373,7 +373,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static unsafe ck* InitRootCk(ck* root)
+	internal static unsafe gcroot<MessageInfo>* AllocPstMessageInfo(gcroot<MessageInfo>* root)
 	{
 		IntPtr value = (IntPtr)GCHandle.Alloc(null);
 		*(int*)root = (int)value.ToPointer();
@@ -382,7 +382,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeRootCl(cl* root)
+	internal static unsafe void FreeMailMessage(gcroot<Aspose.Email.MailMessage>* root)
 	{
 		IntPtr intPtr = new IntPtr(*(int*)root);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -392,7 +392,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static unsafe cl* InitRootCl(cl* root)
+	internal static unsafe gcroot<Aspose.Email.MailMessage>* AllocMailMessage(gcroot<Aspose.Email.MailMessage>* root)
 	{
 		IntPtr value = (IntPtr)GCHandle.Alloc(null);
 		*(int*)root = (int)value.ToPointer();
@@ -401,7 +401,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeRootCm(cm* root)
+	internal static unsafe void FreeOlmMessageInfo(gcroot<Aspose.Email.Storage.Olm.OlmMessageInfo>* root)
 	{
 		IntPtr intPtr = new IntPtr(*(int*)root);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -411,7 +411,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static unsafe cm* InitRootCm(cm* root)
+	internal static unsafe gcroot<Aspose.Email.Storage.Olm.OlmMessageInfo>* AllocOlmMessageInfo(gcroot<Aspose.Email.Storage.Olm.OlmMessageInfo>* root)
 	{
 		IntPtr value = (IntPtr)GCHandle.Alloc(null);
 		*(int*)root = (int)value.ToPointer();

@@ -104,16 +104,16 @@ internal partial class Module1
 
     internal static unsafe void ani(CDlgThreadRestoreOLMinSingleMailbox* dialog)
     {
-        dj* holder = AllocOLMManager((dj*)((nint)dialog + 212));
-        RestoreSources(dialog, 0, (root, path) => GetOLMManager(SetOLMManager((dj*)root, new CAsposeEmailOLMManager(path))).Messages(),
+        gcroot<CAsposeEmailOLMManager>* holder = AllocOLMManager((gcroot<CAsposeEmailOLMManager>*)((nint)dialog + 212));
+        RestoreSources(dialog, 0, (root, path) => GetOLMManager(SetOLMManager((gcroot<CAsposeEmailOLMManager>*)root, new CAsposeEmailOLMManager(path))).Messages(),
             &WaitWhileOLMRestoreJobPaused, &GetFreeOLMRestoreProcess, &WaitForAllOLMRestoreProcesses);
         FreeOLMManager(holder);
     }
 
     internal static unsafe void apb(CDlgThreadRestorePSTinSingleMailbox* dialog)
     {
-        dk* holder = AllocPSTManager((dk*)((nint)dialog + 212));
-        RestoreSources(dialog, 0, (root, path) => GetPSTManager(SetPSTManager((dk*)root, new CAsposeEmailPSTManager(path))).Messages(),
+        gcroot<CAsposeEmailPSTManager>* holder = AllocPSTManager((gcroot<CAsposeEmailPSTManager>*)((nint)dialog + 212));
+        RestoreSources(dialog, 0, (root, path) => GetPSTManager(SetPSTManager((gcroot<CAsposeEmailPSTManager>*)root, new CAsposeEmailPSTManager(path))).Messages(),
             &WaitWhilePSTRestoreJobPaused, &GetFreePSTRestoreProcess, &WaitForAllPSTRestoreProcesses);
         FreePSTManager(holder);
     }
@@ -191,8 +191,8 @@ internal partial class Module1
                     else
                     {
                         nint item = (nint)getFree(dialog);
-                        SetMailMessage((cl*)item, message);
-                        StartWork((CEvent*)(item + 52), (ch*)(item + 4), () => AppendMessage((void*)d, low, client, folder, GetMailMessage((cl*)item), counts));
+                        SetMailMessage((gcroot<MailMessage>*)item, message);
+                        StartWork((CEvent*)(item + 52), (gcroot<IAsyncResult>*)(item + 4), () => AppendMessage((void*)d, low, client, folder, GetMailMessage((gcroot<MailMessage>*)item), counts));
                     }
                 }
             }
@@ -261,7 +261,7 @@ internal partial class Module1
     }
 
     // A pool item's work: the item is busy (its event reset) until the work is done.
-    private static unsafe void StartWork(CEvent* itemEvent, ch* result, Action work)
+    private static unsafe void StartWork(CEvent* itemEvent, gcroot<IAsyncResult>* result, Action work)
     {
         int hEvent = itemEvent->m_hObject;
         ResetEvent(hEvent);
@@ -309,7 +309,7 @@ internal partial class Module1
             while ((item = ExportMultiItemThreadGetIndexedObject(pool, 200)) == null)
             {
             }
-            StartWork((CEvent*)((nint)item + 52), (ch*)((nint)item + 4), write);
+            StartWork((CEvent*)((nint)item + 52), (gcroot<IAsyncResult>*)((nint)item + 4), write);
         }
     }
 
@@ -414,21 +414,21 @@ internal partial class Module1
     internal static unsafe ST_MULTI_PROCESS* arr(ST_MULTI_PROCESS* item)
     {
         CEventConstruct((CEvent*)((nint)item + 52), 1, 1);
-        InitRootCl((cl*)item);
-        AsyncResultRootInit((ch*)((nint)item + 4));
+        AllocMailMessage((gcroot<MailMessage>*)item);
+        AsyncResultRootInit((gcroot<IAsyncResult>*)((nint)item + 4));
         return item;
     }
 
     internal static unsafe void ars(ST_MULTI_PROCESS* item)
     {
-        FreeRootCl((cl*)item);
-        AsyncResultRootFree((ch*)((nint)item + 4));
+        FreeMailMessage((gcroot<MailMessage>*)item);
+        AsyncResultRootFree((gcroot<IAsyncResult>*)((nint)item + 4));
     }
 
     internal static unsafe void art(ST_MULTI_PROCESS* item)
     {
-        SetMailMessage((cl*)item, null);
-        AsyncResultRootAssign((ch*)((nint)item + 4), null);
+        SetMailMessage((gcroot<MailMessage>*)item, null);
+        AsyncResultRootAssign((gcroot<IAsyncResult>*)((nint)item + 4), null);
     }
 
     internal static unsafe ST_DUPLICATE_ITEM_MULTI_PROCESS* arj(ST_DUPLICATE_ITEM_MULTI_PROCESS* item)

@@ -5,7 +5,7 @@ using System.Security;
 internal partial class Module1
 {
     [SecuritySafeCritical]
-    internal static unsafe Aspose.Email.MailMessage GetMailMessage(cl* root)
+    internal static unsafe Aspose.Email.MailMessage GetMailMessage(gcroot<Aspose.Email.MailMessage>* root)
     {
         System.IntPtr pointer = new IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gcHandle = (GCHandle)(pointer);
@@ -14,7 +14,7 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe cl* SetMailMessage(cl* root, Aspose.Email.MailMessage t)
+    internal static unsafe gcroot<Aspose.Email.MailMessage>* SetMailMessage(gcroot<Aspose.Email.MailMessage>* root, Aspose.Email.MailMessage t)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -272,7 +272,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe Aspose.Email.Storage.Mbox.MboxrdStorageReader GetMboxReader(dg* root)
+    internal static unsafe Aspose.Email.Storage.Mbox.MboxrdStorageReader GetMboxReader(gcroot<Aspose.Email.Storage.Mbox.MboxrdStorageReader>* root)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -280,7 +280,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe Aspose.Email.Storage.Mbox.MboxrdStorageReader GetMboxReaderTarget(dg* root)
+    internal static unsafe Aspose.Email.Storage.Mbox.MboxrdStorageReader GetMboxReaderTarget(gcroot<Aspose.Email.Storage.Mbox.MboxrdStorageReader>* root)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -289,7 +289,7 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe dg* SetMboxReader(dg* root, Aspose.Email.Storage.Mbox.MboxrdStorageReader t)
+    internal static unsafe gcroot<Aspose.Email.Storage.Mbox.MboxrdStorageReader>* SetMboxReader(gcroot<Aspose.Email.Storage.Mbox.MboxrdStorageReader>* root, Aspose.Email.Storage.Mbox.MboxrdStorageReader t)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -299,7 +299,7 @@ internal partial class Module1
 
     [SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void FreeMboxReader(dg* root)
+    internal static unsafe void FreeMboxReader(gcroot<Aspose.Email.Storage.Mbox.MboxrdStorageReader>* root)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -428,7 +428,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe Aspose.Email.Mapi.MapiMessage GetMapiMessage(cj* root)
+    internal static unsafe Aspose.Email.Mapi.MapiMessage GetMapiMessage(gcroot<Aspose.Email.Mapi.MapiMessage>* root)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -437,7 +437,7 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe cj* SetMapiMessage(cj* root, Aspose.Email.Mapi.MapiMessage t)
+    internal static unsafe gcroot<Aspose.Email.Mapi.MapiMessage>* SetMapiMessage(gcroot<Aspose.Email.Mapi.MapiMessage>* root, Aspose.Email.Mapi.MapiMessage t)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -566,7 +566,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe CAsposeEmailOLMManager GetOLMManager(dj* root)
+    internal static unsafe CAsposeEmailOLMManager GetOLMManager(gcroot<CAsposeEmailOLMManager>* root)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -575,7 +575,7 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe dj* SetOLMManager(dj* root, CAsposeEmailOLMManager t)
+    internal static unsafe gcroot<CAsposeEmailOLMManager>* SetOLMManager(gcroot<CAsposeEmailOLMManager>* root, CAsposeEmailOLMManager t)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -585,7 +585,7 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe void FreeOLMManager(dj* root)
+    internal static unsafe void FreeOLMManager(gcroot<CAsposeEmailOLMManager>* root)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -595,7 +595,7 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecuritySafeCritical]
-    internal static unsafe dj* AllocOLMManager(dj* root)
+    internal static unsafe gcroot<CAsposeEmailOLMManager>* AllocOLMManager(gcroot<CAsposeEmailOLMManager>* root)
     {
         IntPtr pointer = (IntPtr)GCHandle.Alloc(null);
         *(int*)(root) = (int)pointer.ToPointer();
@@ -603,7 +603,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe Aspose.Email.Mapi.MapiMessage GetMapiMessageTarget(cj* root)
+    internal static unsafe Aspose.Email.Mapi.MapiMessage GetMapiMessageTarget(gcroot<Aspose.Email.Mapi.MapiMessage>* root)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -611,7 +611,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe Aspose.Email.Storage.Olm.OlmMessageInfo GetOlmMessageInfo(cm* root)
+    internal static unsafe Aspose.Email.Storage.Olm.OlmMessageInfo GetOlmMessageInfo(gcroot<Aspose.Email.Storage.Olm.OlmMessageInfo>* root)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -619,7 +619,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe Aspose.Email.Storage.Olm.OlmMessageInfo GetOlmMessageInfoTarget(cm* root)
+    internal static unsafe Aspose.Email.Storage.Olm.OlmMessageInfo GetOlmMessageInfoTarget(gcroot<Aspose.Email.Storage.Olm.OlmMessageInfo>* root)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -628,7 +628,7 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe cm* SetOlmMessageInfo(cm* root, Aspose.Email.Storage.Olm.OlmMessageInfo t)
+    internal static unsafe gcroot<Aspose.Email.Storage.Olm.OlmMessageInfo>* SetOlmMessageInfo(gcroot<Aspose.Email.Storage.Olm.OlmMessageInfo>* root, Aspose.Email.Storage.Olm.OlmMessageInfo t)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -757,7 +757,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe CAsposeEmailPSTManager GetPSTManager(dk* root)
+    internal static unsafe CAsposeEmailPSTManager GetPSTManager(gcroot<CAsposeEmailPSTManager>* root)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -766,7 +766,7 @@ internal partial class Module1
 
     [SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe dk* SetPSTManager(dk* root, CAsposeEmailPSTManager t)
+    internal static unsafe gcroot<CAsposeEmailPSTManager>* SetPSTManager(gcroot<CAsposeEmailPSTManager>* root, CAsposeEmailPSTManager t)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -776,7 +776,7 @@ internal partial class Module1
 
     [SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void FreePSTManager(dk* root)
+    internal static unsafe void FreePSTManager(gcroot<CAsposeEmailPSTManager>* root)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -786,7 +786,7 @@ internal partial class Module1
 
     [SecuritySafeCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe dk* AllocPSTManager(dk* root)
+    internal static unsafe gcroot<CAsposeEmailPSTManager>* AllocPSTManager(gcroot<CAsposeEmailPSTManager>* root)
     {
         IntPtr pointer = (IntPtr)GCHandle.Alloc(null);
         *(int*)(root) = (int)pointer.ToPointer();
@@ -794,7 +794,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe Aspose.Email.Storage.Pst.MessageInfo GetPstMessageInfo(ck* root)
+    internal static unsafe Aspose.Email.Storage.Pst.MessageInfo GetPstMessageInfo(gcroot<Aspose.Email.Storage.Pst.MessageInfo>* root)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -802,7 +802,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe Aspose.Email.Storage.Pst.MessageInfo GetPstMessageInfoTarget(ck* root)
+    internal static unsafe Aspose.Email.Storage.Pst.MessageInfo GetPstMessageInfoTarget(gcroot<Aspose.Email.Storage.Pst.MessageInfo>* root)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -811,7 +811,7 @@ internal partial class Module1
 
     [SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe ck* SetPstMessageInfo(ck* root, Aspose.Email.Storage.Pst.MessageInfo t)
+    internal static unsafe gcroot<Aspose.Email.Storage.Pst.MessageInfo>* SetPstMessageInfo(gcroot<Aspose.Email.Storage.Pst.MessageInfo>* root, Aspose.Email.Storage.Pst.MessageInfo t)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -921,14 +921,14 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void RemoveAllListNodes(cn* list)
+    internal static unsafe void RemoveAllListNodes(CList* list)
     {
-        cn.CNode* node = (cn.CNode*)*(int*)((byte*)list + 4);
+        CList.CNode* node = (CList.CNode*)*(int*)((byte*)list + 4);
         if (node != null)
         {
             do
             {
-                node = (cn.CNode*)*(int*)node;
+                node = (CList.CNode*)*(int*)node;
             }
             while (node != null);
         }

@@ -122,13 +122,13 @@ internal partial class Module1
         {
             delete((void*)node->data, 72u);
         }
-        RemoveAllListNodes((cn*)&job->listSource);
+        RemoveAllListNodes(&job->listSource);
         if (job->stFilter.nListStrTo.value != 0)
         {
-            RemoveAllListNodes((cn*)job->stFilter.nListStrTo.value);
+            RemoveAllListNodes(job->stFilter.nListStrTo);
             delete(job->stFilter.nListStrTo, (uint)sizeof(CList));
         }
-        RemoveAllListNodes((cn*)&job->stFilter.listFolderName);
+        RemoveAllListNodes(&job->stFilter.listFolderName);
     }
 
     private static unsafe AFX_MSGMAP* s_appMap, s_mainDialogMap;

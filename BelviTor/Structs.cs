@@ -165,24 +165,5 @@ internal struct ST_RESTORE_JOB_START_STOP_PASH
 {
 }
 
-// CList<ST_TABLE_DUPLICATE_ITEM_DATA*>
-[StructLayout(LayoutKind.Explicit, Size = 28)]
-internal struct cn
-{
-    [StructLayout(LayoutKind.Explicit, Size = 12)]
-    internal struct CNode
-    {
-    }
-}
-
-// gcroot<T> holders: a GCHandle in 4 bytes (IAsyncResult, FolderInfo, MapiMessage, MessageInfo,
-// MailMessage, OlmMessageInfo, MboxrdStorageReader, CAsposeEmailOLMManager, CAsposeEmailPSTManager)
-[StructLayout(LayoutKind.Explicit, Size = 4)] internal struct ch { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] internal struct ci { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] internal struct cj { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] internal struct ck { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] internal struct cl { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] internal struct cm { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] internal struct dg { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] internal struct dj { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] internal struct dk { }
+// gcroot<T>: a GCHandle in 4 bytes
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct gcroot<T> where T : class { }
