@@ -28,7 +28,7 @@ internal unsafe partial class Module1
 			{
 				if (memory != null)
 				{
-					item = arj(memory);
+					item = DuplicateItemProcessConstruct(memory);
 				}
 				constructed = true;
 			}
@@ -69,7 +69,7 @@ internal unsafe partial class Module1
 
 	internal static unsafe void DuplicateItemLogThreadDestruct(CSCDuplicateItemLogThread* thread)
 	{
-		arp(thread, 0);
+		DuplicateItemLogThreadWait(thread, 0);
 		CMultiLock* multiLock = (CMultiLock*)(*(int*)((nint)thread + 804));
 		if (multiLock != null)
 		{
@@ -84,7 +84,7 @@ internal unsafe partial class Module1
 			ST_DUPLICATE_ITEM_MULTI_PROCESS* item = (ST_DUPLICATE_ITEM_MULTI_PROCESS*)(*(int*)slot);
 			if (item != null)
 			{
-				arn(item, 1u);
+				DuplicateItemProcessDelete(item, 1u);
 			}
 			*(int*)slot = 0;
 			slot = (CSCDuplicateItemLogThread*)((nint)slot + 4);
@@ -106,7 +106,7 @@ internal unsafe partial class Module1
 		{
 			for (int i = 0; i < *(int*)thread; i++)
 			{
-				ark((ST_DUPLICATE_ITEM_MULTI_PROCESS*)(*(int*)((nint)thread + 4 + i * 4)));
+				DuplicateItemProcessReset((ST_DUPLICATE_ITEM_MULTI_PROCESS*)(*(int*)((nint)thread + 4 + i * 4)));
 			}
 		}
 		return locked;
@@ -120,7 +120,7 @@ internal unsafe partial class Module1
 			return null;
 		}
 		ST_DUPLICATE_ITEM_MULTI_PROCESS* item = (ST_DUPLICATE_ITEM_MULTI_PROCESS*)(*(int*)((int)(index * 4u) + (nint)thread + 4));
-		ark(item);
+		DuplicateItemProcessReset(item);
 		return item;
 	}
 
@@ -146,7 +146,7 @@ internal unsafe partial class Module1
 			{
 				if (memory != null)
 				{
-					item = arr(memory);
+					item = MultiProcessConstruct(memory);
 				}
 				constructed = true;
 			}
@@ -204,7 +204,7 @@ internal unsafe partial class Module1
 			ST_MULTI_PROCESS* item = (ST_MULTI_PROCESS*)(*(int*)slot);
 			if (item != null)
 			{
-				ars(item);
+				MultiProcessDestruct(item);
 				delete((void*)item, 168u);
 			}
 			*(int*)slot = 0;
@@ -238,7 +238,7 @@ internal unsafe partial class Module1
 		{
 			for (int i = 0; i < *(int*)thread; i++)
 			{
-				art((ST_MULTI_PROCESS*)(*(int*)((nint)thread + 4 + i * 4)));
+				MultiProcessReset((ST_MULTI_PROCESS*)(*(int*)((nint)thread + 4 + i * 4)));
 			}
 		}
 		return locked;
@@ -259,14 +259,14 @@ internal unsafe partial class Module1
 				}
 				Sleep((uint)(*(int*)((nint)thread + 164)));
 			}
-			art((ST_MULTI_PROCESS*)(*(int*)((int)(index * 4u) + (nint)thread + 4)));
+			MultiProcessReset((ST_MULTI_PROCESS*)(*(int*)((int)(index * 4u) + (nint)thread + 4)));
 		}
 		else
 		{
 			Lock((CMultiLock*)(*(int*)((nint)thread + 328)), uint.MaxValue, 1, 0u);
 			for (int i = 0; i < *(int*)thread; i++)
 			{
-				art((ST_MULTI_PROCESS*)(*(int*)((nint)thread + 4 + i * 4)));
+				MultiProcessReset((ST_MULTI_PROCESS*)(*(int*)((nint)thread + 4 + i * 4)));
 			}
 		}
 	}
@@ -278,7 +278,7 @@ internal unsafe partial class Module1
 		if (index < (uint)(*(int*)thread))
 		{
 			ST_MULTI_PROCESS* item = (ST_MULTI_PROCESS*)(*(int*)((int)(index * 4u) + (nint)thread + 4));
-			art(item);
+			MultiProcessReset(item);
 			return item;
 		}
 		return null;
@@ -420,7 +420,7 @@ internal unsafe partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetAppMessageMap(CBelviTorApp* app)
 	{
-		return ath();
+		return AppGetThisMessageMap();
 	}
 
 	internal static unsafe void DestructApp(CBelviTorApp* app)
@@ -438,14 +438,14 @@ internal unsafe partial class Module1
 		if (g_pST_RESTORE_JOB_NAME != null)
 		{
 			ST_RESTORE_JOB_NAME* jobName = g_pST_RESTORE_JOB_NAME;
-			aah(g_pST_RESTORE_JOB_NAME);
+			RestoreJobNameDestruct(g_pST_RESTORE_JOB_NAME);
 			delete((void*)jobName, 80u);
 			g_pST_RESTORE_JOB_NAME = null;
 		}
 		if (g_pST_IMAP_RESTORE_JOB != null)
 		{
 			ST_IMAP_RESTORE_JOB* restoreJob = g_pST_IMAP_RESTORE_JOB;
-			abp(g_pST_IMAP_RESTORE_JOB);
+			RestoreJobDestruct(g_pST_IMAP_RESTORE_JOB);
 			delete((void*)restoreJob, 496u);
 			g_pST_IMAP_RESTORE_JOB = null;
 		}
@@ -516,7 +516,7 @@ internal unsafe partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetMainDialogMessageMap(CBelviTorDlg* dialog)
 	{
-		return auj();
+		return MainDialogGetThisMessageMap();
 	}
 
 	internal static unsafe HICON__* GetMainDialogIcon(CBelviTorDlg* dialog)
@@ -558,11 +558,11 @@ internal unsafe partial class Module1
 					*(int*)((nint)dialog + 168) = (int)request;
 					if (command == 3u)
 					{
-						aur(dialog);
+						PauseRestoreJob(dialog);
 					}
 					else if (command == 4u)
 					{
-						auq(dialog);
+						StopRestoreJob(dialog);
 					}
 				}
 			}
@@ -593,7 +593,7 @@ internal unsafe partial class Module1
 		{
 			if (memory != null)
 			{
-				dialog = age(memory, null);
+				dialog = AllMailboxesDialogConstruct(memory, null);
 			}
 			constructed = true;
 		}
@@ -616,7 +616,7 @@ internal unsafe partial class Module1
 
 	internal static unsafe int RestoreImapMailboxesExitInstance(CThreadRestoreImapMailboxes* thread)
 	{
-		ave(thread);
+		RestoreImapMailboxesRelease(thread);
 		PostQuitMessage(0);
 		return CWinThreadExitInstance((CWinThread*)thread);
 	}
@@ -630,7 +630,7 @@ internal unsafe partial class Module1
 		{
 			if (memory != null)
 			{
-				thread = avo(memory);
+				thread = SingleImapUserMailboxConstruct(memory);
 			}
 			constructed = true;
 		}
@@ -664,7 +664,7 @@ internal unsafe partial class Module1
 			{
 				if (memory != null)
 				{
-					dialog = anz(memory, null);
+					dialog = PSTRestoreDialogConstruct(memory, null);
 				}
 				constructed = true;
 			}
@@ -688,7 +688,7 @@ internal unsafe partial class Module1
 			{
 				if (memory != null)
 				{
-					dialog = amh(memory, null);
+					dialog = OLMRestoreDialogConstruct(memory, null);
 				}
 				constructed = true;
 			}
@@ -712,7 +712,7 @@ internal unsafe partial class Module1
 			{
 				if (memory != null)
 				{
-					dialog = ajc(memory, null);
+					dialog = MBOXRestoreDialogConstruct(memory, null);
 				}
 				constructed = true;
 			}
@@ -736,7 +736,7 @@ internal unsafe partial class Module1
 			{
 				if (memory != null)
 				{
-					dialog = akr(memory, null);
+					dialog = MSGRestoreDialogConstruct(memory, null);
 				}
 				constructed = true;
 			}
@@ -760,7 +760,7 @@ internal unsafe partial class Module1
 			{
 				if (memory != null)
 				{
-					dialog = aha(memory, null);
+					dialog = EMLRestoreDialogConstruct(memory, null);
 				}
 				constructed = true;
 			}
@@ -786,7 +786,7 @@ internal unsafe partial class Module1
 
 	internal static unsafe int SingleImapUserMailboxExitInstance(CThreadRestoreSingleImapUserMailbox* thread)
 	{
-		avr(thread);
+		SingleImapUserMailboxRelease(thread);
 		PostQuitMessage(0);
 		return CWinThreadExitInstance((CWinThread*)thread);
 	}

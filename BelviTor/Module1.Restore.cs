@@ -43,34 +43,34 @@ internal partial class Module1
     private static unsafe AFX_MSGMAP* RestoreDialogMap<T>(ref AFX_MSGMAP* map, delegate*<T*, tagWINDOWPOS*, void> onWindowPosChanging) where T : unmanaged =>
         map != null ? map : map = MessageMap(CDialogGetThisMessageMap(), ON_WM_WINDOWPOSCHANGING<T>(onWindowPosChanging), ON_MESSAGE<CWnd>(WM_RESTORE_THREAD_END, &OnRestoreThreadEnded));
 
-    internal static unsafe CDlgThreadRestorePSTinSingleMailbox* anz(CDlgThreadRestorePSTinSingleMailbox* dialog, CWnd* pParentWnd) =>
+    internal static unsafe CDlgThreadRestorePSTinSingleMailbox* PSTRestoreDialogConstruct(CDlgThreadRestorePSTinSingleMailbox* dialog, CWnd* pParentWnd) =>
         CreateRestoreDialog(dialog, pParentWnd, IDD_RESTORE_PST, ref s_pstDialogVtable, "CDlgThreadRestorePSTinSingleMailbox", &GetPSTRestoreDialogBaseClass,
             &PSTRestoreDialogDoDataExchange, &GetPSTRestoreDialogMessageMap, &PSTRestoreDialogOnOK, &PSTRestoreDialogOnCancel, &PSTRestoreDialogOnInitDialog);
 
-    internal static unsafe CDlgThreadRestoreOLMinSingleMailbox* amh(CDlgThreadRestoreOLMinSingleMailbox* dialog, CWnd* pParentWnd) =>
+    internal static unsafe CDlgThreadRestoreOLMinSingleMailbox* OLMRestoreDialogConstruct(CDlgThreadRestoreOLMinSingleMailbox* dialog, CWnd* pParentWnd) =>
         CreateRestoreDialog(dialog, pParentWnd, IDD_RESTORE_OLM, ref s_olmDialogVtable, "CDlgThreadRestoreOLMinSingleMailbox", &GetOLMRestoreDialogBaseClass,
             &OLMRestoreDialogDoDataExchange, &GetOLMRestoreDialogMessageMap, &OLMRestoreDialogOnOK, &OLMRestoreDialogOnCancel, &OLMRestoreDialogOnInitDialog);
 
-    internal static unsafe CDlgThreadRestoreMBOXinSingleMailbox* ajc(CDlgThreadRestoreMBOXinSingleMailbox* dialog, CWnd* pParentWnd) =>
+    internal static unsafe CDlgThreadRestoreMBOXinSingleMailbox* MBOXRestoreDialogConstruct(CDlgThreadRestoreMBOXinSingleMailbox* dialog, CWnd* pParentWnd) =>
         CreateRestoreDialog(dialog, pParentWnd, IDD_RESTORE_MBOX, ref s_mboxDialogVtable, "CDlgThreadRestoreMBOXinSingleMailbox", &GetMBOXRestoreDialogBaseClass,
             &MBOXRestoreDialogDoDataExchange, &GetMBOXRestoreDialogMessageMap, &MBOXRestoreDialogOnOK, &MBOXRestoreDialogOnCancel, &MBOXRestoreDialogOnInitDialog);
 
-    internal static unsafe CDlgThreadRestoreMSGinSingleMailbox* akr(CDlgThreadRestoreMSGinSingleMailbox* dialog, CWnd* pParentWnd) =>
+    internal static unsafe CDlgThreadRestoreMSGinSingleMailbox* MSGRestoreDialogConstruct(CDlgThreadRestoreMSGinSingleMailbox* dialog, CWnd* pParentWnd) =>
         CreateRestoreDialog(dialog, pParentWnd, IDD_RESTORE_MSG, ref s_msgDialogVtable, "CDlgThreadRestoreMSGinSingleMailbox", &GetMSGRestoreDialogBaseClass,
             &MSGRestoreDialogDoDataExchange, &GetMSGRestoreDialogMessageMap, &MSGRestoreDialogOnOK, &MSGRestoreDialogOnCancel, &MSGRestoreDialogOnInitDialog);
 
     // The EML dialog has the MSG dialog's layout and handlers; only its restore differs.
-    internal static unsafe CDlgThreadRestoreEMLinSingleMailbox* aha(CDlgThreadRestoreEMLinSingleMailbox* dialog, CWnd* pParentWnd) =>
+    internal static unsafe CDlgThreadRestoreEMLinSingleMailbox* EMLRestoreDialogConstruct(CDlgThreadRestoreEMLinSingleMailbox* dialog, CWnd* pParentWnd) =>
         (CDlgThreadRestoreEMLinSingleMailbox*)CreateRestoreDialog((CDlgThreadRestoreMSGinSingleMailbox*)dialog, pParentWnd, IDD_RESTORE_EML, ref s_emlDialogVtable, "CDlgThreadRestoreEMLinSingleMailbox", &GetMSGRestoreDialogBaseClass,
             &MSGRestoreDialogDoDataExchange, &GetMSGRestoreDialogMessageMap, &MSGRestoreDialogOnOK, &MSGRestoreDialogOnCancel, &EMLRestoreDialogOnInitDialog);
 
-    internal static unsafe AFX_MSGMAP* aoe() => RestoreDialogMap<CDlgThreadRestorePSTinSingleMailbox>(ref s_pstDialogMap, &PSTRestoreDialogOnWindowPosChanging);
+    internal static unsafe AFX_MSGMAP* PSTRestoreDialogGetThisMessageMap() => RestoreDialogMap<CDlgThreadRestorePSTinSingleMailbox>(ref s_pstDialogMap, &PSTRestoreDialogOnWindowPosChanging);
 
-    internal static unsafe AFX_MSGMAP* amm() => RestoreDialogMap<CDlgThreadRestoreOLMinSingleMailbox>(ref s_olmDialogMap, &OLMRestoreDialogOnWindowPosChanging);
+    internal static unsafe AFX_MSGMAP* OLMRestoreDialogGetThisMessageMap() => RestoreDialogMap<CDlgThreadRestoreOLMinSingleMailbox>(ref s_olmDialogMap, &OLMRestoreDialogOnWindowPosChanging);
 
-    internal static unsafe AFX_MSGMAP* ajh() => RestoreDialogMap<CDlgThreadRestoreMBOXinSingleMailbox>(ref s_mboxDialogMap, &MBOXRestoreDialogOnWindowPosChanging);
+    internal static unsafe AFX_MSGMAP* MBOXRestoreDialogGetThisMessageMap() => RestoreDialogMap<CDlgThreadRestoreMBOXinSingleMailbox>(ref s_mboxDialogMap, &MBOXRestoreDialogOnWindowPosChanging);
 
-    internal static unsafe AFX_MSGMAP* akw() => RestoreDialogMap<CDlgThreadRestoreMSGinSingleMailbox>(ref s_msgDialogMap, &MSGRestoreDialogOnWindowPosChanging);
+    internal static unsafe AFX_MSGMAP* MSGRestoreDialogGetThisMessageMap() => RestoreDialogMap<CDlgThreadRestoreMSGinSingleMailbox>(ref s_msgDialogMap, &MSGRestoreDialogOnWindowPosChanging);
 
     internal static unsafe int PSTRestoreDialogOnInitDialog(CDlgThreadRestorePSTinSingleMailbox* dialog) => AfxBeginThread(&threadPSTRestoreInImapMBSingleMailbox, dialog) != null ? 1 : 0;
 
@@ -91,10 +91,10 @@ internal partial class Module1
 
     // ---- the restore bodies ----
 
-    internal static unsafe void ake(CDlgThreadRestoreMBOXinSingleMailbox* dialog) =>
+    internal static unsafe void MBOXRestore(CDlgThreadRestoreMBOXinSingleMailbox* dialog) =>
         RestoreSources(dialog, 0, ReadMbox, &WaitWhileMBOXRestoreJobPaused, &GetFreeMBOXRestoreProcess, &WaitForAllMBOXRestoreProcesses);
 
-    internal static unsafe void alt(CDlgThreadRestoreMSGinSingleMailbox* dialog) =>
+    internal static unsafe void MSGRestore(CDlgThreadRestoreMSGinSingleMailbox* dialog) =>
         RestoreSources(dialog, 4, (holder, path) => MessageFiles(path, "*.msg").Select(file => MapiMessage.Load(file).ToMailMessage()),
             &WaitWhileMSGRestoreJobPaused, &GetFreeMSGRestoreProcess, &WaitForAllMSGRestoreProcesses);
 
@@ -102,7 +102,7 @@ internal partial class Module1
         RestoreSources((CDlgThreadRestoreMSGinSingleMailbox*)dialog, 4, (holder, path) => MessageFiles(path, "*.eml").Select(MailMessage.Load),
             &WaitWhileMSGRestoreJobPaused, &GetFreeMSGRestoreProcess, &WaitForAllMSGRestoreProcesses);
 
-    internal static unsafe void ani(CDlgThreadRestoreOLMinSingleMailbox* dialog)
+    internal static unsafe void OLMRestore(CDlgThreadRestoreOLMinSingleMailbox* dialog)
     {
         gcroot<CAsposeEmailOLMManager>* holder = AllocOLMManager((gcroot<CAsposeEmailOLMManager>*)((nint)dialog + 212));
         RestoreSources(dialog, 0, (root, path) => GetOLMManager(SetOLMManager((gcroot<CAsposeEmailOLMManager>*)root, new CAsposeEmailOLMManager(path))).Messages(),
@@ -110,7 +110,7 @@ internal partial class Module1
         FreeOLMManager(holder);
     }
 
-    internal static unsafe void apb(CDlgThreadRestorePSTinSingleMailbox* dialog)
+    internal static unsafe void PSTRestore(CDlgThreadRestorePSTinSingleMailbox* dialog)
     {
         gcroot<CAsposeEmailPSTManager>* holder = AllocPSTManager((gcroot<CAsposeEmailPSTManager>*)((nint)dialog + 212));
         RestoreSources(dialog, 0, (root, path) => GetPSTManager(SetPSTManager((gcroot<CAsposeEmailPSTManager>*)root, new CAsposeEmailPSTManager(path))).Messages(),
@@ -314,7 +314,7 @@ internal partial class Module1
     }
 
     // The log manager: false writes the lines at once, no longer through the log pool.
-    internal static unsafe void adk(uint logManager, bool bInPool) => ((CSCRestoreLogManager*)logManager)->bInPool = bInPool;
+    internal static unsafe void SetLogInPool(uint logManager, bool bInPool) => ((CSCRestoreLogManager*)logManager)->bInPool = bInPool;
 
     // ---- the job's date filter ----
 
@@ -375,7 +375,7 @@ internal partial class Module1
     }
 
     // ST_ALL_DUPLICATE_ITEM_DATA: made, emptied, released
-    internal static unsafe void apx(ST_ALL_DUPLICATE_ITEM_DATA* data)
+    internal static unsafe void InitAllDuplicateItemData(ST_ALL_DUPLICATE_ITEM_DATA* data)
     {
         if (*(int*)data == 0)
         {
@@ -383,7 +383,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void apz(ST_ALL_DUPLICATE_ITEM_DATA* data)
+    internal static unsafe void ClearAllDuplicateItemData(ST_ALL_DUPLICATE_ITEM_DATA* data)
     {
         if (*(int*)data != 0)
         {
@@ -391,7 +391,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void apy(ST_ALL_DUPLICATE_ITEM_DATA* data)
+    internal static unsafe void ReleaseAllDuplicateItemData(ST_ALL_DUPLICATE_ITEM_DATA* data)
     {
         if (*(int*)data != 0)
         {
@@ -400,18 +400,16 @@ internal partial class Module1
         }
     }
 
-    // the rest of ClearDuplicateItemData: the pending duplicate log lines, then both tables ready again
-    internal static unsafe void aql(CSCDuplicateItemDataManager* manager) => WaitForDuplicateItemProcesses(manager);
-
-    internal static unsafe void aqs(CSCDuplicateItemDataManager* manager)
+    // the end of ClearDuplicateItemData, after the pending duplicate log lines: both tables ready again
+    internal static unsafe void InitDuplicateItemData(CSCDuplicateItemDataManager* manager)
     {
-        apx((ST_ALL_DUPLICATE_ITEM_DATA*)((nint)manager + 72));
-        apx((ST_ALL_DUPLICATE_ITEM_DATA*)((nint)manager + 60));
+        InitAllDuplicateItemData((ST_ALL_DUPLICATE_ITEM_DATA*)((nint)manager + 72));
+        InitAllDuplicateItemData((ST_ALL_DUPLICATE_ITEM_DATA*)((nint)manager + 60));
     }
 
     // ---- pool items ----
 
-    internal static unsafe ST_MULTI_PROCESS* arr(ST_MULTI_PROCESS* item)
+    internal static unsafe ST_MULTI_PROCESS* MultiProcessConstruct(ST_MULTI_PROCESS* item)
     {
         CEventConstruct((CEvent*)((nint)item + 52), 1, 1);
         AllocMailMessage((gcroot<MailMessage>*)item);
@@ -419,31 +417,31 @@ internal partial class Module1
         return item;
     }
 
-    internal static unsafe void ars(ST_MULTI_PROCESS* item)
+    internal static unsafe void MultiProcessDestruct(ST_MULTI_PROCESS* item)
     {
         FreeMailMessage((gcroot<MailMessage>*)item);
         AsyncResultRootFree((gcroot<IAsyncResult>*)((nint)item + 4));
     }
 
-    internal static unsafe void art(ST_MULTI_PROCESS* item)
+    internal static unsafe void MultiProcessReset(ST_MULTI_PROCESS* item)
     {
         SetMailMessage((gcroot<MailMessage>*)item, null);
         AsyncResultRootAssign((gcroot<IAsyncResult>*)((nint)item + 4), null);
     }
 
-    internal static unsafe ST_DUPLICATE_ITEM_MULTI_PROCESS* arj(ST_DUPLICATE_ITEM_MULTI_PROCESS* item)
+    internal static unsafe ST_DUPLICATE_ITEM_MULTI_PROCESS* DuplicateItemProcessConstruct(ST_DUPLICATE_ITEM_MULTI_PROCESS* item)
     {
         CEventConstruct((CEvent*)((nint)item + 4), 1, 1);
         return item;
     }
 
-    internal static unsafe void ark(ST_DUPLICATE_ITEM_MULTI_PROCESS* item)
+    internal static unsafe void DuplicateItemProcessReset(ST_DUPLICATE_ITEM_MULTI_PROCESS* item)
     {
         *(int*)item = 0;
         *(long*)((nint)item + 12) = 0;
     }
 
-    internal static unsafe void* arn(ST_DUPLICATE_ITEM_MULTI_PROCESS* item, uint flags)
+    internal static unsafe void* DuplicateItemProcessDelete(ST_DUPLICATE_ITEM_MULTI_PROCESS* item, uint flags)
     {
         if ((flags & 1u) != 0u)
         {
@@ -453,17 +451,17 @@ internal partial class Module1
     }
 
     // CSCDuplicateItemLogThread::Wait: all items free, then reset
-    internal static unsafe void arp(CSCDuplicateItemLogThread* thread, int hWnd)
+    internal static unsafe void DuplicateItemLogThreadWait(CSCDuplicateItemLogThread* thread, int hWnd)
     {
         Lock((CMultiLock*)(*(int*)((nint)thread + 804)), INFINITE, 1, 0u);
         for (int i = 0; i < *(int*)thread; i++)
         {
-            ark((ST_DUPLICATE_ITEM_MULTI_PROCESS*)(*(int*)((nint)thread + 4 + i * 4)));
+            DuplicateItemProcessReset((ST_DUPLICATE_ITEM_MULTI_PROCESS*)(*(int*)((nint)thread + 4 + i * 4)));
         }
     }
 
     // ST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL: nine texts and a number, emptied
-    internal static unsafe void afw(ST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL* detail)
+    internal static unsafe void ResetFolderItemDetail(ST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL* detail)
     {
         for (int i = 0; i < 9; i++)
         {

@@ -138,7 +138,7 @@ internal partial class Module1
 
     internal static unsafe void CopyFolderItemDetail(ST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL* d, ST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL* pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL)
     {
-        afw(d);
+        ResetFolderItemDetail(d);
         *(CString*)d = *(CString*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL;
         *(CString*)((byte*)d + 4) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 4);
         *(CString*)((byte*)d + 8) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 8);
@@ -158,7 +158,7 @@ internal partial class Module1
 
     internal static unsafe uint threadMBOXRestoreInImapMBSingleMailbox(void* p)
     {
-        ake((CDlgThreadRestoreMBOXinSingleMailbox*)p);
+        MBOXRestore((CDlgThreadRestoreMBOXinSingleMailbox*)p);
         PostMessageW(*(int*)((byte*)p + 32), 1312u, 0u, 0);
         return 0u;
     }
@@ -169,7 +169,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* GetMBOXRestoreDialogMessageMap(CDlgThreadRestoreMBOXinSingleMailbox* dialog)
     {
-        return ajh();
+        return MBOXRestoreDialogGetThisMessageMap();
     }
 
     internal static unsafe void MBOXRestoreDialogOnOK(CDlgThreadRestoreMBOXinSingleMailbox* dialog)
@@ -256,7 +256,7 @@ internal partial class Module1
         uint logManager = (uint)(*(int*)((byte*)dialog + 208));
         if (logManager != 0)
         {
-            adk(logManager, false);
+            SetLogInPool(logManager, false);
         }
 
         WaitForMBOXRestoreLogProcesses(dialog);
@@ -314,7 +314,7 @@ internal partial class Module1
 
     internal static unsafe uint threadMSGRestoreInImapMBSingleMailbox(void* p)
     {
-        alt((CDlgThreadRestoreMSGinSingleMailbox*)p);
+        MSGRestore((CDlgThreadRestoreMSGinSingleMailbox*)p);
         PostMessageW(*(int*)((byte*)p + 32), 1312u, 0u, 0);
         return 0u;
     }
@@ -325,7 +325,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* GetMSGRestoreDialogMessageMap(CDlgThreadRestoreMSGinSingleMailbox* dialog)
     {
-        return akw();
+        return MSGRestoreDialogGetThisMessageMap();
     }
 
     internal static unsafe void MSGRestoreDialogOnOK(CDlgThreadRestoreMSGinSingleMailbox* dialog)
@@ -412,7 +412,7 @@ internal partial class Module1
         uint logManager = (uint)(*(int*)((byte*)dialog + 204));
         if (logManager != 0)
         {
-            adk(logManager, false);
+            SetLogInPool(logManager, false);
         }
 
         WaitForMSGRestoreLogProcesses(dialog);
@@ -452,7 +452,7 @@ internal partial class Module1
 
     internal static unsafe uint threadOLMRestoreInImapMBSingleMailbox(void* p)
     {
-        ani((CDlgThreadRestoreOLMinSingleMailbox*)p);
+        OLMRestore((CDlgThreadRestoreOLMinSingleMailbox*)p);
         PostMessageW(*(int*)((byte*)p + 32), 1312u, 0u, 0);
         return 0u;
     }
@@ -463,7 +463,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* GetOLMRestoreDialogMessageMap(CDlgThreadRestoreOLMinSingleMailbox* dialog)
     {
-        return amm();
+        return OLMRestoreDialogGetThisMessageMap();
     }
 
     internal static unsafe void OLMRestoreDialogOnOK(CDlgThreadRestoreOLMinSingleMailbox* dialog)
@@ -550,7 +550,7 @@ internal partial class Module1
         uint logManager = (uint)(*(int*)((byte*)dialog + 208));
         if (logManager != 0)
         {
-            adk(logManager, false);
+            SetLogInPool(logManager, false);
         }
 
         WaitForOLMRestoreLogProcesses(dialog);
@@ -643,7 +643,7 @@ internal partial class Module1
 
     internal static unsafe uint threadPSTRestoreInImapMBSingleMailbox(void* p)
     {
-        apb((CDlgThreadRestorePSTinSingleMailbox*)p);
+        PSTRestore((CDlgThreadRestorePSTinSingleMailbox*)p);
         PostMessageW(*(int*)((byte*)p + 32), 1312u, 0u, 0);
         return 0u;
     }
@@ -654,7 +654,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* GetPSTRestoreDialogMessageMap(CDlgThreadRestorePSTinSingleMailbox* dialog)
     {
-        return aoe();
+        return PSTRestoreDialogGetThisMessageMap();
     }
 
     internal static unsafe void PSTRestoreDialogOnOK(CDlgThreadRestorePSTinSingleMailbox* dialog)
@@ -741,7 +741,7 @@ internal partial class Module1
         uint logManager = (uint)(*(int*)((byte*)dialog + 208));
         if (logManager != 0)
         {
-            adk(logManager, false);
+            SetLogInPool(logManager, false);
         }
 
         WaitForPSTRestoreLogProcesses(dialog);
@@ -821,7 +821,7 @@ internal partial class Module1
 
     internal static unsafe void DestroyAllDuplicateItemData(ST_ALL_DUPLICATE_ITEM_DATA* data)
     {
-        apy(data);
+        ReleaseAllDuplicateItemData(data);
     }
 
     internal static unsafe void SetInsertDataInThread(CSCDuplicateItemDataManager* manager, [MarshalAs(UnmanagedType.U1)] bool bIsInsertDataInThread)
@@ -832,8 +832,8 @@ internal partial class Module1
     internal static unsafe void ReleaseDuplicateItemData(CSCDuplicateItemDataManager* manager)
     {
         *(int*)((byte*)manager + 88) = 0;
-        apy((ST_ALL_DUPLICATE_ITEM_DATA*)((byte*)manager + 72));
-        apy((ST_ALL_DUPLICATE_ITEM_DATA*)((byte*)manager + 60));
+        ReleaseAllDuplicateItemData((ST_ALL_DUPLICATE_ITEM_DATA*)((byte*)manager + 72));
+        ReleaseAllDuplicateItemData((ST_ALL_DUPLICATE_ITEM_DATA*)((byte*)manager + 60));
     }
 
     internal static unsafe void ResetDuplicateItemData(CSCDuplicateItemDataManager* manager)
@@ -841,11 +841,11 @@ internal partial class Module1
         WaitForDuplicateItemProcesses(manager);
         *(int*)((byte*)manager + 88) = 0;
         ST_ALL_DUPLICATE_ITEM_DATA* data = (ST_ALL_DUPLICATE_ITEM_DATA*)((byte*)manager + 72);
-        apz(data);
-        apx(data);
+        ClearAllDuplicateItemData(data);
+        InitAllDuplicateItemData(data);
         data = (ST_ALL_DUPLICATE_ITEM_DATA*)((byte*)manager + 60);
-        apz(data);
-        apx(data);
+        ClearAllDuplicateItemData(data);
+        InitAllDuplicateItemData(data);
         uint existing = (uint)(*(int*)((byte*)manager + 16));
         if (existing != 0)
         {
@@ -881,11 +881,11 @@ internal partial class Module1
     internal static unsafe void ClearDuplicateItemData(CSCDuplicateItemDataManager* manager)
     {
         *(int*)((byte*)manager + 88) = 0;
-        apz((ST_ALL_DUPLICATE_ITEM_DATA*)((byte*)manager + 72));
-        apz((ST_ALL_DUPLICATE_ITEM_DATA*)((byte*)manager + 60));
+        ClearAllDuplicateItemData((ST_ALL_DUPLICATE_ITEM_DATA*)((byte*)manager + 72));
+        ClearAllDuplicateItemData((ST_ALL_DUPLICATE_ITEM_DATA*)((byte*)manager + 60));
         *(sbyte*)((byte*)manager + 85) = 0;
-        aql(manager);
-        aqs(manager);
+        WaitForDuplicateItemProcesses(manager);
+        InitDuplicateItemData(manager);
     }
 
     internal static unsafe ST_DUPLICATE_ITEM_MULTI_PROCESS* GetFreeDuplicateItemProcess(CSCDuplicateItemDataManager* manager)

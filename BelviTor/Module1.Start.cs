@@ -109,14 +109,14 @@ internal partial class Module1
     }
 
     // ~ST_RESTORE_JOB_NAME
-    internal static unsafe void aah(ST_RESTORE_JOB_NAME* jobName)
+    internal static unsafe void RestoreJobNameDestruct(ST_RESTORE_JOB_NAME* jobName)
     {
         CString.Release((CString*)jobName);
         CString.Release((CString*)((nint)jobName + 4));
     }
 
     // ~ST_IMAP_RESTORE_JOB: its sources and the filter's lists
-    internal static unsafe void abp(ST_IMAP_RESTORE_JOB* job)
+    internal static unsafe void RestoreJobDestruct(ST_IMAP_RESTORE_JOB* job)
     {
         for (CList.CNode* node = job->listSource.m_pNodeHead; node != null; node = node->pNext)
         {
@@ -133,9 +133,9 @@ internal partial class Module1
 
     private static unsafe AFX_MSGMAP* s_appMap, s_mainDialogMap;
 
-    internal static unsafe AFX_MSGMAP* ath() => s_appMap != null ? s_appMap : s_appMap = MessageMap(null);
+    internal static unsafe AFX_MSGMAP* AppGetThisMessageMap() => s_appMap != null ? s_appMap : s_appMap = MessageMap(null);
 
-    internal static unsafe AFX_MSGMAP* auj() => s_mainDialogMap != null ? s_mainDialogMap : s_mainDialogMap = MessageMap(CDialogGetThisMessageMap(),
+    internal static unsafe AFX_MSGMAP* MainDialogGetThisMessageMap() => s_mainDialogMap != null ? s_mainDialogMap : s_mainDialogMap = MessageMap(CDialogGetThisMessageMap(),
         ON_WM_COPYDATA<CBelviTorDlg>(&MainDialogOnCopyData),
         ON_WM_WINDOWPOSCHANGING<CBelviTorDlg>(&MainDialogOnWindowPosChanging),
         ON_WM_QUERYDRAGICON<CBelviTorDlg>(&GetMainDialogIcon),
@@ -149,9 +149,9 @@ internal partial class Module1
     }
 
     // 2048: the job's pause and stop
-    internal static unsafe void aur(CBelviTorDlg* dialog) => g_dwJobRunningStatus = 3u;
+    internal static unsafe void PauseRestoreJob(CBelviTorDlg* dialog) => g_dwJobRunningStatus = 3u;
 
-    internal static unsafe void auq(CBelviTorDlg* dialog) => g_dwJobRunningStatus = 0u;
+    internal static unsafe void StopRestoreJob(CBelviTorDlg* dialog) => g_dwJobRunningStatus = 0u;
 
     internal static unsafe int MainDialogOnInitDialog(CBelviTorDlg* dialog)
     {
@@ -181,7 +181,7 @@ internal partial class Module1
         return thread;
     }
 
-    internal static unsafe CThreadRestoreSingleImapUserMailbox* avo(CThreadRestoreSingleImapUserMailbox* thread)
+    internal static unsafe CThreadRestoreSingleImapUserMailbox* SingleImapUserMailboxConstruct(CThreadRestoreSingleImapUserMailbox* thread)
     {
         SetVtable(thread, ClassVtable(null, SingleImapUserMailboxClass(),
             (VtInitInstance, (nint)(delegate*<CThreadRestoreSingleImapUserMailbox*, int>)&SingleImapUserMailboxIsActive),
@@ -190,7 +190,7 @@ internal partial class Module1
     }
 
     // ExitInstance: the dialog goes, and the main dialog learns that the job has ended.
-    internal static unsafe void ave(CThreadRestoreImapMailboxes* thread)
+    internal static unsafe void RestoreImapMailboxesRelease(CThreadRestoreImapMailboxes* thread)
     {
         CDialog* dialog = (CDialog*)*(int*)((nint)thread + 68);
         CDialogDestruct(dialog);
@@ -199,7 +199,7 @@ internal partial class Module1
     }
 
     // ExitInstance: the restore dialog of the thread's type goes.
-    internal static unsafe void avr(CThreadRestoreSingleImapUserMailbox* thread)
+    internal static unsafe void SingleImapUserMailboxRelease(CThreadRestoreSingleImapUserMailbox* thread)
     {
         int type = *(int*)((nint)thread + 68);
         int* slot = (int*)((nint)thread + (type <= 1 ? 72 : type == 2 ? 88 : type == 3 ? 84 : type == 4 ? 76 : 80));
@@ -216,7 +216,7 @@ internal partial class Module1
     private static unsafe nint* s_allMailboxesDialogVtable;
     private static unsafe AFX_MSGMAP* s_allMailboxesDialogMap;
 
-    internal static unsafe CDlgThreadRestoreAllMailboxes* age(CDlgThreadRestoreAllMailboxes* dialog, CWnd* pParentWnd)
+    internal static unsafe CDlgThreadRestoreAllMailboxes* AllMailboxesDialogConstruct(CDlgThreadRestoreAllMailboxes* dialog, CWnd* pParentWnd)
     {
         if (s_allMailboxesDialogVtable == null)
         {
