@@ -98,7 +98,7 @@ internal unsafe partial class Module1
 	{
 		bool locked = true;
 		uint result = Lock((CMultiLock*)(*(int*)((nint)thread + 804)), (uint)iLockTime, 1, 0u);
-		if (result == 128u || result == 258u)
+		if (result == 128u || result == WAIT_TIMEOUT)
 		{
 			locked = false;
 		}
@@ -115,7 +115,7 @@ internal unsafe partial class Module1
 	internal static unsafe ST_DUPLICATE_ITEM_MULTI_PROCESS* DuplicateItemLogThreadGetIndexedObject(CSCDuplicateItemLogThread* thread, int iLockTime)
 	{
 		uint index = Lock((CMultiLock*)(*(int*)((nint)thread + 804)), (uint)iLockTime, 0, 0u);
-		if (index == 128u || index == 258u || index >= 100u)
+		if (index == 128u || index == WAIT_TIMEOUT || index >= 100u)
 		{
 			return null;
 		}
@@ -230,7 +230,7 @@ internal unsafe partial class Module1
 		uint index = Lock((CMultiLock*)(*(int*)((nint)thread + 328)), (uint)iLockTime, 1, 0u);
 		index = ExportMultiItemThreadAdjustIndex(thread, index);
 		bool locked = true;
-		if (index == 128u || index == 258u)
+		if (index == 128u || index == WAIT_TIMEOUT)
 		{
 			locked = false;
 		}
@@ -263,7 +263,7 @@ internal unsafe partial class Module1
 		}
 		else
 		{
-			Lock((CMultiLock*)(*(int*)((nint)thread + 328)), uint.MaxValue, 1, 0u);
+			Lock((CMultiLock*)(*(int*)((nint)thread + 328)), INFINITE, 1, 0u);
 			for (int i = 0; i < *(int*)thread; i++)
 			{
 				MultiProcessReset((ST_MULTI_PROCESS*)(*(int*)((nint)thread + 4 + i * 4)));

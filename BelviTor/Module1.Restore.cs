@@ -85,7 +85,7 @@ internal partial class Module1
     internal static unsafe uint threadEMLRestoreInImapMBSingleMailbox(void* p)
     {
         EMLRestore((CDlgThreadRestoreEMLinSingleMailbox*)p);
-        PostMessageW(*(int*)((byte*)p + 32), 1312u, 0u, 0);
+        PostMessageW(*(int*)((byte*)p + 32), WM_RESTORE_THREAD_END, 0u, 0);
         return 0u;
     }
 

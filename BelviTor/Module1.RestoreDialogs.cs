@@ -159,7 +159,7 @@ internal partial class Module1
     internal static unsafe uint threadMBOXRestoreInImapMBSingleMailbox(void* p)
     {
         MBOXRestore((CDlgThreadRestoreMBOXinSingleMailbox*)p);
-        PostMessageW(*(int*)((byte*)p + 32), 1312u, 0u, 0);
+        PostMessageW(*(int*)((byte*)p + 32), WM_RESTORE_THREAD_END, 0u, 0);
         return 0u;
     }
 
@@ -315,7 +315,7 @@ internal partial class Module1
     internal static unsafe uint threadMSGRestoreInImapMBSingleMailbox(void* p)
     {
         MSGRestore((CDlgThreadRestoreMSGinSingleMailbox*)p);
-        PostMessageW(*(int*)((byte*)p + 32), 1312u, 0u, 0);
+        PostMessageW(*(int*)((byte*)p + 32), WM_RESTORE_THREAD_END, 0u, 0);
         return 0u;
     }
 
@@ -453,7 +453,7 @@ internal partial class Module1
     internal static unsafe uint threadOLMRestoreInImapMBSingleMailbox(void* p)
     {
         OLMRestore((CDlgThreadRestoreOLMinSingleMailbox*)p);
-        PostMessageW(*(int*)((byte*)p + 32), 1312u, 0u, 0);
+        PostMessageW(*(int*)((byte*)p + 32), WM_RESTORE_THREAD_END, 0u, 0);
         return 0u;
     }
 
@@ -644,7 +644,7 @@ internal partial class Module1
     internal static unsafe uint threadPSTRestoreInImapMBSingleMailbox(void* p)
     {
         PSTRestore((CDlgThreadRestorePSTinSingleMailbox*)p);
-        PostMessageW(*(int*)((byte*)p + 32), 1312u, 0u, 0);
+        PostMessageW(*(int*)((byte*)p + 32), WM_RESTORE_THREAD_END, 0u, 0);
         return 0u;
     }
 
