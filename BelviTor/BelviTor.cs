@@ -36,7 +36,7 @@ internal unsafe partial class Module1
 			{
 				if (!constructed)
 				{
-					delete((void*)memory, 20u);
+					delete(memory, 20u);
 				}
 			}
 			*(int*)((nint)slot + 400) = (int)((nint)item + 4);
@@ -60,7 +60,7 @@ internal unsafe partial class Module1
 		{
 			if (!lockConstructed)
 			{
-				delete((void*)lockMemory, 80u);
+				delete(lockMemory, 80u);
 			}
 		}
 		*(int*)((nint)thread + 804) = (int)multiLock;
@@ -74,7 +74,7 @@ internal unsafe partial class Module1
 		if (multiLock != null)
 		{
 			CMultiLockDestruct(multiLock);
-			delete((void*)multiLock, 80u);
+			delete(multiLock, 80u);
 		}
 		*(int*)((nint)thread + 804) = 0;
 		CSCDuplicateItemLogThread* slot = (CSCDuplicateItemLogThread*)((nint)thread + 4);
@@ -154,7 +154,7 @@ internal unsafe partial class Module1
 			{
 				if (!constructed)
 				{
-					delete((void*)memory, 168u);
+					delete(memory, 168u);
 				}
 			}
 			*(int*)((nint)slot + 164) = (int)((nint)item + 52);
@@ -178,7 +178,7 @@ internal unsafe partial class Module1
 		{
 			if (!lockConstructed)
 			{
-				delete((void*)lockMemory, 80u);
+				delete(lockMemory, 80u);
 			}
 		}
 		*(int*)((nint)thread + 328) = (int)multiLock;
@@ -194,7 +194,7 @@ internal unsafe partial class Module1
 		{
 			CMultiLock* multiLock = (CMultiLock*)lockAddress;
 			CMultiLockDestruct(multiLock);
-			delete((void*)multiLock, 80u);
+			delete(multiLock, 80u);
 			*(int*)((nint)thread + 328) = 0;
 		}
 		CSCExportMultiItemThread* slot = (CSCExportMultiItemThread*)((nint)thread + 4);
@@ -205,7 +205,7 @@ internal unsafe partial class Module1
 			if (item != null)
 			{
 				MultiProcessDestruct(item);
-				delete((void*)item, 168u);
+				delete(item, 168u);
 			}
 			*(int*)slot = 0;
 			slot = (CSCExportMultiItemThread*)((nint)slot + 4);
@@ -439,14 +439,14 @@ internal unsafe partial class Module1
 		{
 			ST_RESTORE_JOB_NAME* jobName = g_pST_RESTORE_JOB_NAME;
 			RestoreJobNameDestruct(g_pST_RESTORE_JOB_NAME);
-			delete((void*)jobName, 80u);
+			delete(jobName, 80u);
 			g_pST_RESTORE_JOB_NAME = null;
 		}
 		if (g_pST_IMAP_RESTORE_JOB != null)
 		{
 			ST_IMAP_RESTORE_JOB* restoreJob = g_pST_IMAP_RESTORE_JOB;
 			RestoreJobDestruct(g_pST_IMAP_RESTORE_JOB);
-			delete((void*)restoreJob, 496u);
+			delete(restoreJob, 496u);
 			g_pST_IMAP_RESTORE_JOB = null;
 		}
 	}

@@ -49,8 +49,7 @@ internal partial class Module1
             else
             {
                 otherCeiling = Math.Ceiling(other);
-                double mirrored = otherCeiling - (other - otherCeiling);
-                adjustedOther = mirrored;
+                adjustedOther = otherCeiling - (other - otherCeiling);
             }
             byte result;
             if (adjustedValue < adjustedOther)
@@ -94,8 +93,7 @@ internal partial class Module1
             else
             {
                 otherCeiling = Math.Ceiling(other);
-                double mirrored = otherCeiling - (other - otherCeiling);
-                adjustedOther = mirrored;
+                adjustedOther = otherCeiling - (other - otherCeiling);
             }
             byte result;
             if (adjustedValue > adjustedOther)
@@ -197,7 +195,7 @@ internal partial class Module1
                 if (counter == 5)
                 {
                     counter = 0;
-                    SingleMBOXRestoreInImapMBMessageLoop((void*)dialog);
+                    SingleMBOXRestoreInImapMBMessageLoop(dialog);
                 }
                 else
                 {
@@ -219,7 +217,7 @@ internal partial class Module1
         {
             do
             {
-                SingleMBOXRestoreInImapMBMessageLoop((void*)dialog);
+                SingleMBOXRestoreInImapMBMessageLoop(dialog);
             }
             while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true) != finished);
         }
@@ -232,7 +230,7 @@ internal partial class Module1
         {
             do
             {
-                SingleMBOXRestoreInImapMBMessageLoop((void*)dialog);
+                SingleMBOXRestoreInImapMBMessageLoop(dialog);
                 process = ExportMultiItemThreadGetIndexedObject((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200);
             }
             while (process == null);
@@ -248,7 +246,7 @@ internal partial class Module1
         {
             do
             {
-                SingleMBOXRestoreInImapMBMessageLoop((void*)dialog);
+                SingleMBOXRestoreInImapMBMessageLoop(dialog);
             }
             while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true) != finished);
         }
@@ -353,7 +351,7 @@ internal partial class Module1
                 if (counter == 5)
                 {
                     counter = 0;
-                    SingleMSGRestoreInImapMBMessageLoop((void*)dialog);
+                    SingleMSGRestoreInImapMBMessageLoop(dialog);
                 }
                 else
                 {
@@ -375,7 +373,7 @@ internal partial class Module1
         {
             do
             {
-                SingleMSGRestoreInImapMBMessageLoop((void*)dialog);
+                SingleMSGRestoreInImapMBMessageLoop(dialog);
             }
             while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 288), 200, true) != finished);
         }
@@ -388,7 +386,7 @@ internal partial class Module1
         {
             do
             {
-                SingleMSGRestoreInImapMBMessageLoop((void*)dialog);
+                SingleMSGRestoreInImapMBMessageLoop(dialog);
                 process = ExportMultiItemThreadGetIndexedObject((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 280), 200);
             }
             while (process == null);
@@ -404,7 +402,7 @@ internal partial class Module1
         {
             do
             {
-                SingleMSGRestoreInImapMBMessageLoop((void*)dialog);
+                SingleMSGRestoreInImapMBMessageLoop(dialog);
             }
             while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 280), 200, true) != finished);
         }
@@ -491,7 +489,7 @@ internal partial class Module1
                 if (counter == 5)
                 {
                     counter = 0;
-                    SingleOLMRestoreInImapMBMessageLoop((void*)dialog);
+                    SingleOLMRestoreInImapMBMessageLoop(dialog);
                 }
                 else
                 {
@@ -513,7 +511,7 @@ internal partial class Module1
         {
             do
             {
-                SingleOLMRestoreInImapMBMessageLoop((void*)dialog);
+                SingleOLMRestoreInImapMBMessageLoop(dialog);
             }
             while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true) != finished);
         }
@@ -526,7 +524,7 @@ internal partial class Module1
         {
             do
             {
-                SingleOLMRestoreInImapMBMessageLoop((void*)dialog);
+                SingleOLMRestoreInImapMBMessageLoop(dialog);
                 process = ExportMultiItemThreadGetIndexedObject((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200);
             }
             while (process == null);
@@ -542,7 +540,7 @@ internal partial class Module1
         {
             do
             {
-                SingleOLMRestoreInImapMBMessageLoop((void*)dialog);
+                SingleOLMRestoreInImapMBMessageLoop(dialog);
             }
             while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true) != finished);
         }
@@ -682,7 +680,7 @@ internal partial class Module1
                 if (counter == 5)
                 {
                     counter = 0;
-                    SinglePSTRestoreInImapMBMessageLoop((void*)dialog);
+                    SinglePSTRestoreInImapMBMessageLoop(dialog);
                 }
                 else
                 {
@@ -704,7 +702,7 @@ internal partial class Module1
         {
             do
             {
-                SinglePSTRestoreInImapMBMessageLoop((void*)dialog);
+                SinglePSTRestoreInImapMBMessageLoop(dialog);
             }
             while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true) != finished);
         }
@@ -717,7 +715,7 @@ internal partial class Module1
         {
             do
             {
-                SinglePSTRestoreInImapMBMessageLoop((void*)dialog);
+                SinglePSTRestoreInImapMBMessageLoop(dialog);
                 process = ExportMultiItemThreadGetIndexedObject((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200);
             }
             while (process == null);
@@ -733,7 +731,7 @@ internal partial class Module1
         {
             do
             {
-                SinglePSTRestoreInImapMBMessageLoop((void*)dialog);
+                SinglePSTRestoreInImapMBMessageLoop(dialog);
             }
             while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true) != finished);
         }
@@ -851,7 +849,7 @@ internal partial class Module1
         {
             CSCDuplicateItemLogThread* oldThread = (CSCDuplicateItemLogThread*)existing;
             DuplicateItemLogThreadDestruct(oldThread);
-            delete((void*)oldThread, 808u);
+            delete(oldThread, 808u);
         }
 
         *(int*)((byte*)manager + 16) = 0;
@@ -871,7 +869,7 @@ internal partial class Module1
         {
             if (!constructed)
             {
-                delete((void*)allocated, 808u);
+                delete(allocated, 808u);
             }
         }
 
@@ -967,7 +965,7 @@ internal partial class Module1
                     }
 
                     uint chunkCount = (uint)chunk;
-                    Write(ar, (void*)element, chunkCount * 4);
+                    Write(ar, element, chunkCount * 4);
                     remaining -= chunkCount;
                     element = (ST_TABLE_DUPLICATE_ITEM_DATA**)((byte*)element + chunkCount * 4);
                 }
@@ -997,7 +995,7 @@ internal partial class Module1
 
                 uint chunkCount = (uint)chunk;
                 uint byteCount = chunkCount * 4;
-                if (Read(ar, (void*)element, byteCount) != byteCount)
+                if (Read(ar, element, byteCount) != byteCount)
                 {
                     AfxThrowArchiveException(3, 0);
                     return;

@@ -1,5 +1,5 @@
 // BelviTor's own structs: the sizes the code allocates them with, named fields where a
-// first-commit line names them, at the offsets the other files use.
+// line of the code names them, at the offsets the other files use.
 using System.Runtime.InteropServices;
 
 [StructLayout(LayoutKind.Sequential)]
