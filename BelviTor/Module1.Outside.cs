@@ -1,4 +1,4 @@
-// The names this part uses for members of MFC, ATL, Win32 and the C++/CLI runtime (stubs/Mfc).
+// The names this part uses for members of MFC, Win32 and the C++/CLI runtime (stubs/Mfc).
 internal partial class Module1
 {
     // the runtime's call of operator delete when a constructor throws
