@@ -5,7 +5,7 @@ using System.Security;
 internal partial class Module1
 {
     [SecuritySafeCritical]
-    internal static unsafe Aspose.Email.MailMessage GetMailMessage(cl* root)
+    internal static unsafe Aspose.Email.MailMessage GetMailMessage(gcroot<Aspose.Email.MailMessage>* root)
     {
         System.IntPtr pointer = new IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gcHandle = (GCHandle)(pointer);
@@ -14,7 +14,7 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe cl* SetMailMessage(cl* root, Aspose.Email.MailMessage t)
+    internal static unsafe gcroot<Aspose.Email.MailMessage>* SetMailMessage(gcroot<Aspose.Email.MailMessage>* root, Aspose.Email.MailMessage t)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -49,8 +49,7 @@ internal partial class Module1
             else
             {
                 otherCeiling = Math.Ceiling(other);
-                double mirrored = otherCeiling - (other - otherCeiling);
-                adjustedOther = mirrored;
+                adjustedOther = otherCeiling - (other - otherCeiling);
             }
             byte result;
             if (adjustedValue < adjustedOther)
@@ -94,8 +93,7 @@ internal partial class Module1
             else
             {
                 otherCeiling = Math.Ceiling(other);
-                double mirrored = otherCeiling - (other - otherCeiling);
-                adjustedOther = mirrored;
+                adjustedOther = otherCeiling - (other - otherCeiling);
             }
             byte result;
             if (adjustedValue > adjustedOther)
@@ -138,28 +136,28 @@ internal partial class Module1
 
     internal static unsafe void CopyFolderItemDetail(ST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL* d, ST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL* pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL)
     {
-        afw(d);
-        ayl((ATL.q*)(d), (ATL.q*)(pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL));
-        ayl((ATL.q*)((byte*)d + 4), (ATL.q*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 4));
-        ayl((ATL.q*)((byte*)d + 8), (ATL.q*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 8));
-        ayl((ATL.q*)((byte*)d + 12), (ATL.q*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 12));
-        ayl((ATL.q*)((byte*)d + 16), (ATL.q*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 16));
-        ayl((ATL.q*)((byte*)d + 20), (ATL.q*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 20));
-        ayl((ATL.q*)((byte*)d + 24), (ATL.q*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 24));
-        ayl((ATL.q*)((byte*)d + 28), (ATL.q*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 28));
-        ayl((ATL.q*)((byte*)d + 32), (ATL.q*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 32));
+        ResetFolderItemDetail(d);
+        *(CString*)d = *(CString*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL;
+        *(CString*)((byte*)d + 4) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 4);
+        *(CString*)((byte*)d + 8) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 8);
+        *(CString*)((byte*)d + 12) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 12);
+        *(CString*)((byte*)d + 16) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 16);
+        *(CString*)((byte*)d + 20) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 20);
+        *(CString*)((byte*)d + 24) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 24);
+        *(CString*)((byte*)d + 28) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 28);
+        *(CString*)((byte*)d + 32) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 32);
         *(int*)((byte*)d + 36) = *(int*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 36);
     }
 
     internal static unsafe CRuntimeClass* GetMBOXRestoreDialogBaseClass()
     {
-        return bbl();
+        return CDialogGetThisClass();
     }
 
     internal static unsafe uint threadMBOXRestoreInImapMBSingleMailbox(void* p)
     {
-        ake((CDlgThreadRestoreMBOXinSingleMailbox*)p);
-        PostMessageW(*(int*)((byte*)p + 32), 1312u, 0u, 0);
+        MBOXRestore((CDlgThreadRestoreMBOXinSingleMailbox*)p);
+        PostMessageW(*(int*)((byte*)p + 32), WM_RESTORE_THREAD_END, 0u, 0);
         return 0u;
     }
 
@@ -169,7 +167,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* GetMBOXRestoreDialogMessageMap(CDlgThreadRestoreMBOXinSingleMailbox* dialog)
     {
-        return ajh();
+        return MBOXRestoreDialogGetThisMessageMap();
     }
 
     internal static unsafe void MBOXRestoreDialogOnOK(CDlgThreadRestoreMBOXinSingleMailbox* dialog)
@@ -197,7 +195,7 @@ internal partial class Module1
                 if (counter == 5)
                 {
                     counter = 0;
-                    SingleMBOXRestoreInImapMBMessageLoop((void*)dialog);
+                    SingleMBOXRestoreInImapMBMessageLoop(dialog);
                 }
                 else
                 {
@@ -219,7 +217,7 @@ internal partial class Module1
         {
             do
             {
-                SingleMBOXRestoreInImapMBMessageLoop((void*)dialog);
+                SingleMBOXRestoreInImapMBMessageLoop(dialog);
             }
             while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true) != finished);
         }
@@ -232,7 +230,7 @@ internal partial class Module1
         {
             do
             {
-                SingleMBOXRestoreInImapMBMessageLoop((void*)dialog);
+                SingleMBOXRestoreInImapMBMessageLoop(dialog);
                 process = ExportMultiItemThreadGetIndexedObject((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200);
             }
             while (process == null);
@@ -248,7 +246,7 @@ internal partial class Module1
         {
             do
             {
-                SingleMBOXRestoreInImapMBMessageLoop((void*)dialog);
+                SingleMBOXRestoreInImapMBMessageLoop(dialog);
             }
             while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true) != finished);
         }
@@ -256,7 +254,7 @@ internal partial class Module1
         uint logManager = (uint)(*(int*)((byte*)dialog + 208));
         if (logManager != 0)
         {
-            adk(logManager, false);
+            SetLogInPool(logManager, false);
         }
 
         WaitForMBOXRestoreLogProcesses(dialog);
@@ -264,7 +262,7 @@ internal partial class Module1
 
     internal static unsafe void MBOXRestoreDialogOnWindowPosChanging(CDlgThreadRestoreMBOXinSingleMailbox* dialog, tagWINDOWPOS* lpwndpos)
     {
-        bbg((CWnd*)dialog);
+        Default(dialog);
         if (lpwndpos != null)
         {
             *(int*)((byte*)lpwndpos + 24) = *(int*)((byte*)lpwndpos + 24) & -65;
@@ -272,7 +270,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe Aspose.Email.Storage.Mbox.MboxrdStorageReader GetMboxReader(dg* root)
+    internal static unsafe Aspose.Email.Storage.Mbox.MboxrdStorageReader GetMboxReader(gcroot<Aspose.Email.Storage.Mbox.MboxrdStorageReader>* root)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -280,7 +278,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe Aspose.Email.Storage.Mbox.MboxrdStorageReader GetMboxReaderTarget(dg* root)
+    internal static unsafe Aspose.Email.Storage.Mbox.MboxrdStorageReader GetMboxReaderTarget(gcroot<Aspose.Email.Storage.Mbox.MboxrdStorageReader>* root)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -289,7 +287,7 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe dg* SetMboxReader(dg* root, Aspose.Email.Storage.Mbox.MboxrdStorageReader t)
+    internal static unsafe gcroot<Aspose.Email.Storage.Mbox.MboxrdStorageReader>* SetMboxReader(gcroot<Aspose.Email.Storage.Mbox.MboxrdStorageReader>* root, Aspose.Email.Storage.Mbox.MboxrdStorageReader t)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -299,7 +297,7 @@ internal partial class Module1
 
     [SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void FreeMboxReader(dg* root)
+    internal static unsafe void FreeMboxReader(gcroot<Aspose.Email.Storage.Mbox.MboxrdStorageReader>* root)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -309,13 +307,13 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* GetMSGRestoreDialogBaseClass()
     {
-        return bbl();
+        return CDialogGetThisClass();
     }
 
     internal static unsafe uint threadMSGRestoreInImapMBSingleMailbox(void* p)
     {
-        alt((CDlgThreadRestoreMSGinSingleMailbox*)p);
-        PostMessageW(*(int*)((byte*)p + 32), 1312u, 0u, 0);
+        MSGRestore((CDlgThreadRestoreMSGinSingleMailbox*)p);
+        PostMessageW(*(int*)((byte*)p + 32), WM_RESTORE_THREAD_END, 0u, 0);
         return 0u;
     }
 
@@ -325,7 +323,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* GetMSGRestoreDialogMessageMap(CDlgThreadRestoreMSGinSingleMailbox* dialog)
     {
-        return akw();
+        return MSGRestoreDialogGetThisMessageMap();
     }
 
     internal static unsafe void MSGRestoreDialogOnOK(CDlgThreadRestoreMSGinSingleMailbox* dialog)
@@ -353,7 +351,7 @@ internal partial class Module1
                 if (counter == 5)
                 {
                     counter = 0;
-                    SingleMSGRestoreInImapMBMessageLoop((void*)dialog);
+                    SingleMSGRestoreInImapMBMessageLoop(dialog);
                 }
                 else
                 {
@@ -375,7 +373,7 @@ internal partial class Module1
         {
             do
             {
-                SingleMSGRestoreInImapMBMessageLoop((void*)dialog);
+                SingleMSGRestoreInImapMBMessageLoop(dialog);
             }
             while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 288), 200, true) != finished);
         }
@@ -388,7 +386,7 @@ internal partial class Module1
         {
             do
             {
-                SingleMSGRestoreInImapMBMessageLoop((void*)dialog);
+                SingleMSGRestoreInImapMBMessageLoop(dialog);
                 process = ExportMultiItemThreadGetIndexedObject((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 280), 200);
             }
             while (process == null);
@@ -404,7 +402,7 @@ internal partial class Module1
         {
             do
             {
-                SingleMSGRestoreInImapMBMessageLoop((void*)dialog);
+                SingleMSGRestoreInImapMBMessageLoop(dialog);
             }
             while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 280), 200, true) != finished);
         }
@@ -412,7 +410,7 @@ internal partial class Module1
         uint logManager = (uint)(*(int*)((byte*)dialog + 204));
         if (logManager != 0)
         {
-            adk(logManager, false);
+            SetLogInPool(logManager, false);
         }
 
         WaitForMSGRestoreLogProcesses(dialog);
@@ -420,7 +418,7 @@ internal partial class Module1
 
     internal static unsafe void MSGRestoreDialogOnWindowPosChanging(CDlgThreadRestoreMSGinSingleMailbox* dialog, tagWINDOWPOS* lpwndpos)
     {
-        bbg((CWnd*)dialog);
+        Default(dialog);
         if (lpwndpos != null)
         {
             *(int*)((byte*)lpwndpos + 24) = *(int*)((byte*)lpwndpos + 24) & -65;
@@ -428,7 +426,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe Aspose.Email.Mapi.MapiMessage GetMapiMessage(cj* root)
+    internal static unsafe Aspose.Email.Mapi.MapiMessage GetMapiMessage(gcroot<Aspose.Email.Mapi.MapiMessage>* root)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -437,7 +435,7 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe cj* SetMapiMessage(cj* root, Aspose.Email.Mapi.MapiMessage t)
+    internal static unsafe gcroot<Aspose.Email.Mapi.MapiMessage>* SetMapiMessage(gcroot<Aspose.Email.Mapi.MapiMessage>* root, Aspose.Email.Mapi.MapiMessage t)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -447,13 +445,13 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* GetOLMRestoreDialogBaseClass()
     {
-        return bbl();
+        return CDialogGetThisClass();
     }
 
     internal static unsafe uint threadOLMRestoreInImapMBSingleMailbox(void* p)
     {
-        ani((CDlgThreadRestoreOLMinSingleMailbox*)p);
-        PostMessageW(*(int*)((byte*)p + 32), 1312u, 0u, 0);
+        OLMRestore((CDlgThreadRestoreOLMinSingleMailbox*)p);
+        PostMessageW(*(int*)((byte*)p + 32), WM_RESTORE_THREAD_END, 0u, 0);
         return 0u;
     }
 
@@ -463,7 +461,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* GetOLMRestoreDialogMessageMap(CDlgThreadRestoreOLMinSingleMailbox* dialog)
     {
-        return amm();
+        return OLMRestoreDialogGetThisMessageMap();
     }
 
     internal static unsafe void OLMRestoreDialogOnOK(CDlgThreadRestoreOLMinSingleMailbox* dialog)
@@ -491,7 +489,7 @@ internal partial class Module1
                 if (counter == 5)
                 {
                     counter = 0;
-                    SingleOLMRestoreInImapMBMessageLoop((void*)dialog);
+                    SingleOLMRestoreInImapMBMessageLoop(dialog);
                 }
                 else
                 {
@@ -513,7 +511,7 @@ internal partial class Module1
         {
             do
             {
-                SingleOLMRestoreInImapMBMessageLoop((void*)dialog);
+                SingleOLMRestoreInImapMBMessageLoop(dialog);
             }
             while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true) != finished);
         }
@@ -526,7 +524,7 @@ internal partial class Module1
         {
             do
             {
-                SingleOLMRestoreInImapMBMessageLoop((void*)dialog);
+                SingleOLMRestoreInImapMBMessageLoop(dialog);
                 process = ExportMultiItemThreadGetIndexedObject((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200);
             }
             while (process == null);
@@ -542,7 +540,7 @@ internal partial class Module1
         {
             do
             {
-                SingleOLMRestoreInImapMBMessageLoop((void*)dialog);
+                SingleOLMRestoreInImapMBMessageLoop(dialog);
             }
             while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true) != finished);
         }
@@ -550,7 +548,7 @@ internal partial class Module1
         uint logManager = (uint)(*(int*)((byte*)dialog + 208));
         if (logManager != 0)
         {
-            adk(logManager, false);
+            SetLogInPool(logManager, false);
         }
 
         WaitForOLMRestoreLogProcesses(dialog);
@@ -558,7 +556,7 @@ internal partial class Module1
 
     internal static unsafe void OLMRestoreDialogOnWindowPosChanging(CDlgThreadRestoreOLMinSingleMailbox* dialog, tagWINDOWPOS* lpwndpos)
     {
-        bbg((CWnd*)dialog);
+        Default(dialog);
         if (lpwndpos != null)
         {
             *(int*)((byte*)lpwndpos + 24) = *(int*)((byte*)lpwndpos + 24) & -65;
@@ -566,7 +564,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe CAsposeEmailOLMManager GetOLMManager(dj* root)
+    internal static unsafe CAsposeEmailOLMManager GetOLMManager(gcroot<CAsposeEmailOLMManager>* root)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -575,7 +573,7 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe dj* SetOLMManager(dj* root, CAsposeEmailOLMManager t)
+    internal static unsafe gcroot<CAsposeEmailOLMManager>* SetOLMManager(gcroot<CAsposeEmailOLMManager>* root, CAsposeEmailOLMManager t)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -585,7 +583,7 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe void FreeOLMManager(dj* root)
+    internal static unsafe void FreeOLMManager(gcroot<CAsposeEmailOLMManager>* root)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -595,7 +593,7 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecuritySafeCritical]
-    internal static unsafe dj* AllocOLMManager(dj* root)
+    internal static unsafe gcroot<CAsposeEmailOLMManager>* AllocOLMManager(gcroot<CAsposeEmailOLMManager>* root)
     {
         IntPtr pointer = (IntPtr)GCHandle.Alloc(null);
         *(int*)(root) = (int)pointer.ToPointer();
@@ -603,7 +601,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe Aspose.Email.Mapi.MapiMessage GetMapiMessageTarget(cj* root)
+    internal static unsafe Aspose.Email.Mapi.MapiMessage GetMapiMessageTarget(gcroot<Aspose.Email.Mapi.MapiMessage>* root)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -611,7 +609,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe Aspose.Email.Storage.Olm.OlmMessageInfo GetOlmMessageInfo(cm* root)
+    internal static unsafe Aspose.Email.Storage.Olm.OlmMessageInfo GetOlmMessageInfo(gcroot<Aspose.Email.Storage.Olm.OlmMessageInfo>* root)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -619,7 +617,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe Aspose.Email.Storage.Olm.OlmMessageInfo GetOlmMessageInfoTarget(cm* root)
+    internal static unsafe Aspose.Email.Storage.Olm.OlmMessageInfo GetOlmMessageInfoTarget(gcroot<Aspose.Email.Storage.Olm.OlmMessageInfo>* root)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -628,7 +626,7 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe cm* SetOlmMessageInfo(cm* root, Aspose.Email.Storage.Olm.OlmMessageInfo t)
+    internal static unsafe gcroot<Aspose.Email.Storage.Olm.OlmMessageInfo>* SetOlmMessageInfo(gcroot<Aspose.Email.Storage.Olm.OlmMessageInfo>* root, Aspose.Email.Storage.Olm.OlmMessageInfo t)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -638,13 +636,13 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* GetPSTRestoreDialogBaseClass()
     {
-        return bbl();
+        return CDialogGetThisClass();
     }
 
     internal static unsafe uint threadPSTRestoreInImapMBSingleMailbox(void* p)
     {
-        apb((CDlgThreadRestorePSTinSingleMailbox*)p);
-        PostMessageW(*(int*)((byte*)p + 32), 1312u, 0u, 0);
+        PSTRestore((CDlgThreadRestorePSTinSingleMailbox*)p);
+        PostMessageW(*(int*)((byte*)p + 32), WM_RESTORE_THREAD_END, 0u, 0);
         return 0u;
     }
 
@@ -654,7 +652,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* GetPSTRestoreDialogMessageMap(CDlgThreadRestorePSTinSingleMailbox* dialog)
     {
-        return aoe();
+        return PSTRestoreDialogGetThisMessageMap();
     }
 
     internal static unsafe void PSTRestoreDialogOnOK(CDlgThreadRestorePSTinSingleMailbox* dialog)
@@ -682,7 +680,7 @@ internal partial class Module1
                 if (counter == 5)
                 {
                     counter = 0;
-                    SinglePSTRestoreInImapMBMessageLoop((void*)dialog);
+                    SinglePSTRestoreInImapMBMessageLoop(dialog);
                 }
                 else
                 {
@@ -704,7 +702,7 @@ internal partial class Module1
         {
             do
             {
-                SinglePSTRestoreInImapMBMessageLoop((void*)dialog);
+                SinglePSTRestoreInImapMBMessageLoop(dialog);
             }
             while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true) != finished);
         }
@@ -717,7 +715,7 @@ internal partial class Module1
         {
             do
             {
-                SinglePSTRestoreInImapMBMessageLoop((void*)dialog);
+                SinglePSTRestoreInImapMBMessageLoop(dialog);
                 process = ExportMultiItemThreadGetIndexedObject((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200);
             }
             while (process == null);
@@ -733,7 +731,7 @@ internal partial class Module1
         {
             do
             {
-                SinglePSTRestoreInImapMBMessageLoop((void*)dialog);
+                SinglePSTRestoreInImapMBMessageLoop(dialog);
             }
             while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true) != finished);
         }
@@ -741,7 +739,7 @@ internal partial class Module1
         uint logManager = (uint)(*(int*)((byte*)dialog + 208));
         if (logManager != 0)
         {
-            adk(logManager, false);
+            SetLogInPool(logManager, false);
         }
 
         WaitForPSTRestoreLogProcesses(dialog);
@@ -749,7 +747,7 @@ internal partial class Module1
 
     internal static unsafe void PSTRestoreDialogOnWindowPosChanging(CDlgThreadRestorePSTinSingleMailbox* dialog, tagWINDOWPOS* lpwndpos)
     {
-        bbg((CWnd*)dialog);
+        Default(dialog);
         if (lpwndpos != null)
         {
             *(int*)((byte*)lpwndpos + 24) = *(int*)((byte*)lpwndpos + 24) & -65;
@@ -757,7 +755,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe CAsposeEmailPSTManager GetPSTManager(dk* root)
+    internal static unsafe CAsposeEmailPSTManager GetPSTManager(gcroot<CAsposeEmailPSTManager>* root)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -766,7 +764,7 @@ internal partial class Module1
 
     [SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe dk* SetPSTManager(dk* root, CAsposeEmailPSTManager t)
+    internal static unsafe gcroot<CAsposeEmailPSTManager>* SetPSTManager(gcroot<CAsposeEmailPSTManager>* root, CAsposeEmailPSTManager t)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -776,7 +774,7 @@ internal partial class Module1
 
     [SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void FreePSTManager(dk* root)
+    internal static unsafe void FreePSTManager(gcroot<CAsposeEmailPSTManager>* root)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -786,7 +784,7 @@ internal partial class Module1
 
     [SecuritySafeCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe dk* AllocPSTManager(dk* root)
+    internal static unsafe gcroot<CAsposeEmailPSTManager>* AllocPSTManager(gcroot<CAsposeEmailPSTManager>* root)
     {
         IntPtr pointer = (IntPtr)GCHandle.Alloc(null);
         *(int*)(root) = (int)pointer.ToPointer();
@@ -794,7 +792,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe Aspose.Email.Storage.Pst.MessageInfo GetPstMessageInfo(ck* root)
+    internal static unsafe Aspose.Email.Storage.Pst.MessageInfo GetPstMessageInfo(gcroot<Aspose.Email.Storage.Pst.MessageInfo>* root)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -802,7 +800,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe Aspose.Email.Storage.Pst.MessageInfo GetPstMessageInfoTarget(ck* root)
+    internal static unsafe Aspose.Email.Storage.Pst.MessageInfo GetPstMessageInfoTarget(gcroot<Aspose.Email.Storage.Pst.MessageInfo>* root)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -811,7 +809,7 @@ internal partial class Module1
 
     [SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe ck* SetPstMessageInfo(ck* root, Aspose.Email.Storage.Pst.MessageInfo t)
+    internal static unsafe gcroot<Aspose.Email.Storage.Pst.MessageInfo>* SetPstMessageInfo(gcroot<Aspose.Email.Storage.Pst.MessageInfo>* root, Aspose.Email.Storage.Pst.MessageInfo t)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
@@ -821,7 +819,7 @@ internal partial class Module1
 
     internal static unsafe void DestroyAllDuplicateItemData(ST_ALL_DUPLICATE_ITEM_DATA* data)
     {
-        apy(data);
+        ReleaseAllDuplicateItemData(data);
     }
 
     internal static unsafe void SetInsertDataInThread(CSCDuplicateItemDataManager* manager, [MarshalAs(UnmanagedType.U1)] bool bIsInsertDataInThread)
@@ -832,8 +830,8 @@ internal partial class Module1
     internal static unsafe void ReleaseDuplicateItemData(CSCDuplicateItemDataManager* manager)
     {
         *(int*)((byte*)manager + 88) = 0;
-        apy((ST_ALL_DUPLICATE_ITEM_DATA*)((byte*)manager + 72));
-        apy((ST_ALL_DUPLICATE_ITEM_DATA*)((byte*)manager + 60));
+        ReleaseAllDuplicateItemData((ST_ALL_DUPLICATE_ITEM_DATA*)((byte*)manager + 72));
+        ReleaseAllDuplicateItemData((ST_ALL_DUPLICATE_ITEM_DATA*)((byte*)manager + 60));
     }
 
     internal static unsafe void ResetDuplicateItemData(CSCDuplicateItemDataManager* manager)
@@ -841,17 +839,17 @@ internal partial class Module1
         WaitForDuplicateItemProcesses(manager);
         *(int*)((byte*)manager + 88) = 0;
         ST_ALL_DUPLICATE_ITEM_DATA* data = (ST_ALL_DUPLICATE_ITEM_DATA*)((byte*)manager + 72);
-        apz(data);
-        apx(data);
+        ClearAllDuplicateItemData(data);
+        InitAllDuplicateItemData(data);
         data = (ST_ALL_DUPLICATE_ITEM_DATA*)((byte*)manager + 60);
-        apz(data);
-        apx(data);
+        ClearAllDuplicateItemData(data);
+        InitAllDuplicateItemData(data);
         uint existing = (uint)(*(int*)((byte*)manager + 16));
         if (existing != 0)
         {
             CSCDuplicateItemLogThread* oldThread = (CSCDuplicateItemLogThread*)existing;
             DuplicateItemLogThreadDestruct(oldThread);
-            delete((void*)oldThread, 808u);
+            delete(oldThread, 808u);
         }
 
         *(int*)((byte*)manager + 16) = 0;
@@ -871,7 +869,7 @@ internal partial class Module1
         {
             if (!constructed)
             {
-                delete((void*)allocated, 808u);
+                delete(allocated, 808u);
             }
         }
 
@@ -881,11 +879,11 @@ internal partial class Module1
     internal static unsafe void ClearDuplicateItemData(CSCDuplicateItemDataManager* manager)
     {
         *(int*)((byte*)manager + 88) = 0;
-        apz((ST_ALL_DUPLICATE_ITEM_DATA*)((byte*)manager + 72));
-        apz((ST_ALL_DUPLICATE_ITEM_DATA*)((byte*)manager + 60));
+        ClearAllDuplicateItemData((ST_ALL_DUPLICATE_ITEM_DATA*)((byte*)manager + 72));
+        ClearAllDuplicateItemData((ST_ALL_DUPLICATE_ITEM_DATA*)((byte*)manager + 60));
         *(sbyte*)((byte*)manager + 85) = 0;
-        aql(manager);
-        aqs(manager);
+        WaitForDuplicateItemProcesses(manager);
+        InitDuplicateItemData(manager);
     }
 
     internal static unsafe ST_DUPLICATE_ITEM_MULTI_PROCESS* GetFreeDuplicateItemProcess(CSCDuplicateItemDataManager* manager)
@@ -921,14 +919,14 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void RemoveAllListNodes(cn* list)
+    internal static unsafe void RemoveAllListNodes(CList* list)
     {
-        cn.CNode* node = (cn.CNode*)*(int*)((byte*)list + 4);
+        CList.CNode* node = (CList.CNode*)*(int*)((byte*)list + 4);
         if (node != null)
         {
             do
             {
-                node = (cn.CNode*)*(int*)node;
+                node = (CList.CNode*)*(int*)node;
             }
             while (node != null);
         }
@@ -937,7 +935,7 @@ internal partial class Module1
         *(int*)((byte*)list + 16) = 0;
         *(int*)((byte*)list + 8) = 0;
         *(int*)((byte*)list + 4) = 0;
-        baj(*(int*)((byte*)list + 20));
+        FreeDataChain(*(int*)((byte*)list + 20));
         *(int*)((byte*)list + 20) = 0;
     }
 
@@ -967,7 +965,7 @@ internal partial class Module1
                     }
 
                     uint chunkCount = (uint)chunk;
-                    bam(ar, (void*)element, chunkCount * 4);
+                    Write(ar, element, chunkCount * 4);
                     remaining -= chunkCount;
                     element = (ST_TABLE_DUPLICATE_ITEM_DATA**)((byte*)element + chunkCount * 4);
                 }
@@ -997,7 +995,7 @@ internal partial class Module1
 
                 uint chunkCount = (uint)chunk;
                 uint byteCount = chunkCount * 4;
-                if (ban(ar, (void*)element, byteCount) != byteCount)
+                if (Read(ar, element, byteCount) != byteCount)
                 {
                     AfxThrowArchiveException(3, 0);
                     return;

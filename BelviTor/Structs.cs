@@ -1,5 +1,5 @@
 // BelviTor's own structs: the sizes the code allocates them with, named fields where a
-// first-commit line names them, at the offsets the other files use.
+// line of the code names them, at the offsets the other files use.
 using System.Runtime.InteropServices;
 
 [StructLayout(LayoutKind.Sequential)]
@@ -165,33 +165,5 @@ internal struct ST_RESTORE_JOB_START_STOP_PASH
 {
 }
 
-// CList<ST_TABLE_DUPLICATE_ITEM_DATA*>
-[StructLayout(LayoutKind.Explicit, Size = 28)]
-internal struct cn
-{
-    [StructLayout(LayoutKind.Explicit, Size = 12)]
-    internal struct CNode
-    {
-    }
-}
-
-namespace ATL
-{
-    // CStringW under its other name
-    [StructLayout(LayoutKind.Explicit, Size = 4)]
-    internal struct q
-    {
-    }
-}
-
-// gcroot<T> holders: a GCHandle in 4 bytes (IAsyncResult, FolderInfo, MapiMessage, MessageInfo,
-// MailMessage, OlmMessageInfo, MboxrdStorageReader, CAsposeEmailOLMManager, CAsposeEmailPSTManager)
-[StructLayout(LayoutKind.Explicit, Size = 4)] internal struct ch { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] internal struct ci { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] internal struct cj { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] internal struct ck { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] internal struct cl { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] internal struct cm { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] internal struct dg { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] internal struct dj { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] internal struct dk { }
+// gcroot<T>: a GCHandle in 4 bytes
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct gcroot<T> where T : class { }

@@ -28,7 +28,7 @@ internal unsafe partial class Module1
 			{
 				if (memory != null)
 				{
-					item = arj(memory);
+					item = DuplicateItemProcessConstruct(memory);
 				}
 				constructed = true;
 			}
@@ -36,7 +36,7 @@ internal unsafe partial class Module1
 			{
 				if (!constructed)
 				{
-					delete((void*)memory, 20u);
+					delete(memory, 20u);
 				}
 			}
 			*(int*)((nint)slot + 400) = (int)((nint)item + 4);
@@ -52,7 +52,7 @@ internal unsafe partial class Module1
 		{
 			if (lockMemory != null)
 			{
-				multiLock = bbd(lockMemory, (CSyncObject**)((nint)thread + 404), (uint)(*(int*)thread), 0);
+				multiLock = CMultiLockConstruct(lockMemory, (CSyncObject**)((nint)thread + 404), (uint)(*(int*)thread), 0);
 			}
 			lockConstructed = true;
 		}
@@ -60,7 +60,7 @@ internal unsafe partial class Module1
 		{
 			if (!lockConstructed)
 			{
-				delete((void*)lockMemory, 80u);
+				delete(lockMemory, 80u);
 			}
 		}
 		*(int*)((nint)thread + 804) = (int)multiLock;
@@ -69,12 +69,12 @@ internal unsafe partial class Module1
 
 	internal static unsafe void DuplicateItemLogThreadDestruct(CSCDuplicateItemLogThread* thread)
 	{
-		arp(thread, 0);
+		DuplicateItemLogThreadWait(thread, 0);
 		CMultiLock* multiLock = (CMultiLock*)(*(int*)((nint)thread + 804));
 		if (multiLock != null)
 		{
-			bbc(multiLock);
-			delete((void*)multiLock, 80u);
+			CMultiLockDestruct(multiLock);
+			delete(multiLock, 80u);
 		}
 		*(int*)((nint)thread + 804) = 0;
 		CSCDuplicateItemLogThread* slot = (CSCDuplicateItemLogThread*)((nint)thread + 4);
@@ -84,7 +84,7 @@ internal unsafe partial class Module1
 			ST_DUPLICATE_ITEM_MULTI_PROCESS* item = (ST_DUPLICATE_ITEM_MULTI_PROCESS*)(*(int*)slot);
 			if (item != null)
 			{
-				arn(item, 1u);
+				DuplicateItemProcessDelete(item, 1u);
 			}
 			*(int*)slot = 0;
 			slot = (CSCDuplicateItemLogThread*)((nint)slot + 4);
@@ -97,8 +97,8 @@ internal unsafe partial class Module1
 	internal static unsafe bool DuplicateItemLogThreadLockAll(CSCDuplicateItemLogThread* thread, int iLockTime, [MarshalAs(UnmanagedType.U1)] bool bReleseAll)
 	{
 		bool locked = true;
-		uint result = bbb((CMultiLock*)(*(int*)((nint)thread + 804)), (uint)iLockTime, 1, 0u);
-		if (result == 128u || result == 258u)
+		uint result = Lock((CMultiLock*)(*(int*)((nint)thread + 804)), (uint)iLockTime, 1, 0u);
+		if (result == 128u || result == WAIT_TIMEOUT)
 		{
 			locked = false;
 		}
@@ -106,7 +106,7 @@ internal unsafe partial class Module1
 		{
 			for (int i = 0; i < *(int*)thread; i++)
 			{
-				ark((ST_DUPLICATE_ITEM_MULTI_PROCESS*)(*(int*)((nint)thread + 4 + i * 4)));
+				DuplicateItemProcessReset((ST_DUPLICATE_ITEM_MULTI_PROCESS*)(*(int*)((nint)thread + 4 + i * 4)));
 			}
 		}
 		return locked;
@@ -114,13 +114,13 @@ internal unsafe partial class Module1
 
 	internal static unsafe ST_DUPLICATE_ITEM_MULTI_PROCESS* DuplicateItemLogThreadGetIndexedObject(CSCDuplicateItemLogThread* thread, int iLockTime)
 	{
-		uint index = bbb((CMultiLock*)(*(int*)((nint)thread + 804)), (uint)iLockTime, 0, 0u);
-		if (index == 128u || index == 258u || index >= 100u)
+		uint index = Lock((CMultiLock*)(*(int*)((nint)thread + 804)), (uint)iLockTime, 0, 0u);
+		if (index == 128u || index == WAIT_TIMEOUT || index >= 100u)
 		{
 			return null;
 		}
 		ST_DUPLICATE_ITEM_MULTI_PROCESS* item = (ST_DUPLICATE_ITEM_MULTI_PROCESS*)(*(int*)((int)(index * 4u) + (nint)thread + 4));
-		ark(item);
+		DuplicateItemProcessReset(item);
 		return item;
 	}
 
@@ -146,7 +146,7 @@ internal unsafe partial class Module1
 			{
 				if (memory != null)
 				{
-					item = arr(memory);
+					item = MultiProcessConstruct(memory);
 				}
 				constructed = true;
 			}
@@ -154,7 +154,7 @@ internal unsafe partial class Module1
 			{
 				if (!constructed)
 				{
-					delete((void*)memory, 168u);
+					delete(memory, 168u);
 				}
 			}
 			*(int*)((nint)slot + 164) = (int)((nint)item + 52);
@@ -170,7 +170,7 @@ internal unsafe partial class Module1
 		{
 			if (lockMemory != null)
 			{
-				multiLock = bbd(lockMemory, (CSyncObject**)((nint)thread + 168), (uint)(*(int*)thread), 0);
+				multiLock = CMultiLockConstruct(lockMemory, (CSyncObject**)((nint)thread + 168), (uint)(*(int*)thread), 0);
 			}
 			lockConstructed = true;
 		}
@@ -178,7 +178,7 @@ internal unsafe partial class Module1
 		{
 			if (!lockConstructed)
 			{
-				delete((void*)lockMemory, 80u);
+				delete(lockMemory, 80u);
 			}
 		}
 		*(int*)((nint)thread + 328) = (int)multiLock;
@@ -193,8 +193,8 @@ internal unsafe partial class Module1
 		if (lockAddress != 0)
 		{
 			CMultiLock* multiLock = (CMultiLock*)lockAddress;
-			bbc(multiLock);
-			delete((void*)multiLock, 80u);
+			CMultiLockDestruct(multiLock);
+			delete(multiLock, 80u);
 			*(int*)((nint)thread + 328) = 0;
 		}
 		CSCExportMultiItemThread* slot = (CSCExportMultiItemThread*)((nint)thread + 4);
@@ -204,8 +204,8 @@ internal unsafe partial class Module1
 			ST_MULTI_PROCESS* item = (ST_MULTI_PROCESS*)(*(int*)slot);
 			if (item != null)
 			{
-				ars(item);
-				delete((void*)item, 168u);
+				MultiProcessDestruct(item);
+				delete(item, 168u);
 			}
 			*(int*)slot = 0;
 			slot = (CSCExportMultiItemThread*)((nint)slot + 4);
@@ -227,10 +227,10 @@ internal unsafe partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool ExportMultiItemThreadLockAll(CSCExportMultiItemThread* thread, int iLockTime, [MarshalAs(UnmanagedType.U1)] bool bReleseAll)
 	{
-		uint index = bbb((CMultiLock*)(*(int*)((nint)thread + 328)), (uint)iLockTime, 1, 0u);
+		uint index = Lock((CMultiLock*)(*(int*)((nint)thread + 328)), (uint)iLockTime, 1, 0u);
 		index = ExportMultiItemThreadAdjustIndex(thread, index);
 		bool locked = true;
-		if (index == 128u || index == 258u)
+		if (index == 128u || index == WAIT_TIMEOUT)
 		{
 			locked = false;
 		}
@@ -238,7 +238,7 @@ internal unsafe partial class Module1
 		{
 			for (int i = 0; i < *(int*)thread; i++)
 			{
-				art((ST_MULTI_PROCESS*)(*(int*)((nint)thread + 4 + i * 4)));
+				MultiProcessReset((ST_MULTI_PROCESS*)(*(int*)((nint)thread + 4 + i * 4)));
 			}
 		}
 		return locked;
@@ -251,7 +251,7 @@ internal unsafe partial class Module1
 			uint index;
 			while (true)
 			{
-				index = bbb((CMultiLock*)(*(int*)((nint)thread + 328)), 1000u, 1, 0u);
+				index = Lock((CMultiLock*)(*(int*)((nint)thread + 328)), 1000u, 1, 0u);
 				index = ExportMultiItemThreadAdjustIndex(thread, index);
 				if (index < (uint)(*(int*)thread))
 				{
@@ -259,26 +259,26 @@ internal unsafe partial class Module1
 				}
 				Sleep((uint)(*(int*)((nint)thread + 164)));
 			}
-			art((ST_MULTI_PROCESS*)(*(int*)((int)(index * 4u) + (nint)thread + 4)));
+			MultiProcessReset((ST_MULTI_PROCESS*)(*(int*)((int)(index * 4u) + (nint)thread + 4)));
 		}
 		else
 		{
-			bbb((CMultiLock*)(*(int*)((nint)thread + 328)), uint.MaxValue, 1, 0u);
+			Lock((CMultiLock*)(*(int*)((nint)thread + 328)), INFINITE, 1, 0u);
 			for (int i = 0; i < *(int*)thread; i++)
 			{
-				art((ST_MULTI_PROCESS*)(*(int*)((nint)thread + 4 + i * 4)));
+				MultiProcessReset((ST_MULTI_PROCESS*)(*(int*)((nint)thread + 4 + i * 4)));
 			}
 		}
 	}
 
 	internal static unsafe ST_MULTI_PROCESS* ExportMultiItemThreadGetIndexedObject(CSCExportMultiItemThread* thread, int iLockTime)
 	{
-		uint index = bbb((CMultiLock*)(*(int*)((nint)thread + 328)), (uint)iLockTime, 0, 0u);
+		uint index = Lock((CMultiLock*)(*(int*)((nint)thread + 328)), (uint)iLockTime, 0, 0u);
 		index = ExportMultiItemThreadAdjustIndex(thread, index);
 		if (index < (uint)(*(int*)thread))
 		{
 			ST_MULTI_PROCESS* item = (ST_MULTI_PROCESS*)(*(int*)((int)(index * 4u) + (nint)thread + 4));
-			art(item);
+			MultiProcessReset(item);
 			return item;
 		}
 		return null;
@@ -286,7 +286,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe ch* AsyncResultRootAssign(ch* root, IAsyncResult value)
+	internal static unsafe gcroot<IAsyncResult>* AsyncResultRootAssign(gcroot<IAsyncResult>* root, IAsyncResult value)
 	{
 		IntPtr intPtr = new IntPtr(*(int*)root);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -296,7 +296,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void AsyncResultRootFree(ch* root)
+	internal static unsafe void AsyncResultRootFree(gcroot<IAsyncResult>* root)
 	{
 		IntPtr intPtr = new IntPtr(*(int*)root);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -306,7 +306,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static unsafe ch* AsyncResultRootInit(ch* root)
+	internal static unsafe gcroot<IAsyncResult>* AsyncResultRootInit(gcroot<IAsyncResult>* root)
 	{
 		IntPtr value = (IntPtr)GCHandle.Alloc(null);
 		*(int*)root = (int)value.ToPointer();
@@ -315,7 +315,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe ci* FolderInfoRootAssign(ci* root, FolderInfo value)
+	internal static unsafe gcroot<FolderInfo>* FolderInfoRootAssign(gcroot<FolderInfo>* root, FolderInfo value)
 	{
 		IntPtr intPtr = new IntPtr(*(int*)root);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -325,7 +325,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FolderInfoRootFree(ci* root)
+	internal static unsafe void FolderInfoRootFree(gcroot<FolderInfo>* root)
 	{
 		IntPtr intPtr = new IntPtr(*(int*)root);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -335,7 +335,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static unsafe ci* FolderInfoRootInit(ci* root)
+	internal static unsafe gcroot<FolderInfo>* FolderInfoRootInit(gcroot<FolderInfo>* root)
 	{
 		IntPtr value = (IntPtr)GCHandle.Alloc(null);
 		*(int*)root = (int)value.ToPointer();
@@ -344,7 +344,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeRootCj(cj* root)
+	internal static unsafe void FreeMapiMessage(gcroot<Aspose.Email.Mapi.MapiMessage>* root)
 	{
 		IntPtr intPtr = new IntPtr(*(int*)root);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -354,7 +354,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static unsafe cj* InitRootCj(cj* root)
+	internal static unsafe gcroot<Aspose.Email.Mapi.MapiMessage>* AllocMapiMessage(gcroot<Aspose.Email.Mapi.MapiMessage>* root)
 	{
 		IntPtr value = (IntPtr)GCHandle.Alloc(null);
 		*(int*)root = (int)value.ToPointer();
@@ -363,7 +363,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeRootCk(ck* root)
+	internal static unsafe void FreePstMessageInfo(gcroot<MessageInfo>* root)
 	{
 		IntPtr intPtr = new IntPtr(*(int*)root);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -373,7 +373,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static unsafe ck* InitRootCk(ck* root)
+	internal static unsafe gcroot<MessageInfo>* AllocPstMessageInfo(gcroot<MessageInfo>* root)
 	{
 		IntPtr value = (IntPtr)GCHandle.Alloc(null);
 		*(int*)root = (int)value.ToPointer();
@@ -382,7 +382,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeRootCl(cl* root)
+	internal static unsafe void FreeMailMessage(gcroot<Aspose.Email.MailMessage>* root)
 	{
 		IntPtr intPtr = new IntPtr(*(int*)root);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -392,7 +392,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static unsafe cl* InitRootCl(cl* root)
+	internal static unsafe gcroot<Aspose.Email.MailMessage>* AllocMailMessage(gcroot<Aspose.Email.MailMessage>* root)
 	{
 		IntPtr value = (IntPtr)GCHandle.Alloc(null);
 		*(int*)root = (int)value.ToPointer();
@@ -401,7 +401,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeRootCm(cm* root)
+	internal static unsafe void FreeOlmMessageInfo(gcroot<Aspose.Email.Storage.Olm.OlmMessageInfo>* root)
 	{
 		IntPtr intPtr = new IntPtr(*(int*)root);
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -411,7 +411,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static unsafe cm* InitRootCm(cm* root)
+	internal static unsafe gcroot<Aspose.Email.Storage.Olm.OlmMessageInfo>* AllocOlmMessageInfo(gcroot<Aspose.Email.Storage.Olm.OlmMessageInfo>* root)
 	{
 		IntPtr value = (IntPtr)GCHandle.Alloc(null);
 		*(int*)root = (int)value.ToPointer();
@@ -420,17 +420,17 @@ internal unsafe partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetAppMessageMap(CBelviTorApp* app)
 	{
-		return ath();
+		return AppGetThisMessageMap();
 	}
 
 	internal static unsafe void DestructApp(CBelviTorApp* app)
 	{
-		bbr((CWinApp*)app);
+		CWinAppDestruct(app);
 	}
 
 	internal static unsafe void DestructMainDialog(CBelviTorDlg* dialog)
 	{
-		bbj((CDialog*)dialog);
+		CDialogDestruct((CDialog*)dialog);
 	}
 
 	internal static unsafe void ReleaseAllResource(CBelviTorApp* app)
@@ -438,22 +438,22 @@ internal unsafe partial class Module1
 		if (g_pST_RESTORE_JOB_NAME != null)
 		{
 			ST_RESTORE_JOB_NAME* jobName = g_pST_RESTORE_JOB_NAME;
-			aah(g_pST_RESTORE_JOB_NAME);
-			delete((void*)jobName, 80u);
+			RestoreJobNameDestruct(g_pST_RESTORE_JOB_NAME);
+			delete(jobName, 80u);
 			g_pST_RESTORE_JOB_NAME = null;
 		}
 		if (g_pST_IMAP_RESTORE_JOB != null)
 		{
 			ST_IMAP_RESTORE_JOB* restoreJob = g_pST_IMAP_RESTORE_JOB;
-			abp(g_pST_IMAP_RESTORE_JOB);
-			delete((void*)restoreJob, 496u);
+			RestoreJobDestruct(g_pST_IMAP_RESTORE_JOB);
+			delete(restoreJob, 496u);
 			g_pST_IMAP_RESTORE_JOB = null;
 		}
 	}
 
 	internal static unsafe int AppExitInstance(CBelviTorApp* app)
 	{
-		return bbo((CWinApp*)app);
+		return CWinAppExitInstance((CWinApp*)app);
 	}
 
 	internal static unsafe uint GetDefaultInterval(CWinApp* app)
@@ -503,7 +503,7 @@ internal unsafe partial class Module1
 
 	internal static unsafe void DestructAboutDialog(CAboutDlg* dialog)
 	{
-		bbj((CDialog*)dialog);
+		CDialogDestruct((CDialog*)dialog);
 	}
 
 	internal static unsafe void AboutDialogDoDataExchange(CAboutDlg* dialog, CDataExchange* pDX)
@@ -516,7 +516,7 @@ internal unsafe partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetMainDialogMessageMap(CBelviTorDlg* dialog)
 	{
-		return auj();
+		return MainDialogGetThisMessageMap();
 	}
 
 	internal static unsafe HICON__* GetMainDialogIcon(CBelviTorDlg* dialog)
@@ -528,7 +528,7 @@ internal unsafe partial class Module1
 	{
 		if (pCopyDataStruct == null)
 		{
-			return bbg((CWnd*)dialog);
+			return Default(dialog);
 		}
 		uint dataId = (uint)(*(int*)pCopyDataStruct);
 		if (dataId == 2048u || dataId == 2049u)
@@ -558,21 +558,21 @@ internal unsafe partial class Module1
 					*(int*)((nint)dialog + 168) = (int)request;
 					if (command == 3u)
 					{
-						aur(dialog);
+						PauseRestoreJob(dialog);
 					}
 					else if (command == 4u)
 					{
-						auq(dialog);
+						StopRestoreJob(dialog);
 					}
 				}
 			}
 		}
-		return bbg((CWnd*)dialog);
+		return Default(dialog);
 	}
 
 	internal static unsafe void MainDialogOnWindowPosChanging(CBelviTorDlg* dialog, tagWINDOWPOS* lpwndpos)
 	{
-		bbg((CWnd*)dialog);
+		Default(dialog);
 		if (lpwndpos != null)
 		{
 			*(int*)((nint)lpwndpos + 24) = *(int*)((nint)lpwndpos + 24) & -65;
@@ -581,7 +581,7 @@ internal unsafe partial class Module1
 
 	internal static unsafe CRuntimeClass* GetRestoreImapMailboxesRuntimeClass()
 	{
-		return bcf();
+		return CWinThreadGetThisClass();
 	}
 
 	internal static unsafe int RestoreImapMailboxesInitInstance(CThreadRestoreImapMailboxes* thread)
@@ -593,7 +593,7 @@ internal unsafe partial class Module1
 		{
 			if (memory != null)
 			{
-				dialog = age(memory, null);
+				dialog = AllMailboxesDialogConstruct(memory, null);
 			}
 			constructed = true;
 		}
@@ -601,7 +601,7 @@ internal unsafe partial class Module1
 		{
 			if (!constructed)
 			{
-				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&zv), (void*)memory);
+				___CxxCallUnwindDelDtor(&delete, memory);
 			}
 		}
 		*(int*)((nint)thread + 68) = (int)dialog;
@@ -616,9 +616,9 @@ internal unsafe partial class Module1
 
 	internal static unsafe int RestoreImapMailboxesExitInstance(CThreadRestoreImapMailboxes* thread)
 	{
-		ave(thread);
+		RestoreImapMailboxesRelease(thread);
 		PostQuitMessage(0);
-		return bcc((CWinThread*)thread);
+		return CWinThreadExitInstance((CWinThread*)thread);
 	}
 
 	internal static unsafe CObject* CreateSingleImapUserMailboxThread()
@@ -630,7 +630,7 @@ internal unsafe partial class Module1
 		{
 			if (memory != null)
 			{
-				thread = avo(memory);
+				thread = SingleImapUserMailboxConstruct(memory);
 			}
 			constructed = true;
 		}
@@ -638,7 +638,7 @@ internal unsafe partial class Module1
 		{
 			if (!constructed)
 			{
-				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&zv), (void*)memory);
+				___CxxCallUnwindDelDtor(&delete, memory);
 			}
 		}
 		return (CObject*)thread;
@@ -646,7 +646,7 @@ internal unsafe partial class Module1
 
 	internal static unsafe CRuntimeClass* GetSingleImapUserMailboxRuntimeClass()
 	{
-		return bcf();
+		return CWinThreadGetThisClass();
 	}
 
 	internal static unsafe int SingleImapUserMailboxCreateRestoreDialog(CThreadRestoreSingleImapUserMailbox* thread, int iRestoreType)
@@ -664,7 +664,7 @@ internal unsafe partial class Module1
 			{
 				if (memory != null)
 				{
-					dialog = anz(memory, null);
+					dialog = PSTRestoreDialogConstruct(memory, null);
 				}
 				constructed = true;
 			}
@@ -672,7 +672,7 @@ internal unsafe partial class Module1
 			{
 				if (!constructed)
 				{
-					___CxxCallUnwindDelDtor((delegate*<void*, void>)(&zv), (void*)memory);
+					___CxxCallUnwindDelDtor(&delete, memory);
 				}
 			}
 			*(int*)((nint)thread + 72) = (int)dialog;
@@ -688,7 +688,7 @@ internal unsafe partial class Module1
 			{
 				if (memory != null)
 				{
-					dialog = amh(memory, null);
+					dialog = OLMRestoreDialogConstruct(memory, null);
 				}
 				constructed = true;
 			}
@@ -696,7 +696,7 @@ internal unsafe partial class Module1
 			{
 				if (!constructed)
 				{
-					___CxxCallUnwindDelDtor((delegate*<void*, void>)(&zv), (void*)memory);
+					___CxxCallUnwindDelDtor(&delete, memory);
 				}
 			}
 			*(int*)((nint)thread + 88) = (int)dialog;
@@ -712,7 +712,7 @@ internal unsafe partial class Module1
 			{
 				if (memory != null)
 				{
-					dialog = ajc(memory, null);
+					dialog = MBOXRestoreDialogConstruct(memory, null);
 				}
 				constructed = true;
 			}
@@ -720,7 +720,7 @@ internal unsafe partial class Module1
 			{
 				if (!constructed)
 				{
-					___CxxCallUnwindDelDtor((delegate*<void*, void>)(&zv), (void*)memory);
+					___CxxCallUnwindDelDtor(&delete, memory);
 				}
 			}
 			*(int*)((nint)thread + 84) = (int)dialog;
@@ -736,7 +736,7 @@ internal unsafe partial class Module1
 			{
 				if (memory != null)
 				{
-					dialog = akr(memory, null);
+					dialog = MSGRestoreDialogConstruct(memory, null);
 				}
 				constructed = true;
 			}
@@ -744,7 +744,7 @@ internal unsafe partial class Module1
 			{
 				if (!constructed)
 				{
-					___CxxCallUnwindDelDtor((delegate*<void*, void>)(&zv), (void*)memory);
+					___CxxCallUnwindDelDtor(&delete, memory);
 				}
 			}
 			*(int*)((nint)thread + 76) = (int)dialog;
@@ -760,7 +760,7 @@ internal unsafe partial class Module1
 			{
 				if (memory != null)
 				{
-					dialog = aha(memory, null);
+					dialog = EMLRestoreDialogConstruct(memory, null);
 				}
 				constructed = true;
 			}
@@ -768,7 +768,7 @@ internal unsafe partial class Module1
 			{
 				if (!constructed)
 				{
-					___CxxCallUnwindDelDtor((delegate*<void*, void>)(&zv), (void*)memory);
+					___CxxCallUnwindDelDtor(&delete, memory);
 				}
 			}
 			*(int*)((nint)thread + 80) = (int)dialog;
@@ -786,8 +786,8 @@ internal unsafe partial class Module1
 
 	internal static unsafe int SingleImapUserMailboxExitInstance(CThreadRestoreSingleImapUserMailbox* thread)
 	{
-		avr(thread);
+		SingleImapUserMailboxRelease(thread);
 		PostQuitMessage(0);
-		return bcc((CWinThread*)thread);
+		return CWinThreadExitInstance((CWinThread*)thread);
 	}
 }
