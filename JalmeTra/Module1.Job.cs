@@ -74,7 +74,7 @@ internal partial class Module1
         {
             bfd((ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME*)node->data, 1u);
         }
-        bfg((fl*)&job->listSource);
+        bfg(&job->listSource);
         if (job->stFilter.nListStrTo.value != 0)
         {
             ListRemoveAll(job->stFilter.nListStrTo);

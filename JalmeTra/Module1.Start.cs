@@ -21,13 +21,13 @@ internal partial class Module1
         try
         {
             bkr(); bks(); bkt(); bku(); bkv(); bkw(); bkx();
-            ami = true;
-            amb = true;
-            Interlocked.Increment(ref ame);
+            IsDefaultDomain = true;
+            DefaultDomainEntered = true;
+            Interlocked.Increment(ref AllDomainsCount);
             theApp = ConstructApp((CJalmeTraApp*)@new((uint)sizeof(CJalmeTraApp)));
             bjv();
-            amd = true;
-            amf = 1;
+            DefaultInitializedPerProcess = true;
+            DomainInitialized = 1;
             bld(languageSupport);
         }
         catch (Exception e)

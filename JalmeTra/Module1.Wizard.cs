@@ -103,7 +103,7 @@ internal partial class Module1
     // Finish: the job from every page, written to the restore job file.
     internal static unsafe int StatusPageOnWizardFinish(CDravilixImapSRStatusPage* page)
     {
-        CDravilixImapSRSheet* sheet = (CDravilixImapSRSheet*)bsj(GetParent((HWND__*)*(int*)((nint)page + 32)));
+        CDravilixImapSRSheet* sheet = (CDravilixImapSRSheet*)FromHandle((int)GetParent((HWND__*)*(int*)((nint)page + 32)));
         ST_IMAP_RESTORE_JOB* job = (ST_IMAP_RESTORE_JOB*)@new((uint)sizeof(ST_IMAP_RESTORE_JOB));
         SheetGetRestoreJob(sheet, job);
         SaveRestoreJob(job, CString.Get((CString*)((nint)sheet + SheetJobFilePath)));
@@ -158,7 +158,7 @@ internal partial class Module1
 
     internal static unsafe void MailboxMapPageOnCheck(CDravilixImapSRSourcePSTToImapMailboxMapPage* page)
     {
-        bqt((CWnd*)page, 1);
+        UpdateData((CWnd*)page, 1);
         ST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE info;
         MailboxMapPageGetServerInfo(page, &info);
         *(int*)((nint)page + MailboxPageChecking) = 1;

@@ -11,9 +11,9 @@ internal partial class Module1 {
         DDX_Control(pDX, 1068, (CWnd*)((nint)page + 9352));
         DDX_Text(pDX, 1070, (int*)((nint)page + 12032));
         DDX_Control(pDX, 1069, (CWnd*)((nint)page + 12040));
-        DDX_Text(pDX, 1072, (ATL.r*)((nint)page + 14720));
-        DDX_Text(pDX, 1073, (ATL.r*)((nint)page + 14724));
-        DDX_Text(pDX, 1074, (ATL.r*)((nint)page + 14728));
+        DDX_Text(pDX, 1072, (CString*)((nint)page + 14720));
+        DDX_Text(pDX, 1073, (CString*)((nint)page + 14724));
+        DDX_Text(pDX, 1074, (CString*)((nint)page + 14728));
         DDX_Control(pDX, 1072, (CWnd*)((nint)page + 14736));
         DDX_Control(pDX, 1073, (CWnd*)((nint)page + 15208));
         DDX_Control(pDX, 1074, (CWnd*)((nint)page + 15680));
@@ -30,7 +30,7 @@ internal partial class Module1 {
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool bda(CDravilixImapSRSettingsPage* page, ST_IMAP_RESTORE_JOB* objST_IMAP_RESTORE_JOB) {
-        bqt((CWnd*)page, 1);
+        UpdateData((CWnd*)page, 1);
         HWND__* hostWindow = (HWND__*)*(int*)((nint)page + 1344);
         *(int*)((nint)objST_IMAP_RESTORE_JOB + 368) = SendMessageW(hostWindow, 327u, 0u, 0) + 1;
         HWND__* userWindow = (HWND__*)*(int*)((nint)page + 4024);
@@ -56,7 +56,7 @@ internal partial class Module1 {
     }
     internal static unsafe int bdb(CDravilixImapSRSettingsPage* page) {
         *(sbyte*)((nint)page + 1304) = 1;
-        return bti((CPropertyPage*)page);
+        return CPropertyPageOnKillActive((CPropertyPage*)page);
     }
     internal static unsafe CRuntimeClass* bde() {
         return biy();
@@ -68,12 +68,12 @@ internal partial class Module1 {
     }
     internal static unsafe void bdn(CDravilixImapSRSheet* sheet, uint nID, int lParam) {
         if (nID != 61536u || bdm(sheet)) {
-            btn((CBCGPPropertySheet*)sheet, nID, lParam);
+            DefSysCommand(((CBCGPPropertySheet*)sheet)->m_hWnd, nID);
         }
     }
     internal static unsafe void bdo(CDravilixImapSRSheet* sheet) {
         if (bdm(sheet)) {
-            btm((CPropertySheet*)sheet);
+            CPropertySheetOnClose((CPropertySheet*)sheet);
         }
     }
     internal static unsafe int bdq(CPropertySheet* sheet) {
@@ -83,7 +83,7 @@ internal partial class Module1 {
         return 0;
     }
     internal static unsafe CRuntimeClass* bds() {
-        return btl();
+        return CBCGPPropertyPageGetThisClass();
     }
     #endregion
     #region JalmeTraDravilixImapSRSourcePSTPage.cpp
@@ -92,7 +92,7 @@ internal partial class Module1 {
         DDX_Control(pDX, 1011, (CWnd*)((nint)page + 5896));
         DDX_Control(pDX, 1010, (CWnd*)((nint)page + 8760));
         DDX_Control(pDX, 1018, (CWnd*)((nint)page + 14488));
-        DDX_Text(pDX, 1014, (ATL.r*)((nint)page + 1312));
+        DDX_Text(pDX, 1014, (CString*)((nint)page + 1312));
         DDX_Control(pDX, 1014, (CWnd*)((nint)page + 1352));
         DDX_Control(pDX, 1033, (CWnd*)((nint)page + 11624));
         DDX_Check(pDX, 1080, (int*)((nint)page + 24496));
@@ -103,61 +103,61 @@ internal partial class Module1 {
     }
     internal static unsafe int bec(CDravilixImapSRSourcePSTPage* page) {
         *(sbyte*)((nint)page + 1304) = 1;
-        return bti((CPropertyPage*)page);
+        return CPropertyPageOnKillActive((CPropertyPage*)page);
     }
     internal static unsafe void bet(ST_LIST_RESTORE_JOB_BACKUP_DIRECTORY_NAME* entry, CArchive* ar) {
-        aoz(ar, (ATL.r*)((nint)entry + 4));
-        aoz(ar, (ATL.r*)((nint)entry + 8));
-        aoi(ar, *(int*)((nint)entry + 12));
-        aoi(ar, *(int*)((nint)entry + 16));
-        aoi(ar, *(int*)((nint)entry + 20));
-        aoi(ar, *(int*)((nint)entry + 24));
-        aoi(ar, *(long*)((nint)entry + 32));
-        aoi(ar, *(long*)((nint)entry + 40));
-        aoi(ar, *(double*)((nint)entry + 48));
-        aoi(ar, *(double*)((nint)entry + 56));
+        StoreString(ar, (CString*)((nint)entry + 4));
+        StoreString(ar, (CString*)((nint)entry + 8));
+        StoreInt(ar, *(int*)((nint)entry + 12));
+        StoreInt(ar, *(int*)((nint)entry + 16));
+        StoreInt(ar, *(int*)((nint)entry + 20));
+        StoreInt(ar, *(int*)((nint)entry + 24));
+        StoreLong(ar, *(long*)((nint)entry + 32));
+        StoreLong(ar, *(long*)((nint)entry + 40));
+        StoreDouble(ar, *(double*)((nint)entry + 48));
+        StoreDouble(ar, *(double*)((nint)entry + 56));
     }
     internal static unsafe void beu(ST_LIST_RESTORE_JOB_BACKUP_DIRECTORY_NAME* entry, CArchive* ar) {
-        api(ar, (ATL.r*)((nint)entry + 4));
-        api(ar, (ATL.r*)((nint)entry + 8));
-        aok(ar, (int*)((nint)entry + 12));
-        aok(ar, (int*)((nint)entry + 16));
-        aok(ar, (int*)((nint)entry + 20));
-        aok(ar, (int*)((nint)entry + 24));
-        aok(ar, (long*)((nint)entry + 32));
-        aok(ar, (long*)((nint)entry + 40));
-        aok(ar, (double*)((nint)entry + 48));
-        aok(ar, (double*)((nint)entry + 56));
+        LoadString(ar, (CString*)((nint)entry + 4));
+        LoadString(ar, (CString*)((nint)entry + 8));
+        LoadInt(ar, (int*)((nint)entry + 12));
+        LoadInt(ar, (int*)((nint)entry + 16));
+        LoadInt(ar, (int*)((nint)entry + 20));
+        LoadInt(ar, (int*)((nint)entry + 24));
+        LoadLong(ar, (long*)((nint)entry + 32));
+        LoadLong(ar, (long*)((nint)entry + 40));
+        LoadDouble(ar, (double*)((nint)entry + 48));
+        LoadDouble(ar, (double*)((nint)entry + 56));
     }
     internal static unsafe void bex(ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME* entry, CArchive* ar) {
-        aoz(ar, (ATL.r*)entry);
-        aoz(ar, (ATL.r*)((nint)entry + 4));
-        aoz(ar, (ATL.r*)((nint)entry + 8));
-        aoz(ar, (ATL.r*)((nint)entry + 12));
-        aoz(ar, (ATL.r*)((nint)entry + 16));
-        aoi(ar, *(int*)((nint)entry + 20));
-        aoi(ar, *(int*)((nint)entry + 24));
-        aoi(ar, *(int*)((nint)entry + 28));
-        aoi(ar, *(int*)((nint)entry + 32));
-        aoi(ar, *(long*)((nint)entry + 40));
-        aoi(ar, *(long*)((nint)entry + 48));
-        aoi(ar, *(double*)((nint)entry + 56));
-        aoi(ar, *(double*)((nint)entry + 64));
+        StoreString(ar, (CString*)entry);
+        StoreString(ar, (CString*)((nint)entry + 4));
+        StoreString(ar, (CString*)((nint)entry + 8));
+        StoreString(ar, (CString*)((nint)entry + 12));
+        StoreString(ar, (CString*)((nint)entry + 16));
+        StoreInt(ar, *(int*)((nint)entry + 20));
+        StoreInt(ar, *(int*)((nint)entry + 24));
+        StoreInt(ar, *(int*)((nint)entry + 28));
+        StoreInt(ar, *(int*)((nint)entry + 32));
+        StoreLong(ar, *(long*)((nint)entry + 40));
+        StoreLong(ar, *(long*)((nint)entry + 48));
+        StoreDouble(ar, *(double*)((nint)entry + 56));
+        StoreDouble(ar, *(double*)((nint)entry + 64));
     }
     internal static unsafe void bey(ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME* entry, CArchive* ar) {
-        api(ar, (ATL.r*)entry);
-        api(ar, (ATL.r*)((nint)entry + 4));
-        api(ar, (ATL.r*)((nint)entry + 8));
-        api(ar, (ATL.r*)((nint)entry + 12));
-        api(ar, (ATL.r*)((nint)entry + 16));
-        aok(ar, (int*)((nint)entry + 20));
-        aok(ar, (int*)((nint)entry + 24));
-        aok(ar, (int*)((nint)entry + 28));
-        aok(ar, (int*)((nint)entry + 32));
-        aok(ar, (long*)((nint)entry + 40));
-        aok(ar, (long*)((nint)entry + 48));
-        aok(ar, (double*)((nint)entry + 56));
-        aok(ar, (double*)((nint)entry + 64));
+        LoadString(ar, (CString*)entry);
+        LoadString(ar, (CString*)((nint)entry + 4));
+        LoadString(ar, (CString*)((nint)entry + 8));
+        LoadString(ar, (CString*)((nint)entry + 12));
+        LoadString(ar, (CString*)((nint)entry + 16));
+        LoadInt(ar, (int*)((nint)entry + 20));
+        LoadInt(ar, (int*)((nint)entry + 24));
+        LoadInt(ar, (int*)((nint)entry + 28));
+        LoadInt(ar, (int*)((nint)entry + 32));
+        LoadLong(ar, (long*)((nint)entry + 40));
+        LoadLong(ar, (long*)((nint)entry + 48));
+        LoadDouble(ar, (double*)((nint)entry + 56));
+        LoadDouble(ar, (double*)((nint)entry + 64));
     }
     internal static unsafe void* bfd(ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME* entry, uint flags) {
         bfc(entry);
@@ -166,18 +166,18 @@ internal partial class Module1 {
         }
         return (void*)entry;
     }
-    internal static unsafe void bfg(fl* list) {
-        fl.CNode* node = (fl.CNode*)*(int*)((nint)list + 4);
+    internal static unsafe void bfg(CList* list) {
+        CList.CNode* node = (CList.CNode*)*(int*)((nint)list + 4);
         if (node != null) {
             do {
-                node = (fl.CNode*)*(int*)node;
+                node = (CList.CNode*)*(int*)node;
             } while (node != null);
         }
         *(int*)((nint)list + 12) = 0;
         *(int*)((nint)list + 16) = 0;
         *(int*)((nint)list + 8) = 0;
         *(int*)((nint)list + 4) = 0;
-        boi(*(int*)((nint)list + 20));
+        FreeDataChain(*(int*)((nint)list + 20));
         *(int*)((nint)list + 20) = 0;
     }
     internal static unsafe void bfj(CArchive* ar, ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME** pElements, int nCount) {
@@ -189,7 +189,7 @@ internal partial class Module1 {
         if ((*(int*)((nint)ar + 24) & 1) == 0) {
             while (remaining > 0u) {
                 uint chunk = remaining >= 536870911u ? 536870911u : remaining;
-                bol(ar, (void*)cursor, chunk * 4u);
+                Write(ar, (void*)cursor, chunk * 4u);
                 remaining = remaining - chunk;
                 cursor = (ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME**)((int)(chunk * 4u) + (nint)cursor);
             }
@@ -198,7 +198,7 @@ internal partial class Module1 {
         while (remaining > 0u) {
             uint chunk = remaining >= 536870911u ? 536870911u : remaining;
             uint byteCount = chunk * 4u;
-            if (bom(ar, (void*)cursor, byteCount) != byteCount) {
+            if (Read(ar, (void*)cursor, byteCount) != byteCount) {
                 AfxThrowArchiveException(3, 0);
                 return;
             }
@@ -207,14 +207,14 @@ internal partial class Module1 {
         }
     }
     internal static unsafe CRuntimeClass* bfp() {
-        return btl();
+        return CBCGPPropertyPageGetThisClass();
     }
     #endregion
     #region JalmeTraDravilixImapSRSourcePSTToImapMailboxMapPage.cpp
     internal static unsafe void bfu(CDravilixImapSRSourcePSTToImapMailboxMapPage* page, CDataExchange* pDX) {
-        DDX_Text(pDX, 1051, (ATL.r*)((nint)page + 8688));
+        DDX_Text(pDX, 1051, (CString*)((nint)page + 8688));
         DDX_Control(pDX, 1054, (CWnd*)((nint)page + 8696));
-        DDX_Text(pDX, 1055, (ATL.r*)((nint)page + 11560));
+        DDX_Text(pDX, 1055, (CString*)((nint)page + 11560));
         DDX_Control(pDX, 1058, (CWnd*)((nint)page + 11568));
     }
     internal static unsafe AFX_MSGMAP* bfv(CDravilixImapSRSourcePSTToImapMailboxMapPage* page) {
@@ -222,29 +222,29 @@ internal partial class Module1 {
     }
     internal static unsafe int bfz(CDravilixImapSRSourcePSTToImapMailboxMapPage* page) {
         *(sbyte*)((nint)page + 8664) = 1;
-        return bti((CPropertyPage*)page);
+        return CPropertyPageOnKillActive((CPropertyPage*)page);
     }
     internal static unsafe void bgc(CDravilixImapSRSourcePSTToImapMailboxMapPage* page, [MarshalAs(UnmanagedType.U1)] bool bIsEnableStopButton) {
         if (bIsEnableStopButton) {
-            bpy(bpz((CWnd*)page, 1019), 0);
-            bpy(bpz((CWnd*)page, 1012), 0);
-            bpy(bpz((CWnd*)page, 1031), 0);
-            bpy(bpz((CWnd*)page, 1034), 0);
-            bqv(bpz((CWnd*)page, 1049), 5);
+            EnableWindow(GetDlgItem((CWnd*)page, 1019), 0);
+            EnableWindow(GetDlgItem((CWnd*)page, 1012), 0);
+            EnableWindow(GetDlgItem((CWnd*)page, 1031), 0);
+            EnableWindow(GetDlgItem((CWnd*)page, 1034), 0);
+            ShowWindow(GetDlgItem((CWnd*)page, 1049)->m_hWnd, 5);
         }
         else {
-            bpy(bpz((CWnd*)page, 1019), 1);
-            bpy(bpz((CWnd*)page, 1012), 1);
-            bpy(bpz((CWnd*)page, 1031), 1);
-            bpy(bpz((CWnd*)page, 1034), 1);
-            bqv(bpz((CWnd*)page, 1049), 0);
+            EnableWindow(GetDlgItem((CWnd*)page, 1019), 1);
+            EnableWindow(GetDlgItem((CWnd*)page, 1012), 1);
+            EnableWindow(GetDlgItem((CWnd*)page, 1031), 1);
+            EnableWindow(GetDlgItem((CWnd*)page, 1034), 1);
+            ShowWindow(GetDlgItem((CWnd*)page, 1049)->m_hWnd, 0);
         }
         bool enableSheetButtons = !bIsEnableStopButton;
-        CDravilixSimplePropertySheet* sheet = (CDravilixSimplePropertySheet*)bsj(GetParent((HWND__*)*(int*)((nint)page + 32)));
-        bpy(bpz((CWnd*)sheet, 12323), enableSheetButtons ? 1 : 0);
-        bpy(bpz((CWnd*)sheet, 12324), enableSheetButtons ? 1 : 0);
-        bpy(bpz((CWnd*)sheet, 2), enableSheetButtons ? 1 : 0);
-        CMenu* systemMenu = btg(GetSystemMenu((HWND__*)*(int*)((nint)sheet + 32), 0));
+        CDravilixSimplePropertySheet* sheet = (CDravilixSimplePropertySheet*)FromHandle((int)GetParent((HWND__*)*(int*)((nint)page + 32)));
+        EnableWindow(GetDlgItem((CWnd*)sheet, 12323), enableSheetButtons ? 1 : 0);
+        EnableWindow(GetDlgItem((CWnd*)sheet, 12324), enableSheetButtons ? 1 : 0);
+        EnableWindow(GetDlgItem((CWnd*)sheet, 2), enableSheetButtons ? 1 : 0);
+        CMenu* systemMenu = FromHandle(GetSystemMenu((HWND__*)*(int*)((nint)sheet + 32), 0));
         if (systemMenu != null) {
             if (enableSheetButtons) {
                 EnableMenuItem((HMENU__*)*(int*)((nint)systemMenu + 4), 61536u, 0u);
@@ -256,20 +256,20 @@ internal partial class Module1 {
     }
     internal static unsafe void bgk(CDravilixImapSRSourcePSTToImapMailboxMapPage* page, ST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE* refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE) {
         bool inBoxChecked = SendMessageW((HWND__*)*(int*)((nint)page + 8728), 240u, 0u, 0) == 1;
-        bmq((ATL.r*)refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE, (ATL.r*)((nint)page + 8688));
+        *(CString*)refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE = *(CString*)((nint)page + 8688);
         *(int*)((nint)refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE + 4) = *(int*)((nint)page + 8692);
         *(bool*)((nint)refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE + 8) = inBoxChecked;
-        bmq((ATL.r*)((nint)refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE + 12), (ATL.r*)((nint)page + 11560));
+        *(CString*)((nint)refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE + 12) = *(CString*)((nint)page + 11560);
         *(int*)((nint)refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE + 16) = *(int*)((nint)page + 11564);
     }
     internal static unsafe void bgp(CDravilixImapSRSourcePSTToImapMailboxMapPage* page, int bIsEnable) {
         if (bIsEnable == 1) {
-            bpy(bpz((CWnd*)page, 1055), 1);
-            bpy(bpz((CWnd*)page, 1057), 1);
+            EnableWindow(GetDlgItem((CWnd*)page, 1055), 1);
+            EnableWindow(GetDlgItem((CWnd*)page, 1057), 1);
         }
         else {
-            bpy(bpz((CWnd*)page, 1055), 0);
-            bpy(bpz((CWnd*)page, 1057), 0);
+            EnableWindow(GetDlgItem((CWnd*)page, 1055), 0);
+            EnableWindow(GetDlgItem((CWnd*)page, 1057), 0);
         }
     }
     internal static unsafe void bgq(CDravilixImapSRSourcePSTToImapMailboxMapPage* page) {
@@ -277,27 +277,27 @@ internal partial class Module1 {
         bgp(page, enable);
     }
     internal static unsafe CRuntimeClass* bgs() {
-        return btl();
+        return CBCGPPropertyPageGetThisClass();
     }
     #endregion
     #region JalmeTraStatusPage.cpp
     internal static unsafe void bgx(CDravilixImapSRStatusPage* page, CDataExchange* pDX) {
     }
     internal static unsafe int bgz(CDravilixImapSRStatusPage* page) {
-        CDravilixImapSRSheet* sheet = (CDravilixImapSRSheet*)bsj(GetParent((HWND__*)*(int*)((nint)page + 32)));
-        bmq((ATL.r*)((nint)page + 9536), (ATL.r*)((nint)sheet + 40260));
+        CDravilixImapSRSheet* sheet = (CDravilixImapSRSheet*)FromHandle((int)GetParent((HWND__*)*(int*)((nint)page + 32)));
+        *(CString*)((nint)page + 9536) = *(CString*)((nint)sheet + 40260);
         PostMessageW((HWND__*)*(int*)((nint)sheet + 32), 1136u, 0u, 5);
         if (!bhc(page)) {
             return -1;
         }
-        return btj((CBCGPPropertyPage*)page);
+        return CPropertyPageOnSetActive((CBCGPPropertyPage*)page);
     }
     internal static unsafe int bha(CDravilixImapSRStatusPage* page) {
-        PostMessageW((HWND__*)*(int*)((nint)bsj(GetParent((HWND__*)*(int*)((nint)page + 32))) + 32), 1136u, 0u, 3);
-        return bti((CPropertyPage*)page);
+        PostMessageW((HWND__*)*(int*)((nint)FromHandle((int)GetParent((HWND__*)*(int*)((nint)page + 32))) + 32), 1136u, 0u, 3);
+        return CPropertyPageOnKillActive((CPropertyPage*)page);
     }
     internal static unsafe CRuntimeClass* bhh() {
-        return bug();
+        return CDialogGetThisClass();
     }
     #endregion
     #region CDravilixPropertyWindowLeft.cpp
@@ -314,7 +314,7 @@ internal partial class Module1 {
     internal static unsafe void bhs(CDravilixPropertyWindowLeft* window, uint colorBackgroun, int iBitMapID) {
         if (iBitMapID != 0) {
             *(int*)((nint)window + 4640) = iBitMapID;
-            buc((CBCGPDialog*)window, colorBackgroun, 1);
+            SetBackgroundColor((CBCGPDialog*)window, colorBackgroun, 1);
             if (bhu((CBitmap*)((nint)window + 4632), (uint)(*(int*)((nint)window + 4640))) == 0) {
                 *(int*)((nint)window + 4640) = 0;
             }
@@ -322,7 +322,7 @@ internal partial class Module1 {
     }
     internal static unsafe int bhu(CBitmap* bitmap, uint nIDResource) {
         ushort resourceId = (ushort)nIDResource;
-        return bub((CGdiObject*)bitmap, (void*)LoadBitmapW(AfxFindResourceHandle(resourceId, 2), resourceId));
+        return Attach((CGdiObject*)bitmap, (void*)LoadBitmapW(AfxFindResourceHandle(resourceId, 2), resourceId));
     }
     internal static unsafe ST_BUTTON_PRPPERTY* bhx(ST_BUTTON_PRPPERTY* property) {
         *(int*)property = 16777215;
@@ -336,7 +336,7 @@ internal partial class Module1 {
         return property;
     }
     internal static unsafe CRuntimeClass* bhy() {
-        return bug();
+        return CDialogGetThisClass();
     }
     #endregion
     #region pelsaniaCDravilixSimpleDialog.cpp
@@ -360,16 +360,16 @@ internal partial class Module1 {
     }
     internal static unsafe HBRUSH__* bil(CDravilixSimpleDialog* dialog, CDC* pDC, CWnd* pWnd, uint nCtlColor) {
         if (nCtlColor == 6u) {
-            if (*(int*)((nint)dialog + 4288) == 1 && bum(pWnd) == 1086) {
-                bsn(pDC, 1);
+            if (*(int*)((nint)dialog + 4288) == 1 && GetDlgCtrlID(pWnd) == 1086) {
+                SetBkMode(pDC, 1);
                 return (HBRUSH__*)*(int*)((nint)dialog + 4304);
             }
-            if (*(int*)((nint)dialog + 4292) == 1 && bum(pWnd) == 1087) {
-                bsn(pDC, 1);
+            if (*(int*)((nint)dialog + 4292) == 1 && GetDlgCtrlID(pWnd) == 1087) {
+                SetBkMode(pDC, 1);
                 return (HBRUSH__*)*(int*)((nint)dialog + 4304);
             }
         }
-        return bua((CBCGPDialog*)dialog, pDC, pWnd, nCtlColor);
+        return OnCtlColor((CBCGPDialog*)dialog, pDC, pWnd, nCtlColor);
     }
     #endregion
     #region pelsaniaCDravilixSimplePropertyPage.cpp
@@ -377,10 +377,10 @@ internal partial class Module1 {
         return biu();
     }
     internal static unsafe HBRUSH__* biw(CDravilixSimplePropertyPage* page, CDC* pDC, CWnd* pWnd, uint nCtlColor) {
-        return buu((CBCGPPropertyPage*)page, pDC, pWnd, nCtlColor);
+        return OnCtlColor((CBCGPPropertyPage*)page, pDC, pWnd, nCtlColor);
     }
     internal static unsafe CRuntimeClass* bix() {
-        return bvg();
+        return CBCGPPropertyPageGetThisClass();
     }
     #endregion
     #region pelsaniaCDravilixSimplePropertySheet.cpp
@@ -410,47 +410,47 @@ internal partial class Module1 {
     }
     internal static unsafe HBRUSH__* bji(CDravilixSimplePropertySheet* sheet, CDC* pDC, CWnd* pWnd, uint nCtlColor) {
         if (nCtlColor == 6u) {
-            if (*(int*)((nint)sheet + 34460) == 1 && bum(pWnd) == 1086) {
-                bsn(pDC, 1);
+            if (*(int*)((nint)sheet + 34460) == 1 && GetDlgCtrlID(pWnd) == 1086) {
+                SetBkMode(pDC, 1);
                 return (HBRUSH__*)*(int*)((nint)sheet + 34472);
             }
-            if (*(int*)((nint)sheet + 34464) == 1 && bum(pWnd) == 1087) {
-                bsn(pDC, 1);
+            if (*(int*)((nint)sheet + 34464) == 1 && GetDlgCtrlID(pWnd) == 1087) {
+                SetBkMode(pDC, 1);
                 return (HBRUSH__*)*(int*)((nint)sheet + 34472);
             }
         }
-        return bvd((CBCGPPropertySheet*)sheet, pDC, pWnd, nCtlColor);
+        return OnCtlColor((CBCGPPropertySheet*)sheet, pDC, pWnd, nCtlColor);
     }
     internal static unsafe void bjl(CDravilixSimplePropertySheet* sheet) {
-        CBCGPPropSheetBtn* cancelButton = (CBCGPPropSheetBtn*)AfxDynamicDownCast(bsp(), (CObject*)bpz((CWnd*)sheet, 2));
-        CBCGPPropSheetBtn* nextButton = (CBCGPPropSheetBtn*)bpz((CWnd*)sheet, 12324);
-        CBCGPPropSheetBtn* backButton = (CBCGPPropSheetBtn*)bpz((CWnd*)sheet, 12323);
-        CBCGPPropSheetBtn* finishButton = (CBCGPPropSheetBtn*)bpz((CWnd*)sheet, 12325);
-        CBCGPPropSheetBtn* helpButton = (CBCGPPropSheetBtn*)AfxDynamicDownCast(bsp(), (CObject*)bpz((CWnd*)sheet, 9));
+        CBCGPPropSheetBtn* cancelButton = (CBCGPPropSheetBtn*)AfxDynamicDownCast(CBCGPButtonGetThisClass(), (CObject*)GetDlgItem((CWnd*)sheet, 2));
+        CBCGPPropSheetBtn* nextButton = (CBCGPPropSheetBtn*)GetDlgItem((CWnd*)sheet, 12324);
+        CBCGPPropSheetBtn* backButton = (CBCGPPropSheetBtn*)GetDlgItem((CWnd*)sheet, 12323);
+        CBCGPPropSheetBtn* finishButton = (CBCGPPropSheetBtn*)GetDlgItem((CWnd*)sheet, 12325);
+        CBCGPPropSheetBtn* helpButton = (CBCGPPropSheetBtn*)AfxDynamicDownCast(CBCGPButtonGetThisClass(), (CObject*)GetDlgItem((CWnd*)sheet, 9));
         if (cancelButton != null) {
-            buq((CBCGPButton*)cancelButton, (uint)(*(int*)((nint)sheet + 35544)), 1, 0);
-            bso((CBCGPButton*)cancelButton, (uint)(*(int*)((nint)sheet + 35536)));
-            bup((CBCGPButton*)cancelButton, (uint)(*(int*)((nint)sheet + 35540)));
+            SetFaceColor((CBCGPButton*)cancelButton, (uint)(*(int*)((nint)sheet + 35544)), 1, 0);
+            SetTextColor((CBCGPButton*)cancelButton, (uint)(*(int*)((nint)sheet + 35536)));
+            SetTextHotColor((CBCGPButton*)cancelButton, (uint)(*(int*)((nint)sheet + 35540)));
         }
         if (nextButton != null) {
-            buq((CBCGPButton*)nextButton, (uint)(*(int*)((nint)sheet + 35448)), 1, 0);
-            bso((CBCGPButton*)nextButton, (uint)(*(int*)((nint)sheet + 35440)));
-            bup((CBCGPButton*)nextButton, (uint)(*(int*)((nint)sheet + 35444)));
+            SetFaceColor((CBCGPButton*)nextButton, (uint)(*(int*)((nint)sheet + 35448)), 1, 0);
+            SetTextColor((CBCGPButton*)nextButton, (uint)(*(int*)((nint)sheet + 35440)));
+            SetTextHotColor((CBCGPButton*)nextButton, (uint)(*(int*)((nint)sheet + 35444)));
         }
         if (backButton != null) {
-            buq((CBCGPButton*)backButton, (uint)(*(int*)((nint)sheet + 35480)), 1, 0);
-            bso((CBCGPButton*)backButton, (uint)(*(int*)((nint)sheet + 35472)));
-            bup((CBCGPButton*)backButton, (uint)(*(int*)((nint)sheet + 35476)));
+            SetFaceColor((CBCGPButton*)backButton, (uint)(*(int*)((nint)sheet + 35480)), 1, 0);
+            SetTextColor((CBCGPButton*)backButton, (uint)(*(int*)((nint)sheet + 35472)));
+            SetTextHotColor((CBCGPButton*)backButton, (uint)(*(int*)((nint)sheet + 35476)));
         }
         if (finishButton != null) {
-            buq((CBCGPButton*)finishButton, (uint)(*(int*)((nint)sheet + 35512)), 1, 0);
-            bso((CBCGPButton*)finishButton, (uint)(*(int*)((nint)sheet + 35504)));
-            bup((CBCGPButton*)finishButton, (uint)(*(int*)((nint)sheet + 35508)));
+            SetFaceColor((CBCGPButton*)finishButton, (uint)(*(int*)((nint)sheet + 35512)), 1, 0);
+            SetTextColor((CBCGPButton*)finishButton, (uint)(*(int*)((nint)sheet + 35504)));
+            SetTextHotColor((CBCGPButton*)finishButton, (uint)(*(int*)((nint)sheet + 35508)));
         }
         if (helpButton != null) {
-            buq((CBCGPButton*)helpButton, (uint)(*(int*)((nint)sheet + 35576)), 1, 0);
-            bso((CBCGPButton*)helpButton, (uint)(*(int*)((nint)sheet + 35568)));
-            bup((CBCGPButton*)helpButton, (uint)(*(int*)((nint)sheet + 35572)));
+            SetFaceColor((CBCGPButton*)helpButton, (uint)(*(int*)((nint)sheet + 35576)), 1, 0);
+            SetTextColor((CBCGPButton*)helpButton, (uint)(*(int*)((nint)sheet + 35568)));
+            SetTextHotColor((CBCGPButton*)helpButton, (uint)(*(int*)((nint)sheet + 35572)));
         }
     }
     internal static unsafe int bjm(CDravilixSimplePropertySheet* sheet, uint wParam, int lParam) {
@@ -463,7 +463,7 @@ internal partial class Module1 {
         }
         CWnd* windowLeft = (CWnd*)((nint)sheet + 35600);
         if (windowLeft != null && *(int*)((nint)windowLeft + 32) != 0) {
-            bqv(windowLeft, 5);
+            ShowWindow(windowLeft->m_hWnd, 5);
         }
         return 0;
     }
@@ -507,42 +507,42 @@ internal partial class Module1 {
     [System.Security.SecuritySafeCritical]
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool bko() {
-        return (bkm() && !amd) || (bkn() && !amk && (int)__scrt_current_native_startup_state == 0);
+        return (HasPerProcess() && !DefaultInitializedPerProcess) || (HasNative() && !DefaultInitializedNative && (int)__scrt_current_native_startup_state == 0);
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool bkp() {
-        return amb;
+        return DefaultDomainEntered;
     }
     internal static void bkr() {
-        amf = 0;
+        DomainInitialized = 0;
     }
     internal static void bks() {
-        alz = 0;
+        DomainUninitialized = 0;
     }
     internal static void bkt() {
-        ami = false;
+        IsDefaultDomain = false;
     }
     internal static void bku() {
-        amj = 0;
+        InitializedVtables = 0;
     }
     internal static void bkv() {
-        amg = 0;
+        InitializedNative = 0;
     }
     internal static void bkw() {
-        alx = 0;
+        InitializedPerProcess = 0;
     }
     internal static void bkx() {
-        ama = 0;
+        InitializedPerAppDomain = 0;
     }
     [System.Security.SecuritySafeCritical]
     internal static unsafe void bkz(b.LanguageSupport* languageSupport) {
-        blo((fw*)languageSupport, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-        bkq();
+        GcrootAssign((gcroot*)languageSupport, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        DefaultDomainInitialize();
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal static unsafe void bld(b.LanguageSupport* languageSupport) {
-        blo((fw*)languageSupport, "The C++ module failed to load during registration for the unload events.\n");
+        GcrootAssign((gcroot*)languageSupport, "The C++ module failed to load during registration for the unload events.\n");
         bkh(new EventHandler(bli));
     }
     [System.Security.SecurityCritical]
@@ -552,24 +552,24 @@ internal partial class Module1 {
     [System.Security.SecurityCritical]
     internal static unsafe int blg(void* cookie) {
         _exit_callback();
-        amd = false;
-        if (amh) {
+        DefaultInitializedPerProcess = false;
+        if (InitializedNativeFromCCTOR) {
             _cexit();
             __scrt_current_native_startup_state = 0;
-            amh = false;
+            InitializedNativeFromCCTOR = false;
         }
-        amk = false;
+        DefaultInitializedNative = false;
         return 0;
     }
     [System.Security.SecurityCritical]
     [System.Runtime.ConstrainedExecution.PrePrepareMethod]
     [System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
     internal static void bli(object sender, EventArgs e) {
-        if (amf != 0 && Interlocked.Exchange(ref alz, 1) == 0) {
-            bool lastDomain = Interlocked.Decrement(ref ame) == 0;
+        if (DomainInitialized != 0 && Interlocked.Exchange(ref DomainUninitialized, 1) == 0) {
+            bool lastDomain = Interlocked.Decrement(ref AllDomainsCount) == 0;
             blf();
             if (lastDomain) {
-                blh();
+                UninitializeDefaultDomain();
             }
         }
     }
@@ -578,10 +578,10 @@ internal partial class Module1 {
     [System.Security.SecurityCritical]
     internal static unsafe void blj(b.LanguageSupport* languageSupport, Exception innerException) {
         try {
-            bool lastDomain = Interlocked.Decrement(ref ame) == 0;
+            bool lastDomain = Interlocked.Decrement(ref AllDomainsCount) == 0;
             blf();
             if (lastDomain) {
-                blh();
+                UninitializeDefaultDomain();
             }
         }
         catch (Exception nestedException) {
@@ -593,12 +593,12 @@ internal partial class Module1 {
     }
     [System.Security.SecurityCritical]
     internal static unsafe b.LanguageSupport* blk(b.LanguageSupport* languageSupport) {
-        blq((fw*)languageSupport);
+        GcrootConstruct((gcroot*)languageSupport);
         return languageSupport;
     }
     [System.Security.SecurityCritical]
     internal static unsafe void bll(b.LanguageSupport* languageSupport) {
-        blp((fw*)languageSupport);
+        GcrootDestructor((gcroot*)languageSupport);
     }
     #endregion
 }

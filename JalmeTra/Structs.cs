@@ -99,31 +99,11 @@ internal struct ST_LIST_RESTORE_JOB_BACKUP_DIRECTORY_NAME
 {
 }
 
-// CList<ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME*> under its other name
-[StructLayout(LayoutKind.Explicit, Size = 28)]
-internal struct fl
-{
-    [StructLayout(LayoutKind.Explicit, Size = 12)]
-    internal struct CNode
-    {
-    }
-}
-
 // gcroot<System::String^>
 [StructLayout(LayoutKind.Explicit, Size = 4)]
-internal struct fw
+internal struct gcroot
 {
     [FieldOffset(0)] public int handle;
-}
-
-namespace ATL
-{
-    // CStringW under its other name
-    [StructLayout(LayoutKind.Explicit, Size = 4)]
-    internal struct r
-    {
-        [FieldOffset(0)] public CString value;
-    }
 }
 
 [StructLayout(LayoutKind.Sequential)]
