@@ -449,7 +449,7 @@ internal partial class Module1
         pThis->UpdateData(0);
         return true;
     }
-    internal static unsafe void ButtonPropertyConstruct(ST_BUTTON_PRPPERTY* pThis)
+    internal static unsafe void ButtonPropertyDestructor(ST_BUTTON_PRPPERTY* pThis)
     {
     }
     internal static unsafe void ButtonPropertyCopy(ST_BUTTON_PRPPERTY* pThis, ST_BUTTON_PRPPERTY* pST_BUTTON_PRPPERTY)

@@ -52,11 +52,11 @@ internal partial class Module1
     // ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME::Serialize
     internal static unsafe void BackupDirectoryNameSerialize(ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME* entry, CArchive* ar)
     {
-        if (IsStoring(ar)) bex(entry, ar); else bey(entry, ar);
+        if (IsStoring(ar)) BackupDirectoryNameStore(entry, ar); else BackupDirectoryNameLoad(entry, ar);
     }
 
     // ~ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME: its five texts
-    internal static unsafe void bfc(ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME* entry)
+    internal static unsafe void BackupDirectoryNameDestructor(ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME* entry)
     {
         for (int i = 0; i < 5; i++)
         {
@@ -72,9 +72,9 @@ internal partial class Module1
     {
         for (CList.CNode* node = job->listSource.m_pNodeHead; node != null; node = node->pNext)
         {
-            bfd((ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME*)node->data, 1u);
+            BackupDirectoryNameDelete((ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME*)node->data, 1u);
         }
-        bfg(&job->listSource);
+        SourceListRemoveAll(&job->listSource);
         if (job->stFilter.nListStrTo.value != 0)
         {
             ListRemoveAll(job->stFilter.nListStrTo);

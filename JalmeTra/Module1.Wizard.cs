@@ -16,31 +16,31 @@ internal partial class Module1
 
     internal static unsafe CDravilixImapSRSheet* ConstructImapSRSheet(CDravilixImapSRSheet* sheet, string jobFilePath)
     {
-        CPropertySheetConstruct(sheet, "Dravilix IMAP restore job", ClassVtable(CBCGPPropertySheetVtable(), ClassRecord(ref s_sheetClass, "CDravilixImapSRSheet", (uint)sizeof(CDravilixImapSRSheet), &bds),
-            (VtGetMessageMap, (nint)(delegate*<CDravilixImapSRSheet*, AFX_MSGMAP*>)&bdj),
+        CPropertySheetConstruct(sheet, "Dravilix IMAP restore job", ClassVtable(CBCGPPropertySheetVtable(), ClassRecord(ref s_sheetClass, "CDravilixImapSRSheet", (uint)sizeof(CDravilixImapSRSheet), &SheetGetBaseClass),
+            (VtGetMessageMap, (nint)(delegate*<CDravilixImapSRSheet*, AFX_MSGMAP*>)&SheetGetMessageMap),
             (VtOnInitDialog, (nint)(delegate*<CDravilixSimplePropertySheet*, int>)&SimplePropertySheetOnInitDialog)));
         for (int i = 0; i < 5; i++)
         {
-            bhx((ST_BUTTON_PRPPERTY*)((nint)sheet + 35440 + 32 * i));
+            ButtonPropertyConstruct((ST_BUTTON_PRPPERTY*)((nint)sheet + 35440 + 32 * i));
         }
-        CDialogConstruct((void*)((nint)sheet + 35600), IDD_PROPERTY_WINDOW_LEFT, null, ClassVtable(CDialogVtable(), ClassRecord(ref s_leftWindowClass, "CDravilixPropertyWindowLeft", (uint)sizeof(CDravilixPropertyWindowLeft), &bhy),
-            (VtDoDataExchange, (nint)(delegate*<CDravilixPropertyWindowLeft*, CDataExchange*, void>)&bhm),
-            (VtGetMessageMap, (nint)(delegate*<CDravilixPropertyWindowLeft*, AFX_MSGMAP*>)&bhn),
-            (VtOnOK, (nint)(delegate*<CDravilixPropertyWindowLeft*, void>)&bhq),
-            (VtOnCancel, (nint)(delegate*<CDravilixPropertyWindowLeft*, void>)&bhr)));
+        CDialogConstruct((void*)((nint)sheet + 35600), IDD_PROPERTY_WINDOW_LEFT, null, ClassVtable(CDialogVtable(), ClassRecord(ref s_leftWindowClass, "CDravilixPropertyWindowLeft", (uint)sizeof(CDravilixPropertyWindowLeft), &LeftWindowGetBaseClass),
+            (VtDoDataExchange, (nint)(delegate*<CDravilixPropertyWindowLeft*, CDataExchange*, void>)&LeftWindowDoDataExchange),
+            (VtGetMessageMap, (nint)(delegate*<CDravilixPropertyWindowLeft*, AFX_MSGMAP*>)&LeftWindowGetMessageMap),
+            (VtOnOK, (nint)(delegate*<CDravilixPropertyWindowLeft*, void>)&LeftWindowOnOK),
+            (VtOnCancel, (nint)(delegate*<CDravilixPropertyWindowLeft*, void>)&LeftWindowOnCancel)));
         CString.Set((CString*)((nint)sheet + SheetJobFilePath), jobFilePath);
 
         void* source = @new((uint)sizeof(CDravilixImapSRSourcePSTPage));
-        CPropertyPageConstruct(source, IDD_SOURCE_PST_PAGE, ClassVtable(CBCGPPropertyPageVtable(), ClassRecord(ref s_sourcePageClass, "CDravilixImapSRSourcePSTPage", (uint)sizeof(CDravilixImapSRSourcePSTPage), &bfp),
-            (VtDoDataExchange, (nint)(delegate*<CDravilixImapSRSourcePSTPage*, CDataExchange*, void>)&bdx),
-            (VtGetMessageMap, (nint)(delegate*<CDravilixImapSRSourcePSTPage*, AFX_MSGMAP*>)&bdy),
-            (VtOnKillActive, (nint)(delegate*<CDravilixImapSRSourcePSTPage*, int>)&bec)));
+        CPropertyPageConstruct(source, IDD_SOURCE_PST_PAGE, ClassVtable(CBCGPPropertyPageVtable(), ClassRecord(ref s_sourcePageClass, "CDravilixImapSRSourcePSTPage", (uint)sizeof(CDravilixImapSRSourcePSTPage), &SourcePageGetBaseClass),
+            (VtDoDataExchange, (nint)(delegate*<CDravilixImapSRSourcePSTPage*, CDataExchange*, void>)&SourcePageDoDataExchange),
+            (VtGetMessageMap, (nint)(delegate*<CDravilixImapSRSourcePSTPage*, AFX_MSGMAP*>)&SourcePageGetMessageMap),
+            (VtOnKillActive, (nint)(delegate*<CDravilixImapSRSourcePSTPage*, int>)&SourcePageOnKillActive)));
         void* mailbox = @new((uint)sizeof(CDravilixImapSRSourcePSTToImapMailboxMapPage));
-        CPropertyPageConstruct(mailbox, IDD_MAILBOX_MAP_PAGE, ClassVtable(CBCGPPropertyPageVtable(), ClassRecord(ref s_mailboxPageClass, "CDravilixImapSRSourcePSTToImapMailboxMapPage", (uint)sizeof(CDravilixImapSRSourcePSTToImapMailboxMapPage), &bgs),
-            (VtDoDataExchange, (nint)(delegate*<CDravilixImapSRSourcePSTToImapMailboxMapPage*, CDataExchange*, void>)&bfu),
-            (VtGetMessageMap, (nint)(delegate*<CDravilixImapSRSourcePSTToImapMailboxMapPage*, AFX_MSGMAP*>)&bfv),
+        CPropertyPageConstruct(mailbox, IDD_MAILBOX_MAP_PAGE, ClassVtable(CBCGPPropertyPageVtable(), ClassRecord(ref s_mailboxPageClass, "CDravilixImapSRSourcePSTToImapMailboxMapPage", (uint)sizeof(CDravilixImapSRSourcePSTToImapMailboxMapPage), &MailboxMapPageGetBaseClass),
+            (VtDoDataExchange, (nint)(delegate*<CDravilixImapSRSourcePSTToImapMailboxMapPage*, CDataExchange*, void>)&MailboxMapPageDoDataExchange),
+            (VtGetMessageMap, (nint)(delegate*<CDravilixImapSRSourcePSTToImapMailboxMapPage*, AFX_MSGMAP*>)&MailboxMapPageGetMessageMap),
             (VtOnInitDialog, (nint)(delegate*<CDravilixImapSRSourcePSTToImapMailboxMapPage*, int>)&MailboxMapPageOnInitDialog),
-            (VtOnKillActive, (nint)(delegate*<CDravilixImapSRSourcePSTToImapMailboxMapPage*, int>)&bfz)));
+            (VtOnKillActive, (nint)(delegate*<CDravilixImapSRSourcePSTToImapMailboxMapPage*, int>)&MailboxMapPageOnKillActive)));
         void* filter = @new((uint)sizeof(CDravilixImapSRFilterPage));
         CPropertyPageConstruct(filter, IDD_FILTER_PAGE, ClassVtable(CBCGPPropertyPageVtable(), ClassRecord(ref s_filterPageClass, "CDravilixImapSRFilterPage", (uint)sizeof(CDravilixImapSRFilterPage), &FilterPageGetBaseClass),
             (VtDoDataExchange, (nint)(delegate*<CDravilixImapSRFilterPage*, CDataExchange*, void>)&FilterPageDoDataExchange),
@@ -49,17 +49,17 @@ internal partial class Module1
             (VtOnSetActive, (nint)(delegate*<CDravilixImapSRFilterPage*, int>)&FilterPageOnSetActive),
             (VtOnKillActive, (nint)(delegate*<CDravilixImapSRFilterPage*, int>)&FilterPageOnKillActive)));
         void* settings = @new((uint)sizeof(CDravilixImapSRSettingsPage));
-        CPropertyPageConstruct(settings, IDD_SETTINGS_PAGE, ClassVtable(SimplePropertyPageVtable(), ClassRecord(ref s_settingsPageClass, "CDravilixImapSRSettingsPage", (uint)sizeof(CDravilixImapSRSettingsPage), &bde),
-            (VtDoDataExchange, (nint)(delegate*<CDravilixImapSRSettingsPage*, CDataExchange*, void>)&bcv),
+        CPropertyPageConstruct(settings, IDD_SETTINGS_PAGE, ClassVtable(SimplePropertyPageVtable(), ClassRecord(ref s_settingsPageClass, "CDravilixImapSRSettingsPage", (uint)sizeof(CDravilixImapSRSettingsPage), &SettingsPageGetBaseClass),
+            (VtDoDataExchange, (nint)(delegate*<CDravilixImapSRSettingsPage*, CDataExchange*, void>)&SettingsPageDoDataExchange),
             (VtOnInitDialog, (nint)(delegate*<CDravilixImapSRSettingsPage*, int>)&SettingsPageOnInitDialog),
-            (VtOnOK, (nint)(delegate*<CDravilixImapSRSettingsPage*, void>)&bcy),
-            (VtOnCancel, (nint)(delegate*<CDravilixImapSRSettingsPage*, void>)&bcz),
-            (VtOnKillActive, (nint)(delegate*<CDravilixImapSRSettingsPage*, int>)&bdb)));
+            (VtOnOK, (nint)(delegate*<CDravilixImapSRSettingsPage*, void>)&SettingsPageOnOK),
+            (VtOnCancel, (nint)(delegate*<CDravilixImapSRSettingsPage*, void>)&SettingsPageOnCancel),
+            (VtOnKillActive, (nint)(delegate*<CDravilixImapSRSettingsPage*, int>)&SettingsPageOnKillActive)));
         void* status = @new((uint)sizeof(CDravilixImapSRStatusPage));
-        CPropertyPageConstruct(status, IDD_STATUS_PAGE, ClassVtable(CBCGPPropertyPageVtable(), ClassRecord(ref s_statusPageClass, "CDravilixImapSRStatusPage", (uint)sizeof(CDravilixImapSRStatusPage), &bhh),
-            (VtDoDataExchange, (nint)(delegate*<CDravilixImapSRStatusPage*, CDataExchange*, void>)&bgx),
-            (VtOnSetActive, (nint)(delegate*<CDravilixImapSRStatusPage*, int>)&bgz),
-            (VtOnKillActive, (nint)(delegate*<CDravilixImapSRStatusPage*, int>)&bha),
+        CPropertyPageConstruct(status, IDD_STATUS_PAGE, ClassVtable(CBCGPPropertyPageVtable(), ClassRecord(ref s_statusPageClass, "CDravilixImapSRStatusPage", (uint)sizeof(CDravilixImapSRStatusPage), &StatusPageGetBaseClass),
+            (VtDoDataExchange, (nint)(delegate*<CDravilixImapSRStatusPage*, CDataExchange*, void>)&StatusPageDoDataExchange),
+            (VtOnSetActive, (nint)(delegate*<CDravilixImapSRStatusPage*, int>)&StatusPageOnSetActive),
+            (VtOnKillActive, (nint)(delegate*<CDravilixImapSRStatusPage*, int>)&StatusPageOnKillActive),
             (VtOnWizardFinish, (nint)(delegate*<CDravilixImapSRStatusPage*, int>)&StatusPageOnWizardFinish)));
         void*[] pages = { source, mailbox, filter, settings, status };
         for (int i = 0; i < PageCount; i++)
@@ -84,17 +84,17 @@ internal partial class Module1
     internal static unsafe int SimplePropertySheetOnInitDialog(CDravilixSimplePropertySheet* sheet)
     {
         CPropertySheetOnInitDialog(sheet);
-        bjl(sheet);
+        SimplePropertySheetSetButtonColors(sheet);
         CreateDialog((void*)((nint)sheet + 35600), *(int*)((nint)sheet + 32), true);
         PostMessageW(*(int*)((nint)sheet + 32), WM_SHOW_LEFT_WINDOW, 0u, 0);
         return 1;
     }
 
     // The sheet may close unless a server check runs.
-    internal static unsafe bool bdm(CDravilixImapSRSheet* sheet) => *(int*)((nint)SheetPage(sheet, 1) + MailboxPageChecking) == 0;
+    internal static unsafe bool SheetCanClose(CDravilixImapSRSheet* sheet) => *(int*)((nint)SheetPage(sheet, 1) + MailboxPageChecking) == 0;
 
     // The status page shows where the restore job will be written.
-    internal static unsafe bool bhc(CDravilixImapSRStatusPage* page)
+    internal static unsafe bool StatusPageUpdate(CDravilixImapSRStatusPage* page)
     {
         GetControl(*(int*)((nint)page + 32), IDC_STATUS_TEXT, null, "static").Text = "The restore job will be written to " + CString.Get((CString*)((nint)page + 9536));
         return true;
@@ -125,7 +125,7 @@ internal partial class Module1
 
         CDravilixImapSRSourcePSTToImapMailboxMapPage* mailboxPage = (CDravilixImapSRSourcePSTToImapMailboxMapPage*)SheetPage(sheet, 1);
         ST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE info;
-        MailboxMapPageGetServerInfo(mailboxPage, &info);
+        MailboxMapPageGetServerInfoAndPort(mailboxPage, &info);
         job->strIPAddress = info.strIPAddress;
         job->nProtocol = info.nProtocol;
         job->bSSL = info.bSSL ? 1 : 0;
@@ -135,7 +135,7 @@ internal partial class Module1
 
         CString error;
         FilterPageGetFilter((CDravilixImapSRFilterPage*)SheetPage(sheet, 2), job, &error);
-        bda((CDravilixImapSRSettingsPage*)SheetPage(sheet, 3), job);
+        SettingsPageGetJobSetting((CDravilixImapSRSettingsPage*)SheetPage(sheet, 3), job);
     }
 
     // ---- source PST to IMAP mailbox map: the server and account, and their check ----
@@ -145,24 +145,24 @@ internal partial class Module1
     {
         CDialogOnInitDialog(page);
         GetControl(*(int*)((nint)page + 32), IDC_PORT, null, "edit");
-        bgc(page, false);
+        MailboxMapPageEnableStopButton(page, false);
         return 1;
     }
 
     // The port (nProtocol) is typed beside the server.
-    private static unsafe void MailboxMapPageGetServerInfo(CDravilixImapSRSourcePSTToImapMailboxMapPage* page, ST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE* info)
+    private static unsafe void MailboxMapPageGetServerInfoAndPort(CDravilixImapSRSourcePSTToImapMailboxMapPage* page, ST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE* info)
     {
         int.TryParse(GetControl(*(int*)((nint)page + 32), IDC_PORT, null, "edit").Text, out *(int*)((nint)page + 8692));
-        bgk(page, info);
+        MailboxMapPageGetServerInfo(page, info);
     }
 
     internal static unsafe void MailboxMapPageOnCheck(CDravilixImapSRSourcePSTToImapMailboxMapPage* page)
     {
         UpdateData((CWnd*)page, 1);
         ST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE info;
-        MailboxMapPageGetServerInfo(page, &info);
+        MailboxMapPageGetServerInfoAndPort(page, &info);
         *(int*)((nint)page + MailboxPageChecking) = 1;
-        bgc(page, true);
+        MailboxMapPageEnableStopButton(page, true);
         StartServerCheck(*(int*)((nint)page + 32), &info, FindWnd(*(int*)((nint)page + 11568 + 32)).Text);
     }
 
@@ -171,7 +171,7 @@ internal partial class Module1
     internal static unsafe int MailboxMapPageOnCheckFinished(CDravilixImapSRSourcePSTToImapMailboxMapPage* page, uint wParam, int lParam)
     {
         *(int*)((nint)page + MailboxPageChecking) = 0;
-        bgc(page, false);
+        MailboxMapPageEnableStopButton(page, false);
         AfxMessageBox(ServerCheckAnswer);
         return 0;
     }
@@ -272,34 +272,34 @@ internal partial class Module1
 
     // ---- the other classes' message maps, class records and base vtables ----
 
-    internal static unsafe AFX_MSGMAP* bdk() => s_sheetMap != null ? s_sheetMap : s_sheetMap = MessageMap(bjh(),
-        ON_WM_SYSCOMMAND<CDravilixImapSRSheet>(&bdn),
-        ON_WM_CLOSE<CDravilixImapSRSheet>(&bdo));
+    internal static unsafe AFX_MSGMAP* SheetGetThisMessageMap() => s_sheetMap != null ? s_sheetMap : s_sheetMap = MessageMap(SimplePropertySheetGetThisMessageMap(),
+        ON_WM_SYSCOMMAND<CDravilixImapSRSheet>(&SheetOnSysCommand),
+        ON_WM_CLOSE<CDravilixImapSRSheet>(&SheetOnClose));
 
-    internal static unsafe AFX_MSGMAP* bjh() => s_simpleSheetMap != null ? s_simpleSheetMap : s_simpleSheetMap = MessageMap(CBCGPPropertySheetGetThisMessageMap(),
-        ON_WM_CTLCOLOR<CDravilixSimplePropertySheet>(&bji),
-        ON_MESSAGE<CDravilixSimplePropertySheet>(WM_SHOW_LEFT_WINDOW, &bjm));
+    internal static unsafe AFX_MSGMAP* SimplePropertySheetGetThisMessageMap() => s_simpleSheetMap != null ? s_simpleSheetMap : s_simpleSheetMap = MessageMap(CBCGPPropertySheetGetThisMessageMap(),
+        ON_WM_CTLCOLOR<CDravilixSimplePropertySheet>(&SimplePropertySheetOnCtlColor),
+        ON_MESSAGE<CDravilixSimplePropertySheet>(WM_SHOW_LEFT_WINDOW, &SimplePropertySheetOnShowLeftWindow));
 
-    internal static unsafe AFX_MSGMAP* bdz() => s_sourcePageMap != null ? s_sourcePageMap : s_sourcePageMap = MessageMap(CBCGPPropertyPageGetThisMessageMap());
+    internal static unsafe AFX_MSGMAP* SourcePageGetThisMessageMap() => s_sourcePageMap != null ? s_sourcePageMap : s_sourcePageMap = MessageMap(CBCGPPropertyPageGetThisMessageMap());
 
-    internal static unsafe AFX_MSGMAP* bfw() => s_mailboxPageMap != null ? s_mailboxPageMap : s_mailboxPageMap = MessageMap(CBCGPPropertyPageGetThisMessageMap(),
-        ON_BN_CLICKED<CDravilixImapSRSourcePSTToImapMailboxMapPage>(1054, &bgq),
+    internal static unsafe AFX_MSGMAP* MailboxMapPageGetThisMessageMap() => s_mailboxPageMap != null ? s_mailboxPageMap : s_mailboxPageMap = MessageMap(CBCGPPropertyPageGetThisMessageMap(),
+        ON_BN_CLICKED<CDravilixImapSRSourcePSTToImapMailboxMapPage>(1054, &MailboxMapPageOnProtocolClicked),
         ON_BN_CLICKED<CDravilixImapSRSourcePSTToImapMailboxMapPage>(IDC_CHECK_SERVER, &MailboxMapPageOnCheck),
         ON_BN_CLICKED<CDravilixImapSRSourcePSTToImapMailboxMapPage>(IDC_STOP_CHECK, &MailboxMapPageOnStop),
         ON_MESSAGE<CDravilixImapSRSourcePSTToImapMailboxMapPage>(WM_SERVER_CHECK_FINISHED, &MailboxMapPageOnCheckFinished));
 
-    internal static unsafe AFX_MSGMAP* bho() => s_leftWindowMap != null ? s_leftWindowMap : s_leftWindowMap = MessageMap(CDialogGetThisMessageMap());
+    internal static unsafe AFX_MSGMAP* LeftWindowGetThisMessageMap() => s_leftWindowMap != null ? s_leftWindowMap : s_leftWindowMap = MessageMap(CDialogGetThisMessageMap());
 
-    internal static unsafe AFX_MSGMAP* bif() => s_simpleDialogMap != null ? s_simpleDialogMap : s_simpleDialogMap = MessageMap(CDialogGetThisMessageMap(),
-        ON_WM_CTLCOLOR<CDravilixSimpleDialog>(&bil));
+    internal static unsafe AFX_MSGMAP* SimpleDialogGetThisMessageMap() => s_simpleDialogMap != null ? s_simpleDialogMap : s_simpleDialogMap = MessageMap(CDialogGetThisMessageMap(),
+        ON_WM_CTLCOLOR<CDravilixSimpleDialog>(&SimpleDialogOnCtlColor));
 
-    internal static unsafe AFX_MSGMAP* biu() => s_simplePageMap != null ? s_simplePageMap : s_simplePageMap = MessageMap(CBCGPPropertyPageGetThisMessageMap(),
-        ON_WM_CTLCOLOR<CDravilixSimplePropertyPage>(&biw));
+    internal static unsafe AFX_MSGMAP* SimplePropertyPageGetThisMessageMap() => s_simplePageMap != null ? s_simplePageMap : s_simplePageMap = MessageMap(CBCGPPropertyPageGetThisMessageMap(),
+        ON_WM_CTLCOLOR<CDravilixSimplePropertyPage>(&SimplePropertyPageOnCtlColor));
 
-    internal static unsafe CRuntimeClass* biy() => ClassRecord(ref s_simplePageClass, "CDravilixSimplePropertyPage", (uint)sizeof(CDravilixSimplePropertyPage), &bix);
+    internal static unsafe CRuntimeClass* SimplePropertyPageGetThisClass() => ClassRecord(ref s_simplePageClass, "CDravilixSimplePropertyPage", (uint)sizeof(CDravilixSimplePropertyPage), &SimplePropertyPageGetBaseClass);
 
     private static unsafe nint* s_simplePageVtable;
 
-    private static unsafe nint* SimplePropertyPageVtable() => s_simplePageVtable != null ? s_simplePageVtable : s_simplePageVtable = ClassVtable(CBCGPPropertyPageVtable(), biy(),
-        (VtGetMessageMap, (nint)(delegate*<CDravilixSimplePropertyPage*, AFX_MSGMAP*>)&bit));
+    private static unsafe nint* SimplePropertyPageVtable() => s_simplePageVtable != null ? s_simplePageVtable : s_simplePageVtable = ClassVtable(CBCGPPropertyPageVtable(), SimplePropertyPageGetThisClass(),
+        (VtGetMessageMap, (nint)(delegate*<CDravilixSimplePropertyPage*, AFX_MSGMAP*>)&SimplePropertyPageGetMessageMap));
 }

@@ -4,7 +4,7 @@ using System.Threading;
 
 internal partial class Module1 {
     #region JalmeTraDravilixImapSRSettingsPage.cpp
-    internal static unsafe void bcv(CDravilixImapSRSettingsPage* page, CDataExchange* pDX) {
+    internal static unsafe void SettingsPageDoDataExchange(CDravilixImapSRSettingsPage* page, CDataExchange* pDX) {
         DDX_Control(pDX, 1063, (CWnd*)((nint)page + 1312));
         DDX_Control(pDX, 1064, (CWnd*)((nint)page + 3992));
         DDX_Control(pDX, 1067, (CWnd*)((nint)page + 6672));
@@ -24,12 +24,12 @@ internal partial class Module1 {
         DDX_Text(pDX, 1075, (int*)((nint)page + 17696));
         DDX_Text(pDX, 1077, (int*)((nint)page + 17700));
     }
-    internal static unsafe void bcy(CDravilixImapSRSettingsPage* page) {
+    internal static unsafe void SettingsPageOnOK(CDravilixImapSRSettingsPage* page) {
     }
-    internal static unsafe void bcz(CDravilixImapSRSettingsPage* page) {
+    internal static unsafe void SettingsPageOnCancel(CDravilixImapSRSettingsPage* page) {
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool bda(CDravilixImapSRSettingsPage* page, ST_IMAP_RESTORE_JOB* objST_IMAP_RESTORE_JOB) {
+    internal static unsafe bool SettingsPageGetJobSetting(CDravilixImapSRSettingsPage* page, ST_IMAP_RESTORE_JOB* objST_IMAP_RESTORE_JOB) {
         UpdateData((CWnd*)page, 1);
         HWND__* hostWindow = (HWND__*)*(int*)((nint)page + 1344);
         *(int*)((nint)objST_IMAP_RESTORE_JOB + 368) = SendMessageW(hostWindow, 327u, 0u, 0) + 1;
@@ -54,25 +54,25 @@ internal partial class Module1 {
         }
         return true;
     }
-    internal static unsafe int bdb(CDravilixImapSRSettingsPage* page) {
+    internal static unsafe int SettingsPageOnKillActive(CDravilixImapSRSettingsPage* page) {
         *(sbyte*)((nint)page + 1304) = 1;
         return CPropertyPageOnKillActive((CPropertyPage*)page);
     }
-    internal static unsafe CRuntimeClass* bde() {
-        return biy();
+    internal static unsafe CRuntimeClass* SettingsPageGetBaseClass() {
+        return SimplePropertyPageGetThisClass();
     }
     #endregion
     #region JalmeTraDravilixImapSRSheet.cpp
-    internal static unsafe AFX_MSGMAP* bdj(CDravilixImapSRSheet* sheet) {
-        return bdk();
+    internal static unsafe AFX_MSGMAP* SheetGetMessageMap(CDravilixImapSRSheet* sheet) {
+        return SheetGetThisMessageMap();
     }
-    internal static unsafe void bdn(CDravilixImapSRSheet* sheet, uint nID, int lParam) {
-        if (nID != 61536u || bdm(sheet)) {
+    internal static unsafe void SheetOnSysCommand(CDravilixImapSRSheet* sheet, uint nID, int lParam) {
+        if (nID != 61536u || SheetCanClose(sheet)) {
             DefSysCommand(((CBCGPPropertySheet*)sheet)->m_hWnd, nID);
         }
     }
-    internal static unsafe void bdo(CDravilixImapSRSheet* sheet) {
-        if (bdm(sheet)) {
+    internal static unsafe void SheetOnClose(CDravilixImapSRSheet* sheet) {
+        if (SheetCanClose(sheet)) {
             CPropertySheetOnClose((CPropertySheet*)sheet);
         }
     }
@@ -82,12 +82,12 @@ internal partial class Module1 {
     internal static unsafe int bdr(CPropertySheet* sheet, HWND__* window) {
         return 0;
     }
-    internal static unsafe CRuntimeClass* bds() {
+    internal static unsafe CRuntimeClass* SheetGetBaseClass() {
         return CBCGPPropertyPageGetThisClass();
     }
     #endregion
     #region JalmeTraDravilixImapSRSourcePSTPage.cpp
-    internal static unsafe void bdx(CDravilixImapSRSourcePSTPage* page, CDataExchange* pDX) {
+    internal static unsafe void SourcePageDoDataExchange(CDravilixImapSRSourcePSTPage* page, CDataExchange* pDX) {
         DDX_Control(pDX, 1012, (CWnd*)((nint)page + 3032));
         DDX_Control(pDX, 1011, (CWnd*)((nint)page + 5896));
         DDX_Control(pDX, 1010, (CWnd*)((nint)page + 8760));
@@ -98,14 +98,14 @@ internal partial class Module1 {
         DDX_Check(pDX, 1080, (int*)((nint)page + 24496));
         DDX_Check(pDX, 1081, (int*)((nint)page + 24500));
     }
-    internal static unsafe AFX_MSGMAP* bdy(CDravilixImapSRSourcePSTPage* page) {
-        return bdz();
+    internal static unsafe AFX_MSGMAP* SourcePageGetMessageMap(CDravilixImapSRSourcePSTPage* page) {
+        return SourcePageGetThisMessageMap();
     }
-    internal static unsafe int bec(CDravilixImapSRSourcePSTPage* page) {
+    internal static unsafe int SourcePageOnKillActive(CDravilixImapSRSourcePSTPage* page) {
         *(sbyte*)((nint)page + 1304) = 1;
         return CPropertyPageOnKillActive((CPropertyPage*)page);
     }
-    internal static unsafe void bet(ST_LIST_RESTORE_JOB_BACKUP_DIRECTORY_NAME* entry, CArchive* ar) {
+    internal static unsafe void ListBackupDirectoryNameStore(ST_LIST_RESTORE_JOB_BACKUP_DIRECTORY_NAME* entry, CArchive* ar) {
         StoreString(ar, (CString*)((nint)entry + 4));
         StoreString(ar, (CString*)((nint)entry + 8));
         StoreInt(ar, *(int*)((nint)entry + 12));
@@ -117,7 +117,7 @@ internal partial class Module1 {
         StoreDouble(ar, *(double*)((nint)entry + 48));
         StoreDouble(ar, *(double*)((nint)entry + 56));
     }
-    internal static unsafe void beu(ST_LIST_RESTORE_JOB_BACKUP_DIRECTORY_NAME* entry, CArchive* ar) {
+    internal static unsafe void ListBackupDirectoryNameLoad(ST_LIST_RESTORE_JOB_BACKUP_DIRECTORY_NAME* entry, CArchive* ar) {
         LoadString(ar, (CString*)((nint)entry + 4));
         LoadString(ar, (CString*)((nint)entry + 8));
         LoadInt(ar, (int*)((nint)entry + 12));
@@ -129,7 +129,7 @@ internal partial class Module1 {
         LoadDouble(ar, (double*)((nint)entry + 48));
         LoadDouble(ar, (double*)((nint)entry + 56));
     }
-    internal static unsafe void bex(ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME* entry, CArchive* ar) {
+    internal static unsafe void BackupDirectoryNameStore(ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME* entry, CArchive* ar) {
         StoreString(ar, (CString*)entry);
         StoreString(ar, (CString*)((nint)entry + 4));
         StoreString(ar, (CString*)((nint)entry + 8));
@@ -144,7 +144,7 @@ internal partial class Module1 {
         StoreDouble(ar, *(double*)((nint)entry + 56));
         StoreDouble(ar, *(double*)((nint)entry + 64));
     }
-    internal static unsafe void bey(ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME* entry, CArchive* ar) {
+    internal static unsafe void BackupDirectoryNameLoad(ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME* entry, CArchive* ar) {
         LoadString(ar, (CString*)entry);
         LoadString(ar, (CString*)((nint)entry + 4));
         LoadString(ar, (CString*)((nint)entry + 8));
@@ -159,14 +159,14 @@ internal partial class Module1 {
         LoadDouble(ar, (double*)((nint)entry + 56));
         LoadDouble(ar, (double*)((nint)entry + 64));
     }
-    internal static unsafe void* bfd(ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME* entry, uint flags) {
-        bfc(entry);
+    internal static unsafe void* BackupDirectoryNameDelete(ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME* entry, uint flags) {
+        BackupDirectoryNameDestructor(entry);
         if ((flags & 1u) != 0u) {
             delete((void*)entry, 72u);
         }
         return (void*)entry;
     }
-    internal static unsafe void bfg(CList* list) {
+    internal static unsafe void SourceListRemoveAll(CList* list) {
         CList.CNode* node = (CList.CNode*)*(int*)((nint)list + 4);
         if (node != null) {
             do {
@@ -180,7 +180,7 @@ internal partial class Module1 {
         FreeDataChain(*(int*)((nint)list + 20));
         *(int*)((nint)list + 20) = 0;
     }
-    internal static unsafe void bfj(CArchive* ar, ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME** pElements, int nCount) {
+    internal static unsafe void SerializeBackupDirectoryNames(CArchive* ar, ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME** pElements, int nCount) {
         if ((nCount != 0) && (pElements == null)) {
             AfxThrowInvalidArgException();
         }
@@ -206,25 +206,25 @@ internal partial class Module1 {
             cursor = (ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME**)((int)(chunk * 4u) + (nint)cursor);
         }
     }
-    internal static unsafe CRuntimeClass* bfp() {
+    internal static unsafe CRuntimeClass* SourcePageGetBaseClass() {
         return CBCGPPropertyPageGetThisClass();
     }
     #endregion
     #region JalmeTraDravilixImapSRSourcePSTToImapMailboxMapPage.cpp
-    internal static unsafe void bfu(CDravilixImapSRSourcePSTToImapMailboxMapPage* page, CDataExchange* pDX) {
+    internal static unsafe void MailboxMapPageDoDataExchange(CDravilixImapSRSourcePSTToImapMailboxMapPage* page, CDataExchange* pDX) {
         DDX_Text(pDX, 1051, (CString*)((nint)page + 8688));
         DDX_Control(pDX, 1054, (CWnd*)((nint)page + 8696));
         DDX_Text(pDX, 1055, (CString*)((nint)page + 11560));
         DDX_Control(pDX, 1058, (CWnd*)((nint)page + 11568));
     }
-    internal static unsafe AFX_MSGMAP* bfv(CDravilixImapSRSourcePSTToImapMailboxMapPage* page) {
-        return bfw();
+    internal static unsafe AFX_MSGMAP* MailboxMapPageGetMessageMap(CDravilixImapSRSourcePSTToImapMailboxMapPage* page) {
+        return MailboxMapPageGetThisMessageMap();
     }
-    internal static unsafe int bfz(CDravilixImapSRSourcePSTToImapMailboxMapPage* page) {
+    internal static unsafe int MailboxMapPageOnKillActive(CDravilixImapSRSourcePSTToImapMailboxMapPage* page) {
         *(sbyte*)((nint)page + 8664) = 1;
         return CPropertyPageOnKillActive((CPropertyPage*)page);
     }
-    internal static unsafe void bgc(CDravilixImapSRSourcePSTToImapMailboxMapPage* page, [MarshalAs(UnmanagedType.U1)] bool bIsEnableStopButton) {
+    internal static unsafe void MailboxMapPageEnableStopButton(CDravilixImapSRSourcePSTToImapMailboxMapPage* page, [MarshalAs(UnmanagedType.U1)] bool bIsEnableStopButton) {
         if (bIsEnableStopButton) {
             EnableWindow(GetDlgItem((CWnd*)page, 1019), 0);
             EnableWindow(GetDlgItem((CWnd*)page, 1012), 0);
@@ -254,7 +254,7 @@ internal partial class Module1 {
             }
         }
     }
-    internal static unsafe void bgk(CDravilixImapSRSourcePSTToImapMailboxMapPage* page, ST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE* refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE) {
+    internal static unsafe void MailboxMapPageGetServerInfo(CDravilixImapSRSourcePSTToImapMailboxMapPage* page, ST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE* refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE) {
         bool inBoxChecked = SendMessageW((HWND__*)*(int*)((nint)page + 8728), 240u, 0u, 0) == 1;
         *(CString*)refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE = *(CString*)((nint)page + 8688);
         *(int*)((nint)refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE + 4) = *(int*)((nint)page + 8692);
@@ -262,7 +262,7 @@ internal partial class Module1 {
         *(CString*)((nint)refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE + 12) = *(CString*)((nint)page + 11560);
         *(int*)((nint)refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE + 16) = *(int*)((nint)page + 11564);
     }
-    internal static unsafe void bgp(CDravilixImapSRSourcePSTToImapMailboxMapPage* page, int bIsEnable) {
+    internal static unsafe void MailboxMapPageSetUserAccountControlsStatus(CDravilixImapSRSourcePSTToImapMailboxMapPage* page, int bIsEnable) {
         if (bIsEnable == 1) {
             EnableWindow(GetDlgItem((CWnd*)page, 1055), 1);
             EnableWindow(GetDlgItem((CWnd*)page, 1057), 1);
@@ -272,59 +272,59 @@ internal partial class Module1 {
             EnableWindow(GetDlgItem((CWnd*)page, 1057), 0);
         }
     }
-    internal static unsafe void bgq(CDravilixImapSRSourcePSTToImapMailboxMapPage* page) {
+    internal static unsafe void MailboxMapPageOnProtocolClicked(CDravilixImapSRSourcePSTToImapMailboxMapPage* page) {
         int enable = SendMessageW((HWND__*)*(int*)((nint)page + 8728), 240u, 0u, 0) == 1 ? 1 : 0;
-        bgp(page, enable);
+        MailboxMapPageSetUserAccountControlsStatus(page, enable);
     }
-    internal static unsafe CRuntimeClass* bgs() {
+    internal static unsafe CRuntimeClass* MailboxMapPageGetBaseClass() {
         return CBCGPPropertyPageGetThisClass();
     }
     #endregion
     #region JalmeTraStatusPage.cpp
-    internal static unsafe void bgx(CDravilixImapSRStatusPage* page, CDataExchange* pDX) {
+    internal static unsafe void StatusPageDoDataExchange(CDravilixImapSRStatusPage* page, CDataExchange* pDX) {
     }
-    internal static unsafe int bgz(CDravilixImapSRStatusPage* page) {
+    internal static unsafe int StatusPageOnSetActive(CDravilixImapSRStatusPage* page) {
         CDravilixImapSRSheet* sheet = (CDravilixImapSRSheet*)FromHandle((int)GetParent((HWND__*)*(int*)((nint)page + 32)));
         *(CString*)((nint)page + 9536) = *(CString*)((nint)sheet + 40260);
         PostMessageW((HWND__*)*(int*)((nint)sheet + 32), 1136u, 0u, 5);
-        if (!bhc(page)) {
+        if (!StatusPageUpdate(page)) {
             return -1;
         }
         return CPropertyPageOnSetActive((CBCGPPropertyPage*)page);
     }
-    internal static unsafe int bha(CDravilixImapSRStatusPage* page) {
+    internal static unsafe int StatusPageOnKillActive(CDravilixImapSRStatusPage* page) {
         PostMessageW((HWND__*)*(int*)((nint)FromHandle((int)GetParent((HWND__*)*(int*)((nint)page + 32))) + 32), 1136u, 0u, 3);
         return CPropertyPageOnKillActive((CPropertyPage*)page);
     }
-    internal static unsafe CRuntimeClass* bhh() {
+    internal static unsafe CRuntimeClass* StatusPageGetBaseClass() {
         return CDialogGetThisClass();
     }
     #endregion
     #region CDravilixPropertyWindowLeft.cpp
-    internal static unsafe void bhm(CDravilixPropertyWindowLeft* window, CDataExchange* pDX) {
+    internal static unsafe void LeftWindowDoDataExchange(CDravilixPropertyWindowLeft* window, CDataExchange* pDX) {
         DDX_Control(pDX, 1086, (CWnd*)((nint)window + 4160));
     }
-    internal static unsafe AFX_MSGMAP* bhn(CDravilixPropertyWindowLeft* window) {
-        return bho();
+    internal static unsafe AFX_MSGMAP* LeftWindowGetMessageMap(CDravilixPropertyWindowLeft* window) {
+        return LeftWindowGetThisMessageMap();
     }
-    internal static unsafe void bhq(CDravilixPropertyWindowLeft* window) {
+    internal static unsafe void LeftWindowOnOK(CDravilixPropertyWindowLeft* window) {
     }
-    internal static unsafe void bhr(CDravilixPropertyWindowLeft* window) {
+    internal static unsafe void LeftWindowOnCancel(CDravilixPropertyWindowLeft* window) {
     }
-    internal static unsafe void bhs(CDravilixPropertyWindowLeft* window, uint colorBackgroun, int iBitMapID) {
+    internal static unsafe void LeftWindowSetBackground(CDravilixPropertyWindowLeft* window, uint colorBackgroun, int iBitMapID) {
         if (iBitMapID != 0) {
             *(int*)((nint)window + 4640) = iBitMapID;
             SetBackgroundColor((CBCGPDialog*)window, colorBackgroun, 1);
-            if (bhu((CBitmap*)((nint)window + 4632), (uint)(*(int*)((nint)window + 4640))) == 0) {
+            if (BitmapLoadBitmap((CBitmap*)((nint)window + 4632), (uint)(*(int*)((nint)window + 4640))) == 0) {
                 *(int*)((nint)window + 4640) = 0;
             }
         }
     }
-    internal static unsafe int bhu(CBitmap* bitmap, uint nIDResource) {
+    internal static unsafe int BitmapLoadBitmap(CBitmap* bitmap, uint nIDResource) {
         ushort resourceId = (ushort)nIDResource;
         return Attach((CGdiObject*)bitmap, (void*)LoadBitmapW(AfxFindResourceHandle(resourceId, 2), resourceId));
     }
-    internal static unsafe ST_BUTTON_PRPPERTY* bhx(ST_BUTTON_PRPPERTY* property) {
+    internal static unsafe ST_BUTTON_PRPPERTY* ButtonPropertyConstruct(ST_BUTTON_PRPPERTY* property) {
         *(int*)property = 16777215;
         *(int*)((nint)property + 4) = 15420;
         *(int*)((nint)property + 8) = 12357692;
@@ -335,15 +335,15 @@ internal partial class Module1 {
         *(int*)((nint)property + 28) = 0;
         return property;
     }
-    internal static unsafe CRuntimeClass* bhy() {
+    internal static unsafe CRuntimeClass* LeftWindowGetBaseClass() {
         return CDialogGetThisClass();
     }
     #endregion
     #region pelsaniaCDravilixSimpleDialog.cpp
-    internal static unsafe AFX_MSGMAP* bie(CDravilixSimpleDialog* dialog) {
-        return bif();
+    internal static unsafe AFX_MSGMAP* SimpleDialogGetMessageMap(CDravilixSimpleDialog* dialog) {
+        return SimpleDialogGetThisMessageMap();
     }
-    internal static unsafe void bii(CDravilixSimpleDialog* dialog, int bIsSetTopBoderLine, int bIsSetBottomBoderLine, int iLineHight, uint clrBoderColor, int iBotomLineMargine) {
+    internal static unsafe void SimpleDialogSetBorderLines(CDravilixSimpleDialog* dialog, int bIsSetTopBoderLine, int bIsSetBottomBoderLine, int iLineHight, uint clrBoderColor, int iBotomLineMargine) {
         *(int*)((nint)dialog + 4296) = iBotomLineMargine;
         if (bIsSetTopBoderLine != 0 || bIsSetBottomBoderLine != 0) {
             if (iLineHight >= 1) {
@@ -358,7 +358,7 @@ internal partial class Module1 {
             }
         }
     }
-    internal static unsafe HBRUSH__* bil(CDravilixSimpleDialog* dialog, CDC* pDC, CWnd* pWnd, uint nCtlColor) {
+    internal static unsafe HBRUSH__* SimpleDialogOnCtlColor(CDravilixSimpleDialog* dialog, CDC* pDC, CWnd* pWnd, uint nCtlColor) {
         if (nCtlColor == 6u) {
             if (*(int*)((nint)dialog + 4288) == 1 && GetDlgCtrlID(pWnd) == 1086) {
                 SetBkMode(pDC, 1);
@@ -373,18 +373,18 @@ internal partial class Module1 {
     }
     #endregion
     #region pelsaniaCDravilixSimplePropertyPage.cpp
-    internal static unsafe AFX_MSGMAP* bit(CDravilixSimplePropertyPage* page) {
-        return biu();
+    internal static unsafe AFX_MSGMAP* SimplePropertyPageGetMessageMap(CDravilixSimplePropertyPage* page) {
+        return SimplePropertyPageGetThisMessageMap();
     }
-    internal static unsafe HBRUSH__* biw(CDravilixSimplePropertyPage* page, CDC* pDC, CWnd* pWnd, uint nCtlColor) {
+    internal static unsafe HBRUSH__* SimplePropertyPageOnCtlColor(CDravilixSimplePropertyPage* page, CDC* pDC, CWnd* pWnd, uint nCtlColor) {
         return OnCtlColor((CBCGPPropertyPage*)page, pDC, pWnd, nCtlColor);
     }
-    internal static unsafe CRuntimeClass* bix() {
+    internal static unsafe CRuntimeClass* SimplePropertyPageGetBaseClass() {
         return CBCGPPropertyPageGetThisClass();
     }
     #endregion
     #region pelsaniaCDravilixSimplePropertySheet.cpp
-    internal static unsafe void bjd(CDravilixSimplePropertySheet* sheet, int bIsSetTopBoderLine, int bIsSetBottomBoderLine, int iLineHight, uint clrBoderColor) {
+    internal static unsafe void SimplePropertySheetSetBorderLines(CDravilixSimplePropertySheet* sheet, int bIsSetTopBoderLine, int bIsSetBottomBoderLine, int iLineHight, uint clrBoderColor) {
         if (bIsSetTopBoderLine != 0 || bIsSetBottomBoderLine != 0) {
             if (iLineHight >= 1) {
                 *(int*)((nint)sheet + 34460) = bIsSetTopBoderLine;
@@ -398,17 +398,17 @@ internal partial class Module1 {
             }
         }
     }
-    internal static unsafe void bje(CDravilixSimplePropertySheet* sheet, int iBitMapID, int iBoderWidth, uint clrBoderColor) {
+    internal static unsafe void SimplePropertySheetSetBitmap(CDravilixSimplePropertySheet* sheet, int iBitMapID, int iBoderWidth, uint clrBoderColor) {
         *(int*)((nint)sheet + 34408) = iBitMapID;
         if (iBitMapID != 0 && iBoderWidth >= 2) {
             *(int*)((nint)sheet + 35428) = iBoderWidth;
             *(int*)((nint)sheet + 35424) = (int)clrBoderColor;
         }
     }
-    internal static unsafe AFX_MSGMAP* bjg(CDravilixSimplePropertySheet* sheet) {
-        return bjh();
+    internal static unsafe AFX_MSGMAP* SimplePropertySheetGetMessageMap(CDravilixSimplePropertySheet* sheet) {
+        return SimplePropertySheetGetThisMessageMap();
     }
-    internal static unsafe HBRUSH__* bji(CDravilixSimplePropertySheet* sheet, CDC* pDC, CWnd* pWnd, uint nCtlColor) {
+    internal static unsafe HBRUSH__* SimplePropertySheetOnCtlColor(CDravilixSimplePropertySheet* sheet, CDC* pDC, CWnd* pWnd, uint nCtlColor) {
         if (nCtlColor == 6u) {
             if (*(int*)((nint)sheet + 34460) == 1 && GetDlgCtrlID(pWnd) == 1086) {
                 SetBkMode(pDC, 1);
@@ -421,7 +421,7 @@ internal partial class Module1 {
         }
         return OnCtlColor((CBCGPPropertySheet*)sheet, pDC, pWnd, nCtlColor);
     }
-    internal static unsafe void bjl(CDravilixSimplePropertySheet* sheet) {
+    internal static unsafe void SimplePropertySheetSetButtonColors(CDravilixSimplePropertySheet* sheet) {
         CBCGPPropSheetBtn* cancelButton = (CBCGPPropSheetBtn*)AfxDynamicDownCast(CBCGPButtonGetThisClass(), (CObject*)GetDlgItem((CWnd*)sheet, 2));
         CBCGPPropSheetBtn* nextButton = (CBCGPPropSheetBtn*)GetDlgItem((CWnd*)sheet, 12324);
         CBCGPPropSheetBtn* backButton = (CBCGPPropSheetBtn*)GetDlgItem((CWnd*)sheet, 12323);
@@ -453,12 +453,12 @@ internal partial class Module1 {
             SetTextHotColor((CBCGPButton*)helpButton, (uint)(*(int*)((nint)sheet + 35572)));
         }
     }
-    internal static unsafe int bjm(CDravilixSimplePropertySheet* sheet, uint wParam, int lParam) {
+    internal static unsafe int SimplePropertySheetOnShowLeftWindow(CDravilixSimplePropertySheet* sheet, uint wParam, int lParam) {
         int bitmapId = *(int*)((nint)sheet + 34408);
         if (bitmapId > 0) {
             CWnd* leftWindow = (CWnd*)((nint)sheet + 35600);
             if (leftWindow != null && *(int*)((nint)leftWindow + 32) != 0) {
-                bhs((CDravilixPropertyWindowLeft*)leftWindow, (uint)(*(int*)((nint)sheet + 35424)), bitmapId);
+                LeftWindowSetBackground((CDravilixPropertyWindowLeft*)leftWindow, (uint)(*(int*)((nint)sheet + 35424)), bitmapId);
             }
         }
         CWnd* windowLeft = (CWnd*)((nint)sheet + 35600);

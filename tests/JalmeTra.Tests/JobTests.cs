@@ -71,15 +71,15 @@ public unsafe class JobTests
         CArchive* ar = (CArchive*)@new(64u);
         ArchiveOpen(ar, path, CArchive.store);
         Module1.BackupDirectoryNameSerialize(record, ar);
-        Module1.bfj(ar, (ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME**)pointers, 3);
+        Module1.SerializeBackupDirectoryNames(ar, (ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME**)pointers, 3);
         ArchiveClose(ar);
 
         ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME* copy = (ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME*)@new(72u);
         int* loaded = (int*)@new(16u);
         ArchiveOpen(ar, path, CArchive.load);
         Module1.BackupDirectoryNameSerialize(copy, ar);
-        Module1.bfj(ar, (ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME**)loaded, 3);
-        Assert.Equal(CArchiveException.endOfFile, Assert.Throws<CArchiveException>(() => Module1.bfj(ar, (ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME**)loaded, 1)).m_cause);
+        Module1.SerializeBackupDirectoryNames(ar, (ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME**)loaded, 3);
+        Assert.Equal(CArchiveException.endOfFile, Assert.Throws<CArchiveException>(() => Module1.SerializeBackupDirectoryNames(ar, (ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME**)loaded, 1)).m_cause);
         ArchiveClose(ar);
         Assert.Equal(("Ann.pst", "ann@x.org", 7, 1L << 40, 45000.5), (CString.Get((CString*)copy), CString.Get((CString*)((nint)copy + 16)), *(int*)((nint)copy + 32), *(long*)((nint)copy + 48), *(double*)((nint)copy + 64)));
         Assert.Equal((1, 2, 3), (loaded[0], loaded[1], loaded[2]));
