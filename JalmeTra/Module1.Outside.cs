@@ -25,12 +25,12 @@ internal partial class Module1
     }
     internal static bool HasPerProcess() => true;
     internal static bool HasNative() => false;
-    internal static unsafe void DefaultDomainInitialize() => bkl(null);
+    internal static unsafe void DefaultDomainInitialize() => DefaultDomainDoNothing(null);
     internal static unsafe void UninitializeDefaultDomain()
     {
-        if (bkp())
+        if (NeedsUninitialization())
         {
-            blg(null);
+            _UninitializeDefaultDomain(null);
         }
     }
     internal static int DomainInitialized, DomainUninitialized, InitializedVtables, InitializedNative, InitializedPerProcess, InitializedPerAppDomain, AllDomainsCount;

@@ -17,33 +17,33 @@ internal partial class Module1
     // domain), then the application.
     internal static unsafe int Main(string[] args)
     {
-        b.LanguageSupport* languageSupport = blk((b.LanguageSupport*)@new((uint)sizeof(b.LanguageSupport)));
+        b.LanguageSupport* languageSupport = LanguageSupportConstruct((b.LanguageSupport*)@new((uint)sizeof(b.LanguageSupport)));
         try
         {
-            bkr(); bks(); bkt(); bku(); bkv(); bkw(); bkx();
+            ResetDomainInitialized(); ResetDomainUninitialized(); ResetIsDefaultDomain(); ResetInitializedVtables(); ResetInitializedNative(); ResetInitializedPerProcess(); ResetInitializedPerAppDomain();
             IsDefaultDomain = true;
             DefaultDomainEntered = true;
             Interlocked.Increment(ref AllDomainsCount);
             theApp = ConstructApp((CJalmeTraApp*)@new((uint)sizeof(CJalmeTraApp)));
-            bjv();
+            RegisterAtExitCallback();
             DefaultInitializedPerProcess = true;
             DomainInitialized = 1;
-            bld(languageSupport);
+            InitializeUninitializer(languageSupport);
         }
         catch (Exception e)
         {
-            blj(languageSupport, e);
-            bkg("The C++ module failed to load.\n", e);
+            LanguageSupportCleanup(languageSupport, e);
+            ThrowModuleLoadException("The C++ module failed to load.\n", e);
         }
         finally
         {
-            bll(languageSupport);
+            LanguageSupportDestructor(languageSupport);
         }
         return AfxWinMain(theApp);
     }
 
-    // theApp's destructor, registered with _atexit_m by bjv
-    internal static unsafe void bjw()
+    // theApp's destructor, registered with _atexit_m by RegisterAtExitCallback
+    internal static unsafe void DestructApp()
     {
         CWinAppDestruct(theApp);
         theApp = null;

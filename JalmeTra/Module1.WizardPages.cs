@@ -471,23 +471,23 @@ internal partial class Module1 {
     internal static unsafe void delete(void* pointer, void* place, c.__clr_placement_new_t tag) {
     }
     #region Miscellaneous
-    internal static unsafe void bjv() {
-        _atexit_m((delegate*<void>)(&bjw));
+    internal static unsafe void RegisterAtExitCallback() {
+        _atexit_m((delegate*<void>)(&DestructApp));
     }
-    internal static void bkf(Exception innerException, Exception nestedException) {
+    internal static void ThrowNestedModuleLoadException(Exception innerException, Exception nestedException) {
         throw new b.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
     }
-    internal static void bkg(string errorMessage) {
+    internal static void ThrowModuleLoadException(string errorMessage) {
         throw new b.ModuleLoadException(errorMessage);
     }
-    internal static void bkg(string errorMessage, Exception innerException) {
+    internal static void ThrowModuleLoadException(string errorMessage, Exception innerException) {
         throw new b.ModuleLoadException(errorMessage, innerException);
     }
-    internal static void bkh(EventHandler handler) {
+    internal static void RegisterModuleUninitializer(EventHandler handler) {
         b.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
     }
     [System.Security.SecuritySafeCritical]
-    internal static unsafe Guid bki(_GUID* guid) {
+    internal static unsafe Guid FromGUID(_GUID* guid) {
         Guid result = new Guid((uint)(*(int*)guid), *(ushort*)((nint)guid + 4), *(ushort*)((nint)guid + 6), *(byte*)((nint)guid + 8), *(byte*)((nint)guid + 9), *(byte*)((nint)guid + 10), *(byte*)((nint)guid + 11), *(byte*)((nint)guid + 12), *(byte*)((nint)guid + 13), *(byte*)((nint)guid + 14), *(byte*)((nint)guid + 15));
         return result;
     }
@@ -500,57 +500,57 @@ internal partial class Module1 {
         return true;
     }
     [System.Security.SecuritySafeCritical]
-    internal static unsafe int bkl(void* cookie) {
+    internal static unsafe int DefaultDomainDoNothing(void* cookie) {
         GC.KeepAlive((object)int.MaxValue);
         return 0;
     }
     [System.Security.SecuritySafeCritical]
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool bko() {
+    internal static bool NeedsInitialization() {
         return (HasPerProcess() && !DefaultInitializedPerProcess) || (HasNative() && !DefaultInitializedNative && (int)__scrt_current_native_startup_state == 0);
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool bkp() {
+    internal static bool NeedsUninitialization() {
         return DefaultDomainEntered;
     }
-    internal static void bkr() {
+    internal static void ResetDomainInitialized() {
         DomainInitialized = 0;
     }
-    internal static void bks() {
+    internal static void ResetDomainUninitialized() {
         DomainUninitialized = 0;
     }
-    internal static void bkt() {
+    internal static void ResetIsDefaultDomain() {
         IsDefaultDomain = false;
     }
-    internal static void bku() {
+    internal static void ResetInitializedVtables() {
         InitializedVtables = 0;
     }
-    internal static void bkv() {
+    internal static void ResetInitializedNative() {
         InitializedNative = 0;
     }
-    internal static void bkw() {
+    internal static void ResetInitializedPerProcess() {
         InitializedPerProcess = 0;
     }
-    internal static void bkx() {
+    internal static void ResetInitializedPerAppDomain() {
         InitializedPerAppDomain = 0;
     }
     [System.Security.SecuritySafeCritical]
-    internal static unsafe void bkz(b.LanguageSupport* languageSupport) {
+    internal static unsafe void InitializeDefaultAppDomain(b.LanguageSupport* languageSupport) {
         GcrootAssign((gcroot*)languageSupport, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
         DefaultDomainInitialize();
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static unsafe void bld(b.LanguageSupport* languageSupport) {
+    internal static unsafe void InitializeUninitializer(b.LanguageSupport* languageSupport) {
         GcrootAssign((gcroot*)languageSupport, "The C++ module failed to load during registration for the unload events.\n");
-        bkh(new EventHandler(bli));
+        RegisterModuleUninitializer(new EventHandler(DomainUnload));
     }
     [System.Security.SecurityCritical]
-    internal static void blf() {
+    internal static void UninitializeAppDomain() {
         _app_exit_callback();
     }
     [System.Security.SecurityCritical]
-    internal static unsafe int blg(void* cookie) {
+    internal static unsafe int _UninitializeDefaultDomain(void* cookie) {
         _exit_callback();
         DefaultInitializedPerProcess = false;
         if (InitializedNativeFromCCTOR) {
@@ -564,10 +564,10 @@ internal partial class Module1 {
     [System.Security.SecurityCritical]
     [System.Runtime.ConstrainedExecution.PrePrepareMethod]
     [System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
-    internal static void bli(object sender, EventArgs e) {
+    internal static void DomainUnload(object sender, EventArgs e) {
         if (DomainInitialized != 0 && Interlocked.Exchange(ref DomainUninitialized, 1) == 0) {
             bool lastDomain = Interlocked.Decrement(ref AllDomainsCount) == 0;
-            blf();
+            UninitializeAppDomain();
             if (lastDomain) {
                 UninitializeDefaultDomain();
             }
@@ -576,28 +576,28 @@ internal partial class Module1 {
     [System.Diagnostics.DebuggerStepThrough]
     [System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
     [System.Security.SecurityCritical]
-    internal static unsafe void blj(b.LanguageSupport* languageSupport, Exception innerException) {
+    internal static unsafe void LanguageSupportCleanup(b.LanguageSupport* languageSupport, Exception innerException) {
         try {
             bool lastDomain = Interlocked.Decrement(ref AllDomainsCount) == 0;
-            blf();
+            UninitializeAppDomain();
             if (lastDomain) {
                 UninitializeDefaultDomain();
             }
         }
         catch (Exception nestedException) {
-            bkf(innerException, nestedException);
+            ThrowNestedModuleLoadException(innerException, nestedException);
         }
         catch {
-            bkf(innerException, null);
+            ThrowNestedModuleLoadException(innerException, null);
         }
     }
     [System.Security.SecurityCritical]
-    internal static unsafe b.LanguageSupport* blk(b.LanguageSupport* languageSupport) {
+    internal static unsafe b.LanguageSupport* LanguageSupportConstruct(b.LanguageSupport* languageSupport) {
         GcrootConstruct((gcroot*)languageSupport);
         return languageSupport;
     }
     [System.Security.SecurityCritical]
-    internal static unsafe void bll(b.LanguageSupport* languageSupport) {
+    internal static unsafe void LanguageSupportDestructor(b.LanguageSupport* languageSupport) {
         GcrootDestructor((gcroot*)languageSupport);
     }
     #endregion
