@@ -25,14 +25,14 @@ internal partial class Module1
         if (pThis->m_gridCtrlDataTo.GetRowCount(0) > 0 && pThis->m_bMultiTo == 1)
         {
             pstFilter->bMultiTo = 1;
-            pstFilter->bMultiDateInclude = SendMessageW(pThis->m_btnDateRange.GetSafeHwnd(), 327, 0, 0) == 0;
+            pstFilter->bMultiDateInclude = SendMessageW(pThis->m_btnDateRange.GetSafeHwnd(), CB_GETCURSEL, 0, 0) == 0;
             pThis->GetListStrTo(pstFilter->nListStrTo);
         }
 
-        if (SendMessageW(pThis->m_editFolderName.GetSafeHwnd(), 4100, 0, 0) > 0 || pThis->m_bFolderName == 1)
+        if (SendMessageW(pThis->m_editFolderName.GetSafeHwnd(), LVM_GETITEMCOUNT, 0, 0) > 0 || pThis->m_bFolderName == 1)
         {
             pstFilter->bFolderName = pThis->m_bFolderName;
-            pstFilter->bFolderNameInclude = SendMessageW(pThis->m_btnFolderName.GetSafeHwnd(), 327, 0, 0) == 0;
+            pstFilter->bFolderNameInclude = SendMessageW(pThis->m_btnFolderName.GetSafeHwnd(), CB_GETCURSEL, 0, 0) == 0;
             pThis->GetListStrFolderName(&pstFilter->listFolderName);
         }
 
@@ -77,12 +77,12 @@ internal partial class Module1
     {
         if (*m_bMultiDateInclude)
         {
-            SendMessageW(pThis->m_btnDateRange.GetSafeHwnd(), 334, 0, 0);
+            SendMessageW(pThis->m_btnDateRange.GetSafeHwnd(), CB_SETCURSEL, 0, 0);
         }
 
         else
         {
-            SendMessageW(pThis->m_btnDateRange.GetSafeHwnd(), 334, 1, 0);
+            SendMessageW(pThis->m_btnDateRange.GetSafeHwnd(), CB_SETCURSEL, 1, 0);
         }
 
     }
@@ -90,12 +90,12 @@ internal partial class Module1
     {
         if (*m_bFolderNameInclude)
         {
-            SendMessageW(pThis->m_btnFolderName.GetSafeHwnd(), 334, 0, 0);
+            SendMessageW(pThis->m_btnFolderName.GetSafeHwnd(), CB_SETCURSEL, 0, 0);
         }
 
         else
         {
-            SendMessageW(pThis->m_btnFolderName.GetSafeHwnd(), 334, 1, 0);
+            SendMessageW(pThis->m_btnFolderName.GetSafeHwnd(), CB_SETCURSEL, 1, 0);
         }
 
     }
@@ -106,7 +106,7 @@ internal partial class Module1
     internal static unsafe int ListCtrlGetNextSelectedItem(CListCtrl* pThis, __POSITION** pos)
     {
         uint nOldPos = (uint)((nint)(*pos) - 1);
-        *pos = (__POSITION*)(SendMessageW(pThis->m_hWnd, 4108, nOldPos, 2) + 1);
+        *pos = (__POSITION*)(SendMessageW(pThis->m_hWnd, LVM_GETNEXTITEM, nOldPos, 2) + 1);
         return (int)nOldPos;
     }
     internal static unsafe void SerializeGridItems(CArchive* ar, CBCGPGridItem** pElements, int nCount)
@@ -266,15 +266,15 @@ internal partial class Module1
         pThis->GetDlgItem(1037)->EnableWindow(bEnable);
         pThis->GetDlgItem(1042)->EnableWindow(bEnable);
         pThis->GetDlgItem(1043)->EnableWindow(bEnable);
-        pThis->GetDlgItem(1034)->EnableWindow(bEnable);
-        pThis->GetDlgItem(1)->EnableWindow(bEnable);
-        pThis->GetDlgItem(2)->EnableWindow(bEnable);
-        pThis->GetDlgItem(1049)->ShowWindow(nShowCmd);
+        pThis->GetDlgItem(IDC_CHECK_SERVER)->EnableWindow(bEnable);
+        pThis->GetDlgItem(IDOK)->EnableWindow(bEnable);
+        pThis->GetDlgItem(IDCANCEL)->EnableWindow(bEnable);
+        pThis->GetDlgItem(IDC_STOP_CHECK)->ShowWindow(nShowCmd);
     }
     internal static unsafe void EditJobGetServerInfo(CDlgDravilixImapRestoreEditJob* pThis, ST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE* refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE)
     {
         bool bSSL = false;
-        if (SendMessageW(pThis->m_editProtocol.GetSafeHwnd(), 240, 0, 0) == 1)
+        if (SendMessageW(pThis->m_editProtocol.GetSafeHwnd(), BM_GETCHECK, 0, 0) == 1)
         {
             bSSL = true;
         }
@@ -311,7 +311,7 @@ internal partial class Module1
     internal static unsafe void EditJobOnProtocolClicked(CDlgDravilixImapRestoreEditJob* pThis)
     {
         int bIsEnable = 0;
-        if (SendMessageW(pThis->m_editProtocol.GetSafeHwnd(), 240, 0, 0) == 1)
+        if (SendMessageW(pThis->m_editProtocol.GetSafeHwnd(), BM_GETCHECK, 0, 0) == 1)
         {
             bIsEnable = 1;
         }
@@ -408,12 +408,12 @@ internal partial class Module1
     internal static unsafe bool EditSettingGetJobSetting(CDlgDravilixImapRestoreJobEditSetting* pThis, ST_IMAP_RESTORE_JOB* objST_IMAP_RESTORE_JOB)
     {
         pThis->UpdateData(1);
-        objST_IMAP_RESTORE_JOB->nCreateIndexLevel = SendMessageW(pThis->m_editCreateTemp.GetSafeHwnd(), 327, 0, 0) + 1;
-        objST_IMAP_RESTORE_JOB->nDeleteIndexLevel = SendMessageW(pThis->m_editError.GetSafeHwnd(), 327, 0, 0) + 1;
-        objST_IMAP_RESTORE_JOB->nDuplicatedIndexLevel = SendMessageW(pThis->m_editDuplicated.GetSafeHwnd(), 327, 0, 0) + 1;
-        objST_IMAP_RESTORE_JOB->nMsgFileIndexLevel = SendMessageW(pThis->m_editMsgFile.GetSafeHwnd(), 327, 0, 0) + 1;
+        objST_IMAP_RESTORE_JOB->nCreateIndexLevel = SendMessageW(pThis->m_editCreateTemp.GetSafeHwnd(), CB_GETCURSEL, 0, 0) + 1;
+        objST_IMAP_RESTORE_JOB->nDeleteIndexLevel = SendMessageW(pThis->m_editError.GetSafeHwnd(), CB_GETCURSEL, 0, 0) + 1;
+        objST_IMAP_RESTORE_JOB->nDuplicatedIndexLevel = SendMessageW(pThis->m_editDuplicated.GetSafeHwnd(), CB_GETCURSEL, 0, 0) + 1;
+        objST_IMAP_RESTORE_JOB->nMsgFileIndexLevel = SendMessageW(pThis->m_editMsgFile.GetSafeHwnd(), CB_GETCURSEL, 0, 0) + 1;
         objST_IMAP_RESTORE_JOB->nDeleteSourceMessage = pThis->m_bDeleteMessage;
-        if (SendMessageW(pThis->m_checkBoxMailStorage.GetSafeHwnd(), 327, 0, 0) == 1)
+        if (SendMessageW(pThis->m_checkBoxMailStorage.GetSafeHwnd(), CB_GETCURSEL, 0, 0) == 1)
         {
             objST_IMAP_RESTORE_JOB->bSaveEmlFile = 1;
         }
@@ -429,19 +429,19 @@ internal partial class Module1
     }
     internal static unsafe bool EditSettingSetJobSetting(CDlgDravilixImapRestoreJobEditSetting* pThis, ST_IMAP_RESTORE_JOB* objST_IMAP_RESTORE_JOB)
     {
-        SendMessageW(pThis->m_editCreateTemp.GetSafeHwnd(), 334, (uint)(objST_IMAP_RESTORE_JOB->nCreateIndexLevel - 1), 0);
-        SendMessageW(pThis->m_editError.GetSafeHwnd(), 334, (uint)(objST_IMAP_RESTORE_JOB->nDeleteIndexLevel - 1), 0);
-        SendMessageW(pThis->m_editDuplicated.GetSafeHwnd(), 334, (uint)(objST_IMAP_RESTORE_JOB->nDuplicatedIndexLevel - 1), 0);
-        SendMessageW(pThis->m_editMsgFile.GetSafeHwnd(), 334, (uint)(objST_IMAP_RESTORE_JOB->nMsgFileIndexLevel - 1), 0);
+        SendMessageW(pThis->m_editCreateTemp.GetSafeHwnd(), CB_SETCURSEL, (uint)(objST_IMAP_RESTORE_JOB->nCreateIndexLevel - 1), 0);
+        SendMessageW(pThis->m_editError.GetSafeHwnd(), CB_SETCURSEL, (uint)(objST_IMAP_RESTORE_JOB->nDeleteIndexLevel - 1), 0);
+        SendMessageW(pThis->m_editDuplicated.GetSafeHwnd(), CB_SETCURSEL, (uint)(objST_IMAP_RESTORE_JOB->nDuplicatedIndexLevel - 1), 0);
+        SendMessageW(pThis->m_editMsgFile.GetSafeHwnd(), CB_SETCURSEL, (uint)(objST_IMAP_RESTORE_JOB->nMsgFileIndexLevel - 1), 0);
         pThis->m_bDeleteMessage = objST_IMAP_RESTORE_JOB->nDeleteSourceMessage;
         if (objST_IMAP_RESTORE_JOB->bSaveEmlFile != 0)
         {
-            SendMessageW(pThis->m_checkBoxMailStorage.GetSafeHwnd(), 334, 1, 0);
+            SendMessageW(pThis->m_checkBoxMailStorage.GetSafeHwnd(), CB_SETCURSEL, 1, 0);
         }
 
         else
         {
-            SendMessageW(pThis->m_checkBoxMailStorage.GetSafeHwnd(), 334, 0, 0);
+            SendMessageW(pThis->m_checkBoxMailStorage.GetSafeHwnd(), CB_SETCURSEL, 0, 0);
         }
 
         pThis->m_nLogLevel_combobox = objST_IMAP_RESTORE_JOB->nLogLevel;
@@ -612,14 +612,14 @@ internal partial class Module1
         if (pThis->m_gridCtrlDataTo.GetRowCount(0) > 0 && pThis->m_bMultiTo == 1)
         {
             pstFilter->bMultiTo = 1;
-            pstFilter->bMultiDateInclude = SendMessageW(pThis->m_btnDateRange.GetSafeHwnd(), 327, 0, 0) == 0;
+            pstFilter->bMultiDateInclude = SendMessageW(pThis->m_btnDateRange.GetSafeHwnd(), CB_GETCURSEL, 0, 0) == 0;
             pThis->GetListStrTo(pstFilter->nListStrTo);
         }
 
-        if (SendMessageW(pThis->m_editFolderName.GetSafeHwnd(), 4100, 0, 0) > 0 && pThis->m_bFolderName == 1)
+        if (SendMessageW(pThis->m_editFolderName.GetSafeHwnd(), LVM_GETITEMCOUNT, 0, 0) > 0 && pThis->m_bFolderName == 1)
         {
             pstFilter->bFolderName = 1;
-            pstFilter->bFolderNameInclude = SendMessageW(pThis->m_btnFolderName.GetSafeHwnd(), 327, 0, 0) == 0;
+            pstFilter->bFolderNameInclude = SendMessageW(pThis->m_btnFolderName.GetSafeHwnd(), CB_GETCURSEL, 0, 0) == 0;
             pThis->GetListStrFolderName(&pstFilter->listFolderName);
         }
 

@@ -31,16 +31,12 @@ internal partial class Module1 {
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool SettingsPageGetJobSetting(CDravilixImapSRSettingsPage* page, ST_IMAP_RESTORE_JOB* objST_IMAP_RESTORE_JOB) {
         UpdateData((CWnd*)page, 1);
-        HWND__* hostWindow = (HWND__*)*(int*)((nint)page + 1344);
-        *(int*)((nint)objST_IMAP_RESTORE_JOB + 368) = SendMessageW(hostWindow, 327u, 0u, 0) + 1;
-        HWND__* userWindow = (HWND__*)*(int*)((nint)page + 4024);
-        *(int*)((nint)objST_IMAP_RESTORE_JOB + 372) = SendMessageW(userWindow, 327u, 0u, 0) + 1;
-        HWND__* passwordWindow = (HWND__*)*(int*)((nint)page + 6704);
-        *(int*)((nint)objST_IMAP_RESTORE_JOB + 376) = SendMessageW(passwordWindow, 327u, 0u, 0) + 1;
-        HWND__* directoryWindow = (HWND__*)*(int*)((nint)page + 9384);
-        *(int*)((nint)objST_IMAP_RESTORE_JOB + 380) = SendMessageW(directoryWindow, 327u, 0u, 0) + 1;
+        *(int*)((nint)objST_IMAP_RESTORE_JOB + 368) = SendMessageW((HWND__*)*(int*)((nint)page + 1344), CB_GETCURSEL, 0u, 0) + 1;
+        *(int*)((nint)objST_IMAP_RESTORE_JOB + 372) = SendMessageW((HWND__*)*(int*)((nint)page + 4024), CB_GETCURSEL, 0u, 0) + 1;
+        *(int*)((nint)objST_IMAP_RESTORE_JOB + 376) = SendMessageW((HWND__*)*(int*)((nint)page + 6704), CB_GETCURSEL, 0u, 0) + 1;
+        *(int*)((nint)objST_IMAP_RESTORE_JOB + 380) = SendMessageW((HWND__*)*(int*)((nint)page + 9384), CB_GETCURSEL, 0u, 0) + 1;
         *(int*)((nint)objST_IMAP_RESTORE_JOB + 428) = *(int*)((nint)page + 12032);
-        if (SendMessageW((HWND__*)*(int*)((nint)page + 12072), 327u, 0u, 0) == 1) {
+        if (SendMessageW((HWND__*)*(int*)((nint)page + 12072), CB_GETCURSEL, 0u, 0) == 1) {
             *(int*)((nint)objST_IMAP_RESTORE_JOB + 412) = 1;
         }
         else {
@@ -49,7 +45,7 @@ internal partial class Module1 {
         *(int*)((nint)objST_IMAP_RESTORE_JOB + 424) = *(int*)((nint)page + 17696);
         *(int*)((nint)objST_IMAP_RESTORE_JOB + 420) = *(int*)((nint)page + 17700) * 60000;
         *(int*)((nint)objST_IMAP_RESTORE_JOB + 4) = 0;
-        if (SendMessageW((HWND__*)*(int*)((nint)page + 17128), 240u, 0u, 0) == 1) {
+        if (SendMessageW((HWND__*)*(int*)((nint)page + 17128), BM_GETCHECK, 0u, 0) == 1) {
             *(int*)((nint)objST_IMAP_RESTORE_JOB + 4) = 1;
         }
         return true;
@@ -67,7 +63,7 @@ internal partial class Module1 {
         return SheetGetThisMessageMap();
     }
     internal static unsafe void SheetOnSysCommand(CDravilixImapSRSheet* sheet, uint nID, int lParam) {
-        if (nID != 61536u || SheetCanClose(sheet)) {
+        if (nID != SC_CLOSE || SheetCanClose(sheet)) {
             DefSysCommand(((CBCGPPropertySheet*)sheet)->m_hWnd, nID);
         }
     }
@@ -229,33 +225,33 @@ internal partial class Module1 {
             EnableWindow(GetDlgItem((CWnd*)page, 1019), 0);
             EnableWindow(GetDlgItem((CWnd*)page, 1012), 0);
             EnableWindow(GetDlgItem((CWnd*)page, 1031), 0);
-            EnableWindow(GetDlgItem((CWnd*)page, 1034), 0);
-            ShowWindow(GetDlgItem((CWnd*)page, 1049)->m_hWnd, 5);
+            EnableWindow(GetDlgItem((CWnd*)page, IDC_CHECK_SERVER), 0);
+            ShowWindow(GetDlgItem((CWnd*)page, IDC_STOP_CHECK)->m_hWnd, 5);
         }
         else {
             EnableWindow(GetDlgItem((CWnd*)page, 1019), 1);
             EnableWindow(GetDlgItem((CWnd*)page, 1012), 1);
             EnableWindow(GetDlgItem((CWnd*)page, 1031), 1);
-            EnableWindow(GetDlgItem((CWnd*)page, 1034), 1);
-            ShowWindow(GetDlgItem((CWnd*)page, 1049)->m_hWnd, 0);
+            EnableWindow(GetDlgItem((CWnd*)page, IDC_CHECK_SERVER), 1);
+            ShowWindow(GetDlgItem((CWnd*)page, IDC_STOP_CHECK)->m_hWnd, 0);
         }
         bool enableSheetButtons = !bIsEnableStopButton;
         CDravilixSimplePropertySheet* sheet = (CDravilixSimplePropertySheet*)FromHandle((int)GetParent((HWND__*)*(int*)((nint)page + 32)));
-        EnableWindow(GetDlgItem((CWnd*)sheet, 12323), enableSheetButtons ? 1 : 0);
-        EnableWindow(GetDlgItem((CWnd*)sheet, 12324), enableSheetButtons ? 1 : 0);
-        EnableWindow(GetDlgItem((CWnd*)sheet, 2), enableSheetButtons ? 1 : 0);
+        EnableWindow(GetDlgItem((CWnd*)sheet, ID_WIZBACK), enableSheetButtons ? 1 : 0);
+        EnableWindow(GetDlgItem((CWnd*)sheet, ID_WIZNEXT), enableSheetButtons ? 1 : 0);
+        EnableWindow(GetDlgItem((CWnd*)sheet, IDCANCEL), enableSheetButtons ? 1 : 0);
         CMenu* systemMenu = FromHandle(GetSystemMenu((HWND__*)*(int*)((nint)sheet + 32), 0));
         if (systemMenu != null) {
             if (enableSheetButtons) {
-                EnableMenuItem((HMENU__*)*(int*)((nint)systemMenu + 4), 61536u, 0u);
+                EnableMenuItem((HMENU__*)*(int*)((nint)systemMenu + 4), SC_CLOSE, 0u);
             }
             else {
-                EnableMenuItem((HMENU__*)*(int*)((nint)systemMenu + 4), 61536u, 2u);
+                EnableMenuItem((HMENU__*)*(int*)((nint)systemMenu + 4), SC_CLOSE, 2u);
             }
         }
     }
     internal static unsafe void MailboxMapPageGetServerInfo(CDravilixImapSRSourcePSTToImapMailboxMapPage* page, ST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE* refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE) {
-        bool inBoxChecked = SendMessageW((HWND__*)*(int*)((nint)page + 8728), 240u, 0u, 0) == 1;
+        bool inBoxChecked = SendMessageW((HWND__*)*(int*)((nint)page + 8728), BM_GETCHECK, 0u, 0) == 1;
         *(CString*)refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE = *(CString*)((nint)page + 8688);
         *(int*)((nint)refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE + 4) = *(int*)((nint)page + 8692);
         *(bool*)((nint)refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE + 8) = inBoxChecked;
@@ -273,7 +269,7 @@ internal partial class Module1 {
         }
     }
     internal static unsafe void MailboxMapPageOnProtocolClicked(CDravilixImapSRSourcePSTToImapMailboxMapPage* page) {
-        int enable = SendMessageW((HWND__*)*(int*)((nint)page + 8728), 240u, 0u, 0) == 1 ? 1 : 0;
+        int enable = SendMessageW((HWND__*)*(int*)((nint)page + 8728), BM_GETCHECK, 0u, 0) == 1 ? 1 : 0;
         MailboxMapPageSetUserAccountControlsStatus(page, enable);
     }
     internal static unsafe CRuntimeClass* MailboxMapPageGetBaseClass() {
@@ -286,14 +282,14 @@ internal partial class Module1 {
     internal static unsafe int StatusPageOnSetActive(CDravilixImapSRStatusPage* page) {
         CDravilixImapSRSheet* sheet = (CDravilixImapSRSheet*)FromHandle((int)GetParent((HWND__*)*(int*)((nint)page + 32)));
         *(CString*)((nint)page + 9536) = *(CString*)((nint)sheet + 40260);
-        PostMessageW((HWND__*)*(int*)((nint)sheet + 32), 1136u, 0u, 5);
+        PostMessageW((HWND__*)*(int*)((nint)sheet + 32), PSM_SETWIZBUTTONS, 0u, 5);
         if (!StatusPageUpdate(page)) {
             return -1;
         }
         return CPropertyPageOnSetActive((CBCGPPropertyPage*)page);
     }
     internal static unsafe int StatusPageOnKillActive(CDravilixImapSRStatusPage* page) {
-        PostMessageW((HWND__*)*(int*)((nint)FromHandle((int)GetParent((HWND__*)*(int*)((nint)page + 32))) + 32), 1136u, 0u, 3);
+        PostMessageW((HWND__*)*(int*)((nint)FromHandle((int)GetParent((HWND__*)*(int*)((nint)page + 32))) + 32), PSM_SETWIZBUTTONS, 0u, 3);
         return CPropertyPageOnKillActive((CPropertyPage*)page);
     }
     internal static unsafe CRuntimeClass* StatusPageGetBaseClass() {
@@ -422,11 +418,11 @@ internal partial class Module1 {
         return OnCtlColor((CBCGPPropertySheet*)sheet, pDC, pWnd, nCtlColor);
     }
     internal static unsafe void SimplePropertySheetSetButtonColors(CDravilixSimplePropertySheet* sheet) {
-        CBCGPPropSheetBtn* cancelButton = (CBCGPPropSheetBtn*)AfxDynamicDownCast(CBCGPButtonGetThisClass(), (CObject*)GetDlgItem((CWnd*)sheet, 2));
-        CBCGPPropSheetBtn* nextButton = (CBCGPPropSheetBtn*)GetDlgItem((CWnd*)sheet, 12324);
-        CBCGPPropSheetBtn* backButton = (CBCGPPropSheetBtn*)GetDlgItem((CWnd*)sheet, 12323);
-        CBCGPPropSheetBtn* finishButton = (CBCGPPropSheetBtn*)GetDlgItem((CWnd*)sheet, 12325);
-        CBCGPPropSheetBtn* helpButton = (CBCGPPropSheetBtn*)AfxDynamicDownCast(CBCGPButtonGetThisClass(), (CObject*)GetDlgItem((CWnd*)sheet, 9));
+        CBCGPPropSheetBtn* cancelButton = (CBCGPPropSheetBtn*)AfxDynamicDownCast(CBCGPButtonGetThisClass(), (CObject*)GetDlgItem((CWnd*)sheet, IDCANCEL));
+        CBCGPPropSheetBtn* nextButton = (CBCGPPropSheetBtn*)GetDlgItem((CWnd*)sheet, ID_WIZNEXT);
+        CBCGPPropSheetBtn* backButton = (CBCGPPropSheetBtn*)GetDlgItem((CWnd*)sheet, ID_WIZBACK);
+        CBCGPPropSheetBtn* finishButton = (CBCGPPropSheetBtn*)GetDlgItem((CWnd*)sheet, ID_WIZFINISH);
+        CBCGPPropSheetBtn* helpButton = (CBCGPPropSheetBtn*)AfxDynamicDownCast(CBCGPButtonGetThisClass(), (CObject*)GetDlgItem((CWnd*)sheet, IDHELP));
         if (cancelButton != null) {
             SetFaceColor((CBCGPButton*)cancelButton, (uint)(*(int*)((nint)sheet + 35544)), 1, 0);
             SetTextColor((CBCGPButton*)cancelButton, (uint)(*(int*)((nint)sheet + 35536)));
