@@ -5,7 +5,7 @@ using System.IO;
 
 internal partial class Module1
 {
-    // control ids the first commit does not give
+    // control ids
     internal const int IDC_PORT = 1052, IDC_CHECK_SERVER = 1034, IDC_STOP_CHECK = 1049, IDC_STATUS_TEXT = 1090, IDC_GRID_DATE_RANGES = 1025,
         IDC_MULTI_TO = 1028, IDC_FOLDER_NAME = 1029, IDC_ADD_DATE_RANGE = 1022, IDC_ADD_FOLDER_NAME = 1027, IDC_DELETE_FOLDER_NAME = 1026;
     private const int SheetJobFilePath = 40260, SheetPages = 40264, PageCount = 5, MailboxPageChecking = 1304;
@@ -158,7 +158,7 @@ internal partial class Module1
 
     internal static unsafe void MailboxMapPageOnCheck(CDravilixImapSRSourcePSTToImapMailboxMapPage* page)
     {
-        UpdateData((CWnd*)page, 1);
+        UpdateData(page, 1);
         ST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE info;
         MailboxMapPageGetServerInfoAndPort(page, &info);
         *(int*)((nint)page + MailboxPageChecking) = 1;

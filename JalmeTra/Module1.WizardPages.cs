@@ -30,7 +30,7 @@ internal partial class Module1 {
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool SettingsPageGetJobSetting(CDravilixImapSRSettingsPage* page, ST_IMAP_RESTORE_JOB* objST_IMAP_RESTORE_JOB) {
-        UpdateData((CWnd*)page, 1);
+        UpdateData(page, 1);
         *(int*)((nint)objST_IMAP_RESTORE_JOB + 368) = SendMessageW((HWND__*)*(int*)((nint)page + 1344), CB_GETCURSEL, 0u, 0) + 1;
         *(int*)((nint)objST_IMAP_RESTORE_JOB + 372) = SendMessageW((HWND__*)*(int*)((nint)page + 4024), CB_GETCURSEL, 0u, 0) + 1;
         *(int*)((nint)objST_IMAP_RESTORE_JOB + 376) = SendMessageW((HWND__*)*(int*)((nint)page + 6704), CB_GETCURSEL, 0u, 0) + 1;
@@ -52,7 +52,7 @@ internal partial class Module1 {
     }
     internal static unsafe int SettingsPageOnKillActive(CDravilixImapSRSettingsPage* page) {
         *(sbyte*)((nint)page + 1304) = 1;
-        return CPropertyPageOnKillActive((CPropertyPage*)page);
+        return CPropertyPageOnKillActive(page);
     }
     internal static unsafe CRuntimeClass* SettingsPageGetBaseClass() {
         return SimplePropertyPageGetThisClass();
@@ -99,7 +99,7 @@ internal partial class Module1 {
     }
     internal static unsafe int SourcePageOnKillActive(CDravilixImapSRSourcePSTPage* page) {
         *(sbyte*)((nint)page + 1304) = 1;
-        return CPropertyPageOnKillActive((CPropertyPage*)page);
+        return CPropertyPageOnKillActive(page);
     }
     internal static unsafe void ListBackupDirectoryNameStore(ST_LIST_RESTORE_JOB_BACKUP_DIRECTORY_NAME* entry, CArchive* ar) {
         StoreString(ar, (CString*)((nint)entry + 4));
@@ -158,9 +158,9 @@ internal partial class Module1 {
     internal static unsafe void* BackupDirectoryNameDelete(ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME* entry, uint flags) {
         BackupDirectoryNameDestructor(entry);
         if ((flags & 1u) != 0u) {
-            delete((void*)entry, 72u);
+            delete(entry, 72u);
         }
-        return (void*)entry;
+        return entry;
     }
     internal static unsafe void SourceListRemoveAll(CList* list) {
         CList.CNode* node = (CList.CNode*)*(int*)((nint)list + 4);
@@ -185,7 +185,7 @@ internal partial class Module1 {
         if ((*(int*)((nint)ar + 24) & 1) == 0) {
             while (remaining > 0u) {
                 uint chunk = remaining >= 536870911u ? 536870911u : remaining;
-                Write(ar, (void*)cursor, chunk * 4u);
+                Write(ar, cursor, chunk * 4u);
                 remaining = remaining - chunk;
                 cursor = (ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME**)((int)(chunk * 4u) + (nint)cursor);
             }
@@ -194,7 +194,7 @@ internal partial class Module1 {
         while (remaining > 0u) {
             uint chunk = remaining >= 536870911u ? 536870911u : remaining;
             uint byteCount = chunk * 4u;
-            if (Read(ar, (void*)cursor, byteCount) != byteCount) {
+            if (Read(ar, cursor, byteCount) != byteCount) {
                 AfxThrowArchiveException(3, 0);
                 return;
             }
@@ -218,7 +218,7 @@ internal partial class Module1 {
     }
     internal static unsafe int MailboxMapPageOnKillActive(CDravilixImapSRSourcePSTToImapMailboxMapPage* page) {
         *(sbyte*)((nint)page + 8664) = 1;
-        return CPropertyPageOnKillActive((CPropertyPage*)page);
+        return CPropertyPageOnKillActive(page);
     }
     internal static unsafe void MailboxMapPageEnableStopButton(CDravilixImapSRSourcePSTToImapMailboxMapPage* page, [MarshalAs(UnmanagedType.U1)] bool bIsEnableStopButton) {
         if (bIsEnableStopButton) {
@@ -251,10 +251,10 @@ internal partial class Module1 {
         }
     }
     internal static unsafe void MailboxMapPageGetServerInfo(CDravilixImapSRSourcePSTToImapMailboxMapPage* page, ST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE* refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE) {
-        bool inBoxChecked = SendMessageW((HWND__*)*(int*)((nint)page + 8728), BM_GETCHECK, 0u, 0) == 1;
+        bool bSSL = SendMessageW((HWND__*)*(int*)((nint)page + 8728), BM_GETCHECK, 0u, 0) == 1;
         *(CString*)refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE = *(CString*)((nint)page + 8688);
         *(int*)((nint)refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE + 4) = *(int*)((nint)page + 8692);
-        *(bool*)((nint)refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE + 8) = inBoxChecked;
+        *(bool*)((nint)refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE + 8) = bSSL;
         *(CString*)((nint)refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE + 12) = *(CString*)((nint)page + 11560);
         *(int*)((nint)refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE + 16) = *(int*)((nint)page + 11564);
     }
@@ -286,11 +286,11 @@ internal partial class Module1 {
         if (!StatusPageUpdate(page)) {
             return -1;
         }
-        return CPropertyPageOnSetActive((CBCGPPropertyPage*)page);
+        return CPropertyPageOnSetActive(page);
     }
     internal static unsafe int StatusPageOnKillActive(CDravilixImapSRStatusPage* page) {
         PostMessageW((HWND__*)*(int*)((nint)FromHandle((int)GetParent((HWND__*)*(int*)((nint)page + 32))) + 32), PSM_SETWIZBUTTONS, 0u, 3);
-        return CPropertyPageOnKillActive((CPropertyPage*)page);
+        return CPropertyPageOnKillActive(page);
     }
     internal static unsafe CRuntimeClass* StatusPageGetBaseClass() {
         return CDialogGetThisClass();
@@ -350,7 +350,7 @@ internal partial class Module1 {
                 if (oldBrush != 0u) {
                     DeleteObject(oldBrush);
                 }
-                *(int*)((nint)dialog + 4304) = (int)CreateSolidBrush(clrBoderColor);
+                *(int*)((nint)dialog + 4304) = CreateSolidBrush(clrBoderColor);
             }
         }
     }
@@ -365,7 +365,7 @@ internal partial class Module1 {
                 return (HBRUSH__*)*(int*)((nint)dialog + 4304);
             }
         }
-        return OnCtlColor((CBCGPDialog*)dialog, pDC, pWnd, nCtlColor);
+        return OnCtlColor(dialog, pDC, pWnd, nCtlColor);
     }
     #endregion
     #region pelsaniaCDravilixSimplePropertyPage.cpp
@@ -373,7 +373,7 @@ internal partial class Module1 {
         return SimplePropertyPageGetThisMessageMap();
     }
     internal static unsafe HBRUSH__* SimplePropertyPageOnCtlColor(CDravilixSimplePropertyPage* page, CDC* pDC, CWnd* pWnd, uint nCtlColor) {
-        return OnCtlColor((CBCGPPropertyPage*)page, pDC, pWnd, nCtlColor);
+        return OnCtlColor(page, pDC, pWnd, nCtlColor);
     }
     internal static unsafe CRuntimeClass* SimplePropertyPageGetBaseClass() {
         return CBCGPPropertyPageGetThisClass();
@@ -390,7 +390,7 @@ internal partial class Module1 {
                 if (oldBrush != 0u) {
                     DeleteObject(oldBrush);
                 }
-                *(int*)((nint)sheet + 34472) = (int)CreateSolidBrush(clrBoderColor);
+                *(int*)((nint)sheet + 34472) = CreateSolidBrush(clrBoderColor);
             }
         }
     }
@@ -415,7 +415,7 @@ internal partial class Module1 {
                 return (HBRUSH__*)*(int*)((nint)sheet + 34472);
             }
         }
-        return OnCtlColor((CBCGPPropertySheet*)sheet, pDC, pWnd, nCtlColor);
+        return OnCtlColor(sheet, pDC, pWnd, nCtlColor);
     }
     internal static unsafe void SimplePropertySheetSetButtonColors(CDravilixSimplePropertySheet* sheet) {
         CBCGPPropSheetBtn* cancelButton = (CBCGPPropSheetBtn*)AfxDynamicDownCast(CBCGPButtonGetThisClass(), (CObject*)GetDlgItem((CWnd*)sheet, IDCANCEL));
@@ -468,7 +468,7 @@ internal partial class Module1 {
     }
     #region Miscellaneous
     internal static unsafe void RegisterAtExitCallback() {
-        _atexit_m((delegate*<void>)(&DestructApp));
+        _atexit_m(&DestructApp);
     }
     internal static void ThrowNestedModuleLoadException(Exception innerException, Exception nestedException) {
         throw new b.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
@@ -497,7 +497,7 @@ internal partial class Module1 {
     }
     [System.Security.SecuritySafeCritical]
     internal static unsafe int DefaultDomainDoNothing(void* cookie) {
-        GC.KeepAlive((object)int.MaxValue);
+        GC.KeepAlive(int.MaxValue);
         return 0;
     }
     [System.Security.SecuritySafeCritical]

@@ -1,8 +1,8 @@
-// JalmeTra's own structs: the sizes the code allocates them with, named fields where a
-// first-commit line names them, at the offsets the other file uses.
+// JalmeTra's own structs: the sizes the code allocates them with, named fields where the
+// code names them, at the offsets the code uses elsewhere.
 using System.Runtime.InteropServices;
 
-// The restore job the wizard builds and the restore engine (003) runs.
+// The restore job the wizard builds and the restore engine (BelviTor) runs.
 [StructLayout(LayoutKind.Explicit, Size = 496)]
 internal struct ST_IMAP_RESTORE_JOB
 {
