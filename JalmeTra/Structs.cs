@@ -1,8 +1,8 @@
-// JalmeTra's own structs: the sizes the code allocates them with, named fields where a
-// first-commit line names them, at the offsets the other file uses.
+// JalmeTra's own structs: the sizes the code allocates them with, named fields where the
+// code names them, at the offsets the code uses elsewhere.
 using System.Runtime.InteropServices;
 
-// The restore job the wizard builds and the restore engine (003) runs.
+// The restore job the wizard builds and the restore engine (BelviTor) runs.
 [StructLayout(LayoutKind.Explicit, Size = 496)]
 internal struct ST_IMAP_RESTORE_JOB
 {
@@ -99,31 +99,11 @@ internal struct ST_LIST_RESTORE_JOB_BACKUP_DIRECTORY_NAME
 {
 }
 
-// CList<ST_RESTORE_JOB_BACKUP_DIRECTORY_NAME*> under its other name
-[StructLayout(LayoutKind.Explicit, Size = 28)]
-internal struct fl
-{
-    [StructLayout(LayoutKind.Explicit, Size = 12)]
-    internal struct CNode
-    {
-    }
-}
-
 // gcroot<System::String^>
 [StructLayout(LayoutKind.Explicit, Size = 4)]
-internal struct fw
+internal struct gcroot
 {
     [FieldOffset(0)] public int handle;
-}
-
-namespace ATL
-{
-    // CStringW under its other name
-    [StructLayout(LayoutKind.Explicit, Size = 4)]
-    internal struct r
-    {
-        [FieldOffset(0)] public CString value;
-    }
 }
 
 [StructLayout(LayoutKind.Sequential)]
