@@ -3,7 +3,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-// A window handle as Module1.cs reads it (IntPtr) in the 4-byte slot at +32.
+// A window handle as Module1.JobPages.cs reads it (IntPtr) in the 4-byte slot at +32.
 [StructLayout(LayoutKind.Sequential)]
 internal struct Hwnd32
 {
@@ -19,7 +19,7 @@ internal struct CtlWnd
     [FieldOffset(32)] public Hwnd32 m_hWnd;
 }
 
-// Module1.cs's CList<T*> by value: a node "pointer" is a 4-byte slot whose pNext is the node's first field.
+// Module1.JobPages.cs's CList<T*> by value: a node "pointer" is a 4-byte slot whose pNext is the node's first field.
 [StructLayout(LayoutKind.Sequential)]
 internal unsafe struct dq
 {

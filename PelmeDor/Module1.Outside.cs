@@ -1,11 +1,11 @@
 // The names this part uses for members of MFC, BCGControlBar, ATL and the C++/CLI runtime (stubs/Mfc),
-// including the by-reference forms Module1.cs calls them in, and the runtime's module state.
+// including the by-reference forms Module1.JobPages.cs calls them in, and the runtime's module state.
 using System;
 using System.Runtime.InteropServices;
 
 internal static unsafe partial class Module1
 {
-    // a control or dialog that Module1.cs hands over by reference
+    // a control or dialog that Module1.JobPages.cs hands over by reference
     private static T* Address<T>(in T value) where T : unmanaged
     {
         fixed (T* p = &value)
