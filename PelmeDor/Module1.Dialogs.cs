@@ -12,7 +12,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool JobEditSetting_GetJobData(CDlgDravilixImapJobEditSetting* d, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
     {
-        cca((CWnd*)d, 1);
+        UpdateData((CWnd*)d, 1);
         *(int*)((nint)objST_IMAP_MIGRATION_JOB + 640) = SendMessageW(*(int*)((nint)d + 5304), 327, 0, 0) + 1;
         *(int*)((nint)objST_IMAP_MIGRATION_JOB + 644) = SendMessageW(*(int*)((nint)d + 7984), 327, 0, 0) + 1;
         *(int*)((nint)objST_IMAP_MIGRATION_JOB + 648) = SendMessageW(*(int*)((nint)d + 10664), 327, 0, 0) + 1;
@@ -51,23 +51,23 @@ internal partial class Module1
         }
         *(int*)((nint)d + 21528) = *(int*)((nint)objST_IMAP_MIGRATION_JOB + 696);
         *(int*)((nint)d + 21532) = *(int*)((nint)objST_IMAP_MIGRATION_JOB + 692) / 1000 / 60;
-        cca((CWnd*)d, 0);
+        UpdateData((CWnd*)d, 0);
         return true;
     }
     internal unsafe static CRuntimeClass* JobEditSetting_GetBaseClass()
     {
-        return bva();
+        return SimpleDialogRuntimeClass();
     }
     internal unsafe static void MultipleMailboxes_DoDataExchange(CDlgDravilixImapMultipleMailboxes* d, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1015, (CWnd*)((nint)d + 5272));
         DDX_Control(pDX, 1016, (CWnd*)((nint)d + 8136));
         DDX_Control(pDX, 1017, (CWnd*)((nint)d + 11000));
-        DDX_Text(pDX, 1088, (ATL.u*)((nint)d + 21232));
+        DDX_Text(pDX, 1088, (CString*)((nint)d + 21232));
         DDX_Text(pDX, 1089, (int*)((nint)d + 21236));
         DDX_Control(pDX, 1060, (CWnd*)((nint)d + 21240));
         DDX_Text(pDX, 1097, (int*)((nint)d + 24104));
-        DDX_Text(pDX, 1096, (ATL.u*)((nint)d + 24108));
+        DDX_Text(pDX, 1096, (CString*)((nint)d + 24108));
         DDX_Control(pDX, 1129, (CWnd*)((nint)d + 24112));
     }
     internal unsafe static AFX_MSGMAP* MultipleMailboxes_GetMessageMap(CDlgDravilixImapMultipleMailboxes* d)
@@ -95,7 +95,7 @@ internal partial class Module1
         *(sbyte*)intPtr = b;
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal unsafe static bool MultipleMailboxes_Validate(CDlgDravilixImapMultipleMailboxes* d, ATL.u* strError)
+    internal unsafe static bool MultipleMailboxes_Validate(CDlgDravilixImapMultipleMailboxes* d, CString* strError)
     {
         return true;
     }
@@ -110,29 +110,29 @@ internal partial class Module1
         {
             iSw = 0;
         }
-        cbi(cbj((CWnd*)d, 1096), iSw);
-        cbi(cbj((CWnd*)d, 1097), iSw);
-        cbi(cbj((CWnd*)d, 1099), iSw);
+        EnableWindow(GetDlgItem((CWnd*)d, 1096), iSw);
+        EnableWindow(GetDlgItem((CWnd*)d, 1097), iSw);
+        EnableWindow(GetDlgItem((CWnd*)d, 1099), iSw);
     }
     internal unsafe static void MultipleMailboxes_EnableStopButton(CDlgDravilixImapMultipleMailboxes* d, [MarshalAs(UnmanagedType.U1)] bool bIsEnableStopButton)
     {
         if (bIsEnableStopButton == true)
         {
             *(sbyte*)((nint)d + 5264) = 1;
-            cbi(cbj((CWnd*)d, 1017), 0);
-            cbi(cbj((CWnd*)d, 1016), 0);
-            cbi(cbj((CWnd*)d, 1015), 0);
-            cbi(cbj((CWnd*)d, 1098), 0);
-            ccb(cbj((CWnd*)d, 1100), 5);
+            EnableWindow(GetDlgItem((CWnd*)d, 1017), 0);
+            EnableWindow(GetDlgItem((CWnd*)d, 1016), 0);
+            EnableWindow(GetDlgItem((CWnd*)d, 1015), 0);
+            EnableWindow(GetDlgItem((CWnd*)d, 1098), 0);
+            ShowWindow(GetDlgItem((CWnd*)d, 1100), 5);
         }
         else
         {
             *(sbyte*)((nint)d + 5264) = 0;
-            cbi(cbj((CWnd*)d, 1017), 1);
-            cbi(cbj((CWnd*)d, 1016), 1);
-            cbi(cbj((CWnd*)d, 1015), 1);
-            cbi(cbj((CWnd*)d, 1098), 1);
-            ccb(cbj((CWnd*)d, 1100), 0);
+            EnableWindow(GetDlgItem((CWnd*)d, 1017), 1);
+            EnableWindow(GetDlgItem((CWnd*)d, 1016), 1);
+            EnableWindow(GetDlgItem((CWnd*)d, 1015), 1);
+            EnableWindow(GetDlgItem((CWnd*)d, 1098), 1);
+            ShowWindow(GetDlgItem((CWnd*)d, 1100), 0);
         }
     }
     internal unsafe static void MultipleMailboxes_OnCheckBoxClicked(CDlgDravilixImapMultipleMailboxes* d)
@@ -159,10 +159,10 @@ internal partial class Module1
         {
             bChk = true;
         }
-        byo((ATL.u*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 8), (ATL.u*)((nint)d + 21232));
+        *(CString*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 8) = *(CString*)((nint)d + 21232);
         *(int*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 12) = *(int*)((nint)d + 21236);
         *(bool*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 16) = bChk;
-        byo((ATL.u*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 20), (ATL.u*)((nint)d + 24108));
+        *(CString*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 20) = *(CString*)((nint)d + 24108);
         *(int*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 24) = *(int*)((nint)d + 24104);
     }
     [return: MarshalAs(UnmanagedType.U1)]
@@ -179,7 +179,7 @@ internal partial class Module1
     }
     internal unsafe static CRuntimeClass* MultipleMailboxes_GetBaseClass()
     {
-        return bva();
+        return SimpleDialogRuntimeClass();
     }
     internal unsafe static void Office365Multiple_DoDataExchange(CDlgDravilixImapOffice365MultipleMailboxes* d, CDataExchange* pDX)
     {
@@ -208,14 +208,14 @@ internal partial class Module1
     }
     internal unsafe static CRuntimeClass* Office365Multiple_GetBaseClass()
     {
-        return bva();
+        return SimpleDialogRuntimeClass();
     }
     internal unsafe static void ExchangeSingle_DoDataExchange(CDlgDravilixImapExchangeSingleMailBox* d, CDataExchange* pDX)
     {
         DDX_Text(pDX, 1001, (int*)((nint)d + 5264));
-        DDX_Text(pDX, 1000, (ATL.u*)((nint)d + 5268));
-        DDX_Text(pDX, 1002, (ATL.u*)((nint)d + 5272));
-        DDX_Text(pDX, 1003, (ATL.u*)((nint)d + 5276));
+        DDX_Text(pDX, 1000, (CString*)((nint)d + 5268));
+        DDX_Text(pDX, 1002, (CString*)((nint)d + 5272));
+        DDX_Text(pDX, 1003, (CString*)((nint)d + 5276));
         DDX_Control(pDX, 1129, (CWnd*)((nint)d + 5280));
         DDX_Control(pDX, 1117, (CWnd*)((nint)d + 8184));
     }
@@ -231,16 +231,16 @@ internal partial class Module1
     }
     internal unsafe static CRuntimeClass* ExchangeSingle_GetBaseClass()
     {
-        return bva();
+        return SimpleDialogRuntimeClass();
     }
     internal unsafe static void SingleMailBox_DoDataExchange(CDlgDravilixImapSingleMailBox* d, CDataExchange* pDX)
     {
-        DDX_Text(pDX, 1000, (ATL.u*)((nint)d + 5268));
-        DDX_Text(pDX, 1002, (ATL.u*)((nint)d + 5272));
-        DDX_Text(pDX, 1003, (ATL.u*)((nint)d + 5276));
+        DDX_Text(pDX, 1000, (CString*)((nint)d + 5268));
+        DDX_Text(pDX, 1002, (CString*)((nint)d + 5272));
+        DDX_Text(pDX, 1003, (CString*)((nint)d + 5276));
         DDX_Text(pDX, 1001, (int*)((nint)d + 5264));
         DDX_Control(pDX, 1060, (CWnd*)((nint)d + 5280));
-        DDX_Text(pDX, 1102, (ATL.u*)((nint)d + 8144));
+        DDX_Text(pDX, 1102, (CString*)((nint)d + 8144));
         DDX_Text(pDX, 1103, (int*)((nint)d + 8148));
         DDX_Control(pDX, 1129, (CWnd*)((nint)d + 8184));
         DDX_Control(pDX, 1117, (CWnd*)((nint)d + 11088));
@@ -257,8 +257,8 @@ internal partial class Module1
     }
     internal unsafe static void SingleMailBox_GetServerInfo(CDlgDravilixImapSingleMailBox* d, ST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE* refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE)
     {
-        byo((ATL.u*)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE, (ATL.u*)((nint)d + 5268));
-        byo((ATL.u*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 4), (ATL.u*)((nint)d + 5276));
+        *(CString*)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE = *(CString*)((nint)d + 5268);
+        *(CString*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 4) = *(CString*)((nint)d + 5276);
         bool bChk;
         if (SendMessageW(*(int*)((nint)d + 5312), 240, 0, 0) != 1)
         {
@@ -268,17 +268,17 @@ internal partial class Module1
         {
             bChk = true;
         }
-        byo((ATL.u*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 8), (ATL.u*)((nint)d + 5272));
+        *(CString*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 8) = *(CString*)((nint)d + 5272);
         *(int*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 12) = *(int*)((nint)d + 5264);
         *(bool*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 16) = bChk;
-        byo((ATL.u*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 20), (ATL.u*)((nint)d + 8144));
+        *(CString*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 20) = *(CString*)((nint)d + 8144);
         *(int*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 24) = *(int*)((nint)d + 8148);
     }
     internal unsafe static void SingleMailBox_EnableOptionalControls(CDlgDravilixImapSingleMailBox* d, int bStatus)
     {
-        cbi(cbj((CWnd*)d, 1102), bStatus);
-        cbi(cbj((CWnd*)d, 1103), bStatus);
-        cbi(cbj((CWnd*)d, 1099), bStatus);
+        EnableWindow(GetDlgItem((CWnd*)d, 1102), bStatus);
+        EnableWindow(GetDlgItem((CWnd*)d, 1103), bStatus);
+        EnableWindow(GetDlgItem((CWnd*)d, 1099), bStatus);
     }
     internal unsafe static void SingleMailBox_OnCheckBoxClicked(CDlgDravilixImapSingleMailBox* d)
     {
@@ -295,14 +295,14 @@ internal partial class Module1
     }
     internal unsafe static CRuntimeClass* SingleMailBox_GetBaseClass()
     {
-        return bva();
+        return SimpleDialogRuntimeClass();
     }
     internal unsafe static void Office365Single_DoDataExchange(CDlgDravilixImapOffice365SingleMailBox* d, CDataExchange* pDX)
     {
         DDX_Text(pDX, 1001, (int*)((nint)d + 5264));
-        DDX_Text(pDX, 1000, (ATL.u*)((nint)d + 5268));
-        DDX_Text(pDX, 1002, (ATL.u*)((nint)d + 5272));
-        DDX_Text(pDX, 1003, (ATL.u*)((nint)d + 5276));
+        DDX_Text(pDX, 1000, (CString*)((nint)d + 5268));
+        DDX_Text(pDX, 1002, (CString*)((nint)d + 5272));
+        DDX_Text(pDX, 1003, (CString*)((nint)d + 5276));
     }
     internal unsafe static AFX_MSGMAP* Office365Single_GetMessageMap(CDlgDravilixImapOffice365SingleMailBox* d)
     {
@@ -321,14 +321,14 @@ internal partial class Module1
     }
     internal unsafe static CRuntimeClass* Office365Single_GetBaseClass()
     {
-        return cea();
+        return DialogRuntimeClass();
     }
     internal unsafe static void DlgTest_DoDataExchange(CDlgTest* d, CDataExchange* pDX)
     {
     }
     internal unsafe static CRuntimeClass* DlgTest_GetBaseClass()
     {
-        return cce();
+        return CBCGPTabWndGetThisClass();
     }
     internal unsafe static AFX_MSGMAP* EditJobTab_GetMessageMap(CEditJobTab* d)
     {
@@ -337,39 +337,39 @@ internal partial class Module1
     internal unsafe static void EditJobTab_SetActiveTab(CEditJobTab* d, int iActiveTab)
     {
         var cEditJobTab = (CEditJobTab*)((nint)d + 16064);
-        ccb((CWnd*)cEditJobTab, 0);
+        ShowWindow((CWnd*)cEditJobTab, 0);
         var cEditJobTab2 = (CEditJobTab*)((nint)d + 21360);
-        ccb((CWnd*)cEditJobTab2, 0);
+        ShowWindow((CWnd*)cEditJobTab2, 0);
         var cEditJobTab3 = (CEditJobTab*)((nint)d + 40464);
-        ccb((CWnd*)cEditJobTab3, 0);
+        ShowWindow((CWnd*)cEditJobTab3, 0);
         var cEditJobTab4 = (CEditJobTab*)((nint)d + 45744);
-        ccb((CWnd*)cEditJobTab4, 0);
+        ShowWindow((CWnd*)cEditJobTab4, 0);
         CEditJobTab* cEditJobTab5 = (CEditJobTab*)((nint)d + 67280);
-        ccb((CWnd*)cEditJobTab5, 0);
+        ShowWindow((CWnd*)cEditJobTab5, 0);
         if (iActiveTab == 0)
         {
-            ccb((CWnd*)cEditJobTab, 5);
+            ShowWindow((CWnd*)cEditJobTab, 5);
         }
         else if (iActiveTab == 1)
         {
-            ccb((CWnd*)cEditJobTab5, 5);
+            ShowWindow((CWnd*)cEditJobTab5, 5);
         }
         else if (iActiveTab == 2)
         {
-            ccb((CWnd*)cEditJobTab2, 5);
+            ShowWindow((CWnd*)cEditJobTab2, 5);
         }
         else if (iActiveTab == 3)
         {
-            ccb((CWnd*)cEditJobTab3, 5);
+            ShowWindow((CWnd*)cEditJobTab3, 5);
         }
         else if (iActiveTab == 4)
         {
             var num = 1;
-            ccb((CWnd*)cEditJobTab4, 5);
+            ShowWindow((CWnd*)cEditJobTab4, 5);
             var cWnd = (CWnd*)cEditJobTab5;
             if (cWnd != null && *(int*)((nint)cWnd + 32) != 0)
             {
-                cca((CWnd*)cEditJobTab5, 1);
+                UpdateData((CWnd*)cEditJobTab5, 1);
                 int b2;
                 if (*(int*)((nint)d + 82808) == 0)
                 {
@@ -386,7 +386,7 @@ internal partial class Module1
     }
     internal unsafe static void EditJobTab_OnSize(CEditJobTab* d, uint nType, int cx, int cy)
     {
-        cbz((CBCGPTabWnd*)d, nType, cx, cy);
+        CBCGPTabWndOnSize((CBCGPTabWnd*)d, nType, cx, cy);
     }
     internal unsafe static void EditJobTab_SetClientIcon(CEditJobTab* d, int iClientIconID, uint dwData)
     {
@@ -395,7 +395,7 @@ internal partial class Module1
         axz((CDlgEditJobCradencial*)((nint)d + 16064), iClientIconID, dwData);
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal unsafe static bool EditJobTab_Validate(CEditJobTab* d, ATL.u* strError)
+    internal unsafe static bool EditJobTab_Validate(CEditJobTab* d, CString* strError)
     {
         return ayb((CDlgEditJobCradencial*)((nint)d + 16064), strError);
     }
@@ -537,7 +537,7 @@ internal partial class Module1
     internal unsafe static int MainDlg_OnCloseRequest(CPelmeDorDlg* d, uint wParam, int lParam)
     {
         Sleep(200);
-        cdx((CDialog*)d);
+        CDialogOnOK((CDialog*)d);
         return 0;
     }
     internal unsafe static HICON__* MainDlg_GetIcon(CPelmeDorDlg* d)
@@ -569,11 +569,11 @@ internal partial class Module1
             }
         }
 
-        return cdv((CWnd*)d);
+        return Default((CWnd*)d);
     }
     internal unsafe static void MainDlg_OnWindowPosChanging(CPelmeDorDlg* d, tagWINDOWPOS* lpwndpos)
     {
-        cdv((CWnd*)d);
+        Default((CWnd*)d);
         if (lpwndpos != null)
         {
             *(int*)((nint)lpwndpos + 24) = *(int*)((nint)lpwndpos + 24) & -65;
@@ -581,7 +581,7 @@ internal partial class Module1
     }
     internal unsafe static CRuntimeClass* MainDlg_GetBaseClass()
     {
-        return cgb();
+        return CDialogGetThisClass();
     }
     internal unsafe static void PropertyWindowLeft_DoDataExchange(CDravilixPropertyWindowLeft* d, CDataExchange* pDX)
     {
@@ -602,7 +602,7 @@ internal partial class Module1
         if (iBitMapID != 0)
         {
             *(int*)((nint)d + 4640) = iBitMapID;
-            cfx((CBCGPDialog*)d, colorBackgroun, 1);
+            SetBackgroundColor((CBCGPDialog*)d, colorBackgroun, 1);
             if (Bitmap_LoadBitmap((CBitmap*)((nint)d + 4632), (uint)(*(int*)((nint)d + 4640))) == 0)
             {
                 *(int*)((nint)d + 4640) = 0;
@@ -613,7 +613,7 @@ internal partial class Module1
     {
         var num = (ushort)nIDResource;
         void* hObject = (void*)LoadBitmapW(AfxFindResourceHandle(num, 2), num);
-        return cfw((CGdiObject*)d, hObject);
+        return Attach((CGdiObject*)d, hObject);
     }
     internal unsafe static ST_BUTTON_PRPPERTY* ButtonProperty_Construct(ST_BUTTON_PRPPERTY* d)
     {
@@ -629,7 +629,7 @@ internal partial class Module1
     }
     internal unsafe static CRuntimeClass* PropertyWindowLeft_GetBaseClass()
     {
-        return cgb();
+        return CDialogGetThisClass();
     }
     internal unsafe static AFX_MSGMAP* SimpleDialog_GetMessageMap(CDravilixSimpleDialog* d)
     {
@@ -659,19 +659,19 @@ internal partial class Module1
         if (nCtlColor == 6)
         {
             var num = *(int*)((nint)d + 4288);
-            if (num == 1 && cgg(pWnd) == 1130)
+            if (num == 1 && GetDlgCtrlID(pWnd) == 1130)
             {
-                cey(pDC, 1);
+                SetBkMode(pDC, 1);
                 return (HBRUSH__*)*(int*)((nint)d + 4304);
             }
             num = *(int*)((nint)d + 4292);
-            if (num == 1 && cgg(pWnd) == 1131)
+            if (num == 1 && GetDlgCtrlID(pWnd) == 1131)
             {
-                cey(pDC, 1);
+                SetBkMode(pDC, 1);
                 return (HBRUSH__*)*(int*)((nint)d + 4304);
             }
         }
-        return cfv((CBCGPDialog*)d, pDC, pWnd, nCtlColor);
+        return OnCtlColor((CBCGPDialog*)d, pDC, pWnd, nCtlColor);
     }
     internal unsafe static  void delete(void* A_0, void* A_1, c.__clr_placement_new_t A_2)
     {

@@ -57,7 +57,7 @@ internal static unsafe partial class Module1
     // Add: the range From 1063 - To 1064 becomes a row of list 1017, unless it ends before it starts.
     internal static void FilterOnAddDate(CDlgJobFilter* d)
     {
-        cca((CWnd*)d, 1);
+        UpdateData((CWnd*)d, 1);
         if (d->m_dtFrom.m_status != 0 || d->m_dtTo.m_status != 0 || aqz(&d->m_dtFrom, &d->m_dtTo))
         {
             AfxMessageBox("enter a date range whose first day is not after its last day");
@@ -93,8 +93,8 @@ internal static unsafe partial class Module1
         FindWnd(HandleOf(in d->m_cmbDateCreaterion)).Items.AddRange(ListGetStrings(job->m_arrDateList));
         EnableEditJobFilterEmailControls(*d, d->bEmailAddress);
         EnableEditJobFilterDateControls(*d, d->bDateBased);
-        SendMessageW(cbj(*d, IDC_EMAIL_FILTER).m_hWnd, BM_SETCHECK, (uint)d->bEmailAddress, 0);
-        SendMessageW(cbj(*d, IDC_DATE_FILTER).m_hWnd, BM_SETCHECK, (uint)d->bDateBased, 0);
+        SendMessageW(GetDlgItem(*d, IDC_EMAIL_FILTER).m_hWnd, BM_SETCHECK, (uint)d->bEmailAddress, 0);
+        SendMessageW(GetDlgItem(*d, IDC_DATE_FILTER).m_hWnd, BM_SETCHECK, (uint)d->bDateBased, 0);
         return true;
     }
 
@@ -108,7 +108,7 @@ internal static unsafe partial class Module1
 
     internal static bool bbi(CDlgJobAddBackupDirectory* d)
     {
-        cca((CWnd*)d, 1);
+        UpdateData((CWnd*)d, 1);
         string path = TextOf(in d->m_editBackupDirectory);
         if (d->m_nDirectoryOption == 0 && (path.Length == 0 || !Directory.Exists(path)))
         {

@@ -8,7 +8,7 @@ internal static partial class Module1
 	{
 		var m_objMailFilter = objST_IMAP_MIGRATION_JOB.m_objMailFilter;
 		bad(m_objMailFilter);
-		if (car(d.m_cListFrom, 0) > 0 || d.bEmailAddress == 1)
+		if (GetRowCount(d.m_cListFrom, 0) > 0 || d.bEmailAddress == 1)
 		{
 			objST_IMAP_MIGRATION_JOB.chEnableEmailAddress = d.bEmailAddress != 0;
 			IntPtr argm_hWnd = d.m_cmbEmailAddressInclude.m_hWnd;
@@ -40,21 +40,21 @@ internal static partial class Module1
 
 	internal static void EnableEditJobFilterDateControls(in CDlgEditJobFilter d, int bStatus)
 	{
-		cbi(cbj(d, 1056), bStatus);
-		cbi(cbj(d, 1057), bStatus);
-		cbi(cbj(d, 1058), bStatus);
-		cbi(cbj(d, 1017), bStatus);
-		cbi(cbj(d, 1070), bStatus);
+		EnableWindow(GetDlgItem(d, 1056), bStatus);
+		EnableWindow(GetDlgItem(d, 1057), bStatus);
+		EnableWindow(GetDlgItem(d, 1058), bStatus);
+		EnableWindow(GetDlgItem(d, 1017), bStatus);
+		EnableWindow(GetDlgItem(d, 1070), bStatus);
 	}
 
 	internal static void EnableEditJobFilterEmailControls(in CDlgEditJobFilter d, int bStatus)
 	{
-		cbi(cbj(d, 1063), bStatus);
-		cbi(cbj(d, 1064), bStatus);
-		cbi(cbj(d, 1059), bStatus);
-		cbi(cbj(d, 1062), bStatus);
-		cbi(cbj(d, 1069), bStatus);
-		cbi(d.m_cListFrom, bStatus);
+		EnableWindow(GetDlgItem(d, 1063), bStatus);
+		EnableWindow(GetDlgItem(d, 1064), bStatus);
+		EnableWindow(GetDlgItem(d, 1059), bStatus);
+		EnableWindow(GetDlgItem(d, 1062), bStatus);
+		EnableWindow(GetDlgItem(d, 1069), bStatus);
+		EnableWindow(d.m_cListFrom, bStatus);
 	}
 
 	internal static void SelectEditJobFilterEmailInclude(in CDlgEditJobFilter d, ref bool m_bMultiDateInclude)
@@ -109,7 +109,7 @@ internal static partial class Module1
 			while (nRemaining > 0u)
 			{
 				uint nChunk = nRemaining >= 0x1FFFFFFFu ? 0x1FFFFFFFu : nRemaining;
-				bzu(ar, pData, nChunk * 4u);
+				Write(ar, pData, nChunk * 4u);
 				nRemaining -= nChunk;
 				pData += (int)(nChunk * 4u);
 			}
@@ -122,7 +122,7 @@ internal static partial class Module1
 			{
 				uint nChunk = nRemaining >= 0x1FFFFFFFu ? 0x1FFFFFFFu : nRemaining;
 				uint cbChunk = nChunk * 4u;
-				if (bzw(ar, pData, cbChunk) != cbChunk)
+				if (Read(ar, pData, cbChunk) != cbChunk)
 				{
 					AfxThrowArchiveException((int)CArchiveException.endOfFile, 0);
 					break;
@@ -144,7 +144,7 @@ internal static partial class Module1
 		d.m_pNodeFree = null;
 		d.m_pNodeTail = null;
 		d.m_pNodeHead = null;
-		cay(d.m_pBlocks);
+		FreeDataChain(d.m_pBlocks);
 		d.m_pBlocks = null;
 	}
 
@@ -168,7 +168,7 @@ internal static partial class Module1
 		d.m_pNodeFree = null;
 		d.m_pNodeTail = null;
 		d.m_pNodeHead = null;
-		cay(d.m_pBlocks);
+		FreeDataChain(d.m_pBlocks);
 		d.m_pBlocks = null;
 	}
 
@@ -185,7 +185,7 @@ internal static partial class Module1
 			while (nRemaining > 0u)
 			{
 				uint nChunk = nRemaining >= 0x1FFFFFFFu ? 0x1FFFFFFFu : nRemaining;
-				bzu(ar, pData, nChunk * 4u);
+				Write(ar, pData, nChunk * 4u);
 				nRemaining -= nChunk;
 				pData += (int)(nChunk * 4u);
 			}
@@ -198,7 +198,7 @@ internal static partial class Module1
 			{
 				uint nChunk = nRemaining >= 0x1FFFFFFFu ? 0x1FFFFFFFu : nRemaining;
 				uint cbChunk = nChunk * 4u;
-				if (bzw(ar, pData, cbChunk) != cbChunk)
+				if (Read(ar, pData, cbChunk) != cbChunk)
 				{
 					AfxThrowArchiveException((int)CArchiveException.endOfFile, 0);
 					break;
@@ -211,7 +211,7 @@ internal static partial class Module1
 
 	internal static CRuntimeClass GetEditJobSchedulerBaseClass()
 	{
-		return bva();
+		return SimpleDialogRuntimeClass();
 	}
 
 	internal static void EditJobSchedulerDataExchange(ref CDlgEditJobScheduler d, in CDataExchange pDX)
@@ -233,14 +233,14 @@ internal static partial class Module1
 
 	internal static void UpdateEditJobSchedulerOption(in CDlgEditJobScheduler d)
 	{
-		CWnd pWnd = cbj(d, 1111);
+		CWnd pWnd = GetDlgItem(d, 1111);
 		if (d.m_nOptionFilebased == 0)
 		{
-			cbi(pWnd, 0);
+			EnableWindow(pWnd, 0);
 		}
 		else
 		{
-			cbi(pWnd, 1);
+			EnableWindow(pWnd, 1);
 		}
 	}
 
@@ -264,7 +264,7 @@ internal static partial class Module1
 
 	internal static CRuntimeClass GetJobAddBackupDirectoryBaseClass()
 	{
-		return bva();
+		return SimpleDialogRuntimeClass();
 	}
 
 	internal static void JobAddBackupDirectoryDataExchange(ref CDlgJobAddBackupDirectory d, in CDataExchange pDX)
@@ -288,7 +288,7 @@ internal static partial class Module1
 
 	internal static CRuntimeClass GetJobCredentialBaseClass()
 	{
-		return bva();
+		return SimpleDialogRuntimeClass();
 	}
 
 	internal static void JobCredentialDataExchange(ref CDlgJobCradencial d, in CDataExchange pDX)
@@ -357,7 +357,7 @@ internal static partial class Module1
 
 	internal static CRuntimeClass GetJobFilterBaseClass()
 	{
-		return bva();
+		return SimpleDialogRuntimeClass();
 	}
 
 	internal static void JobFilterDataExchange(ref CDlgJobFilter d, in CDataExchange pDX)
@@ -391,7 +391,7 @@ internal static partial class Module1
 		var m_objMailFilter = objST_IMAP_MIGRATION_JOB.m_objMailFilter;
 		bad(m_objMailFilter);
 		int nCountSelected;
-		nCountSelected = car(d.m_cListFrom, 0);
+		nCountSelected = GetRowCount(d.m_cListFrom, 0);
 		if (nCountSelected > 0 && d.bEmailAddress == 1)
 		{
 			objST_IMAP_MIGRATION_JOB.chEnableEmailAddress = true;
@@ -404,7 +404,7 @@ internal static partial class Module1
 			objST_IMAP_MIGRATION_JOB.chDateBasedInclude = SendMessageW(d.m_cmbDateInclude.m_hWnd, 0x147u, 0u, 0) == 0 ? true : false;
 			bdc(d, objST_IMAP_MIGRATION_JOB.m_arrDateList);
 		}
-		cca(d, 1);
+		UpdateData(d, 1);
 		objST_IMAP_MIGRATION_JOB.nMultiDateOption = d.m_bIsMultiple;
 		return true;
 	}
@@ -423,21 +423,21 @@ internal static partial class Module1
 
 	internal static void EnableJobFilterDateControls(in CDlgJobFilter d, int bStatus)
 	{
-		cbi(cbj(d, 1056), bStatus);
-		cbi(cbj(d, 1057), bStatus);
-		cbi(cbj(d, 1058), bStatus);
-		cbi(cbj(d, 1017), bStatus);
-		cbi(cbj(d, 1070), bStatus);
+		EnableWindow(GetDlgItem(d, 1056), bStatus);
+		EnableWindow(GetDlgItem(d, 1057), bStatus);
+		EnableWindow(GetDlgItem(d, 1058), bStatus);
+		EnableWindow(GetDlgItem(d, 1017), bStatus);
+		EnableWindow(GetDlgItem(d, 1070), bStatus);
 	}
 
 	internal static void EnableJobFilterEmailControls(in CDlgJobFilter d, int bStatus)
 	{
-		cbi(cbj(d, 1063), bStatus);
-		cbi(cbj(d, 1064), bStatus);
-		cbi(cbj(d, 1059), bStatus);
-		cbi(cbj(d, 1062), bStatus);
-		cbi(cbj(d, 1069), bStatus);
-		cbi(d.m_cListFrom, bStatus);
+		EnableWindow(GetDlgItem(d, 1063), bStatus);
+		EnableWindow(GetDlgItem(d, 1064), bStatus);
+		EnableWindow(GetDlgItem(d, 1059), bStatus);
+		EnableWindow(GetDlgItem(d, 1062), bStatus);
+		EnableWindow(GetDlgItem(d, 1069), bStatus);
+		EnableWindow(d.m_cListFrom, bStatus);
 	}
 
 	internal static void ToggleJobFilterDateBased(ref CDlgJobFilter d)
@@ -450,7 +450,7 @@ internal static partial class Module1
 
 	internal static CRuntimeClass GetJobItemsOptionBaseClass()
 	{
-		return bva();
+		return SimpleDialogRuntimeClass();
 	}
 
 	internal static void JobItemsOptionDataExchange(ref CDlgJobItemsOption d, in CDataExchange pDX)
@@ -475,7 +475,7 @@ internal static partial class Module1
 
 	internal static bool SaveJobItemsOption(ref CDlgJobItemsOption d, ref ST_IMAP_MIGRATION_JOB objST_IMAP_MIGRATION_JOB)
 	{
-		cca(d, 1);
+		UpdateData(d, 1);
 		objST_IMAP_MIGRATION_JOB.chOption = d.bOption;
 		objST_IMAP_MIGRATION_JOB.chSkipPreviousFailed = d.bSkipPreviousFailed;
 		objST_IMAP_MIGRATION_JOB.chMessageOption = d.m_nMessageOption;
@@ -497,10 +497,10 @@ internal static partial class Module1
 		}
 		if (objST_IMAP_MIGRATION_JOB.chOption == 1)
 		{
-			SendMessageW(cbj(d, 1060).m_hWnd, 0xF1u, 1u, 0);
+			SendMessageW(GetDlgItem(d, 1060).m_hWnd, 0xF1u, 1u, 0);
 		}
 		d.bOption = d.bOption == 0 ? 1 : 0;
-		cca(d, 0);
+		UpdateData(d, 0);
 		d.bOption = d.bOption == 0 ? 1 : 0;
 		UpdateJobItemsOptionControls(ref d);
 		return true;
@@ -516,9 +516,9 @@ internal static partial class Module1
 	{
 		int bStatus = 0;
 		bStatus = d.bOption;
-		cbi(cbj(d, 1138), bStatus);
-		cbi(cbj(d, 1139), bStatus);
-		cbi(cbj(d, 1140), bStatus);
+		EnableWindow(GetDlgItem(d, 1138), bStatus);
+		EnableWindow(GetDlgItem(d, 1139), bStatus);
+		EnableWindow(GetDlgItem(d, 1140), bStatus);
 		var bEnableWindow = true;
 		if (bStatus == 1)
 		{
@@ -529,11 +529,11 @@ internal static partial class Module1
 
 	internal static void EnableSkipPreviousFailed(ref CDlgJobItemsOption d, int bEnableWindow)
 	{
-		cbi(cbj(d, 1061), bEnableWindow);
+		EnableWindow(GetDlgItem(d, 1061), bEnableWindow);
 		if (bEnableWindow == 0)
 		{
 			d.bSkipPreviousFailed = 1;
-			cca(d, 0);
+			UpdateData(d, 0);
 		}
 	}
 
@@ -554,7 +554,7 @@ internal static partial class Module1
 
 	internal static CRuntimeClass GetJobSchedulerBaseClass()
 	{
-		return bva();
+		return SimpleDialogRuntimeClass();
 	}
 
 	internal static void JobSchedulerDataExchange(ref CDlgJobScheduler d, in CDataExchange pDX)
@@ -577,16 +577,16 @@ internal static partial class Module1
 
 	internal static void UpdateJobSchedulerOption(in CDlgJobScheduler d)
 	{
-		CWnd pWnd = cbj(d, 1111);
+		CWnd pWnd = GetDlgItem(d, 1111);
 		if (d.m_nOptionUser == 0)
 		{
-			cbi(cbj(d, 1060), 1);
-			cbi(pWnd, 0);
+			EnableWindow(GetDlgItem(d, 1060), 1);
+			EnableWindow(pWnd, 0);
 		}
 		else
 		{
-			cbi(cbj(d, 1060), 0);
-			cbi(pWnd, 1);
+			EnableWindow(GetDlgItem(d, 1060), 0);
+			EnableWindow(pWnd, 1);
 		}
 	}
 
@@ -605,7 +605,7 @@ internal static partial class Module1
 
 	internal static CRuntimeClass GetJobSettingsBaseClass()
 	{
-		return bva();
+		return SimpleDialogRuntimeClass();
 	}
 
 	internal static void JobSettingsDataExchange(ref CDlgJobSettings d, in CDataExchange pDX)
@@ -634,10 +634,10 @@ internal static partial class Module1
 		d.bLogEvent = bIsEnable;
 		if (bIsGUIUpdate != 0)
 		{
-			ccb(cbj(d, 1128), d.bLogEvent);
-			ccb(cbj(d, 1050), d.bLogEvent);
-			ccb(cbj(d, 1078), d.bLogEvent);
-			ccb(cbj(d, 1108), d.bLogEvent);
+			ShowWindow(GetDlgItem(d, 1128), d.bLogEvent);
+			ShowWindow(GetDlgItem(d, 1050), d.bLogEvent);
+			ShowWindow(GetDlgItem(d, 1078), d.bLogEvent);
+			ShowWindow(GetDlgItem(d, 1108), d.bLogEvent);
 		}
 	}
 
@@ -651,7 +651,7 @@ internal static partial class Module1
 
 	internal static bool SaveJobSettings(ref CDlgJobSettings d, ref ST_IMAP_MIGRATION_JOB objST_IMAP_MIGRATION_JOB)
 	{
-		cca(d, 1);
+		UpdateData(d, 1);
 		IntPtr argm_hWnd = d.m_cmbSubject.m_hWnd;
 		objST_IMAP_MIGRATION_JOB.m_nSubject = SendMessageW(argm_hWnd, 0x147u, 0u, 0) + 1;
 		IntPtr argm_hWnd1 = d.m_cmbFrom.m_hWnd;
@@ -680,7 +680,7 @@ internal static partial class Module1
 
 	internal static CRuntimeClass GetMailboxValidateBaseClass()
 	{
-		return bva();
+		return SimpleDialogRuntimeClass();
 	}
 
 	internal static void MailboxValidateDataExchange(ref CDlgMailboxValidate d, in CDataExchange pDX)
@@ -697,7 +697,7 @@ internal static partial class Module1
 	{
 		Sleep(100u);
 		d.m_bValidating = 0;
-		cds(d);
+		CDialogOnCancel(d);
 		return 0;
 	}
 
@@ -711,7 +711,7 @@ internal static partial class Module1
 
 	internal static CRuntimeClass GetOpenSchedulerBaseClass()
 	{
-		return cea();
+		return DialogRuntimeClass();
 	}
 
 	internal static void OpenSchedulerDataExchange(ref CDlgOpenScheduler d, in CDataExchange pDX)
@@ -726,7 +726,7 @@ internal static partial class Module1
 	internal static int OnOpenSchedulerFinished(ref CDlgOpenScheduler d, uint wParam, int lParam)
 	{
 		Sleep(300u);
-		cdx(d);
+		CDialogOnOK(d);
 		return 0;
 	}
 
@@ -740,7 +740,7 @@ internal static partial class Module1
 
 	internal static unsafe void OnOpenSchedulerWindowPosChanging(ref CDlgOpenScheduler d, tagWINDOWPOS* lpwndpos)
 	{
-		cdv(d);
+		Default(d);
 		if (lpwndpos != null)
 		{
 			lpwndpos->flags = lpwndpos->flags & ~0x40;
@@ -749,7 +749,7 @@ internal static partial class Module1
 
 	internal static int CreateDialogFromTemplate(in CDialog d, uint nIDTemplate, in CWnd pParentWnd)
 	{
-		return bgh(d, (ushort)nIDTemplate, pParentWnd);
+		return CreateDialog(d, (ushort)nIDTemplate, pParentWnd);
 	}
 
 	internal static void ReleaseOpenSchedulerSettings(ST_OPEN_SCHDULAR d)
@@ -762,7 +762,7 @@ internal static partial class Module1
 
 	internal static CRuntimeClass GetAddBackupDirBaseClass()
 	{
-		return bva();
+		return SimpleDialogRuntimeClass();
 	}
 
 	internal static void AddBackupDirDataExchange(ref CDlgDravilixImapAddBackupDir d, in CDataExchange pDX)
@@ -778,7 +778,7 @@ internal static partial class Module1
 
 	internal static CRuntimeClass GetAddNewMailBoxBaseClass()
 	{
-		return bva();
+		return SimpleDialogRuntimeClass();
 	}
 
 	internal static void AddNewMailBoxDataExchange(ref CDlgDravilixImapAddNewMailBox d, in CDataExchange pDX)
@@ -801,13 +801,13 @@ internal static partial class Module1
 
 	internal static void CloseAddNewMailBox(in CDlgDravilixImapAddNewMailBox d)
 	{
-		ceb(d);
+		CDialogOnCancel(d);
 	}
 
 	internal static void EnableAddNewMailBoxLimits(in CDlgDravilixImapAddNewMailBox d, int bStatus)
 	{
-		cbi(cbj(d, 1106), bStatus);
-		cbi(cbj(d, 1107), bStatus);
+		EnableWindow(GetDlgItem(d, 1106), bStatus);
+		EnableWindow(GetDlgItem(d, 1107), bStatus);
 	}
 
 	internal static void OnAddNewMailBoxOverrideChanged(in CDlgDravilixImapAddNewMailBox d)
@@ -826,6 +826,6 @@ internal static partial class Module1
 
 	internal static CRuntimeClass GetNextDialogBaseClass()
 	{
-		return bva();
+		return SimpleDialogRuntimeClass();
 	}
 }

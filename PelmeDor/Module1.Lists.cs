@@ -91,14 +91,14 @@ internal partial class Module1
         uint value = (uint)(*(int*)self);
         if (value != 0)
         {
-            bzj(value);
+            CloseHandle((void*)value);
         }
     }
 
-    internal static unsafe CArchive* arp(CArchive* archive, u* str)
+    internal static unsafe CArchive* arp(CArchive* archive, CString* str)
     {
-        AfxWriteStringLength(archive, (uint)byz((v*)str), 1);
-        bzu(archive, (void*)byv((v*)str), (uint)(byz((v*)str) << 1));
+        AfxWriteStringLength(archive, (uint)GetLength(str), 1);
+        Write(archive, (void*)GetString(str), (uint)(GetLength(str) << 1));
         return archive;
     }
 
@@ -189,7 +189,7 @@ internal partial class Module1
 
     internal static unsafe void ata(CDravilixCSVFileReadWrite* csvFile, int iCoulem)
     {
-        cat((CDWordArray*)((IntPtr)csvFile + 24), *(int*)((IntPtr)csvFile + 24 + 8), (uint)iCoulem);
+        SetAtGrow((CDWordArray*)((IntPtr)csvFile + 24), *(int*)((IntPtr)csvFile + 24 + 8), (uint)iCoulem);
     }
 
     internal static unsafe void atd(CDravilixCSVFileReadWrite* csvFile, int iListCoulemNo, int iCSVCoulemNo)
@@ -229,7 +229,7 @@ internal partial class Module1
         *(int*)((IntPtr)list + 16) = 0;
         *(int*)((IntPtr)list + 8) = 0;
         *(int*)((IntPtr)list + 4) = 0;
-        cay(*(int*)((IntPtr)list + 20));
+        FreeDataChain(*(int*)((IntPtr)list + 20));
         *(int*)((IntPtr)list + 20) = 0;
     }
 
@@ -263,7 +263,7 @@ internal partial class Module1
                     }
 
                     writeChunk = (uint)limited;
-                    bzu(ar, (void*)writeCursor, writeChunk * 4);
+                    Write(ar, (void*)writeCursor, writeChunk * 4);
                     writeRemaining -= writeChunk;
                     writeCursor = (ST_CSV_FILE_LINE_DATA**)((IntPtr)writeCursor + (int)(writeChunk * 4));
                 } while (writeRemaining > 0);
@@ -289,7 +289,7 @@ internal partial class Module1
 
                     readChunk = (uint)limited;
                     uint byteCount = readChunk * 4;
-                    if (bzw(ar, (void*)readCursor, byteCount) != byteCount)
+                    if (Read(ar, (void*)readCursor, byteCount) != byteCount)
                     {
                         AfxThrowArchiveException(ArchiveEndOfFile, 0);
                         return;
@@ -318,8 +318,8 @@ internal partial class Module1
 
     internal static unsafe void aue(CCheckBoxBCGPGridCtrl* grid, CBCGPGridRow* pRow)
     {
-        int newState = cbm(pRow) == 0 ? 1 : 0;
-        cbl(pRow, newState);
+        int newState = GetCheck(pRow) == 0 ? 1 : 0;
+        SetCheck(pRow, newState);
         
         auh(grid);
 
@@ -329,24 +329,24 @@ internal partial class Module1
 
     internal static unsafe void aug(CCheckBoxBCGPGridCtrl* grid, CBCGPGridRange* range, int bSelect)
     {
-        cbh((CBCGPGridCtrl*)grid, range, bSelect);
+        OnSelChanged((CBCGPGridCtrl*)grid, range, bSelect);
         auf(grid);
     }
 
     internal static unsafe void aui(CCheckBoxBCGPGridCtrl* grid, int iState)
     {
         int index;
-        int rowCount = car((CBCGPGridCtrl*)grid, 0);
+        int rowCount = GetRowCount((CBCGPGridCtrl*)grid, 0);
         *(int*)((IntPtr)grid + 7316) = rowCount;
         index = 0;
         if (0 < rowCount)
         {
             do
             {
-                CBCGPGridRow* row = caq((CBCGPGridCtrl*)grid, index);
+                CBCGPGridRow* row = GetRow((CBCGPGridCtrl*)grid, index);
                 if (row != null)
                 {
-                    cbl(row, iState);
+                    SetCheck(row, iState);
                 }
                 index += 1;
             } while (index < rowCount);
@@ -357,12 +357,12 @@ internal partial class Module1
     {
         if (*(byte*)((IntPtr)grid + 7296) == 0)
         {
-            return cbf((CBCGPGridCtrl*)grid, pRow1, pRow2, iColumn);
+            return CompareRows((CBCGPGridCtrl*)grid, pRow1, pRow2, iColumn);
         }
 
         int state2;
-        int state1 = cbm(pRow1);
-        state2 = cbm(pRow2);
+        int state1 = GetCheck(pRow1);
+        state2 = GetCheck(pRow2);
 
         if (state1 == 1)
         {
@@ -376,28 +376,28 @@ internal partial class Module1
             return 1;
         }
 
-        return cbf((CBCGPGridCtrl*)grid, pRow1, pRow2, iColumn);
+        return CompareRows((CBCGPGridCtrl*)grid, pRow1, pRow2, iColumn);
     }
 
     internal static unsafe int auj(CCheckBoxBCGPGridCtrl* grid, CBCGPGridItem* pItem1, CBCGPGridItem* pItem2)
     {
         if (*(byte*)((IntPtr)grid + 7296) == 0)
         {
-            return cbf((CBCGPGridCtrl*)grid, pItem1, pItem2);
+            return CompareItems((CBCGPGridCtrl*)grid, pItem1, pItem2);
         }
-        return cbf((CBCGPGridCtrl*)grid, pItem1, pItem2);
+        return CompareItems((CBCGPGridCtrl*)grid, pItem1, pItem2);
     }
 
     internal static unsafe int auk(CCheckBoxBCGPGridCtrl* grid, CBCGPGridRow* pRow1, CBCGPGridRow* pRow2, int iColumn)
     {
         if (*(byte*)((IntPtr)grid + 7296) == 0)
         {
-            return cbe((CBCGPGridCtrl*)grid, pRow1, pRow2, iColumn);
+            return CompareGroup((CBCGPGridCtrl*)grid, pRow1, pRow2, iColumn);
         }
 
         int state2;
-        int state1 = cbm(pRow1);
-        state2 = cbm(pRow2);
+        int state1 = GetCheck(pRow1);
+        state2 = GetCheck(pRow2);
 
         if (state1 == 1)
         {
@@ -411,19 +411,19 @@ internal partial class Module1
             return 1;
         }
 
-        return cbe((CBCGPGridCtrl*)grid, pRow1, pRow2, iColumn);
+        return CompareGroup((CBCGPGridCtrl*)grid, pRow1, pRow2, iColumn);
     }
 
     internal static unsafe int aul(CCheckBoxBCGPGridCtrl* grid, CBCGPGridRow* pRow1, CBCGPGridRow* pRow2)
     {
         if (*(byte*)((IntPtr)grid + 7296) == 0)
         {
-            return cbd((CBCGPGridCtrl*)grid, pRow1, pRow2);
+            return DoMultiColumnCompare((CBCGPGridCtrl*)grid, pRow1, pRow2);
         }
 
         int state2;
-        int state1 = cbm(pRow1);
-        state2 = cbm(pRow2);
+        int state1 = GetCheck(pRow1);
+        state2 = GetCheck(pRow2);
 
         if (state1 == 1)
         {
@@ -437,7 +437,7 @@ internal partial class Module1
             return 1;
         }
 
-        return cbd((CBCGPGridCtrl*)grid, pRow1, pRow2);
+        return DoMultiColumnCompare((CBCGPGridCtrl*)grid, pRow1, pRow2);
     }
 
     internal static unsafe void auo(CWnd* window)
@@ -457,7 +457,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* aur()
     {
-        return cce();
+        return CBCGPTabWndGetThisClass();
     }
 
     internal static unsafe AFX_MSGMAP* auw(CCreateJobTab* tab)
@@ -467,44 +467,44 @@ internal partial class Module1
 
     internal static unsafe void auy(CCreateJobTab* tab, int iActiveTab)
     {
-        ccb((CWnd*)((IntPtr)tab + 16064), 0);
-        ccb((CWnd*)((IntPtr)tab + 21360), 0);
+        ShowWindow((CWnd*)((IntPtr)tab + 16064), 0);
+        ShowWindow((CWnd*)((IntPtr)tab + 21360), 0);
 
         int enableFlag;
         CCreateJobTab* settingsPage;
         CWnd* directoryWindow;
         CCreateJobTab* directoryPage;
         CCreateJobTab* schedulerPage = (CCreateJobTab*)((IntPtr)tab + 47488);
-        ccb((CWnd*)schedulerPage, 0);
+        ShowWindow((CWnd*)schedulerPage, 0);
         settingsPage = (CCreateJobTab*)((IntPtr)tab + 55624);
-        ccb((CWnd*)settingsPage, 0);
-        ccb((CWnd*)((IntPtr)tab + 77160), 0);
+        ShowWindow((CWnd*)settingsPage, 0);
+        ShowWindow((CWnd*)((IntPtr)tab + 77160), 0);
 
         if (iActiveTab == 0)
         {
-            ccb((CWnd*)((IntPtr)tab + 16064), 5);
+            ShowWindow((CWnd*)((IntPtr)tab + 16064), 5);
         }
         else if (iActiveTab == 1)
         {
-            ccb((CWnd*)((IntPtr)tab + 77160), 5);
+            ShowWindow((CWnd*)((IntPtr)tab + 77160), 5);
         }
         else if (iActiveTab == 2)
         {
-            ccb((CWnd*)((IntPtr)tab + 21360), 5);
+            ShowWindow((CWnd*)((IntPtr)tab + 21360), 5);
         }
         else if (iActiveTab == 3)
         {
-            ccb((CWnd*)schedulerPage, 5);
+            ShowWindow((CWnd*)schedulerPage, 5);
         }
         else if (iActiveTab == 4)
         {
             enableFlag = 1;
-            ccb((CWnd*)settingsPage, 5);
+            ShowWindow((CWnd*)settingsPage, 5);
             directoryPage = (CCreateJobTab*)((IntPtr)tab + 77160);
             directoryWindow = (CWnd*)directoryPage;
             if (directoryWindow != null && *(int*)((IntPtr)directoryWindow + 32) != 0)
             {
-                cca((CWnd*)directoryPage, 1);
+                UpdateData((CWnd*)directoryPage, 1);
                 int flag;
                 if (*(int*)((IntPtr)tab + 82424) == 0)
                 {
@@ -522,7 +522,7 @@ internal partial class Module1
 
     internal static unsafe void auz(CCreateJobTab* tab, uint nType, int cx, int cy)
     {
-        cbz((CBCGPTabWnd*)tab, nType, cx, cy);
+        CBCGPTabWndOnSize((CBCGPTabWnd*)tab, nType, cx, cy);
     }
 
     internal static unsafe void avb(CCreateJobTab* tab, int iClientIconID, uint dwData)
@@ -539,7 +539,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool ave(CCreateJobTab* tab, u* strError)
+    internal static unsafe bool ave(CCreateJobTab* tab, CString* strError)
     {
         return bbz((CDlgJobCradencial*)((IntPtr)tab + 16064), strError);
     }
@@ -587,7 +587,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* avj()
     {
-        return bva();
+        return SimpleDialogRuntimeClass();
     }
 
     internal static unsafe void avo(CDlgEditBackupDirectory* dialog, CDataExchange* pDX)
@@ -612,70 +612,70 @@ internal partial class Module1
 
     internal static unsafe void avy(ST_LIST_JOB_NAME* item, CArchive* ar)
     {
-        arp(ar, (u*)((IntPtr)item + 4));
-        arp(ar, (u*)((IntPtr)item + 8));
-        arq(ar, *(int*)((IntPtr)item + 12));
-        arq(ar, *(int*)((IntPtr)item + 16));
-        arq(ar, *(int*)((IntPtr)item + 20));
-        arq(ar, *(int*)((IntPtr)item + 24));
-        arq(ar, *(long*)((IntPtr)item + 32));
-        arq(ar, *(long*)((IntPtr)item + 40));
-        arq(ar, *(double*)((IntPtr)item + 48));
-        arq(ar, *(double*)((IntPtr)item + 56));
+        arp(ar, (CString*)((IntPtr)item + 4));
+        arp(ar, (CString*)((IntPtr)item + 8));
+        StoreInt(ar, *(int*)((IntPtr)item + 12));
+        StoreInt(ar, *(int*)((IntPtr)item + 16));
+        StoreInt(ar, *(int*)((IntPtr)item + 20));
+        StoreInt(ar, *(int*)((IntPtr)item + 24));
+        StoreLong(ar, *(long*)((IntPtr)item + 32));
+        StoreLong(ar, *(long*)((IntPtr)item + 40));
+        StoreDouble(ar, *(double*)((IntPtr)item + 48));
+        StoreDouble(ar, *(double*)((IntPtr)item + 56));
     }
 
     internal static unsafe void avz(ST_LIST_JOB_NAME* item, CArchive* ar)
     {
-        ary(ar, (u*)((IntPtr)item + 4));
-        ary(ar, (u*)((IntPtr)item + 8));
-        arz(ar, (int*)((IntPtr)item + 12));
-        arz(ar, (int*)((IntPtr)item + 16));
-        arz(ar, (int*)((IntPtr)item + 20));
-        arz(ar, (int*)((IntPtr)item + 24));
-        arz(ar, (long*)((IntPtr)item + 32));
-        arz(ar, (long*)((IntPtr)item + 40));
-        arz(ar, (double*)((IntPtr)item + 48));
-        arz(ar, (double*)((IntPtr)item + 56));
+        LoadString(ar, (CString*)((IntPtr)item + 4));
+        LoadString(ar, (CString*)((IntPtr)item + 8));
+        LoadInt(ar, (int*)((IntPtr)item + 12));
+        LoadInt(ar, (int*)((IntPtr)item + 16));
+        LoadInt(ar, (int*)((IntPtr)item + 20));
+        LoadInt(ar, (int*)((IntPtr)item + 24));
+        LoadLong(ar, (long*)((IntPtr)item + 32));
+        LoadLong(ar, (long*)((IntPtr)item + 40));
+        LoadDouble(ar, (double*)((IntPtr)item + 48));
+        LoadDouble(ar, (double*)((IntPtr)item + 56));
     }
 
     internal static unsafe void awc(ST_JOB_NAME* job, CArchive* ar)
     {
-        arp(ar, (u*)job);
-        arp(ar, (u*)((IntPtr)job + 4));
-        arp(ar, (u*)((IntPtr)job + 8));
-        arp(ar, (u*)((IntPtr)job + 12));
-        arp(ar, (u*)((IntPtr)job + 16));
-        arp(ar, (u*)((IntPtr)job + 20));
-        arp(ar, (u*)((IntPtr)job + 24));
-        arq(ar, *(int*)((IntPtr)job + 28));
-        arq(ar, *(int*)((IntPtr)job + 32));
-        arq(ar, *(int*)((IntPtr)job + 36));
-        arq(ar, *(int*)((IntPtr)job + 40));
-        arq(ar, *(int*)((IntPtr)job + 44));
-        arq(ar, *(long*)((IntPtr)job + 48));
-        arq(ar, *(long*)((IntPtr)job + 56));
-        arq(ar, *(double*)((IntPtr)job + 64));
-        arq(ar, *(double*)((IntPtr)job + 72));
+        arp(ar, (CString*)job);
+        arp(ar, (CString*)((IntPtr)job + 4));
+        arp(ar, (CString*)((IntPtr)job + 8));
+        arp(ar, (CString*)((IntPtr)job + 12));
+        arp(ar, (CString*)((IntPtr)job + 16));
+        arp(ar, (CString*)((IntPtr)job + 20));
+        arp(ar, (CString*)((IntPtr)job + 24));
+        StoreInt(ar, *(int*)((IntPtr)job + 28));
+        StoreInt(ar, *(int*)((IntPtr)job + 32));
+        StoreInt(ar, *(int*)((IntPtr)job + 36));
+        StoreInt(ar, *(int*)((IntPtr)job + 40));
+        StoreInt(ar, *(int*)((IntPtr)job + 44));
+        StoreLong(ar, *(long*)((IntPtr)job + 48));
+        StoreLong(ar, *(long*)((IntPtr)job + 56));
+        StoreDouble(ar, *(double*)((IntPtr)job + 64));
+        StoreDouble(ar, *(double*)((IntPtr)job + 72));
     }
 
     internal static unsafe void awd(ST_JOB_NAME* job, CArchive* ar)
     {
-        ary(ar, (u*)job);
-        ary(ar, (u*)((IntPtr)job + 4));
-        ary(ar, (u*)((IntPtr)job + 8));
-        ary(ar, (u*)((IntPtr)job + 12));
-        ary(ar, (u*)((IntPtr)job + 16));
-        ary(ar, (u*)((IntPtr)job + 20));
-        ary(ar, (u*)((IntPtr)job + 24));
-        arz(ar, (int*)((IntPtr)job + 28));
-        arz(ar, (int*)((IntPtr)job + 32));
-        arz(ar, (int*)((IntPtr)job + 36));
-        arz(ar, (int*)((IntPtr)job + 40));
-        arz(ar, (int*)((IntPtr)job + 44));
-        arz(ar, (long*)((IntPtr)job + 48));
-        arz(ar, (long*)((IntPtr)job + 56));
-        arz(ar, (double*)((IntPtr)job + 64));
-        arz(ar, (double*)((IntPtr)job + 72));
+        LoadString(ar, (CString*)job);
+        LoadString(ar, (CString*)((IntPtr)job + 4));
+        LoadString(ar, (CString*)((IntPtr)job + 8));
+        LoadString(ar, (CString*)((IntPtr)job + 12));
+        LoadString(ar, (CString*)((IntPtr)job + 16));
+        LoadString(ar, (CString*)((IntPtr)job + 20));
+        LoadString(ar, (CString*)((IntPtr)job + 24));
+        LoadInt(ar, (int*)((IntPtr)job + 28));
+        LoadInt(ar, (int*)((IntPtr)job + 32));
+        LoadInt(ar, (int*)((IntPtr)job + 36));
+        LoadInt(ar, (int*)((IntPtr)job + 40));
+        LoadInt(ar, (int*)((IntPtr)job + 44));
+        LoadLong(ar, (long*)((IntPtr)job + 48));
+        LoadLong(ar, (long*)((IntPtr)job + 56));
+        LoadDouble(ar, (double*)((IntPtr)job + 64));
+        LoadDouble(ar, (double*)((IntPtr)job + 72));
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -719,7 +719,7 @@ internal partial class Module1
         *(int*)((IntPtr)list + 16) = 0;
         *(int*)((IntPtr)list + 8) = 0;
         *(int*)((IntPtr)list + 4) = 0;
-        cay(*(int*)((IntPtr)list + 20));
+        FreeDataChain(*(int*)((IntPtr)list + 20));
         *(int*)((IntPtr)list + 20) = 0;
     }
 
@@ -753,7 +753,7 @@ internal partial class Module1
                     }
 
                     writeChunk = (uint)limited;
-                    bzu(ar, (void*)writeCursor, writeChunk * 4);
+                    Write(ar, (void*)writeCursor, writeChunk * 4);
                     writeRemaining -= writeChunk;
                     writeCursor = (ST_JOB_NAME**)((IntPtr)writeCursor + (int)(writeChunk * 4));
                 } while (writeRemaining > 0);
@@ -779,7 +779,7 @@ internal partial class Module1
 
                     readChunk = (uint)limited;
                     uint byteCount = readChunk * 4;
-                    if (bzw(ar, (void*)readCursor, byteCount) != byteCount)
+                    if (Read(ar, (void*)readCursor, byteCount) != byteCount)
                     {
                         AfxThrowArchiveException(ArchiveEndOfFile, 0);
                         return;
@@ -794,64 +794,64 @@ internal partial class Module1
 
     internal static unsafe void awt(ST_LIST_BACKUP_DIRECTORY_NAME* item, CArchive* ar)
     {
-        arp(ar, (u*)((IntPtr)item + 4));
-        arp(ar, (u*)((IntPtr)item + 8));
-        arq(ar, *(int*)((IntPtr)item + 12));
-        arq(ar, *(int*)((IntPtr)item + 16));
-        arq(ar, *(int*)((IntPtr)item + 20));
-        arq(ar, *(int*)((IntPtr)item + 24));
-        arq(ar, *(long*)((IntPtr)item + 32));
-        arq(ar, *(long*)((IntPtr)item + 40));
-        arq(ar, *(double*)((IntPtr)item + 48));
-        arq(ar, *(double*)((IntPtr)item + 56));
+        arp(ar, (CString*)((IntPtr)item + 4));
+        arp(ar, (CString*)((IntPtr)item + 8));
+        StoreInt(ar, *(int*)((IntPtr)item + 12));
+        StoreInt(ar, *(int*)((IntPtr)item + 16));
+        StoreInt(ar, *(int*)((IntPtr)item + 20));
+        StoreInt(ar, *(int*)((IntPtr)item + 24));
+        StoreLong(ar, *(long*)((IntPtr)item + 32));
+        StoreLong(ar, *(long*)((IntPtr)item + 40));
+        StoreDouble(ar, *(double*)((IntPtr)item + 48));
+        StoreDouble(ar, *(double*)((IntPtr)item + 56));
     }
 
     internal static unsafe void awu(ST_LIST_BACKUP_DIRECTORY_NAME* item, CArchive* ar)
     {
-        ary(ar, (u*)((IntPtr)item + 4));
-        ary(ar, (u*)((IntPtr)item + 8));
-        arz(ar, (int*)((IntPtr)item + 12));
-        arz(ar, (int*)((IntPtr)item + 16));
-        arz(ar, (int*)((IntPtr)item + 20));
-        arz(ar, (int*)((IntPtr)item + 24));
-        arz(ar, (long*)((IntPtr)item + 32));
-        arz(ar, (long*)((IntPtr)item + 40));
-        arz(ar, (double*)((IntPtr)item + 48));
-        arz(ar, (double*)((IntPtr)item + 56));
+        LoadString(ar, (CString*)((IntPtr)item + 4));
+        LoadString(ar, (CString*)((IntPtr)item + 8));
+        LoadInt(ar, (int*)((IntPtr)item + 12));
+        LoadInt(ar, (int*)((IntPtr)item + 16));
+        LoadInt(ar, (int*)((IntPtr)item + 20));
+        LoadInt(ar, (int*)((IntPtr)item + 24));
+        LoadLong(ar, (long*)((IntPtr)item + 32));
+        LoadLong(ar, (long*)((IntPtr)item + 40));
+        LoadDouble(ar, (double*)((IntPtr)item + 48));
+        LoadDouble(ar, (double*)((IntPtr)item + 56));
     }
 
     internal static unsafe void awx(ST_BACKUP_DIRECTORY_NAME* directory, CArchive* ar)
     {
-        arp(ar, (u*)directory);
-        arp(ar, (u*)((IntPtr)directory + 4));
-        arp(ar, (u*)((IntPtr)directory + 8));
-        arp(ar, (u*)((IntPtr)directory + 12));
-        arp(ar, (u*)((IntPtr)directory + 16));
-        arq(ar, *(int*)((IntPtr)directory + 20));
-        arq(ar, *(int*)((IntPtr)directory + 24));
-        arq(ar, *(int*)((IntPtr)directory + 28));
-        arq(ar, *(int*)((IntPtr)directory + 32));
-        arq(ar, *(long*)((IntPtr)directory + 40));
-        arq(ar, *(long*)((IntPtr)directory + 48));
-        arq(ar, *(double*)((IntPtr)directory + 56));
-        arq(ar, *(double*)((IntPtr)directory + 64));
+        arp(ar, (CString*)directory);
+        arp(ar, (CString*)((IntPtr)directory + 4));
+        arp(ar, (CString*)((IntPtr)directory + 8));
+        arp(ar, (CString*)((IntPtr)directory + 12));
+        arp(ar, (CString*)((IntPtr)directory + 16));
+        StoreInt(ar, *(int*)((IntPtr)directory + 20));
+        StoreInt(ar, *(int*)((IntPtr)directory + 24));
+        StoreInt(ar, *(int*)((IntPtr)directory + 28));
+        StoreInt(ar, *(int*)((IntPtr)directory + 32));
+        StoreLong(ar, *(long*)((IntPtr)directory + 40));
+        StoreLong(ar, *(long*)((IntPtr)directory + 48));
+        StoreDouble(ar, *(double*)((IntPtr)directory + 56));
+        StoreDouble(ar, *(double*)((IntPtr)directory + 64));
     }
 
     internal static unsafe void awy(ST_BACKUP_DIRECTORY_NAME* directory, CArchive* ar)
     {
-        ary(ar, (u*)directory);
-        ary(ar, (u*)((IntPtr)directory + 4));
-        ary(ar, (u*)((IntPtr)directory + 8));
-        ary(ar, (u*)((IntPtr)directory + 12));
-        ary(ar, (u*)((IntPtr)directory + 16));
-        arz(ar, (int*)((IntPtr)directory + 20));
-        arz(ar, (int*)((IntPtr)directory + 24));
-        arz(ar, (int*)((IntPtr)directory + 28));
-        arz(ar, (int*)((IntPtr)directory + 32));
-        arz(ar, (long*)((IntPtr)directory + 40));
-        arz(ar, (long*)((IntPtr)directory + 48));
-        arz(ar, (double*)((IntPtr)directory + 56));
-        arz(ar, (double*)((IntPtr)directory + 64));
+        LoadString(ar, (CString*)directory);
+        LoadString(ar, (CString*)((IntPtr)directory + 4));
+        LoadString(ar, (CString*)((IntPtr)directory + 8));
+        LoadString(ar, (CString*)((IntPtr)directory + 12));
+        LoadString(ar, (CString*)((IntPtr)directory + 16));
+        LoadInt(ar, (int*)((IntPtr)directory + 20));
+        LoadInt(ar, (int*)((IntPtr)directory + 24));
+        LoadInt(ar, (int*)((IntPtr)directory + 28));
+        LoadInt(ar, (int*)((IntPtr)directory + 32));
+        LoadLong(ar, (long*)((IntPtr)directory + 40));
+        LoadLong(ar, (long*)((IntPtr)directory + 48));
+        LoadDouble(ar, (double*)((IntPtr)directory + 56));
+        LoadDouble(ar, (double*)((IntPtr)directory + 64));
     }
 
     internal static unsafe void* axd(ST_BACKUP_DIRECTORY_NAME* directory, uint flags)
@@ -880,7 +880,7 @@ internal partial class Module1
         *(int*)((IntPtr)list + 16) = 0;
         *(int*)((IntPtr)list + 8) = 0;
         *(int*)((IntPtr)list + 4) = 0;
-        cay(*(int*)((IntPtr)list + 20));
+        FreeDataChain(*(int*)((IntPtr)list + 20));
         *(int*)((IntPtr)list + 20) = 0;
     }
 
@@ -913,7 +913,7 @@ internal partial class Module1
                         limited = (int)writeRemaining;
                     }
                     writeChunk = (uint)limited;
-                    bzu(ar, (void*)writeCursor, writeChunk * 4);
+                    Write(ar, (void*)writeCursor, writeChunk * 4);
                     writeRemaining -= writeChunk;
                     writeCursor = (ST_BACKUP_DIRECTORY_NAME**)((IntPtr)writeCursor + (int)(writeChunk * 4));
                 } while (writeRemaining > 0);
@@ -938,7 +938,7 @@ internal partial class Module1
                     }
                     readChunk = (uint)limited;
                     uint byteCount = readChunk * 4;
-                    if (bzw(ar, (void*)readCursor, byteCount) != byteCount)
+                    if (Read(ar, (void*)readCursor, byteCount) != byteCount)
                     {
                         AfxThrowArchiveException(ArchiveEndOfFile, 0);
                         return;
@@ -952,7 +952,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* axp()
     {
-        return bva();
+        return SimpleDialogRuntimeClass();
     }
 
     internal static unsafe void axu(CDlgEditJobCradencial* dialog, CDataExchange* pDX)
@@ -971,7 +971,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool aya(CDlgEditJobCradencial* dialog, u* strError)
+    internal static unsafe bool aya(CDlgEditJobCradencial* dialog, CString* strError)
     {
         bool result;
         if (*(int*)((IntPtr)dialog + 5292) == 1000)
@@ -986,7 +986,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool ayb(CDlgEditJobCradencial* dialog, u* strError)
+    internal static unsafe bool ayb(CDlgEditJobCradencial* dialog, CString* strError)
     {
         bool result;
         if (*(int*)((IntPtr)dialog + 5292) == 1000)
@@ -1044,7 +1044,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* ayf()
     {
-        return bva();
+        return SimpleDialogRuntimeClass();
     }
 
     internal static unsafe void ayk(CDlgEditJobFilter* dialog, CDataExchange* pDX)

@@ -123,7 +123,7 @@ internal static unsafe partial class Module1
     internal static bool bqn(Ptr32<CDlgDravilixImapSingleMailBox> pDialog, ref string strError)
     {
         CDlgDravilixImapSingleMailBox* dialog = pDialog;
-        cca((CWnd*)dialog, 1);
+        UpdateData((CWnd*)dialog, 1);
         ST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE info;
         SingleMailBox_GetServerInfo(dialog, &info);
         bool given = CString.Get(&info.strServer).Length > 0 && info.nPort > 0 && CString.Get(&info.strUser).Length > 0;
@@ -150,14 +150,14 @@ internal static unsafe partial class Module1
     internal static bool bqp(Ptr32<CDlgDravilixImapSingleMailBox> pDialog, in ST_IMAP_MIGRATION_JOB job)
     {
         CDlgDravilixImapSingleMailBox* dialog = pDialog;
-        cca((CWnd*)dialog, 1);
+        UpdateData((CWnd*)dialog, 1);
         SingleMailBox_GetServerInfo(dialog, &Address(in job)->m_stServerInfo);
         return true;
     }
 
-    internal static bool bmj(int dialog, ATL.u* strError) => WithError(strError, (ref string error) => bqn((CDlgDravilixImapSingleMailBox*)dialog, ref error));
+    internal static bool bmj(int dialog, CString* strError) => WithError(strError, (ref string error) => bqn((CDlgDravilixImapSingleMailBox*)dialog, ref error));
 
-    internal static bool bmk(int dialog, ATL.u* strError) => WithError(strError, (ref string error) => bqo((CDlgDravilixImapSingleMailBox*)dialog, ref error));
+    internal static bool bmk(int dialog, CString* strError) => WithError(strError, (ref string error) => bqo((CDlgDravilixImapSingleMailBox*)dialog, ref error));
 
     internal static bool bml(int dialog, ST_IMAP_MIGRATION_JOB* job) => bqp((CDlgDravilixImapSingleMailBox*)dialog, in *job);
 
@@ -172,18 +172,18 @@ internal static unsafe partial class Module1
         *(CString*)(dialog + 8144) = info->strNewMailsFrom;
         *(int*)(dialog + 8148) = info->nFolderTransferLimit;
         SendMessageW(*(int*)(dialog + 5312), BM_SETCHECK, info->bOverride ? 1u : 0u, 0);
-        cca((CWnd*)dialog, 0);
+        UpdateData((CWnd*)dialog, 0);
         SingleMailBox_OnCheckBoxClicked((CDlgDravilixImapSingleMailBox*)dialog);
         return true;
     }
 
     private delegate bool ErrorCall(ref string error);
 
-    private static bool WithError(ATL.u* strError, ErrorCall call)
+    private static bool WithError(CString* strError, ErrorCall call)
     {
-        string error = CString.Get((CString*)strError);
+        string error = CString.Get(strError);
         bool result = call(ref error);
-        CString.Set((CString*)strError, error);
+        CString.Set(strError, error);
         return result;
     }
 
@@ -212,7 +212,7 @@ internal static unsafe partial class Module1
             DDX<CDlgDravilixImapAddNewMailBox>(&AddNewMailBoxDataExchange), Map<CDlgDravilixImapAddNewMailBox>(&GetAddNewMailBoxMessageMap), Init<CDlgDravilixImapAddNewMailBox>(&AddNewMailBoxOnInitDialog)));
         if (DoModal(add) == IDOK)
         {
-            ListInsertRow(GetControl(*(int*)((nint)dialog + 32), IDC_MAILBOX_LIST).Handle, CString.Get(&add->m_strUserName.value), CString.Get(&add->m_strPassword.value));
+            ListInsertRow(GetControl(*(int*)((nint)dialog + 32), IDC_MAILBOX_LIST).Handle, CString.Get(&add->m_strUserName), CString.Get(&add->m_strPassword));
         }
         delete(add, (uint)sizeof(CDlgDravilixImapAddNewMailBox));
     }
@@ -237,8 +237,8 @@ internal static unsafe partial class Module1
     internal static bool boj(Ptr32<CDlgDravilixImapMultipleMailboxes> pDialog, ref string strError)
     {
         CDlgDravilixImapMultipleMailboxes* dialog = pDialog;
-        cca((CWnd*)dialog, 1);
-        ATL.u error;
+        UpdateData((CWnd*)dialog, 1);
+        CString error;
         bool valid = MultipleMailboxes_Validate(dialog, &error) && CString.Get((CString*)((nint)dialog + 21232)).Length > 0 && MailboxCount(dialog) > 0;
         strError = valid ? strError : "enter the IMAP server and add its mailboxes";
         return valid;
@@ -268,7 +268,7 @@ internal static unsafe partial class Module1
     internal static bool bol(Ptr32<CDlgDravilixImapMultipleMailboxes> pDialog, in ST_IMAP_MIGRATION_JOB job)
     {
         CDlgDravilixImapMultipleMailboxes* dialog = pDialog;
-        cca((CWnd*)dialog, 1);
+        UpdateData((CWnd*)dialog, 1);
         ST_IMAP_MIGRATION_JOB* j = Address(in job);
         MultipleMailboxes_GetServerInfo(dialog, &j->m_stServerInfo);
         ListRemoveAll(j->m_pMailboxList);
@@ -278,9 +278,9 @@ internal static unsafe partial class Module1
 
     internal static bool box(Ptr32<CDlgDravilixImapMultipleMailboxes> pDialog) => MultipleMailboxes_IsModeSelected(pDialog);
 
-    internal static bool blc(int dialog, ATL.u* strError) => WithError(strError, (ref string error) => boj((CDlgDravilixImapMultipleMailboxes*)dialog, ref error));
+    internal static bool blc(int dialog, CString* strError) => WithError(strError, (ref string error) => boj((CDlgDravilixImapMultipleMailboxes*)dialog, ref error));
 
-    internal static bool bld(int dialog, ATL.u* strError) => WithError(strError, (ref string error) => bok((CDlgDravilixImapMultipleMailboxes*)dialog, ref error));
+    internal static bool bld(int dialog, CString* strError) => WithError(strError, (ref string error) => bok((CDlgDravilixImapMultipleMailboxes*)dialog, ref error));
 
     internal static bool ble(int dialog, ST_IMAP_MIGRATION_JOB* job) => bol((CDlgDravilixImapMultipleMailboxes*)dialog, in *job);
 
@@ -290,7 +290,7 @@ internal static unsafe partial class Module1
     {
         *(CString*)(dialog + 21232) = job->m_stServerInfo.strServer;
         *(int*)(dialog + 21236) = job->m_stServerInfo.nPort;
-        cca((CWnd*)dialog, 0);
+        UpdateData((CWnd*)dialog, 0);
         FindWnd(GetControl(*(int*)(dialog + 32), IDC_MAILBOX_LIST).Handle).Items.AddRange(ListGetStrings(job->m_pMailboxList));
         return true;
     }
@@ -358,7 +358,7 @@ internal static unsafe partial class Module1
 
     // ---- the credential page functions under their other names ----
 
-    internal static bool bbz(CDlgJobCradencial* page, ATL.u* strError) => WithError(strError, (ref string error) => VerifyJobCredential(in *page, ref error));
+    internal static bool bbz(CDlgJobCradencial* page, CString* strError) => WithError(strError, (ref string error) => VerifyJobCredential(in *page, ref error));
 
     internal static bool bca(CDlgJobCradencial* page, ST_IMAP_MIGRATION_JOB* job) => SaveJobCredential(in *page, ref *job);
 

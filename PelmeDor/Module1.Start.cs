@@ -199,13 +199,13 @@ internal static unsafe partial class Module1
         bool done;
         if (s_jobTabIsEdit)
         {
-            done = EditJobTab_Validate((CEditJobTab*)s_jobTab, (ATL.u*)&error) && EditJobTab_GetJobData((CEditJobTab*)s_jobTab, s_job);
+            done = EditJobTab_Validate((CEditJobTab*)s_jobTab, &error) && EditJobTab_GetJobData((CEditJobTab*)s_jobTab, s_job);
         }
         else
         {
             s_job = MigrationJobConstruct((ST_IMAP_MIGRATION_JOB*)@new((uint)sizeof(ST_IMAP_MIGRATION_JOB)));
             s_job->m_nCredentialType = *(int*)((nint)s_jobTab + 97984);
-            done = ave((CCreateJobTab*)s_jobTab, (ATL.u*)&error) && avd((CCreateJobTab*)s_jobTab) && avf((CCreateJobTab*)s_jobTab, s_job);
+            done = ave((CCreateJobTab*)s_jobTab, &error) && avd((CCreateJobTab*)s_jobTab) && avf((CCreateJobTab*)s_jobTab, s_job);
         }
         if (!done)
         {

@@ -91,13 +91,6 @@ internal unsafe struct dp
 [StructLayout(LayoutKind.Explicit, Size = 4)] internal struct bl { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] internal struct fy { [FieldOffset(0)] public int handle; }
 
-namespace ATL
-{
-    // CStringW and its CSimpleStringT base under their other names
-    [StructLayout(LayoutKind.Explicit, Size = 4)] internal struct u { [FieldOffset(0)] public CString value; }
-    [StructLayout(LayoutKind.Explicit, Size = 4)] internal struct v { [FieldOffset(0)] public CString value; }
-}
-
 namespace std
 {
 }
@@ -249,9 +242,9 @@ internal struct CDlgJobSettings
     [FieldOffset(13312)] public CtlWnd m_cmbCC;
     [FieldOffset(15992)] public int m_nLogLevel;
     [FieldOffset(16000)] public CtlWnd m_cmbTOCreation;
-    [FieldOffset(18680)] public ATL.u m_strValue1;
-    [FieldOffset(18684)] public ATL.u m_strValue2;
-    [FieldOffset(18688)] public ATL.u m_strValue3;
+    [FieldOffset(18680)] public CString m_strValue1;
+    [FieldOffset(18684)] public CString m_strValue2;
+    [FieldOffset(18688)] public CString m_strValue3;
     [FieldOffset(18692)] public CtlWnd m_editValue1;
     [FieldOffset(18728)] public CtlWnd m_editValue2;
     [FieldOffset(18764)] public CtlWnd m_editValue3;
@@ -312,11 +305,11 @@ internal struct CDlgDravilixImapAddBackupDir
 internal struct CDlgDravilixImapAddNewMailBox
 {
     [FieldOffset(5264)] public int m_nPortNumber;
-    [FieldOffset(5268)] public ATL.u m_strServer;
-    [FieldOffset(5272)] public ATL.u m_strPassword;
-    [FieldOffset(5276)] public ATL.u m_strUserName;
+    [FieldOffset(5268)] public CString m_strServer;
+    [FieldOffset(5272)] public CString m_strPassword;
+    [FieldOffset(5276)] public CString m_strUserName;
     [FieldOffset(5280)] public CtlWnd m_chkOverride;
-    [FieldOffset(8144)] public ATL.u m_strNewMailsFromDate;
+    [FieldOffset(8144)] public CString m_strNewMailsFromDate;
     [FieldOffset(8148)] public int m_nFolderTransferLimit;
     [FieldOffset(8184)] public CtlWnd m_cmbEncryption;
     [FieldOffset(11088)] public CtlWnd m_cmbAuthentication;
