@@ -678,7 +678,7 @@ internal partial class Module1
     }
     internal unsafe static void RegisterAtExitCallback()
     {
-        _atexit_m((delegate*<void>)(&bvu));
+        _atexit_m((delegate*<void>)(&DestructApp));
     }
     internal static void ThrowNestedModuleLoadException(Exception innerException, Exception nestedException)
     {
@@ -721,10 +721,10 @@ internal partial class Module1
     }
     [return: MarshalAs(UnmanagedType.U1)]
     [SecuritySafeCritical]
-    internal static bool ShouldInitializeNative()
+    internal static bool NeedsInitialization()
     {
         int reservedChar;
-        if (bwe() && !apo || bwf() && !apv && (int)__scrt_current_native_startup_state == 0)
+        if (HasPerProcess() && !DefaultInitializedPerProcess || HasNative() && !DefaultInitializedNative && (int)__scrt_current_native_startup_state == 0)
         {
             reservedChar = 1;
         }
@@ -735,50 +735,50 @@ internal partial class Module1
         return (byte)reservedChar != 0;
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool GetNativeStartupFlag()
+    internal static bool NeedsUninitialization()
     {
-        return apm;
+        return DefaultDomainEntered;
     }
-    internal static void ResetCounter1()
+    internal static void ResetDomainInitialized()
     {
-        apq = 0;
+        DomainInitialized = 0;
     }
-    internal static void ResetCounter2()
+    internal static void ResetDomainUninitialized()
     {
-        apk = 0;
+        DomainUninitialized = 0;
     }
-    internal static void ResetFlag()
+    internal static void ResetIsDefaultDomain()
     {
-        apt = false;
+        IsDefaultDomain = false;
     }
-    internal static void ResetProgress1()
+    internal static void ResetInitializedVtables()
     {
-        apu = b.Progress.NotStarted;
+        InitializedVtables = b.Progress.NotStarted;
     }
-    internal static void ResetProgress2()
+    internal static void ResetInitializedNative()
     {
-        apr = b.Progress.NotStarted;
+        InitializedNative = b.Progress.NotStarted;
     }
-    internal static void ResetProgress3()
+    internal static void ResetInitializedPerProcess()
     {
-        api = b.Progress.NotStarted;
+        InitializedPerProcess = b.Progress.NotStarted;
     }
-    internal static void ResetProgress4()
+    internal static void ResetInitializedPerAppDomain()
     {
-        apl = b.Progress.NotStarted;
+        InitializedPerAppDomain = b.Progress.NotStarted;
     }
     [SecuritySafeCritical]
     internal unsafe static void InitializeDefaultAppDomain(b.LanguageSupport* d)
     {
-        bxg((fy*)d, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-        bwi();
+        GcrootAssign((gcroot*)d, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        DefaultDomainInitialize();
     }
     [DebuggerStepThrough]
     [SecurityCritical]
     internal unsafe static void InitializeUninitializer(b.LanguageSupport* d)
     {
-        bxg((fy*)d, "The C++ module failed to load during registration for the unload events.\n");
-        RegisterModuleUninitializer(new EventHandler(bxa));
+        GcrootAssign((gcroot*)d, "The C++ module failed to load during registration for the unload events.\n");
+        RegisterModuleUninitializer(new EventHandler(DomainUnload));
     }
     [SecurityCritical]
     internal static void AppExitCallback()

@@ -93,15 +93,15 @@ internal static unsafe partial class Module1
     }
 
     // C++/CLI runtime: gcroot<String^>, the default domain, the module's state
-    internal static void bxg(fy* root, string value)
+    internal static void GcrootAssign(gcroot* root, string value)
     {
         GCHandle handle = GCHandle.FromIntPtr((IntPtr)root->handle);
         handle.Target = value;
     }
-    internal static bool bwe() => true;
-    internal static bool bwf() => false;
-    internal static void bwi() => DefaultDomainCallback(null);
-    internal static int apq, apk;
-    internal static bool apo, apv, apm, apt;
-    internal static b.Progress apu, apr, api, apl;
+    internal static bool HasPerProcess() => true;
+    internal static bool HasNative() => false;
+    internal static void DefaultDomainInitialize() => DefaultDomainCallback(null);
+    internal static int DomainInitialized, DomainUninitialized;
+    internal static bool DefaultInitializedPerProcess, DefaultInitializedNative, DefaultDomainEntered, IsDefaultDomain;
+    internal static b.Progress InitializedVtables, InitializedNative, InitializedPerProcess, InitializedPerAppDomain;
 }

@@ -26,16 +26,16 @@ internal static unsafe partial class Module1
     internal static int Main(string[] args)
     {
         b.LanguageSupport* languageSupport = (b.LanguageSupport*)@new((uint)sizeof(b.LanguageSupport));
-        ((fy*)languageSupport)->handle = (int)System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(null));
+        ((gcroot*)languageSupport)->handle = (int)System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(null));
         try
         {
-            ResetCounter1(); ResetCounter2(); ResetFlag(); ResetProgress1(); ResetProgress2(); ResetProgress3(); ResetProgress4();
-            apt = true;
-            apm = true;
+            ResetDomainInitialized(); ResetDomainUninitialized(); ResetIsDefaultDomain(); ResetInitializedVtables(); ResetInitializedNative(); ResetInitializedPerProcess(); ResetInitializedPerAppDomain();
+            IsDefaultDomain = true;
+            DefaultDomainEntered = true;
             theApp = ConstructApp((CPelmeDorApp*)@new((uint)sizeof(CPelmeDorApp)));
             RegisterAtExitCallback();
-            apo = true;
-            apq = 1;
+            DefaultInitializedPerProcess = true;
+            DomainInitialized = 1;
             InitializeUninitializer(languageSupport);
         }
         catch (Exception e)
@@ -46,7 +46,7 @@ internal static unsafe partial class Module1
     }
 
     // theApp's destructor (registered by RegisterAtExitCallback): the single-instance mutex goes.
-    internal static void bvu()
+    internal static void DestructApp()
     {
         atz(&theApp->m_singleInstance);
         CWinAppDestruct(theApp);
@@ -54,9 +54,9 @@ internal static unsafe partial class Module1
     }
 
     // LanguageSupport::DomainUnload
-    internal static void bxa(object sender, EventArgs e)
+    internal static void DomainUnload(object sender, EventArgs e)
     {
-        if (apq != 0 && Interlocked.Exchange(ref apk, 1) == 0)
+        if (DomainInitialized != 0 && Interlocked.Exchange(ref DomainUninitialized, 1) == 0)
         {
             AppExitCallback();
         }

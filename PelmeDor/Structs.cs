@@ -89,7 +89,7 @@ internal unsafe struct dp
 [StructLayout(LayoutKind.Explicit, Size = 260)] internal struct bm { }
 [StructLayout(LayoutKind.Explicit, Size = 516)] internal struct bn { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] internal struct bl { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] internal struct fy { [FieldOffset(0)] public int handle; }
+[StructLayout(LayoutKind.Explicit, Size = 4)] internal struct gcroot { [FieldOffset(0)] public int handle; }
 
 namespace std
 {
