@@ -54,7 +54,7 @@ internal partial class Module1
         UpdateData((CWnd*)d, 0);
         return true;
     }
-    internal unsafe static CRuntimeClass* JobEditSetting_GetBaseClass()
+    internal unsafe static CRuntimeClass* MultipleMailboxes_GetBaseClass()
     {
         return SimpleDialogRuntimeClass();
     }
@@ -177,7 +177,7 @@ internal partial class Module1
                 return false;
         }
     }
-    internal unsafe static CRuntimeClass* MultipleMailboxes_GetBaseClass()
+    internal unsafe static CRuntimeClass* Office365Multiple_GetBaseClass()
     {
         return SimpleDialogRuntimeClass();
     }
@@ -206,7 +206,7 @@ internal partial class Module1
     {
         cbn((CBCGPGridCtrl*)((nint)d + 5904), 1);
     }
-    internal unsafe static CRuntimeClass* Office365Multiple_GetBaseClass()
+    internal unsafe static CRuntimeClass* ExchangeSingle_GetBaseClass()
     {
         return SimpleDialogRuntimeClass();
     }
@@ -229,7 +229,7 @@ internal partial class Module1
     internal unsafe static void ExchangeSingle_Handler2(CDlgDravilixImapExchangeSingleMailBox* d)
     {
     }
-    internal unsafe static CRuntimeClass* ExchangeSingle_GetBaseClass()
+    internal unsafe static CRuntimeClass* SingleMailBox_GetBaseClass()
     {
         return SimpleDialogRuntimeClass();
     }
@@ -293,7 +293,7 @@ internal partial class Module1
         }
         SingleMailBox_EnableOptionalControls(d, bChk ? 1 : 0);
     }
-    internal unsafe static CRuntimeClass* SingleMailBox_GetBaseClass()
+    internal unsafe static CRuntimeClass* Office365Single_GetBaseClass()
     {
         return SimpleDialogRuntimeClass();
     }
@@ -319,14 +319,14 @@ internal partial class Module1
     internal unsafe static void Office365Single_Handler2(CDlgDravilixImapOffice365SingleMailBox* d)
     {
     }
-    internal unsafe static CRuntimeClass* Office365Single_GetBaseClass()
+    internal unsafe static CRuntimeClass* DlgTest_GetBaseClass()
     {
         return DialogRuntimeClass();
     }
     internal unsafe static void DlgTest_DoDataExchange(CDlgTest* d, CDataExchange* pDX)
     {
     }
-    internal unsafe static CRuntimeClass* DlgTest_GetBaseClass()
+    internal unsafe static CRuntimeClass* EditJobTab_GetBaseClass()
     {
         return CBCGPTabWndGetThisClass();
     }
@@ -579,7 +579,7 @@ internal partial class Module1
             *(int*)((nint)lpwndpos + 24) = *(int*)((nint)lpwndpos + 24) & -65;
         }
     }
-    internal unsafe static CRuntimeClass* MainDlg_GetBaseClass()
+    internal unsafe static CRuntimeClass* PropertyWindowLeft_GetBaseClass()
     {
         return CDialogGetThisClass();
     }
@@ -627,7 +627,7 @@ internal partial class Module1
         *(int*)((nint)d + 28) = 0;
         return d;
     }
-    internal unsafe static CRuntimeClass* PropertyWindowLeft_GetBaseClass()
+    internal unsafe static CRuntimeClass* SimpleDialog_GetBaseClass()
     {
         return CDialogGetThisClass();
     }

@@ -824,7 +824,7 @@ internal static partial class Module1
 		EnableAddNewMailBoxLimits(d, nStatus);
 	}
 
-	internal static CRuntimeClass GetNextDialogBaseClass()
+	internal static CRuntimeClass GetJobEditSettingBaseClass()
 	{
 		return SimpleDialogRuntimeClass();
 	}

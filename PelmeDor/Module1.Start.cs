@@ -168,7 +168,7 @@ internal static unsafe partial class Module1
     private static void OpenJobTab(CPelmeDorDlg* dialog, void* tab, ST_OPEN_CREATE_EDIT_JOB* request, bool edit)
     {
         SetVtable(tab, edit
-            ? ClassVtable(CBCGPTabWndVtable(), ClassRecord(ref s_editTabClass, "CEditJobTab", (uint)sizeof(CEditJobTab), &DlgTest_GetBaseClass), (VtGetMessageMap, (nint)(delegate*<CEditJobTab*, AFX_MSGMAP*>)&EditJobTab_GetMessageMap))
+            ? ClassVtable(CBCGPTabWndVtable(), ClassRecord(ref s_editTabClass, "CEditJobTab", (uint)sizeof(CEditJobTab), &EditJobTab_GetBaseClass), (VtGetMessageMap, (nint)(delegate*<CEditJobTab*, AFX_MSGMAP*>)&EditJobTab_GetMessageMap))
             : ClassVtable(CBCGPTabWndVtable(), ClassRecord(ref s_createTabClass, "CCreateJobTab", (uint)sizeof(CCreateJobTab), &aur), (VtGetMessageMap, (nint)(delegate*<CCreateJobTab*, AFX_MSGMAP*>)&auw)));
         CreateWindowFor(tab, edit ? "CEditJobTab" : "CCreateJobTab", "", dialog->m_hWnd, IDC_JOB_TAB, true);
         FindWnd(((CWnd*)tab)->m_hWnd).Items.AddRange(new[] { "Credentials", "Backup directory", "Filter", "Scheduler", "Settings" });
