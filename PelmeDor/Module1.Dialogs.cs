@@ -72,7 +72,7 @@ internal partial class Module1
     }
     internal unsafe static AFX_MSGMAP* MultipleMailboxes_GetMessageMap(CDlgDravilixImapMultipleMailboxes* d)
     {
-        return bnz();
+        return MultipleMailboxes_GetThisMessageMap();
     }
     internal unsafe static void MultipleMailboxes_Handler1(CDlgDravilixImapMultipleMailboxes* d)
     {
@@ -191,7 +191,7 @@ internal partial class Module1
     }
     internal unsafe static AFX_MSGMAP* Office365Multiple_GetMessageMap(CDlgDravilixImapOffice365MultipleMailboxes* d)
     {
-        return bpf();
+        return Office365Multiple_GetThisMessageMap();
     }
     internal unsafe static void Office365Multiple_Handler1(CDlgDravilixImapOffice365MultipleMailboxes* d)
     {
@@ -221,7 +221,7 @@ internal partial class Module1
     }
     internal unsafe static AFX_MSGMAP* ExchangeSingle_GetMessageMap(CDlgDravilixImapExchangeSingleMailBox* d)
     {
-        return bpt();
+        return ExchangeSingle_GetThisMessageMap();
     }
     internal unsafe static void ExchangeSingle_Handler1(CDlgDravilixImapExchangeSingleMailBox* d)
     {
@@ -247,7 +247,7 @@ internal partial class Module1
     }
     internal unsafe static AFX_MSGMAP* SingleMailBox_GetMessageMap(CDlgDravilixImapSingleMailBox* d)
     {
-        return bqf();
+        return SingleMailBox_GetThisMessageMap();
     }
     internal unsafe static void SingleMailBox_Handler1(CDlgDravilixImapSingleMailBox* d)
     {
@@ -306,11 +306,11 @@ internal partial class Module1
     }
     internal unsafe static AFX_MSGMAP* Office365Single_GetMessageMap(CDlgDravilixImapOffice365SingleMailBox* d)
     {
-        return bra();
+        return Office365Single_GetThisMessageMap();
     }
     internal unsafe static int Office365Single_OnInitDialog(CDlgDravilixImapOffice365SingleMailBox* d)
     {
-        bvh((CDravilixSimpleDialog*)d);
+        SimpleDialog_OnInitDialog((CDravilixSimpleDialog*)d);
         return 1;
     }
     internal unsafe static void Office365Single_Handler1(CDlgDravilixImapOffice365SingleMailBox* d)
@@ -332,7 +332,7 @@ internal partial class Module1
     }
     internal unsafe static AFX_MSGMAP* EditJobTab_GetMessageMap(CEditJobTab* d)
     {
-        return brs();
+        return EditJobTab_GetThisMessageMap();
     }
     internal unsafe static void EditJobTab_SetActiveTab(CEditJobTab* d, int iActiveTab)
     {
@@ -381,7 +381,7 @@ internal partial class Module1
                 }
                 num = b2;
             }
-            bnm((CDlgDravilixImapJobEditSetting*)cEditJobTab4, num, 1);
+            JobEditSetting_EnableLog((CDlgDravilixImapJobEditSetting*)cEditJobTab4, num, 1);
         }
     }
     internal unsafe static void EditJobTab_OnSize(CEditJobTab* d, uint nType, int cx, int cy)
@@ -392,33 +392,33 @@ internal partial class Module1
     {
         *(int*)((nint)d + 88100) = iClientIconID;
         *(int*)((nint)d + 88104) = (int)dwData;
-        axz((CDlgEditJobCradencial*)((nint)d + 16064), iClientIconID, dwData);
+        SetEditJobCredentialClientIcon((CDlgEditJobCradencial*)((nint)d + 16064), iClientIconID, dwData);
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool EditJobTab_Validate(CEditJobTab* d, CString* strError)
     {
-        return ayb((CDlgEditJobCradencial*)((nint)d + 16064), strError);
+        return VerifyEditJobCredential((CDlgEditJobCradencial*)((nint)d + 16064), strError);
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool EditJobTab_GetJobData(CEditJobTab* d, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
     {
         var num = true;
-        bool flag = ayc((CDlgEditJobCradencial*)((nint)d + 16064), objST_IMAP_MIGRATION_JOB);
+        bool flag = SaveEditJobCredential((CDlgEditJobCradencial*)((nint)d + 16064), objST_IMAP_MIGRATION_JOB);
         if (flag == num)
         {
-            flag = avt((CDlgEditBackupDirectory*)((nint)d + 67280), objST_IMAP_MIGRATION_JOB);
+            flag = SaveEditBackupDirectory((CDlgEditBackupDirectory*)((nint)d + 67280), objST_IMAP_MIGRATION_JOB);
             if (flag == num)
             {
-                flag = ayr((CDlgEditJobFilter*)((nint)d + 21360), objST_IMAP_MIGRATION_JOB);
+                flag = SaveEditJobFilter((CDlgEditJobFilter*)((nint)d + 21360), objST_IMAP_MIGRATION_JOB);
                 if (flag == num)
                 {
-                    flag = bat((CDlgEditJobScheduler*)((nint)d + 40464), objST_IMAP_MIGRATION_JOB);
+                    flag = SaveEditJobScheduler((CDlgEditJobScheduler*)((nint)d + 40464), objST_IMAP_MIGRATION_JOB);
                     if (flag == num)
                     {
                         flag = JobEditSetting_GetJobData((CDlgDravilixImapJobEditSetting*)((nint)d + 45744), objST_IMAP_MIGRATION_JOB);
                         if (flag == num)
                         {
-                            bdo((CDlgJobItemsOption*)((nint)d + 82816), objST_IMAP_MIGRATION_JOB);
+                            SaveJobItemsOption((CDlgJobItemsOption*)((nint)d + 82816), objST_IMAP_MIGRATION_JOB);
                         }
                     }
                 }
@@ -430,22 +430,22 @@ internal partial class Module1
     internal unsafe static bool EditJobTab_SetJobData(CEditJobTab* d, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
     {
         var num = true;
-        bool flag = ayd((CDlgEditJobCradencial*)((nint)d + 16064), objST_IMAP_MIGRATION_JOB);
+        bool flag = LoadEditJobCredential((CDlgEditJobCradencial*)((nint)d + 16064), objST_IMAP_MIGRATION_JOB);
         if (flag == num)
         {
-            flag = avu((CDlgEditBackupDirectory*)((nint)d + 67280), objST_IMAP_MIGRATION_JOB);
+            flag = LoadEditBackupDirectory((CDlgEditBackupDirectory*)((nint)d + 67280), objST_IMAP_MIGRATION_JOB);
             if (flag == num)
             {
-                flag = ays((CDlgEditJobFilter*)((nint)d + 21360), objST_IMAP_MIGRATION_JOB);
+                flag = LoadEditJobFilter((CDlgEditJobFilter*)((nint)d + 21360), objST_IMAP_MIGRATION_JOB);
                 if (flag == num)
                 {
-                    flag = bas((CDlgEditJobScheduler*)((nint)d + 40464), objST_IMAP_MIGRATION_JOB);
+                    flag = LoadEditJobScheduler((CDlgEditJobScheduler*)((nint)d + 40464), objST_IMAP_MIGRATION_JOB);
                     if (flag == num)
                     {
                         flag = JobEditSetting_SetJobData((CDlgDravilixImapJobEditSetting*)((nint)d + 45744), objST_IMAP_MIGRATION_JOB);
                         if (flag == num)
                         {
-                            bdp((CDlgJobItemsOption*)((nint)d + 82816), objST_IMAP_MIGRATION_JOB);
+                            LoadJobItemsOption((CDlgJobItemsOption*)((nint)d + 82816), objST_IMAP_MIGRATION_JOB);
                         }
                     }
                 }
@@ -459,7 +459,7 @@ internal partial class Module1
         bool result = false;
         if (*(int*)((nint)d + 88104) == 1000)
         {
-            result = aye((CDlgEditJobCradencial*)((nint)d + 16064));
+            result = IsEditJobCredentialConfirmed((CDlgEditJobCradencial*)((nint)d + 16064));
         }
         return result;
     }
@@ -518,21 +518,21 @@ internal partial class Module1
     }
     internal unsafe static void AboutDlg_Construct(CAboutDlg* d)
     {
-        bve((CDravilixSimpleDialog*)d);
+        SimpleDialog_Construct((CDravilixSimpleDialog*)d);
     }
     internal unsafe static void AboutDlg_DoDataExchange(CAboutDlg* d, CDataExchange* pDX)
     {
     }
     internal unsafe static AFX_MSGMAP* AboutDlg_GetMessageMap(CAboutDlg* d)
     {
-        return btn();
+        return AboutDlg_GetThisMessageMap();
     }
     internal unsafe static void MainDlg_DoDataExchange(CPelmeDorDlg* d, CDataExchange* pDX)
     {
     }
     internal unsafe static AFX_MSGMAP* MainDlg_GetMessageMap(CPelmeDorDlg* d)
     {
-        return bts();
+        return MainDlg_GetThisMessageMap();
     }
     internal unsafe static int MainDlg_OnCloseRequest(CPelmeDorDlg* d, uint wParam, int lParam)
     {
@@ -555,7 +555,7 @@ internal partial class Module1
             var lpData = (ST_OPEN_CREATE_EDIT_JOB*)*(int*)((nint)pCopyDataStruct + 8);
             if (lpData != null)
             {
-                bue(d, lpData);
+                MainDlg_CreateJob(d, lpData);
                 return 1;
             }
         }
@@ -564,7 +564,7 @@ internal partial class Module1
             var lpData = (ST_OPEN_CREATE_EDIT_JOB*)*(int*)((nint)pCopyDataStruct + 8);
             if (lpData != null)
             {
-                buf(d, lpData);
+                MainDlg_EditJob(d, lpData);
                 return 1;
             }
         }
@@ -589,7 +589,7 @@ internal partial class Module1
     }
     internal unsafe static AFX_MSGMAP* PropertyWindowLeft_GetMessageMap(CDravilixPropertyWindowLeft* d)
     {
-        return bup();
+        return PropertyWindowLeft_GetThisMessageMap();
     }
     internal unsafe static void PropertyWindowLeft_Handler1(CDravilixPropertyWindowLeft* d)
     {
@@ -633,7 +633,7 @@ internal partial class Module1
     }
     internal unsafe static AFX_MSGMAP* SimpleDialog_GetMessageMap(CDravilixSimpleDialog* d)
     {
-        return bvg();
+        return SimpleDialog_GetThisMessageMap();
     }
     internal unsafe static void SimpleDialog_SetBorderLines(CDravilixSimpleDialog* d, int bIsSetTopBoderLine, int bIsSetBottomBoderLine, int iLineHight, uint clrBoderColor, int iBotomLineMargine)
     {

@@ -22,7 +22,7 @@ internal static unsafe partial class Module1
     {
         GetControl(*(int*)((nint)d + 32), IDC_EMAIL_FILTER, null, "button");
         GetControl(*(int*)((nint)d + 32), IDC_DATE_FILTER, null, "button");
-        bvh((CDravilixSimpleDialog*)d);
+        SimpleDialog_OnInitDialog((CDravilixSimpleDialog*)d);
         CreateWindowFor(&d->m_cListFrom, "CBCGPGridCtrl", "", *(int*)((nint)d + 32), IDC_EMAIL_LIST, true);
         SetItems(*(int*)((nint)d + 32), 1069, "Include", "Exclude");
         SetItems(*(int*)((nint)d + 32), 1070, "Include", "Exclude");
@@ -31,13 +31,13 @@ internal static unsafe partial class Module1
         return 1;
     }
 
-    internal static AFX_MSGMAP* bcj() => s_filterMap != null ? s_filterMap : s_filterMap = MessageMap(bvg(),
+    internal static AFX_MSGMAP* GetJobFilterThisMessageMap() => s_filterMap != null ? s_filterMap : s_filterMap = MessageMap(SimpleDialog_GetThisMessageMap(),
         ON_BN_CLICKED<CDlgJobFilter>(IDC_EMAIL_FILTER, (delegate*<CDlgJobFilter*, void>)(delegate*<ref CDlgJobFilter, void>)&ToggleJobFilterEmailAddress),
         ON_BN_CLICKED<CDlgJobFilter>(IDC_DATE_FILTER, (delegate*<CDlgJobFilter*, void>)(delegate*<ref CDlgJobFilter, void>)&ToggleJobFilterDateBased),
         ON_BN_CLICKED<CDlgJobFilter>(1065, &FilterOnAddEmail),
         ON_BN_CLICKED<CDlgJobFilter>(1060, &FilterOnAddDate));
 
-    internal static AFX_MSGMAP* aym() => s_editFilterMap != null ? s_editFilterMap : s_editFilterMap = MessageMap(bvg(),
+    internal static AFX_MSGMAP* GetEditJobFilterThisMessageMap() => s_editFilterMap != null ? s_editFilterMap : s_editFilterMap = MessageMap(SimpleDialog_GetThisMessageMap(),
         ON_BN_CLICKED<CDlgEditJobFilter>(IDC_EMAIL_FILTER, (delegate*<CDlgEditJobFilter*, void>)(delegate*<ref CDlgEditJobFilter, void>)&ToggleEditJobFilterEmailAddress),
         ON_BN_CLICKED<CDlgEditJobFilter>(IDC_DATE_FILTER, (delegate*<CDlgEditJobFilter*, void>)(delegate*<ref CDlgEditJobFilter, void>)&ToggleEditJobFilterDateBased),
         ON_BN_CLICKED<CDlgJobFilter>(1065, &FilterOnAddEmail),
@@ -58,7 +58,7 @@ internal static unsafe partial class Module1
     internal static void FilterOnAddDate(CDlgJobFilter* d)
     {
         UpdateData((CWnd*)d, 1);
-        if (d->m_dtFrom.m_status != 0 || d->m_dtTo.m_status != 0 || aqz(&d->m_dtFrom, &d->m_dtTo))
+        if (d->m_dtFrom.m_status != 0 || d->m_dtTo.m_status != 0 || DateIsAfter(&d->m_dtFrom, &d->m_dtTo))
         {
             AfxMessageBox("enter a date range whose first day is not after its last day");
             return;
@@ -67,22 +67,22 @@ internal static unsafe partial class Module1
     }
 
     // The filter's e-mail list emptied (the date list is replaced when it is saved).
-    internal static void bad(ST_MAIL_FILTER filter) => RemoveAllNodes(ref *(dq*)(CList*)filter.m_pEmailAddressList);
+    internal static void ClearMailFilter(ST_MAIL_FILTER filter) => RemoveAllNodes(ref *(GridItemList*)(CList*)filter.m_pEmailAddressList);
 
-    internal static void azb(in CDlgEditJobFilter d, Ptr32<CList> list) => ListAddWindowItems(list, HandleOf(in d.m_cListFrom));
+    internal static void AddEditJobFilterEmails(in CDlgEditJobFilter d, Ptr32<CList> list) => ListAddWindowItems(list, HandleOf(in d.m_cListFrom));
 
-    internal static void bcx(in CDlgJobFilter d, Ptr32<CList> list) => ListAddWindowItems(list, HandleOf(in d.m_cListFrom));
+    internal static void AddJobFilterEmails(in CDlgJobFilter d, Ptr32<CList> list) => ListAddWindowItems(list, HandleOf(in d.m_cListFrom));
 
-    internal static void azh(in CDlgEditJobFilter d, Ptr32<CList> list) => ListSetWindowItems(list, HandleOf(in d.m_cmbDateCreaterion));
+    internal static void SetEditJobFilterDates(in CDlgEditJobFilter d, Ptr32<CList> list) => ListSetWindowItems(list, HandleOf(in d.m_cmbDateCreaterion));
 
-    internal static void bdc(in CDlgJobFilter d, Ptr32<CList> list) => ListSetWindowItems(list, HandleOf(in d.m_cmbDateCreaterion));
+    internal static void SetJobFilterDates(in CDlgJobFilter d, Ptr32<CList> list) => ListSetWindowItems(list, HandleOf(in d.m_cmbDateCreaterion));
 
-    internal static bool ayr(CDlgEditJobFilter* d, ST_IMAP_MIGRATION_JOB* job) => SaveEditJobFilter(ref *d, ref *job);
+    internal static bool SaveEditJobFilter(CDlgEditJobFilter* d, ST_IMAP_MIGRATION_JOB* job) => SaveEditJobFilter(ref *d, ref *job);
 
-    internal static bool bco(CDlgJobFilter* d, ST_IMAP_MIGRATION_JOB* job) => SaveJobFilter(ref *d, ref *job);
+    internal static bool SaveJobFilter(CDlgJobFilter* d, ST_IMAP_MIGRATION_JOB* job) => SaveJobFilter(ref *d, ref *job);
 
     // The job's filter into the edit page: toggles, include choices, addresses and ranges.
-    internal static bool ays(CDlgEditJobFilter* d, ST_IMAP_MIGRATION_JOB* job)
+    internal static bool LoadEditJobFilter(CDlgEditJobFilter* d, ST_IMAP_MIGRATION_JOB* job)
     {
         d->bEmailAddress = job->chEnableEmailAddress ? 1 : 0;
         d->bDateBased = job->chEnableDateBased ? 1 : 0;
@@ -103,10 +103,10 @@ internal static unsafe partial class Module1
     internal static int DirectoryPageOnInitDialog(CDlgJobAddBackupDirectory* d)
     {
         GetControl(*(int*)((nint)d + 32), 1121, null, "button");
-        return bvh((CDravilixSimpleDialog*)d);
+        return SimpleDialog_OnInitDialog((CDravilixSimpleDialog*)d);
     }
 
-    internal static bool bbi(CDlgJobAddBackupDirectory* d)
+    internal static bool CheckJobAddBackupDirectory(CDlgJobAddBackupDirectory* d)
     {
         UpdateData((CWnd*)d, 1);
         string path = TextOf(in d->m_editBackupDirectory);
@@ -118,21 +118,21 @@ internal static unsafe partial class Module1
         return true;
     }
 
-    internal static bool bbj(CDlgJobAddBackupDirectory* d, ST_IMAP_MIGRATION_JOB* job)
+    internal static bool SaveJobAddBackupDirectory(CDlgJobAddBackupDirectory* d, ST_IMAP_MIGRATION_JOB* job)
     {
         job->m_nDirectoryOption = d->m_nDirectoryOption;
         CString.Set(&job->m_strBackupDirectory, TextOf(in d->m_editBackupDirectory));
         return true;
     }
 
-    internal static bool avt(CDlgEditBackupDirectory* d, ST_IMAP_MIGRATION_JOB* job)
+    internal static bool SaveEditBackupDirectory(CDlgEditBackupDirectory* d, ST_IMAP_MIGRATION_JOB* job)
     {
         job->m_nDirectoryOption = *(int*)((nint)d + 15528);
         CString.Set(&job->m_strBackupDirectory, FindWnd(*(int*)((nint)d + 12664 + 32)).Text);
         return true;
     }
 
-    internal static bool avu(CDlgEditBackupDirectory* d, ST_IMAP_MIGRATION_JOB* job)
+    internal static bool LoadEditBackupDirectory(CDlgEditBackupDirectory* d, ST_IMAP_MIGRATION_JOB* job)
     {
         *(int*)((nint)d + 15528) = job->m_nDirectoryOption;
         FindWnd(*(int*)((nint)d + 12664 + 32)).Text = CString.Get(&job->m_strBackupDirectory);
@@ -153,22 +153,22 @@ internal static unsafe partial class Module1
     {
         GetControl(*(int*)((nint)d + 32), IDC_SCHEDULER_OFF, null, "button");
         GetControl(*(int*)((nint)d + 32), IDC_SCHEDULER_ON, null, "button");
-        return bvh(d);
+        return SimpleDialog_OnInitDialog(d);
     }
 
-    internal static AFX_MSGMAP* bed() => s_schedulerMap != null ? s_schedulerMap : s_schedulerMap = MessageMap(bvg(),
+    internal static AFX_MSGMAP* GetJobSchedulerThisMessageMap() => s_schedulerMap != null ? s_schedulerMap : s_schedulerMap = MessageMap(SimpleDialog_GetThisMessageMap(),
         ON_BN_CLICKED<CDlgJobScheduler>(IDC_SCHEDULER_OFF, (delegate*<CDlgJobScheduler*, void>)(delegate*<ref CDlgJobScheduler, void>)&OnJobSchedulerOptionOff),
         ON_BN_CLICKED<CDlgJobScheduler>(IDC_SCHEDULER_ON, (delegate*<CDlgJobScheduler*, void>)(delegate*<ref CDlgJobScheduler, void>)&OnJobSchedulerOptionOn));
 
-    internal static AFX_MSGMAP* ban() => s_editSchedulerMap != null ? s_editSchedulerMap : s_editSchedulerMap = MessageMap(bvg(),
+    internal static AFX_MSGMAP* GetEditJobSchedulerThisMessageMap() => s_editSchedulerMap != null ? s_editSchedulerMap : s_editSchedulerMap = MessageMap(SimpleDialog_GetThisMessageMap(),
         ON_BN_CLICKED<CDlgEditJobScheduler>(IDC_SCHEDULER_OFF, (delegate*<CDlgEditJobScheduler*, void>)(delegate*<ref CDlgEditJobScheduler, void>)&OnEditJobSchedulerOptionOff),
         ON_BN_CLICKED<CDlgEditJobScheduler>(IDC_SCHEDULER_ON, (delegate*<CDlgEditJobScheduler*, void>)(delegate*<ref CDlgEditJobScheduler, void>)&OnEditJobSchedulerOptionOn));
 
     // Choosing the schedule opens the hidden CDlgOpenScheduler, which hands the scheduler settings and theme
     // to the Dravilix scheduler program and ends on the finished message it posts when that has answered.
-    internal static void bax(in CDlgEditJobScheduler d) => OpenScheduler((CWnd*)Address(in d));
+    internal static void OpenEditJobScheduler(in CDlgEditJobScheduler d) => OpenScheduler((CWnd*)Address(in d));
 
-    internal static void bem(in CDlgJobScheduler d) => OpenScheduler((CWnd*)Address(in d));
+    internal static void OpenJobScheduler(in CDlgJobScheduler d) => OpenScheduler((CWnd*)Address(in d));
 
     private static CRuntimeClass* s_openSchedulerClass;
 
@@ -192,20 +192,20 @@ internal static unsafe partial class Module1
         return 1;
     }
 
-    internal static bool bei(CDlgJobScheduler* d, ST_IMAP_MIGRATION_JOB* job)
+    internal static bool SaveJobScheduler(CDlgJobScheduler* d, ST_IMAP_MIGRATION_JOB* job)
     {
         job->m_nSchedulerOption = d->m_nOptionUser;
         job->m_nSchedulerJob = SendMessageW(HandleOf(in d->m_cmbJobList), CB_GETCURSEL, 0u, 0);
         return true;
     }
 
-    internal static bool bat(CDlgEditJobScheduler* d, ST_IMAP_MIGRATION_JOB* job)
+    internal static bool SaveEditJobScheduler(CDlgEditJobScheduler* d, ST_IMAP_MIGRATION_JOB* job)
     {
         job->m_nSchedulerOption = d->m_nOptionFilebased;
         return true;
     }
 
-    internal static bool bas(CDlgEditJobScheduler* d, ST_IMAP_MIGRATION_JOB* job)
+    internal static bool LoadEditJobScheduler(CDlgEditJobScheduler* d, ST_IMAP_MIGRATION_JOB* job)
     {
         d->m_nOptionFilebased = job->m_nSchedulerOption;
         UpdateEditJobSchedulerOption(*d);
@@ -216,7 +216,7 @@ internal static unsafe partial class Module1
 
     internal static int SettingsPageOnInitDialog(CDlgJobSettings* d)
     {
-        bvh((CDravilixSimpleDialog*)d);
+        SimpleDialog_OnInitDialog((CDravilixSimpleDialog*)d);
         foreach (int id in new[] { 1072, 1073, 1076, 1077 })
         {
             SetItems(*(int*)((nint)d + 32), id, "1", "2", "3", "4");
@@ -225,11 +225,11 @@ internal static unsafe partial class Module1
         return 1;
     }
 
-    internal static void bev(CDlgJobSettings* d, int bIsEnable, int bIsGUIUpdate) => EnableJobSettingsLog(ref *d, bIsEnable, bIsGUIUpdate);
+    internal static void EnableJobSettingsLog(CDlgJobSettings* d, int bIsEnable, int bIsGUIUpdate) => EnableJobSettingsLog(ref *d, bIsEnable, bIsGUIUpdate);
 
-    internal static void bnm(CDlgDravilixImapJobEditSetting* d, int bIsEnable, int bIsGUIUpdate) => EnableJobSettingsLog(ref *(CDlgJobSettings*)d, bIsEnable, bIsGUIUpdate);
+    internal static void JobEditSetting_EnableLog(CDlgDravilixImapJobEditSetting* d, int bIsEnable, int bIsGUIUpdate) => EnableJobSettingsLog(ref *(CDlgJobSettings*)d, bIsEnable, bIsGUIUpdate);
 
-    internal static bool bez(CDlgJobSettings* d, ST_IMAP_MIGRATION_JOB* job) => SaveJobSettings(ref *d, ref *job);
+    internal static bool SaveJobSettings(CDlgJobSettings* d, ST_IMAP_MIGRATION_JOB* job) => SaveJobSettings(ref *d, ref *job);
 
     // ---- item options ----
 
@@ -239,34 +239,34 @@ internal static unsafe partial class Module1
         {
             GetControl(*(int*)((nint)d + 32), id, null, "button");
         }
-        bvh((CDravilixSimpleDialog*)d);
+        SimpleDialog_OnInitDialog((CDravilixSimpleDialog*)d);
         UpdateJobItemsOptionControls(ref *d);
         return 1;
     }
 
-    internal static AFX_MSGMAP* bdk() => s_itemsMap != null ? s_itemsMap : s_itemsMap = MessageMap(bvg(),
+    internal static AFX_MSGMAP* GetJobItemsOptionThisMessageMap() => s_itemsMap != null ? s_itemsMap : s_itemsMap = MessageMap(SimpleDialog_GetThisMessageMap(),
         ON_BN_CLICKED<CDlgJobItemsOption>(1060, (delegate*<CDlgJobItemsOption*, void>)(delegate*<ref CDlgJobItemsOption, void>)&ToggleJobItemsOption),
         ON_BN_CLICKED<CDlgJobItemsOption>(1138, (delegate*<CDlgJobItemsOption*, void>)(delegate*<ref CDlgJobItemsOption, void>)&OnFileOptionFirst),
         ON_BN_CLICKED<CDlgJobItemsOption>(1139, (delegate*<CDlgJobItemsOption*, void>)(delegate*<ref CDlgJobItemsOption, void>)&OnFileOptionSecond),
         ON_BN_CLICKED<CDlgJobItemsOption>(1140, (delegate*<CDlgJobItemsOption*, void>)(delegate*<ref CDlgJobItemsOption, void>)&OnFileOptionThird));
 
-    internal static bool bdo(CDlgJobItemsOption* d, ST_IMAP_MIGRATION_JOB* job) => SaveJobItemsOption(ref *d, ref *job);
+    internal static bool SaveJobItemsOption(CDlgJobItemsOption* d, ST_IMAP_MIGRATION_JOB* job) => SaveJobItemsOption(ref *d, ref *job);
 
-    internal static bool bdp(CDlgJobItemsOption* d, ST_IMAP_MIGRATION_JOB* job) => LoadJobItemsOption(ref *d, in *job);
+    internal static bool LoadJobItemsOption(CDlgJobItemsOption* d, ST_IMAP_MIGRATION_JOB* job) => LoadJobItemsOption(ref *d, in *job);
 
     // ---- the message maps with no handler the code names ----
 
-    private static AFX_MSGMAP* SimpleMap() => s_emptyMap != null ? s_emptyMap : s_emptyMap = MessageMap(bvg());
+    private static AFX_MSGMAP* SimpleMap() => s_emptyMap != null ? s_emptyMap : s_emptyMap = MessageMap(SimpleDialog_GetThisMessageMap());
 
-    internal static AFX_MSGMAP* bbf() => SimpleMap();
-    internal static AFX_MSGMAP* bgs() => SimpleMap();
-    internal static AFX_MSGMAP* avq() => SimpleMap();
-    internal static AFX_MSGMAP* bpf() => SimpleMap();
-    internal static AFX_MSGMAP* bpt() => SimpleMap();
-    internal static AFX_MSGMAP* bra() => SimpleMap();
-    internal static AFX_MSGMAP* bup() => CDialogGetThisMessageMap();
+    internal static AFX_MSGMAP* GetJobAddBackupDirectoryThisMessageMap() => SimpleMap();
+    internal static AFX_MSGMAP* GetAddBackupDirThisMessageMap() => SimpleMap();
+    internal static AFX_MSGMAP* GetEditBackupDirectoryThisMessageMap() => SimpleMap();
+    internal static AFX_MSGMAP* Office365Multiple_GetThisMessageMap() => SimpleMap();
+    internal static AFX_MSGMAP* ExchangeSingle_GetThisMessageMap() => SimpleMap();
+    internal static AFX_MSGMAP* Office365Single_GetThisMessageMap() => SimpleMap();
+    internal static AFX_MSGMAP* PropertyWindowLeft_GetThisMessageMap() => CDialogGetThisMessageMap();
 
-    internal static AFX_MSGMAP* bfv() => s_openSchedulerMap != null ? s_openSchedulerMap : s_openSchedulerMap = MessageMap(CDialogGetThisMessageMap(),
+    internal static AFX_MSGMAP* GetOpenSchedulerThisMessageMap() => s_openSchedulerMap != null ? s_openSchedulerMap : s_openSchedulerMap = MessageMap(CDialogGetThisMessageMap(),
         ON_MESSAGE<CDlgOpenScheduler>(WM_OPEN_SCHEDULER_FINISHED, (delegate*<CDlgOpenScheduler*, uint, int, int>)(delegate*<ref CDlgOpenScheduler, uint, int, int>)&OnOpenSchedulerFinished),
         ON_WM_WINDOWPOSCHANGING<CDlgOpenScheduler>((delegate*<CDlgOpenScheduler*, tagWINDOWPOS*, void>)(delegate*<ref CDlgOpenScheduler, tagWINDOWPOS*, void>)&OnOpenSchedulerWindowPosChanging));
 
@@ -283,9 +283,9 @@ internal static unsafe partial class Module1
     }
 
     // ~ST_JOB_NAME, ~ST_BACKUP_DIRECTORY_NAME: their texts
-    internal static void awi(ST_JOB_NAME* job) => ReleaseStrings(job, 7);
+    internal static void ReleaseJobName(ST_JOB_NAME* job) => ReleaseStrings(job, 7);
 
-    internal static void axc(ST_BACKUP_DIRECTORY_NAME* directory) => ReleaseStrings(directory, 5);
+    internal static void ReleaseBackupDirectoryName(ST_BACKUP_DIRECTORY_NAME* directory) => ReleaseStrings(directory, 5);
 
     private static void ReleaseStrings(void* record, int count)
     {
@@ -307,11 +307,11 @@ internal static unsafe partial class Module1
 
     private static void ListSetWindowItems(CList* list, int hWnd)
     {
-        RemoveAllNodes(ref *(dq*)list);
+        RemoveAllNodes(ref *(GridItemList*)list);
         ListAddWindowItems(list, hWnd);
     }
 
-    private static void ListRemoveAll(CList* list) => RemoveAllNodes(ref *(dq*)list);
+    private static void ListRemoveAll(CList* list) => RemoveAllNodes(ref *(GridItemList*)list);
 
     // ---- the migration job and its file ----
 

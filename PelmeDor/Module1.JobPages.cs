@@ -7,26 +7,26 @@ internal static partial class Module1
 	internal static bool SaveEditJobFilter(ref CDlgEditJobFilter d, ref ST_IMAP_MIGRATION_JOB objST_IMAP_MIGRATION_JOB)
 	{
 		var m_objMailFilter = objST_IMAP_MIGRATION_JOB.m_objMailFilter;
-		bad(m_objMailFilter);
+		ClearMailFilter(m_objMailFilter);
 		if (GetRowCount(d.m_cListFrom, 0) > 0 || d.bEmailAddress == 1)
 		{
 			objST_IMAP_MIGRATION_JOB.chEnableEmailAddress = d.bEmailAddress != 0;
 			IntPtr argm_hWnd = d.m_cmbEmailAddressInclude.m_hWnd;
 			objST_IMAP_MIGRATION_JOB.chEmailAddressFilterInclude = SendMessageW(argm_hWnd, 0x147u, 0u, 0) == 0 ? true : false;
-			azb(d, m_objMailFilter.m_pEmailAddressList);
+			AddEditJobFilterEmails(d, m_objMailFilter.m_pEmailAddressList);
 		}
 		if (SendMessageW(d.m_cmbDateCreaterion.m_hWnd, 0x1004u, 0u, 0) > 0 || d.bDateBased == 1)
 		{
 			objST_IMAP_MIGRATION_JOB.chEnableDateBased = d.bDateBased != 0;
 			IntPtr argm_hWnd1 = d.m_cmbDateInclude.m_hWnd;
 			objST_IMAP_MIGRATION_JOB.chDateBasedInclude = SendMessageW(argm_hWnd1, 0x147u, 0u, 0) == 0 ? true : false;
-			azh(d, objST_IMAP_MIGRATION_JOB.m_arrDateList);
+			SetEditJobFilterDates(d, objST_IMAP_MIGRATION_JOB.m_arrDateList);
 		}
 		objST_IMAP_MIGRATION_JOB.nMultiDateOption = d.m_bIsMultiple;
 		return true;
 	}
 
-	internal static void ReleaseEditJobFilter(CDlgEditJobFilter d)
+	internal static void ResetEditJobFilter(CDlgEditJobFilter d)
 	{
 	}
 
@@ -133,9 +133,9 @@ internal static partial class Module1
 		}
 	}
 
-	internal static void RemoveAllNodes(ref dq d)
+	internal static void RemoveAllNodes(ref GridItemList d)
 	{
-		dq.CNode pNode = d.m_pNodeHead;
+		GridItemList.CNode pNode = d.m_pNodeHead;
 		while (pNode != null)
 		{
 			pNode = pNode.pNext;
@@ -157,9 +157,9 @@ internal static partial class Module1
 		return d;
 	}
 
-	internal static void RemoveAllNodes(ref dp d)
+	internal static void RemoveAllNodes(ref DateRangeList d)
 	{
-		dp.CNode pNode = d.m_pNodeHead;
+		DateRangeList.CNode pNode = d.m_pNodeHead;
 		while (pNode != null)
 		{
 			pNode = pNode.pNext;
@@ -220,7 +220,7 @@ internal static partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetEditJobSchedulerMessageMap(ref CDlgEditJobScheduler d)
 	{
-		return ban();
+		return GetEditJobSchedulerThisMessageMap();
 	}
 
 	internal static void InitEditJobScheduler(CDlgEditJobScheduler d)
@@ -254,7 +254,7 @@ internal static partial class Module1
 	{
 		d.m_nOptionFilebased = 1;
 		UpdateEditJobSchedulerOption(d);
-		bax(d);
+		OpenEditJobScheduler(d);
 	}
 
 	internal static int CopyFile(string lpExistingFileName, string lpNewFileName, int bFailIfExists)
@@ -275,7 +275,7 @@ internal static partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetJobAddBackupDirectoryMessageMap(ref CDlgJobAddBackupDirectory d)
 	{
-		return bbf();
+		return GetJobAddBackupDirectoryThisMessageMap();
 	}
 
 	internal static void InitJobAddBackupDirectory(CDlgJobAddBackupDirectory d)
@@ -308,11 +308,11 @@ internal static partial class Module1
 		bool bResult;
 		if (d.m_nCredentialType == 1000)
 		{
-			bResult = boj(d.m_pDlgCredentialList, ref strError);
+			bResult = MultipleMailboxes_Check(d.m_pDlgCredentialList, ref strError);
 		}
 		else
 		{
-			bResult = bqn(d.m_pDlgImapCredential, ref strError);
+			bResult = SingleMailBox_Check(d.m_pDlgImapCredential, ref strError);
 		}
 		return bResult;
 	}
@@ -322,11 +322,11 @@ internal static partial class Module1
 		bool bResult;
 		if (d.m_nCredentialType == 1000)
 		{
-			bResult = bok(d.m_pDlgCredentialList, ref strError);
+			bResult = MultipleMailboxes_Verify(d.m_pDlgCredentialList, ref strError);
 		}
 		else
 		{
-			bResult = bqo(d.m_pDlgImapCredential, ref strError);
+			bResult = SingleMailBox_Verify(d.m_pDlgImapCredential, ref strError);
 		}
 		return bResult;
 	}
@@ -336,11 +336,11 @@ internal static partial class Module1
 		bool bResult;
 		if (d.m_nCredentialType == 1000)
 		{
-			bResult = bol(d.m_pDlgCredentialList, objST_IMAP_MIGRATION_JOB);
+			bResult = MultipleMailboxes_Save(d.m_pDlgCredentialList, objST_IMAP_MIGRATION_JOB);
 		}
 		else
 		{
-			bResult = bqp(d.m_pDlgImapCredential, objST_IMAP_MIGRATION_JOB);
+			bResult = SingleMailBox_Save(d.m_pDlgImapCredential, objST_IMAP_MIGRATION_JOB);
 		}
 		return bResult;
 	}
@@ -350,7 +350,7 @@ internal static partial class Module1
 		bool bResult = false;
 		if (d.m_nCredentialType == 1000)
 		{
-			bResult = box(d.m_pDlgCredentialList);
+			bResult = MultipleMailboxes_IsModeSelected(d.m_pDlgCredentialList);
 		}
 		return bResult;
 	}
@@ -375,7 +375,7 @@ internal static partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetJobFilterMessageMap(ref CDlgJobFilter d)
 	{
-		return bcj();
+		return GetJobFilterThisMessageMap();
 	}
 
 	internal static void InitJobFilter(CDlgJobFilter d)
@@ -389,20 +389,20 @@ internal static partial class Module1
 	internal static bool SaveJobFilter(ref CDlgJobFilter d, ref ST_IMAP_MIGRATION_JOB objST_IMAP_MIGRATION_JOB)
 	{
 		var m_objMailFilter = objST_IMAP_MIGRATION_JOB.m_objMailFilter;
-		bad(m_objMailFilter);
+		ClearMailFilter(m_objMailFilter);
 		int nCountSelected;
 		nCountSelected = GetRowCount(d.m_cListFrom, 0);
 		if (nCountSelected > 0 && d.bEmailAddress == 1)
 		{
 			objST_IMAP_MIGRATION_JOB.chEnableEmailAddress = true;
 			objST_IMAP_MIGRATION_JOB.chEmailAddressFilterInclude = SendMessageW(d.m_cmbEmailAddressInclude.m_hWnd, 0x147u, 0u, 0) == 0 ? true : false;
-			bcx(d, m_objMailFilter.m_pEmailAddressList);
+			AddJobFilterEmails(d, m_objMailFilter.m_pEmailAddressList);
 		}
 		if (SendMessageW(d.m_cmbDateCreaterion.m_hWnd, 0x1004u, 0u, 0) > 0 && d.bDateBased == 1)
 		{
 			objST_IMAP_MIGRATION_JOB.chEnableDateBased = true;
 			objST_IMAP_MIGRATION_JOB.chDateBasedInclude = SendMessageW(d.m_cmbDateInclude.m_hWnd, 0x147u, 0u, 0) == 0 ? true : false;
-			bdc(d, objST_IMAP_MIGRATION_JOB.m_arrDateList);
+			SetJobFilterDates(d, objST_IMAP_MIGRATION_JOB.m_arrDateList);
 		}
 		UpdateData(d, 1);
 		objST_IMAP_MIGRATION_JOB.nMultiDateOption = d.m_bIsMultiple;
@@ -462,7 +462,7 @@ internal static partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetJobItemsOptionMessageMap(ref CDlgJobItemsOption d)
 	{
-		return bdk();
+		return GetJobItemsOptionThisMessageMap();
 	}
 
 	internal static void InitJobItemsOption(CDlgJobItemsOption d)
@@ -564,7 +564,7 @@ internal static partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetJobSchedulerMessageMap(ref CDlgJobScheduler d)
 	{
-		return bed();
+		return GetJobSchedulerThisMessageMap();
 	}
 
 	internal static void InitJobScheduler(CDlgJobScheduler d)
@@ -600,7 +600,7 @@ internal static partial class Module1
 	{
 		d.m_nOptionUser = 1;
 		UpdateJobSchedulerOption(d);
-		bem(d);
+		OpenJobScheduler(d);
 	}
 
 	internal static CRuntimeClass GetJobSettingsBaseClass()
@@ -690,7 +690,7 @@ internal static partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetMailboxValidateMessageMap(ref CDlgMailboxValidate d)
 	{
-		return bfh();
+		return GetMailboxValidateThisMessageMap();
 	}
 
 	internal static int OnMailboxValidateFinished(ref CDlgMailboxValidate d, uint wParam, int lParam)
@@ -720,7 +720,7 @@ internal static partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetOpenSchedulerMessageMap(ref CDlgOpenScheduler d)
 	{
-		return bfv();
+		return GetOpenSchedulerThisMessageMap();
 	}
 
 	internal static int OnOpenSchedulerFinished(ref CDlgOpenScheduler d, uint wParam, int lParam)
@@ -773,7 +773,7 @@ internal static partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetAddBackupDirMessageMap(ref CDlgDravilixImapAddBackupDir d)
 	{
-		return bgs();
+		return GetAddBackupDirThisMessageMap();
 	}
 
 	internal static CRuntimeClass GetAddNewMailBoxBaseClass()
@@ -796,7 +796,7 @@ internal static partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetAddNewMailBoxMessageMap(ref CDlgDravilixImapAddNewMailBox d)
 	{
-		return bhd();
+		return GetAddNewMailBoxThisMessageMap();
 	}
 
 	internal static void CloseAddNewMailBox(in CDlgDravilixImapAddNewMailBox d)

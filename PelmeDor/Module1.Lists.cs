@@ -10,7 +10,7 @@ internal partial class Module1
     private const int ArchiveEndOfFile = 3;
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool aqz(COleDateTime* self, COleDateTime* date)
+    internal static unsafe bool DateIsAfter(COleDateTime* self, COleDateTime* date)
     {
         if (*(int*)((IntPtr)self + 8) == 0 && 0 == *(int*)((IntPtr)date + 8))
         {
@@ -61,7 +61,7 @@ internal partial class Module1
         delete(pointer);
     }
 
-    internal static unsafe void arh(CObject* self, CArchive* ar)
+    internal static unsafe void Object_Serialize(CObject* self, CArchive* ar)
     {
         // No operation
     }
@@ -71,7 +71,7 @@ internal partial class Module1
         // No operation
     }
 
-    internal static unsafe void arj(CObject* self, CDumpContext* dc)
+    internal static unsafe void Object_Dump(CObject* self, CDumpContext* dc)
     {
         // No operation
     }
@@ -86,7 +86,7 @@ internal partial class Module1
         // No operation
     }
 
-    internal static unsafe void aro(bl* self)
+    internal static unsafe void Handle_Destruct(CHandle* self)
     {
         uint value = (uint)(*(int*)self);
         if (value != 0)
@@ -95,50 +95,50 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe CArchive* arp(CArchive* archive, CString* str)
+    internal static unsafe CArchive* StoreString(CArchive* archive, CString* str)
     {
         AfxWriteStringLength(archive, (uint)GetLength(str), 1);
         Write(archive, (void*)GetString(str), (uint)(GetLength(str) << 1));
         return archive;
     }
 
-    internal static unsafe void arr(bm* buffer, uint nBytes)
+    internal static unsafe void TempBuffer_AllocateHeap(CTempBufferA* buffer, uint nBytes)
     {
         sbyte* memory = (sbyte*)malloc(nBytes);
         if (memory == null)
         {
-            ash(HResultOutOfMemory);
+            AtlThrow(HResultOutOfMemory);
         }
 
         *(int*)buffer = (int)memory;
     }
 
-    internal static unsafe void ars(bm* buffer)
+    internal static unsafe void TempBuffer_FreeHeap(CTempBufferA* buffer)
     {
         void* memory = (void*)*(int*)buffer;
         free(memory);
     }
 
-    internal static unsafe void art(bm* buffer)
+    internal static unsafe void TempBuffer_Destruct(CTempBufferA* buffer)
     {
         if (*(int*)buffer != (int)((IntPtr)buffer + 4))
         {
-            ars(buffer);
+            TempBuffer_FreeHeap(buffer);
         }
     }
 
-    internal static unsafe void aru(bn* buffer, uint nBytes)
+    internal static unsafe void TempBuffer_AllocateHeap(CTempBufferW* buffer, uint nBytes)
     {
         char* memory = (char*)malloc(nBytes);
         if (memory == null)
         {
-            ash(HResultOutOfMemory);
+            AtlThrow(HResultOutOfMemory);
         }
 
         *(int*)buffer = (int)memory;
     }
 
-    internal static uint arv(uint tLeft, uint tRight)
+    internal static uint AtlMultiply(uint tLeft, uint tRight)
     {
         ulong product = (ulong)tLeft * (ulong)tRight;
         uint result = default;
@@ -148,26 +148,26 @@ internal partial class Module1
         }
         else
         {
-            ash(HResultArithmeticOverflow);
+            AtlThrow(HResultArithmeticOverflow);
         }
         return result;
     }
 
-    internal static unsafe void arw(bn* buffer)
+    internal static unsafe void TempBuffer_FreeHeap(CTempBufferW* buffer)
     {
         void* memory = (void*)*(int*)buffer;
         free(memory);
     }
 
-    internal static unsafe void arx(bn* buffer)
+    internal static unsafe void TempBuffer_Destruct(CTempBufferW* buffer)
     {
         if (*(int*)buffer != (int)((IntPtr)buffer + 4))
         {
-            arw(buffer);
+            TempBuffer_FreeHeap(buffer);
         }
     }
 
-    internal static void ash(int hr)
+    internal static void AtlThrow(int hr)
     {
         if (hr == HResultOutOfMemory)
         {
@@ -182,45 +182,45 @@ internal partial class Module1
         return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
     }
 
-    internal static unsafe void asq(CFileLarge* file, [MarshalAs(UnmanagedType.U1)] bool bDisplayMessage)
+    internal static unsafe void FileLarge_SetDisplayMessage(CFileLarge* file, [MarshalAs(UnmanagedType.U1)] bool bDisplayMessage)
     {
         *(bool*)((IntPtr)file + 12) = bDisplayMessage;
     }
 
-    internal static unsafe void ata(CDravilixCSVFileReadWrite* csvFile, int iCoulem)
+    internal static unsafe void CSVFile_AddColumn(CDravilixCSVFileReadWrite* csvFile, int iCoulem)
     {
         SetAtGrow((CDWordArray*)((IntPtr)csvFile + 24), *(int*)((IntPtr)csvFile + 24 + 8), (uint)iCoulem);
     }
 
-    internal static unsafe void atd(CDravilixCSVFileReadWrite* csvFile, int iListCoulemNo, int iCSVCoulemNo)
+    internal static unsafe void CSVFile_SetColumnMap(CDravilixCSVFileReadWrite* csvFile, int iListCoulemNo, int iCSVCoulemNo)
     {
         *(int*)((IntPtr)csvFile + 12) = iListCoulemNo;
         *(int*)((IntPtr)csvFile + 16) = iCSVCoulemNo;
     }
 
-    internal static unsafe void atj(CDravilixCSVFileReadWrite* csvFile, int iMappingStatusColumn)
+    internal static unsafe void CSVFile_SetMappingStatusColumn(CDravilixCSVFileReadWrite* csvFile, int iMappingStatusColumn)
     {
         *(int*)((IntPtr)csvFile + 4) = iMappingStatusColumn;
     }
 
-    internal static unsafe void atl(_variant_t* variant)
+    internal static unsafe void Variant_Destruct(_variant_t* variant)
     {
         VariantClear((tagVARIANT*)variant);
     }
 
-    internal static unsafe void atm(COleVariant* variant)
+    internal static unsafe void Variant_Destruct(COleVariant* variant)
     {
         VariantClear((tagVARIANT*)variant);
     }
 
-    internal static unsafe void atq(bw* list)
+    internal static unsafe void RemoveAllCsvLines(CList* list)
     {
-        bw.CNode* node = (bw.CNode*)*(int*)((IntPtr)list + 4);
+        CList.CNode* node = (CList.CNode*)*(int*)((IntPtr)list + 4);
         if (node != null)
         {
             do
             {
-                node = (bw.CNode*)*(int*)node;
+                node = (CList.CNode*)*(int*)node;
             }
             while (node != null);
         }
@@ -233,7 +233,7 @@ internal partial class Module1
         *(int*)((IntPtr)list + 20) = 0;
     }
 
-    internal static unsafe void att(CArchive* ar, ST_CSV_FILE_LINE_DATA** pElements, int nCount)
+    internal static unsafe void SerializeCsvLines(CArchive* ar, ST_CSV_FILE_LINE_DATA** pElements, int nCount)
     {
         if (nCount != 0 && pElements == null)
         {
@@ -302,7 +302,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void atz(CSingleInstanceApp* app)
+    internal static unsafe void SingleInstance_Destruct(CSingleInstanceApp* app)
     {
         uint handle = (uint)(*(int*)((IntPtr)app + 4));
         if (handle != 0)
@@ -311,12 +311,12 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe int aua(CSingleInstanceApp* app)
+    internal static unsafe int SingleInstance_AlreadyExists(CSingleInstanceApp* app)
     {
         return *(int*)app == 183 ? 1 : 0;
     }
 
-    internal static unsafe void aue(CCheckBoxBCGPGridCtrl* grid, CBCGPGridRow* pRow)
+    internal static unsafe void CheckBoxGrid_OnRowCheckBoxClick(CCheckBoxBCGPGridCtrl* grid, CBCGPGridRow* pRow)
     {
         int newState = GetCheck(pRow) == 0 ? 1 : 0;
         SetCheck(pRow, newState);
@@ -327,13 +327,13 @@ internal partial class Module1
         auf(grid);
     }
 
-    internal static unsafe void aug(CCheckBoxBCGPGridCtrl* grid, CBCGPGridRange* range, int bSelect)
+    internal static unsafe void CheckBoxGrid_OnSelChanged(CCheckBoxBCGPGridCtrl* grid, CBCGPGridRange* range, int bSelect)
     {
         OnSelChanged((CBCGPGridCtrl*)grid, range, bSelect);
         auf(grid);
     }
 
-    internal static unsafe void aui(CCheckBoxBCGPGridCtrl* grid, int iState)
+    internal static unsafe void CheckBoxGrid_CheckAll(CCheckBoxBCGPGridCtrl* grid, int iState)
     {
         int index;
         int rowCount = GetRowCount((CBCGPGridCtrl*)grid, 0);
@@ -353,7 +353,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe int auj(CCheckBoxBCGPGridCtrl* grid, CBCGPGridRow* pRow1, CBCGPGridRow* pRow2, int iColumn)
+    internal static unsafe int CheckBoxGrid_CompareRows(CCheckBoxBCGPGridCtrl* grid, CBCGPGridRow* pRow1, CBCGPGridRow* pRow2, int iColumn)
     {
         if (*(byte*)((IntPtr)grid + 7296) == 0)
         {
@@ -379,7 +379,7 @@ internal partial class Module1
         return CompareRows((CBCGPGridCtrl*)grid, pRow1, pRow2, iColumn);
     }
 
-    internal static unsafe int auj(CCheckBoxBCGPGridCtrl* grid, CBCGPGridItem* pItem1, CBCGPGridItem* pItem2)
+    internal static unsafe int CheckBoxGrid_CompareItems(CCheckBoxBCGPGridCtrl* grid, CBCGPGridItem* pItem1, CBCGPGridItem* pItem2)
     {
         if (*(byte*)((IntPtr)grid + 7296) == 0)
         {
@@ -388,7 +388,7 @@ internal partial class Module1
         return CompareItems((CBCGPGridCtrl*)grid, pItem1, pItem2);
     }
 
-    internal static unsafe int auk(CCheckBoxBCGPGridCtrl* grid, CBCGPGridRow* pRow1, CBCGPGridRow* pRow2, int iColumn)
+    internal static unsafe int CheckBoxGrid_CompareGroup(CCheckBoxBCGPGridCtrl* grid, CBCGPGridRow* pRow1, CBCGPGridRow* pRow2, int iColumn)
     {
         if (*(byte*)((IntPtr)grid + 7296) == 0)
         {
@@ -414,7 +414,7 @@ internal partial class Module1
         return CompareGroup((CBCGPGridCtrl*)grid, pRow1, pRow2, iColumn);
     }
 
-    internal static unsafe int aul(CCheckBoxBCGPGridCtrl* grid, CBCGPGridRow* pRow1, CBCGPGridRow* pRow2)
+    internal static unsafe int CheckBoxGrid_DoMultiColumnCompare(CCheckBoxBCGPGridCtrl* grid, CBCGPGridRow* pRow1, CBCGPGridRow* pRow2)
     {
         if (*(byte*)((IntPtr)grid + 7296) == 0)
         {
@@ -440,12 +440,12 @@ internal partial class Module1
         return DoMultiColumnCompare((CBCGPGridCtrl*)grid, pRow1, pRow2);
     }
 
-    internal static unsafe void auo(CWnd* window)
+    internal static unsafe void Window_Enable(CWnd* window)
     {
         EnableWindow(*(int*)((IntPtr)window + 32), 1);
     }
 
-    internal static unsafe void aup(CWnd* window)
+    internal static unsafe void Window_Disable(CWnd* window)
     {
         EnableWindow(*(int*)((IntPtr)window + 32), 0);
     }
@@ -455,17 +455,17 @@ internal partial class Module1
         // No operation
     }
 
-    internal static unsafe CRuntimeClass* aur()
+    internal static unsafe CRuntimeClass* CreateJobTab_GetBaseClass()
     {
         return CBCGPTabWndGetThisClass();
     }
 
-    internal static unsafe AFX_MSGMAP* auw(CCreateJobTab* tab)
+    internal static unsafe AFX_MSGMAP* CreateJobTab_GetMessageMap(CCreateJobTab* tab)
     {
-        return aux();
+        return CreateJobTab_GetThisMessageMap();
     }
 
-    internal static unsafe void auy(CCreateJobTab* tab, int iActiveTab)
+    internal static unsafe void CreateJobTab_SetActiveTab(CCreateJobTab* tab, int iActiveTab)
     {
         ShowWindow((CWnd*)((IntPtr)tab + 16064), 0);
         ShowWindow((CWnd*)((IntPtr)tab + 21360), 0);
@@ -516,54 +516,54 @@ internal partial class Module1
                 }
                 enableFlag = flag;
             }
-            bev((CDlgJobSettings*)settingsPage, enableFlag, 1);
+            EnableJobSettingsLog((CDlgJobSettings*)settingsPage, enableFlag, 1);
         }
     }
 
-    internal static unsafe void auz(CCreateJobTab* tab, uint nType, int cx, int cy)
+    internal static unsafe void CreateJobTab_OnSize(CCreateJobTab* tab, uint nType, int cx, int cy)
     {
         CBCGPTabWndOnSize((CBCGPTabWnd*)tab, nType, cx, cy);
     }
 
-    internal static unsafe void avb(CCreateJobTab* tab, int iClientIconID, uint dwData)
+    internal static unsafe void CreateJobTab_SetClientIcon(CCreateJobTab* tab, int iClientIconID, uint dwData)
     {
         *(int*)((IntPtr)tab + 97980) = iClientIconID;
         *(int*)((IntPtr)tab + 97984) = (int)dwData;
-        bbx((CDlgJobCradencial*)((IntPtr)tab + 16064), iClientIconID, dwData);
+        SetJobCredentialClientIcon((CDlgJobCradencial*)((IntPtr)tab + 16064), iClientIconID, dwData);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool avd(CCreateJobTab* tab)
+    internal static unsafe bool CreateJobTab_CheckDirectory(CCreateJobTab* tab)
     {
-        return bbi((CDlgJobAddBackupDirectory*)((IntPtr)tab + 77160));
+        return CheckJobAddBackupDirectory((CDlgJobAddBackupDirectory*)((IntPtr)tab + 77160));
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool ave(CCreateJobTab* tab, CString* strError)
+    internal static unsafe bool CreateJobTab_Validate(CCreateJobTab* tab, CString* strError)
     {
-        return bbz((CDlgJobCradencial*)((IntPtr)tab + 16064), strError);
+        return VerifyJobCredential((CDlgJobCradencial*)((IntPtr)tab + 16064), strError);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool avf(CCreateJobTab* tab, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
+    internal static unsafe bool CreateJobTab_GetJobData(CCreateJobTab* tab, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
     {
         bool expected = true;
-        bool result = bca((CDlgJobCradencial*)((IntPtr)tab + 16064), objST_IMAP_MIGRATION_JOB);
+        bool result = SaveJobCredential((CDlgJobCradencial*)((IntPtr)tab + 16064), objST_IMAP_MIGRATION_JOB);
         if (result == expected)
         {
-            result = bbj((CDlgJobAddBackupDirectory*)((IntPtr)tab + 77160), objST_IMAP_MIGRATION_JOB);
+            result = SaveJobAddBackupDirectory((CDlgJobAddBackupDirectory*)((IntPtr)tab + 77160), objST_IMAP_MIGRATION_JOB);
             if (result == expected)
             {
-                result = bco((CDlgJobFilter*)((IntPtr)tab + 21360), objST_IMAP_MIGRATION_JOB);
+                result = SaveJobFilter((CDlgJobFilter*)((IntPtr)tab + 21360), objST_IMAP_MIGRATION_JOB);
                 if (result == expected)
                 {
-                    result = bei((CDlgJobScheduler*)((IntPtr)tab + 47488), objST_IMAP_MIGRATION_JOB);
+                    result = SaveJobScheduler((CDlgJobScheduler*)((IntPtr)tab + 47488), objST_IMAP_MIGRATION_JOB);
                     if (result == expected)
                     {
-                        result = bez((CDlgJobSettings*)((IntPtr)tab + 55624), objST_IMAP_MIGRATION_JOB);
+                        result = SaveJobSettings((CDlgJobSettings*)((IntPtr)tab + 55624), objST_IMAP_MIGRATION_JOB);
                         if (result == expected)
                         {
-                            result = bdo((CDlgJobItemsOption*)((IntPtr)tab + 92696), objST_IMAP_MIGRATION_JOB);
+                            result = SaveJobItemsOption((CDlgJobItemsOption*)((IntPtr)tab + 92696), objST_IMAP_MIGRATION_JOB);
                         }
                     }
                 }
@@ -574,46 +574,46 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool avg(CCreateJobTab* tab)
+    internal static unsafe bool CreateJobTab_CheckCredentials(CCreateJobTab* tab)
     {
         bool result = false;
         if (*(int*)((IntPtr)tab + 97984) == 1000)
         {
-            result = bcb((CDlgJobCradencial*)((IntPtr)tab + 16064));
+            result = IsJobCredentialConfirmed((CDlgJobCradencial*)((IntPtr)tab + 16064));
         }
 
         return result;
     }
 
-    internal static unsafe CRuntimeClass* avj()
+    internal static unsafe CRuntimeClass* GetEditBackupDirectoryBaseClass()
     {
         return SimpleDialogRuntimeClass();
     }
 
-    internal static unsafe void avo(CDlgEditBackupDirectory* dialog, CDataExchange* pDX)
+    internal static unsafe void EditBackupDirectoryDataExchange(CDlgEditBackupDirectory* dialog, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1083, (CWnd*)((IntPtr)dialog + 12664));
     }
 
-    internal static unsafe AFX_MSGMAP* avp(CDlgEditBackupDirectory* dialog)
+    internal static unsafe AFX_MSGMAP* GetEditBackupDirectoryMessageMap(CDlgEditBackupDirectory* dialog)
     {
-        return avq();
+        return GetEditBackupDirectoryThisMessageMap();
     }
 
-    internal static unsafe void avv(CDlgEditBackupDirectory* dialog)
+    internal static unsafe void InitEditBackupDirectory(CDlgEditBackupDirectory* dialog)
     {
         // No operation
     }
 
-    internal static unsafe void avw(CDlgEditBackupDirectory* dialog)
+    internal static unsafe void ReleaseEditBackupDirectory(CDlgEditBackupDirectory* dialog)
     {
         // No operation
     }
 
-    internal static unsafe void avy(ST_LIST_JOB_NAME* item, CArchive* ar)
+    internal static unsafe void StoreListJobName(ST_LIST_JOB_NAME* item, CArchive* ar)
     {
-        arp(ar, (CString*)((IntPtr)item + 4));
-        arp(ar, (CString*)((IntPtr)item + 8));
+        StoreString(ar, (CString*)((IntPtr)item + 4));
+        StoreString(ar, (CString*)((IntPtr)item + 8));
         StoreInt(ar, *(int*)((IntPtr)item + 12));
         StoreInt(ar, *(int*)((IntPtr)item + 16));
         StoreInt(ar, *(int*)((IntPtr)item + 20));
@@ -624,7 +624,7 @@ internal partial class Module1
         StoreDouble(ar, *(double*)((IntPtr)item + 56));
     }
 
-    internal static unsafe void avz(ST_LIST_JOB_NAME* item, CArchive* ar)
+    internal static unsafe void LoadListJobName(ST_LIST_JOB_NAME* item, CArchive* ar)
     {
         LoadString(ar, (CString*)((IntPtr)item + 4));
         LoadString(ar, (CString*)((IntPtr)item + 8));
@@ -638,15 +638,15 @@ internal partial class Module1
         LoadDouble(ar, (double*)((IntPtr)item + 56));
     }
 
-    internal static unsafe void awc(ST_JOB_NAME* job, CArchive* ar)
+    internal static unsafe void StoreJobName(ST_JOB_NAME* job, CArchive* ar)
     {
-        arp(ar, (CString*)job);
-        arp(ar, (CString*)((IntPtr)job + 4));
-        arp(ar, (CString*)((IntPtr)job + 8));
-        arp(ar, (CString*)((IntPtr)job + 12));
-        arp(ar, (CString*)((IntPtr)job + 16));
-        arp(ar, (CString*)((IntPtr)job + 20));
-        arp(ar, (CString*)((IntPtr)job + 24));
+        StoreString(ar, (CString*)job);
+        StoreString(ar, (CString*)((IntPtr)job + 4));
+        StoreString(ar, (CString*)((IntPtr)job + 8));
+        StoreString(ar, (CString*)((IntPtr)job + 12));
+        StoreString(ar, (CString*)((IntPtr)job + 16));
+        StoreString(ar, (CString*)((IntPtr)job + 20));
+        StoreString(ar, (CString*)((IntPtr)job + 24));
         StoreInt(ar, *(int*)((IntPtr)job + 28));
         StoreInt(ar, *(int*)((IntPtr)job + 32));
         StoreInt(ar, *(int*)((IntPtr)job + 36));
@@ -658,7 +658,7 @@ internal partial class Module1
         StoreDouble(ar, *(double*)((IntPtr)job + 72));
     }
 
-    internal static unsafe void awd(ST_JOB_NAME* job, CArchive* ar)
+    internal static unsafe void LoadJobName(ST_JOB_NAME* job, CArchive* ar)
     {
         LoadString(ar, (CString*)job);
         LoadString(ar, (CString*)((IntPtr)job + 4));
@@ -679,23 +679,23 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool awe(ST_JOB_NAME* job, CArchive* ar)
+    internal static unsafe bool SerializeJobName(ST_JOB_NAME* job, CArchive* ar)
     {
         if ((*(int*)((IntPtr)ar + 24) & 1) == 0)
         {
-            awc(job, ar);
+            StoreJobName(job, ar);
         }
         else
         {
-            awd(job, ar);
+            LoadJobName(job, ar);
         }
 
         return false;
     }
 
-    internal static unsafe void* awj(ST_JOB_NAME* job, uint flags)
+    internal static unsafe void* DeleteJobName(ST_JOB_NAME* job, uint flags)
     {
-        awi(job);
+        ReleaseJobName(job);
         if ((flags & 1) != 0)
         {
             delete((void*)job, 80u);
@@ -703,14 +703,14 @@ internal partial class Module1
         return (void*)job;
     }
 
-    internal static unsafe void awl(da* list)
+    internal static unsafe void RemoveAllJobNames(CList* list)
     {
-        da.CNode* node = (da.CNode*)*(int*)((IntPtr)list + 4);
+        CList.CNode* node = (CList.CNode*)*(int*)((IntPtr)list + 4);
         if (node != null)
         {
             do
             {
-                node = (da.CNode*)*(int*)node;
+                node = (CList.CNode*)*(int*)node;
             }
             while (node != null);
         }
@@ -723,7 +723,7 @@ internal partial class Module1
         *(int*)((IntPtr)list + 20) = 0;
     }
 
-    internal static unsafe void awo(CArchive* ar, ST_JOB_NAME** pElements, int nCount)
+    internal static unsafe void SerializeJobNames(CArchive* ar, ST_JOB_NAME** pElements, int nCount)
     {
         if (nCount != 0 && pElements == null)
         {
@@ -792,10 +792,10 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void awt(ST_LIST_BACKUP_DIRECTORY_NAME* item, CArchive* ar)
+    internal static unsafe void StoreListBackupDirectoryName(ST_LIST_BACKUP_DIRECTORY_NAME* item, CArchive* ar)
     {
-        arp(ar, (CString*)((IntPtr)item + 4));
-        arp(ar, (CString*)((IntPtr)item + 8));
+        StoreString(ar, (CString*)((IntPtr)item + 4));
+        StoreString(ar, (CString*)((IntPtr)item + 8));
         StoreInt(ar, *(int*)((IntPtr)item + 12));
         StoreInt(ar, *(int*)((IntPtr)item + 16));
         StoreInt(ar, *(int*)((IntPtr)item + 20));
@@ -806,7 +806,7 @@ internal partial class Module1
         StoreDouble(ar, *(double*)((IntPtr)item + 56));
     }
 
-    internal static unsafe void awu(ST_LIST_BACKUP_DIRECTORY_NAME* item, CArchive* ar)
+    internal static unsafe void LoadListBackupDirectoryName(ST_LIST_BACKUP_DIRECTORY_NAME* item, CArchive* ar)
     {
         LoadString(ar, (CString*)((IntPtr)item + 4));
         LoadString(ar, (CString*)((IntPtr)item + 8));
@@ -820,13 +820,13 @@ internal partial class Module1
         LoadDouble(ar, (double*)((IntPtr)item + 56));
     }
 
-    internal static unsafe void awx(ST_BACKUP_DIRECTORY_NAME* directory, CArchive* ar)
+    internal static unsafe void StoreBackupDirectoryName(ST_BACKUP_DIRECTORY_NAME* directory, CArchive* ar)
     {
-        arp(ar, (CString*)directory);
-        arp(ar, (CString*)((IntPtr)directory + 4));
-        arp(ar, (CString*)((IntPtr)directory + 8));
-        arp(ar, (CString*)((IntPtr)directory + 12));
-        arp(ar, (CString*)((IntPtr)directory + 16));
+        StoreString(ar, (CString*)directory);
+        StoreString(ar, (CString*)((IntPtr)directory + 4));
+        StoreString(ar, (CString*)((IntPtr)directory + 8));
+        StoreString(ar, (CString*)((IntPtr)directory + 12));
+        StoreString(ar, (CString*)((IntPtr)directory + 16));
         StoreInt(ar, *(int*)((IntPtr)directory + 20));
         StoreInt(ar, *(int*)((IntPtr)directory + 24));
         StoreInt(ar, *(int*)((IntPtr)directory + 28));
@@ -837,7 +837,7 @@ internal partial class Module1
         StoreDouble(ar, *(double*)((IntPtr)directory + 64));
     }
 
-    internal static unsafe void awy(ST_BACKUP_DIRECTORY_NAME* directory, CArchive* ar)
+    internal static unsafe void LoadBackupDirectoryName(ST_BACKUP_DIRECTORY_NAME* directory, CArchive* ar)
     {
         LoadString(ar, (CString*)directory);
         LoadString(ar, (CString*)((IntPtr)directory + 4));
@@ -854,9 +854,9 @@ internal partial class Module1
         LoadDouble(ar, (double*)((IntPtr)directory + 64));
     }
 
-    internal static unsafe void* axd(ST_BACKUP_DIRECTORY_NAME* directory, uint flags)
+    internal static unsafe void* DeleteBackupDirectoryName(ST_BACKUP_DIRECTORY_NAME* directory, uint flags)
     {
-        axc(directory);
+        ReleaseBackupDirectoryName(directory);
         if ((flags & 1) != 0)
         {
             delete((void*)directory, 72u);
@@ -864,14 +864,14 @@ internal partial class Module1
         return (void*)directory;
     }
 
-    internal static unsafe void axg(de* list)
+    internal static unsafe void RemoveAllBackupDirectoryNames(CList* list)
     {
-        de.CNode* node = (de.CNode*)*(int*)((IntPtr)list + 4);
+        CList.CNode* node = (CList.CNode*)*(int*)((IntPtr)list + 4);
         if (node != null)
         {
             do
             {
-                node = (de.CNode*)*(int*)node;
+                node = (CList.CNode*)*(int*)node;
             }
             while (node != null);
         }
@@ -884,7 +884,7 @@ internal partial class Module1
         *(int*)((IntPtr)list + 20) = 0;
     }
 
-    internal static unsafe void axj(CArchive* ar, ST_BACKUP_DIRECTORY_NAME** pElements, int nCount)
+    internal static unsafe void SerializeBackupDirectoryNames(CArchive* ar, ST_BACKUP_DIRECTORY_NAME** pElements, int nCount)
     {
         if (nCount != 0 && pElements == null)
         {
@@ -950,104 +950,104 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe CRuntimeClass* axp()
+    internal static unsafe CRuntimeClass* GetEditJobCredentialBaseClass()
     {
         return SimpleDialogRuntimeClass();
     }
 
-    internal static unsafe void axu(CDlgEditJobCradencial* dialog, CDataExchange* pDX)
+    internal static unsafe void EditJobCredentialDataExchange(CDlgEditJobCradencial* dialog, CDataExchange* pDX)
     {
         // No operation
     }
 
-    internal static unsafe void axx(CDlgEditJobCradencial* dialog)
+    internal static unsafe void InitEditJobCredential(CDlgEditJobCradencial* dialog)
     {
         // No operation
     }
 
-    internal static unsafe void axy(CDlgEditJobCradencial* dialog)
+    internal static unsafe void ReleaseEditJobCredential(CDlgEditJobCradencial* dialog)
     {
         // No operation
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool aya(CDlgEditJobCradencial* dialog, CString* strError)
+    internal static unsafe bool CheckEditJobCredential(CDlgEditJobCradencial* dialog, CString* strError)
     {
         bool result;
         if (*(int*)((IntPtr)dialog + 5292) == 1000)
         {
-            result = blc(*(int*)((IntPtr)dialog + 5268), strError);
+            result = MultipleMailboxes_Check(*(int*)((IntPtr)dialog + 5268), strError);
         }
         else
         {
-            result = bmj(*(int*)((IntPtr)dialog + 5264), strError);
+            result = SingleMailBox_Check(*(int*)((IntPtr)dialog + 5264), strError);
         }
         return result;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool ayb(CDlgEditJobCradencial* dialog, CString* strError)
+    internal static unsafe bool VerifyEditJobCredential(CDlgEditJobCradencial* dialog, CString* strError)
     {
         bool result;
         if (*(int*)((IntPtr)dialog + 5292) == 1000)
         {
-            result = bld(*(int*)((IntPtr)dialog + 5268), strError);
+            result = MultipleMailboxes_Verify(*(int*)((IntPtr)dialog + 5268), strError);
         }
         else
         {
-            result = bmk(*(int*)((IntPtr)dialog + 5264), strError);
+            result = SingleMailBox_Verify(*(int*)((IntPtr)dialog + 5264), strError);
         }
         return result;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool ayc(CDlgEditJobCradencial* dialog, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
+    internal static unsafe bool SaveEditJobCredential(CDlgEditJobCradencial* dialog, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
     {
         *(int*)objST_IMAP_MIGRATION_JOB = *(int*)((IntPtr)dialog + 5292);
         bool result;
         if (*(int*)((IntPtr)dialog + 5292) == 1000)
         {
-            result = ble(*(int*)((IntPtr)dialog + 5268), objST_IMAP_MIGRATION_JOB);
+            result = MultipleMailboxes_Save(*(int*)((IntPtr)dialog + 5268), objST_IMAP_MIGRATION_JOB);
         }
         else
         {
-            result = bml(*(int*)((IntPtr)dialog + 5264), objST_IMAP_MIGRATION_JOB);
+            result = SingleMailBox_Save(*(int*)((IntPtr)dialog + 5264), objST_IMAP_MIGRATION_JOB);
         }
         return result;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool ayd(CDlgEditJobCradencial* dialog, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
+    internal static unsafe bool LoadEditJobCredential(CDlgEditJobCradencial* dialog, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
     {
         bool result;
         if (*(int*)((IntPtr)dialog + 5292) == 1000)
         {
-            result = blh(*(int*)((IntPtr)dialog + 5268), objST_IMAP_MIGRATION_JOB);
+            result = MultipleMailboxes_Load(*(int*)((IntPtr)dialog + 5268), objST_IMAP_MIGRATION_JOB);
         }
         else
         {
-            result = bmm(*(int*)((IntPtr)dialog + 5264), objST_IMAP_MIGRATION_JOB);
+            result = SingleMailBox_Load(*(int*)((IntPtr)dialog + 5264), objST_IMAP_MIGRATION_JOB);
         }
         return result;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool aye(CDlgEditJobCradencial* dialog)
+    internal static unsafe bool IsEditJobCredentialConfirmed(CDlgEditJobCradencial* dialog)
     {
         bool result = false;
         if (*(int*)((IntPtr)dialog + 5292) == 1000)
         {
-            result = blr(*(int*)((IntPtr)dialog + 5268));
+            result = MultipleMailboxes_IsModeSelected(*(int*)((IntPtr)dialog + 5268));
         }
         return result;
     }
 
-    internal static unsafe CRuntimeClass* ayf()
+    internal static unsafe CRuntimeClass* GetEditJobFilterBaseClass()
     {
         return SimpleDialogRuntimeClass();
     }
 
-    internal static unsafe void ayk(CDlgEditJobFilter* dialog, CDataExchange* pDX)
+    internal static unsafe void EditJobFilterDataExchange(CDlgEditJobFilter* dialog, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1058, (CWnd*)((IntPtr)dialog + 16264));
         DDX_Control(pDX, 1060, (CWnd*)((IntPtr)dialog + 16136));
@@ -1059,17 +1059,17 @@ internal partial class Module1
         DDX_Control(pDX, 1070, (CWnd*)((IntPtr)dialog + 16392));
     }
 
-    internal static unsafe AFX_MSGMAP* ayl(CDlgEditJobFilter* dialog)
+    internal static unsafe AFX_MSGMAP* GetEditJobFilterMessageMap(CDlgEditJobFilter* dialog)
     {
-        return aym();
+        return GetEditJobFilterThisMessageMap();
     }
 
-    internal static unsafe void ayo(CDlgEditJobFilter* dialog)
+    internal static unsafe void InitEditJobFilter(CDlgEditJobFilter* dialog)
     {
         // No operation
     }
 
-    internal static unsafe void ayp(CDlgEditJobFilter* dialog)
+    internal static unsafe void ReleaseEditJobFilter(CDlgEditJobFilter* dialog)
     {
         // No operation
     }

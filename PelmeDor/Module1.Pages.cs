@@ -27,11 +27,11 @@ internal static unsafe partial class Module1
     {
         nint*[] vtables =
         {
-            edit ? PageVtable(ref s_editCredentialClass, "CDlgEditJobCradencial", 5296, (VtDoDataExchange, (nint)(delegate*<CDlgEditJobCradencial*, CDataExchange*, void>)&axu))
+            edit ? PageVtable(ref s_editCredentialClass, "CDlgEditJobCradencial", 5296, (VtDoDataExchange, (nint)(delegate*<CDlgEditJobCradencial*, CDataExchange*, void>)&EditJobCredentialDataExchange))
                  : PageVtable(ref s_credentialClass, "CDlgJobCradencial", 5296, DDX<CDlgJobCradencial>(&JobCredentialDataExchange)),
-            edit ? PageVtable(ref s_editDirectoryClass, "CDlgEditBackupDirectory", 15536, (VtDoDataExchange, (nint)(delegate*<CDlgEditBackupDirectory*, CDataExchange*, void>)&avo), (VtGetMessageMap, (nint)(delegate*<CDlgEditBackupDirectory*, AFX_MSGMAP*>)&avp))
+            edit ? PageVtable(ref s_editDirectoryClass, "CDlgEditBackupDirectory", 15536, (VtDoDataExchange, (nint)(delegate*<CDlgEditBackupDirectory*, CDataExchange*, void>)&EditBackupDirectoryDataExchange), (VtGetMessageMap, (nint)(delegate*<CDlgEditBackupDirectory*, AFX_MSGMAP*>)&GetEditBackupDirectoryMessageMap))
                  : PageVtable(ref s_directoryClass, "CDlgJobAddBackupDirectory", 15536, DDX<CDlgJobAddBackupDirectory>(&JobAddBackupDirectoryDataExchange), Map<CDlgJobAddBackupDirectory>(&GetJobAddBackupDirectoryMessageMap), Init<CDlgJobAddBackupDirectory>(&DirectoryPageOnInitDialog)),
-            edit ? PageVtable(ref s_editFilterClass, "CDlgEditJobFilter", 19104, (VtDoDataExchange, (nint)(delegate*<CDlgEditJobFilter*, CDataExchange*, void>)&ayk), (VtGetMessageMap, (nint)(delegate*<CDlgEditJobFilter*, AFX_MSGMAP*>)&ayl), Init<CDlgJobFilter>(&FilterPageOnInitDialog))
+            edit ? PageVtable(ref s_editFilterClass, "CDlgEditJobFilter", 19104, (VtDoDataExchange, (nint)(delegate*<CDlgEditJobFilter*, CDataExchange*, void>)&EditJobFilterDataExchange), (VtGetMessageMap, (nint)(delegate*<CDlgEditJobFilter*, AFX_MSGMAP*>)&GetEditJobFilterMessageMap), Init<CDlgJobFilter>(&FilterPageOnInitDialog))
                  : PageVtable(ref s_filterClass, "CDlgJobFilter", 26128, DDX<CDlgJobFilter>(&JobFilterDataExchange), Map<CDlgJobFilter>(&GetJobFilterMessageMap), Init<CDlgJobFilter>(&FilterPageOnInitDialog)),
             edit ? PageVtable(ref s_editSchedulerClass, "CDlgEditJobScheduler", 5280, DDX<CDlgEditJobScheduler>(&EditJobSchedulerDataExchange), Map<CDlgEditJobScheduler>(&GetEditJobSchedulerMessageMap), Init<CDravilixSimpleDialog>(&SchedulerOptionsOnInitDialog))
                  : PageVtable(ref s_schedulerClass, "CDlgJobScheduler", 8136, DDX<CDlgJobScheduler>(&JobSchedulerDataExchange), Map<CDlgJobScheduler>(&GetJobSchedulerMessageMap), Init<CDlgJobScheduler>(&SchedulerPageOnInitDialog)),
@@ -43,7 +43,7 @@ internal static unsafe partial class Module1
         for (int i = 0; i < offsets.Length; i++)
         {
             CDialog* page = (CDialog*)((nint)tab + offsets[i]);
-            bve((CDravilixSimpleDialog*)page);
+            SimpleDialog_Construct((CDravilixSimpleDialog*)page);
             CDialogConstruct(page, ids[i], (CWnd*)tab, vtables[i]);
             CreateDialogFromTemplate(*page, ids[i], *(CWnd*)tab);
         }
@@ -51,9 +51,9 @@ internal static unsafe partial class Module1
 
     // ---- credentials: the single IMAP mailbox, or (type 1000) the list of mailboxes ----
 
-    internal static void bbx(CDlgJobCradencial* page, int iClientIconID, uint dwData) => CredentialPageSetMode(page, dwData);
+    internal static void SetJobCredentialClientIcon(CDlgJobCradencial* page, int iClientIconID, uint dwData) => CredentialPageSetMode(page, dwData);
 
-    internal static void axz(CDlgEditJobCradencial* page, int iClientIconID, uint dwData) => CredentialPageSetMode(page, dwData);
+    internal static void SetEditJobCredentialClientIcon(CDlgEditJobCradencial* page, int iClientIconID, uint dwData) => CredentialPageSetMode(page, dwData);
 
     private static void CredentialPageSetMode(void* page, uint dwData)
     {
@@ -62,7 +62,7 @@ internal static unsafe partial class Module1
         if (dwData == 1000)
         {
             dialog = (CDialog*)@new((uint)sizeof(CDlgDravilixImapMultipleMailboxes));
-            bve((CDravilixSimpleDialog*)dialog);
+            SimpleDialog_Construct((CDravilixSimpleDialog*)dialog);
             CDialogConstruct(dialog, IDD_MULTIPLE_MAILBOXES, (CWnd*)page, PageVtable(ref s_multipleClass, "CDlgDravilixImapMultipleMailboxes", (uint)sizeof(CDlgDravilixImapMultipleMailboxes),
                 (VtDoDataExchange, (nint)(delegate*<CDlgDravilixImapMultipleMailboxes*, CDataExchange*, void>)&MultipleMailboxes_DoDataExchange),
                 (VtGetMessageMap, (nint)(delegate*<CDlgDravilixImapMultipleMailboxes*, AFX_MSGMAP*>)&MultipleMailboxes_GetMessageMap),
@@ -75,7 +75,7 @@ internal static unsafe partial class Module1
             // both get the larger size, as the single mailbox's functions read up to +8148
             bool exchange = dwData == 1001;
             dialog = (CDialog*)@new((uint)sizeof(CDlgDravilixImapExchangeSingleMailBox));
-            bve((CDravilixSimpleDialog*)dialog);
+            SimpleDialog_Construct((CDravilixSimpleDialog*)dialog);
             CDialogConstruct(dialog, exchange ? IDD_EXCHANGE_MAILBOX : IDD_OFFICE365_MAILBOX, (CWnd*)page, exchange
                 ? PageVtable(ref s_exchangeClass, "CDlgDravilixImapExchangeSingleMailBox", (uint)sizeof(CDlgDravilixImapExchangeSingleMailBox),
                     (VtDoDataExchange, (nint)(delegate*<CDlgDravilixImapExchangeSingleMailBox*, CDataExchange*, void>)&ExchangeSingle_DoDataExchange),
@@ -89,7 +89,7 @@ internal static unsafe partial class Module1
         else
         {
             dialog = (CDialog*)@new((uint)sizeof(CDlgDravilixImapSingleMailBox));
-            bve((CDravilixSimpleDialog*)dialog);
+            SimpleDialog_Construct((CDravilixSimpleDialog*)dialog);
             CDialogConstruct(dialog, IDD_SINGLE_MAILBOX, (CWnd*)page, PageVtable(ref s_singleClass, "CDlgDravilixImapSingleMailBox", (uint)sizeof(CDlgDravilixImapSingleMailBox),
                 (VtDoDataExchange, (nint)(delegate*<CDlgDravilixImapSingleMailBox*, CDataExchange*, void>)&SingleMailBox_DoDataExchange),
                 (VtGetMessageMap, (nint)(delegate*<CDlgDravilixImapSingleMailBox*, AFX_MSGMAP*>)&SingleMailBox_GetMessageMap),
@@ -110,17 +110,17 @@ internal static unsafe partial class Module1
 
     internal static int SingleMailBoxOnInitDialog(CDlgDravilixImapSingleMailBox* dialog)
     {
-        bvh((CDravilixSimpleDialog*)dialog);
+        SimpleDialog_OnInitDialog((CDravilixSimpleDialog*)dialog);
         FillMailboxCombos(*(int*)((nint)dialog + 32));
         SingleMailBox_EnableOptionalControls(dialog, 0);
         return 1;
     }
 
-    internal static AFX_MSGMAP* bqf() => s_singleMap != null ? s_singleMap : s_singleMap = MessageMap(bvg(),
+    internal static AFX_MSGMAP* SingleMailBox_GetThisMessageMap() => s_singleMap != null ? s_singleMap : s_singleMap = MessageMap(SimpleDialog_GetThisMessageMap(),
         ON_BN_CLICKED<CDlgDravilixImapSingleMailBox>(1060, &SingleMailBox_OnCheckBoxClicked));
 
     // check: the server, port and user are given
-    internal static bool bqn(Ptr32<CDlgDravilixImapSingleMailBox> pDialog, ref string strError)
+    internal static bool SingleMailBox_Check(Ptr32<CDlgDravilixImapSingleMailBox> pDialog, ref string strError)
     {
         CDlgDravilixImapSingleMailBox* dialog = pDialog;
         UpdateData((CWnd*)dialog, 1);
@@ -132,10 +132,10 @@ internal static unsafe partial class Module1
     }
 
     // verify: log in to the IMAP server, while the validation dialog shows
-    internal static bool bqo(Ptr32<CDlgDravilixImapSingleMailBox> pDialog, ref string strError)
+    internal static bool SingleMailBox_Verify(Ptr32<CDlgDravilixImapSingleMailBox> pDialog, ref string strError)
     {
         CDlgDravilixImapSingleMailBox* dialog = pDialog;
-        if (!bqn(dialog, ref strError))
+        if (!SingleMailBox_Check(dialog, ref strError))
         {
             return false;
         }
@@ -147,7 +147,7 @@ internal static unsafe partial class Module1
         return answer == null;
     }
 
-    internal static bool bqp(Ptr32<CDlgDravilixImapSingleMailBox> pDialog, in ST_IMAP_MIGRATION_JOB job)
+    internal static bool SingleMailBox_Save(Ptr32<CDlgDravilixImapSingleMailBox> pDialog, in ST_IMAP_MIGRATION_JOB job)
     {
         CDlgDravilixImapSingleMailBox* dialog = pDialog;
         UpdateData((CWnd*)dialog, 1);
@@ -155,14 +155,14 @@ internal static unsafe partial class Module1
         return true;
     }
 
-    internal static bool bmj(int dialog, CString* strError) => WithError(strError, (ref string error) => bqn((CDlgDravilixImapSingleMailBox*)dialog, ref error));
+    internal static bool SingleMailBox_Check(int dialog, CString* strError) => WithError(strError, (ref string error) => SingleMailBox_Check((CDlgDravilixImapSingleMailBox*)dialog, ref error));
 
-    internal static bool bmk(int dialog, CString* strError) => WithError(strError, (ref string error) => bqo((CDlgDravilixImapSingleMailBox*)dialog, ref error));
+    internal static bool SingleMailBox_Verify(int dialog, CString* strError) => WithError(strError, (ref string error) => SingleMailBox_Verify((CDlgDravilixImapSingleMailBox*)dialog, ref error));
 
-    internal static bool bml(int dialog, ST_IMAP_MIGRATION_JOB* job) => bqp((CDlgDravilixImapSingleMailBox*)dialog, in *job);
+    internal static bool SingleMailBox_Save(int dialog, ST_IMAP_MIGRATION_JOB* job) => SingleMailBox_Save((CDlgDravilixImapSingleMailBox*)dialog, in *job);
 
     // load: the job's server info into the dialog
-    internal static bool bmm(int dialog, ST_IMAP_MIGRATION_JOB* job)
+    internal static bool SingleMailBox_Load(int dialog, ST_IMAP_MIGRATION_JOB* job)
     {
         ST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE* info = &job->m_stServerInfo;
         *(int*)(dialog + 5264) = info->nPort;
@@ -191,7 +191,7 @@ internal static unsafe partial class Module1
 
     internal static int MultipleMailboxesOnInitDialog(CDlgDravilixImapMultipleMailboxes* dialog)
     {
-        bvh((CDravilixSimpleDialog*)dialog);
+        SimpleDialog_OnInitDialog((CDravilixSimpleDialog*)dialog);
         CreateWindowFor(null, "CCheckBoxBCGPGridCtrl", "", *(int*)((nint)dialog + 32), IDC_MAILBOX_LIST, true);
         FillMailboxCombos(*(int*)((nint)dialog + 32));
         MultipleMailboxes_EnableOptionalControls(dialog, false);
@@ -199,7 +199,7 @@ internal static unsafe partial class Module1
         return 1;
     }
 
-    internal static AFX_MSGMAP* bnz() => s_multipleMap != null ? s_multipleMap : s_multipleMap = MessageMap(bvg(),
+    internal static AFX_MSGMAP* MultipleMailboxes_GetThisMessageMap() => s_multipleMap != null ? s_multipleMap : s_multipleMap = MessageMap(SimpleDialog_GetThisMessageMap(),
         ON_BN_CLICKED<CDlgDravilixImapMultipleMailboxes>(1060, &MultipleMailboxes_OnCheckBoxClicked),
         ON_BN_CLICKED<CDlgDravilixImapMultipleMailboxes>(IDC_ADD_MAILBOX, &MultipleMailboxesOnAdd));
 
@@ -207,7 +207,7 @@ internal static unsafe partial class Module1
     internal static void MultipleMailboxesOnAdd(CDlgDravilixImapMultipleMailboxes* dialog)
     {
         CDlgDravilixImapAddNewMailBox* add = (CDlgDravilixImapAddNewMailBox*)@new((uint)sizeof(CDlgDravilixImapAddNewMailBox));
-        bve((CDravilixSimpleDialog*)add);
+        SimpleDialog_Construct((CDravilixSimpleDialog*)add);
         CDialogConstruct(add, IDD_ADD_NEW_MAILBOX, (CWnd*)dialog, PageVtable(ref s_addMailboxClass, "CDlgDravilixImapAddNewMailBox", (uint)sizeof(CDlgDravilixImapAddNewMailBox),
             DDX<CDlgDravilixImapAddNewMailBox>(&AddNewMailBoxDataExchange), Map<CDlgDravilixImapAddNewMailBox>(&GetAddNewMailBoxMessageMap), Init<CDlgDravilixImapAddNewMailBox>(&AddNewMailBoxOnInitDialog)));
         if (DoModal(add) == IDOK)
@@ -219,13 +219,13 @@ internal static unsafe partial class Module1
 
     internal static int AddNewMailBoxOnInitDialog(CDlgDravilixImapAddNewMailBox* dialog)
     {
-        bvh((CDravilixSimpleDialog*)dialog);
+        SimpleDialog_OnInitDialog((CDravilixSimpleDialog*)dialog);
         FillMailboxCombos(*(int*)((nint)dialog + 32));
         EnableAddNewMailBoxLimits(*dialog, 0);
         return 1;
     }
 
-    internal static AFX_MSGMAP* bhd() => s_addMailboxMap != null ? s_addMailboxMap : s_addMailboxMap = MessageMap(bvg(),
+    internal static AFX_MSGMAP* GetAddNewMailBoxThisMessageMap() => s_addMailboxMap != null ? s_addMailboxMap : s_addMailboxMap = MessageMap(SimpleDialog_GetThisMessageMap(),
         ON_BN_CLICKED<CDlgDravilixImapAddNewMailBox>(1060, (delegate*<CDlgDravilixImapAddNewMailBox*, void>)(delegate*<in CDlgDravilixImapAddNewMailBox, void>)&OnAddNewMailBoxOverrideChanged),
         ON_COMMAND<CDlgDravilixImapAddNewMailBox>(IDCANCEL, (delegate*<CDlgDravilixImapAddNewMailBox*, void>)(delegate*<in CDlgDravilixImapAddNewMailBox, void>)&CloseAddNewMailBox));
 
@@ -234,7 +234,7 @@ internal static unsafe partial class Module1
     private static int MailboxCount(CDlgDravilixImapMultipleMailboxes* dialog) => ListGetItemCount(GetControl(*(int*)((nint)dialog + 32), IDC_MAILBOX_LIST).Handle);
 
     // check: the server and at least one mailbox
-    internal static bool boj(Ptr32<CDlgDravilixImapMultipleMailboxes> pDialog, ref string strError)
+    internal static bool MultipleMailboxes_Check(Ptr32<CDlgDravilixImapMultipleMailboxes> pDialog, ref string strError)
     {
         CDlgDravilixImapMultipleMailboxes* dialog = pDialog;
         UpdateData((CWnd*)dialog, 1);
@@ -245,10 +245,10 @@ internal static unsafe partial class Module1
     }
 
     // verify: each mailbox logs in, in the stop state
-    internal static bool bok(Ptr32<CDlgDravilixImapMultipleMailboxes> pDialog, ref string strError)
+    internal static bool MultipleMailboxes_Verify(Ptr32<CDlgDravilixImapMultipleMailboxes> pDialog, ref string strError)
     {
         CDlgDravilixImapMultipleMailboxes* dialog = pDialog;
-        if (!boj(dialog, ref strError))
+        if (!MultipleMailboxes_Check(dialog, ref strError))
         {
             return false;
         }
@@ -265,7 +265,7 @@ internal static unsafe partial class Module1
     }
 
     // save: the server info, and the mailboxes as "user\tpassword" texts
-    internal static bool bol(Ptr32<CDlgDravilixImapMultipleMailboxes> pDialog, in ST_IMAP_MIGRATION_JOB job)
+    internal static bool MultipleMailboxes_Save(Ptr32<CDlgDravilixImapMultipleMailboxes> pDialog, in ST_IMAP_MIGRATION_JOB job)
     {
         CDlgDravilixImapMultipleMailboxes* dialog = pDialog;
         UpdateData((CWnd*)dialog, 1);
@@ -276,17 +276,17 @@ internal static unsafe partial class Module1
         return true;
     }
 
-    internal static bool box(Ptr32<CDlgDravilixImapMultipleMailboxes> pDialog) => MultipleMailboxes_IsModeSelected(pDialog);
+    internal static bool MultipleMailboxes_Check(int dialog, CString* strError) => WithError(strError, (ref string error) => MultipleMailboxes_Check((CDlgDravilixImapMultipleMailboxes*)dialog, ref error));
 
-    internal static bool blc(int dialog, CString* strError) => WithError(strError, (ref string error) => boj((CDlgDravilixImapMultipleMailboxes*)dialog, ref error));
+    internal static bool MultipleMailboxes_Verify(int dialog, CString* strError) => WithError(strError, (ref string error) => MultipleMailboxes_Verify((CDlgDravilixImapMultipleMailboxes*)dialog, ref error));
 
-    internal static bool bld(int dialog, CString* strError) => WithError(strError, (ref string error) => bok((CDlgDravilixImapMultipleMailboxes*)dialog, ref error));
+    internal static bool MultipleMailboxes_Save(int dialog, ST_IMAP_MIGRATION_JOB* job) => MultipleMailboxes_Save((CDlgDravilixImapMultipleMailboxes*)dialog, in *job);
 
-    internal static bool ble(int dialog, ST_IMAP_MIGRATION_JOB* job) => bol((CDlgDravilixImapMultipleMailboxes*)dialog, in *job);
+    internal static bool MultipleMailboxes_IsModeSelected(Ptr32<CDlgDravilixImapMultipleMailboxes> pDialog) => MultipleMailboxes_IsModeSelected((CDlgDravilixImapMultipleMailboxes*)pDialog);
 
-    internal static bool blr(int dialog) => box((CDlgDravilixImapMultipleMailboxes*)dialog);
+    internal static bool MultipleMailboxes_IsModeSelected(int dialog) => MultipleMailboxes_IsModeSelected((CDlgDravilixImapMultipleMailboxes*)dialog);
 
-    internal static bool blh(int dialog, ST_IMAP_MIGRATION_JOB* job)
+    internal static bool MultipleMailboxes_Load(int dialog, ST_IMAP_MIGRATION_JOB* job)
     {
         *(CString*)(dialog + 21232) = job->m_stServerInfo.strServer;
         *(int*)(dialog + 21236) = job->m_stServerInfo.nPort;
@@ -303,7 +303,7 @@ internal static unsafe partial class Module1
     private static string ValidateMailbox(CWnd* owner, string host, int port, bool ssl, string user, string password)
     {
         CDlgMailboxValidate* dialog = (CDlgMailboxValidate*)@new((uint)sizeof(CDlgMailboxValidate));
-        bve((CDravilixSimpleDialog*)dialog);
+        SimpleDialog_Construct((CDravilixSimpleDialog*)dialog);
         CDialogConstruct(dialog, IDD_MAILBOX_VALIDATE, owner, PageVtable(ref s_validateClass, "CDlgMailboxValidate", (uint)sizeof(CDlgMailboxValidate),
             DDX<CDlgMailboxValidate>(&MailboxValidateDataExchange), Map<CDlgMailboxValidate>(&GetMailboxValidateMessageMap), Init<CDlgMailboxValidate>(&MailboxValidateOnInitDialog)));
         s_validateAnswer = new System.Runtime.CompilerServices.StrongBox<string>();
@@ -319,7 +319,7 @@ internal static unsafe partial class Module1
 
     internal static int MailboxValidateOnInitDialog(CDlgMailboxValidate* dialog)
     {
-        bvh((CDravilixSimpleDialog*)dialog);
+        SimpleDialog_OnInitDialog((CDravilixSimpleDialog*)dialog);
         dialog->m_bValidating = 1;
         int hWnd = *(int*)((nint)dialog + 32);
         var login = s_validateLogin;
@@ -332,7 +332,7 @@ internal static unsafe partial class Module1
         return 1;
     }
 
-    internal static AFX_MSGMAP* bfh() => s_validateMap != null ? s_validateMap : s_validateMap = MessageMap(bvg(),
+    internal static AFX_MSGMAP* GetMailboxValidateThisMessageMap() => s_validateMap != null ? s_validateMap : s_validateMap = MessageMap(SimpleDialog_GetThisMessageMap(),
         ON_MESSAGE<CDlgMailboxValidate>(WM_MAILBOX_VALIDATE_FINISHED, (delegate*<CDlgMailboxValidate*, uint, int, int>)(delegate*<ref CDlgMailboxValidate, uint, int, int>)&OnMailboxValidateFinished));
 
     // null when the server accepts the login (PLAIN, the authentication 1117 offers), else why not
@@ -358,9 +358,9 @@ internal static unsafe partial class Module1
 
     // ---- the credential page functions under their other names ----
 
-    internal static bool bbz(CDlgJobCradencial* page, CString* strError) => WithError(strError, (ref string error) => VerifyJobCredential(in *page, ref error));
+    internal static bool VerifyJobCredential(CDlgJobCradencial* page, CString* strError) => WithError(strError, (ref string error) => VerifyJobCredential(in *page, ref error));
 
-    internal static bool bca(CDlgJobCradencial* page, ST_IMAP_MIGRATION_JOB* job) => SaveJobCredential(in *page, ref *job);
+    internal static bool SaveJobCredential(CDlgJobCradencial* page, ST_IMAP_MIGRATION_JOB* job) => SaveJobCredential(in *page, ref *job);
 
-    internal static bool bcb(CDlgJobCradencial* page) => IsJobCredentialConfirmed(in *page);
+    internal static bool IsJobCredentialConfirmed(CDlgJobCradencial* page) => IsJobCredentialConfirmed(in *page);
 }

@@ -48,7 +48,7 @@ internal static unsafe partial class Module1
     // theApp's destructor (registered by RegisterAtExitCallback): the single-instance mutex goes.
     internal static void DestructApp()
     {
-        atz(&theApp->m_singleInstance);
+        SingleInstance_Destruct(&theApp->m_singleInstance);
         CWinAppDestruct(theApp);
         theApp = null;
     }
@@ -79,12 +79,12 @@ internal static unsafe partial class Module1
     // A second instance ends at once; the first runs its main dialog until it is asked to close.
     internal static int AppInitInstance(CPelmeDorApp* app)
     {
-        if (aua(&app->m_singleInstance) == 1)
+        if (SingleInstance_AlreadyExists(&app->m_singleInstance) == 1)
         {
             return 0;
         }
         CPelmeDorDlg* dialog = (CPelmeDorDlg*)@new((uint)sizeof(CPelmeDorDlg));
-        bve((CDravilixSimpleDialog*)dialog);
+        SimpleDialog_Construct((CDravilixSimpleDialog*)dialog);
         CDialogConstruct(dialog, IDD_PELMEDOR_DIALOG, null, ClassVtable(SimpleDialogVtable(), ClassRecord(ref s_dialogClass, "CPelmeDorDlg", (uint)sizeof(CPelmeDorDlg), &SimpleDialogClass),
             (VtDoDataExchange, (nint)(delegate*<CPelmeDorDlg*, CDataExchange*, void>)&MainDlg_DoDataExchange),
             (VtGetMessageMap, (nint)(delegate*<CPelmeDorDlg*, AFX_MSGMAP*>)&MainDlg_GetMessageMap),
@@ -96,7 +96,7 @@ internal static unsafe partial class Module1
         return 0;
     }
 
-    internal static AFX_MSGMAP* bts() => s_mainDialogMap != null ? s_mainDialogMap : s_mainDialogMap = MessageMap(bvg(),
+    internal static AFX_MSGMAP* MainDlg_GetThisMessageMap() => s_mainDialogMap != null ? s_mainDialogMap : s_mainDialogMap = MessageMap(SimpleDialog_GetThisMessageMap(),
         ON_WM_COPYDATA<CPelmeDorDlg>(&MainDlg_OnCopyData),
         ON_WM_WINDOWPOSCHANGING<CPelmeDorDlg>(&MainDlg_OnWindowPosChanging),
         ON_WM_QUERYDRAGICON<CPelmeDorDlg>(&MainDlg_GetIcon),
@@ -109,10 +109,10 @@ internal static unsafe partial class Module1
 
     private static nint* SimpleDialogVtable() => s_simpleDialogVtable != null ? s_simpleDialogVtable : s_simpleDialogVtable = ClassVtable(CDialogVtable(), SimpleDialogClass(),
         (VtGetMessageMap, (nint)(delegate*<CDravilixSimpleDialog*, AFX_MSGMAP*>)&SimpleDialog_GetMessageMap),
-        (VtOnInitDialog, (nint)(delegate*<CDravilixSimpleDialog*, int>)&bvh));
+        (VtOnInitDialog, (nint)(delegate*<CDravilixSimpleDialog*, int>)&SimpleDialog_OnInitDialog));
 
     // CDravilixSimpleDialog's constructor: no border lines yet
-    internal static void bve(CDravilixSimpleDialog* dialog)
+    internal static void SimpleDialog_Construct(CDravilixSimpleDialog* dialog)
     {
         SetVtable(dialog, SimpleDialogVtable());
         for (int offset = 4288; offset <= 4304; offset += 4)
@@ -121,12 +121,12 @@ internal static unsafe partial class Module1
         }
     }
 
-    internal static int bvh(CDravilixSimpleDialog* dialog) => CDialogOnInitDialog(dialog);
+    internal static int SimpleDialog_OnInitDialog(CDravilixSimpleDialog* dialog) => CDialogOnInitDialog(dialog);
 
-    internal static AFX_MSGMAP* bvg() => s_simpleDialogMap != null ? s_simpleDialogMap : s_simpleDialogMap = MessageMap(CDialogGetThisMessageMap(),
+    internal static AFX_MSGMAP* SimpleDialog_GetThisMessageMap() => s_simpleDialogMap != null ? s_simpleDialogMap : s_simpleDialogMap = MessageMap(CDialogGetThisMessageMap(),
         ON_WM_CTLCOLOR<CDravilixSimpleDialog>(&SimpleDialog_OnCtlColor));
 
-    internal static AFX_MSGMAP* btn() => s_aboutMap != null ? s_aboutMap : s_aboutMap = MessageMap(bvg(),
+    internal static AFX_MSGMAP* AboutDlg_GetThisMessageMap() => s_aboutMap != null ? s_aboutMap : s_aboutMap = MessageMap(SimpleDialog_GetThisMessageMap(),
         ON_COMMAND<CAboutDlg>(IDOK, &AboutDlg_Handler));
 
     // ---- the requests ----
@@ -134,17 +134,17 @@ internal static unsafe partial class Module1
     private static string JobFilePath(ST_OPEN_CREATE_EDIT_JOB* request) => new string(request->szJobFilePath);
 
     // 1433: the create-job tabs in the main dialog, the credential page in the requested mode.
-    internal static void bue(CPelmeDorDlg* dialog, ST_OPEN_CREATE_EDIT_JOB* request)
+    internal static void MainDlg_CreateJob(CPelmeDorDlg* dialog, ST_OPEN_CREATE_EDIT_JOB* request)
     {
         CCreateJobTab* tab = (CCreateJobTab*)@new((uint)sizeof(CCreateJobTab));
         OpenJobTab(dialog, tab, request, false);
         ConstructJobPages(tab, new[] { 16064, 77160, 21360, 47488, 55624, 92696 }, false);
-        avb(tab, 0, (uint)request->nCredentialType);
-        auy(tab, 0);
+        CreateJobTab_SetClientIcon(tab, 0, (uint)request->nCredentialType);
+        CreateJobTab_SetActiveTab(tab, 0);
     }
 
     // 1432: the job file into the edit-job tabs.
-    internal static void buf(CPelmeDorDlg* dialog, ST_OPEN_CREATE_EDIT_JOB* request)
+    internal static void MainDlg_EditJob(CPelmeDorDlg* dialog, ST_OPEN_CREATE_EDIT_JOB* request)
     {
         ST_IMAP_MIGRATION_JOB* job = MigrationJobConstruct((ST_IMAP_MIGRATION_JOB*)@new((uint)sizeof(ST_IMAP_MIGRATION_JOB)));
         if (!LoadMigrationJob(job, JobFilePath(request)))
@@ -169,7 +169,7 @@ internal static unsafe partial class Module1
     {
         SetVtable(tab, edit
             ? ClassVtable(CBCGPTabWndVtable(), ClassRecord(ref s_editTabClass, "CEditJobTab", (uint)sizeof(CEditJobTab), &EditJobTab_GetBaseClass), (VtGetMessageMap, (nint)(delegate*<CEditJobTab*, AFX_MSGMAP*>)&EditJobTab_GetMessageMap))
-            : ClassVtable(CBCGPTabWndVtable(), ClassRecord(ref s_createTabClass, "CCreateJobTab", (uint)sizeof(CCreateJobTab), &aur), (VtGetMessageMap, (nint)(delegate*<CCreateJobTab*, AFX_MSGMAP*>)&auw)));
+            : ClassVtable(CBCGPTabWndVtable(), ClassRecord(ref s_createTabClass, "CCreateJobTab", (uint)sizeof(CCreateJobTab), &CreateJobTab_GetBaseClass), (VtGetMessageMap, (nint)(delegate*<CCreateJobTab*, AFX_MSGMAP*>)&CreateJobTab_GetMessageMap)));
         CreateWindowFor(tab, edit ? "CEditJobTab" : "CCreateJobTab", "", dialog->m_hWnd, IDC_JOB_TAB, true);
         FindWnd(((CWnd*)tab)->m_hWnd).Items.AddRange(new[] { "Credentials", "Backup directory", "Filter", "Scheduler", "Settings" });
         s_jobTab = tab;
@@ -177,15 +177,15 @@ internal static unsafe partial class Module1
         s_jobFilePath = JobFilePath(request);
     }
 
-    internal static AFX_MSGMAP* aux() => s_createTabMap != null ? s_createTabMap : s_createTabMap = MessageMap(CWndGetThisMessageMap(), ON_WM_SIZE<CCreateJobTab>(&auz));
+    internal static AFX_MSGMAP* CreateJobTab_GetThisMessageMap() => s_createTabMap != null ? s_createTabMap : s_createTabMap = MessageMap(CWndGetThisMessageMap(), ON_WM_SIZE<CCreateJobTab>(&CreateJobTab_OnSize));
 
-    internal static AFX_MSGMAP* brs() => s_editTabMap != null ? s_editTabMap : s_editTabMap = MessageMap(CWndGetThisMessageMap(), ON_WM_SIZE<CEditJobTab>(&EditJobTab_OnSize));
+    internal static AFX_MSGMAP* EditJobTab_GetThisMessageMap() => s_editTabMap != null ? s_editTabMap : s_editTabMap = MessageMap(CWndGetThisMessageMap(), ON_WM_SIZE<CEditJobTab>(&EditJobTab_OnSize));
 
     // The tab the user chose: one page shows.
     internal static void MainDlgOnTabChanged(CPelmeDorDlg* dialog)
     {
         int tab = FindWnd(((CWnd*)s_jobTab)->m_hWnd).Selection;
-        if (s_jobTabIsEdit) EditJobTab_SetActiveTab((CEditJobTab*)s_jobTab, tab); else auy((CCreateJobTab*)s_jobTab, tab);
+        if (s_jobTabIsEdit) EditJobTab_SetActiveTab((CEditJobTab*)s_jobTab, tab); else CreateJobTab_SetActiveTab((CCreateJobTab*)s_jobTab, tab);
     }
 
     // OK: the credentials verified, the directory checked, every page into the job, the job file written.
@@ -205,7 +205,7 @@ internal static unsafe partial class Module1
         {
             s_job = MigrationJobConstruct((ST_IMAP_MIGRATION_JOB*)@new((uint)sizeof(ST_IMAP_MIGRATION_JOB)));
             s_job->m_nCredentialType = *(int*)((nint)s_jobTab + 97984);
-            done = ave((CCreateJobTab*)s_jobTab, &error) && avd((CCreateJobTab*)s_jobTab) && avf((CCreateJobTab*)s_jobTab, s_job);
+            done = CreateJobTab_Validate((CCreateJobTab*)s_jobTab, &error) && CreateJobTab_CheckDirectory((CCreateJobTab*)s_jobTab) && CreateJobTab_GetJobData((CCreateJobTab*)s_jobTab, s_job);
         }
         if (!done)
         {

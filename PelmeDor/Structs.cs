@@ -21,7 +21,7 @@ internal struct CtlWnd
 
 // Module1.JobPages.cs's CList<T*> by value: a node "pointer" is a 4-byte slot whose pNext is the node's first field.
 [StructLayout(LayoutKind.Sequential)]
-internal unsafe struct dq
+internal unsafe struct GridItemList
 {
     public int vptr;
     public CNode m_pNodeHead, m_pNodeTail;
@@ -51,7 +51,7 @@ internal unsafe struct dq
 }
 
 [StructLayout(LayoutKind.Sequential)]
-internal unsafe struct dp
+internal unsafe struct DateRangeList
 {
     public int vptr;
     public CNode m_pNodeHead, m_pNodeTail;
@@ -80,15 +80,10 @@ internal unsafe struct dp
     }
 }
 
-// CList<T*> of the pointer files
-[StructLayout(LayoutKind.Explicit, Size = 28)] internal struct bw { internal struct CNode { } }
-[StructLayout(LayoutKind.Explicit, Size = 28)] internal struct da { internal struct CNode { } }
-[StructLayout(LayoutKind.Explicit, Size = 28)] internal struct de { internal struct CNode { } }
-
 // CTempBuffer<char>, CTempBuffer<wchar_t>: the buffer, then the fixed space; a handle holder; gcroot<String^>
-[StructLayout(LayoutKind.Explicit, Size = 260)] internal struct bm { }
-[StructLayout(LayoutKind.Explicit, Size = 516)] internal struct bn { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] internal struct bl { }
+[StructLayout(LayoutKind.Explicit, Size = 260)] internal struct CTempBufferA { }
+[StructLayout(LayoutKind.Explicit, Size = 516)] internal struct CTempBufferW { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] internal struct CHandle { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] internal struct gcroot { [FieldOffset(0)] public int handle; }
 
 namespace std

@@ -38,16 +38,16 @@ public unsafe class RuleTests
         pointers[0] = 7; pointers[1] = 8;
         CArchive* ar = (CArchive*)@new(64u);
         ArchiveOpen(ar, path, CArchive.store);
-        Assert.False(Module1.awe(job, ar));
-        Module1.awo(ar, (ST_JOB_NAME**)pointers, 2);
+        Assert.False(Module1.SerializeJobName(job, ar));
+        Module1.SerializeJobNames(ar, (ST_JOB_NAME**)pointers, 2);
         ArchiveClose(ar);
 
         ST_JOB_NAME* copy = (ST_JOB_NAME*)@new(80u);
         int* loaded = (int*)@new(8u);
         ArchiveOpen(ar, path, CArchive.load);
-        Module1.awe(copy, ar);
-        Module1.awo(ar, (ST_JOB_NAME**)loaded, 2);
-        Assert.Equal(CArchiveException.endOfFile, Assert.Throws<CArchiveException>(() => Module1.awo(ar, (ST_JOB_NAME**)loaded, 1)).m_cause);
+        Module1.SerializeJobName(copy, ar);
+        Module1.SerializeJobNames(ar, (ST_JOB_NAME**)loaded, 2);
+        Assert.Equal(CArchiveException.endOfFile, Assert.Throws<CArchiveException>(() => Module1.SerializeJobNames(ar, (ST_JOB_NAME**)loaded, 1)).m_cause);
         ArchiveClose(ar);
         Assert.Equal(("nightly", 9, 1L << 33, 45000.25), (CString.Get((CString*)((nint)copy + 24)), *(int*)((nint)copy + 44), *(long*)((nint)copy + 56), *(double*)((nint)copy + 72)));
         Assert.Equal((7, 8), (loaded[0], loaded[1]));
@@ -63,25 +63,25 @@ public unsafe class RuleTests
         ListInsertRow(*(int*)((nint)grid + 32), "bob");
         CBCGPGridRow* ann = GetRow((CBCGPGridCtrl*)grid, 0), bob = GetRow((CBCGPGridCtrl*)grid, 1);
 
-        Module1.aue(grid, bob);
+        Module1.CheckBoxGrid_OnRowCheckBoxClick(grid, bob);
         Assert.Equal((0, 1, 1), (ann->m_nCheck, bob->m_nCheck, *(int*)((nint)grid + 7312)));
-        Assert.Equal(-1, Module1.auj(grid, ann, bob, 0));
+        Assert.Equal(-1, Module1.CheckBoxGrid_CompareRows(grid, ann, bob, 0));
         *(byte*)((nint)grid + 7296) = 1;
-        Assert.Equal(1, Module1.auj(grid, ann, bob, 0));
-        Module1.aui(grid, 1);
+        Assert.Equal(1, Module1.CheckBoxGrid_CompareRows(grid, ann, bob, 0));
+        Module1.CheckBoxGrid_CheckAll(grid, 1);
         Assert.Equal((1, 1, 2), (ann->m_nCheck, bob->m_nCheck, *(int*)((nint)grid + 7316)));
-        Assert.Equal(-1, Module1.auj(grid, ann, bob, 0));
+        Assert.Equal(-1, Module1.CheckBoxGrid_CompareRows(grid, ann, bob, 0));
     }
 
     [Fact]
     public void The_CSV_mapping_keeps_its_columns_and_grows_its_column_list()
     {
         CDravilixCSVFileReadWrite* csv = (CDravilixCSVFileReadWrite*)@new(44u);
-        Module1.atj(csv, 3);
-        Module1.atd(csv, 1, 4);
+        Module1.CSVFile_SetMappingStatusColumn(csv, 3);
+        Module1.CSVFile_SetColumnMap(csv, 1, 4);
         for (int column = 10; column < 15; column++)
         {
-            Module1.ata(csv, column);
+            Module1.CSVFile_AddColumn(csv, column);
         }
 
         CDWordArray* columns = (CDWordArray*)((nint)csv + 24);
