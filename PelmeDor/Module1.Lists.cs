@@ -56,7 +56,7 @@ internal partial class Module1
         return false;
     }
 
-    internal static unsafe void arf(void* pointer)
+    internal static unsafe void Object_Delete(void* pointer)
     {
         delete(pointer);
     }
@@ -66,7 +66,7 @@ internal partial class Module1
         // No operation
     }
 
-    internal static unsafe void ari(CObject* self)
+    internal static unsafe void Object_AssertValid(CObject* self)
     {
         // No operation
     }
@@ -76,12 +76,12 @@ internal partial class Module1
         // No operation
     }
 
-    internal static unsafe void ark(CObject* self)
+    internal static unsafe void Object_Destruct(CObject* self)
     {
         // No operation
     }
 
-    internal static unsafe void arl(CException* self)
+    internal static unsafe void Exception_Destruct(CException* self)
     {
         // No operation
     }
@@ -450,7 +450,7 @@ internal partial class Module1
         EnableWindow(*(int*)((IntPtr)window + 32), 0);
     }
 
-    internal static unsafe void auq(CWnd* window, CDataExchange* pDX)
+    internal static unsafe void Window_DoDataExchange(CWnd* window, CDataExchange* pDX)
     {
         // No operation
     }
