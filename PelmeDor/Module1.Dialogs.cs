@@ -13,14 +13,14 @@ internal partial class Module1
     internal unsafe static bool JobEditSetting_GetJobData(CDlgDravilixImapJobEditSetting* d, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
     {
         UpdateData((CWnd*)d, 1);
-        *(int*)((nint)objST_IMAP_MIGRATION_JOB + 640) = SendMessageW(*(int*)((nint)d + 5304), 327, 0, 0) + 1;
-        *(int*)((nint)objST_IMAP_MIGRATION_JOB + 644) = SendMessageW(*(int*)((nint)d + 7984), 327, 0, 0) + 1;
-        *(int*)((nint)objST_IMAP_MIGRATION_JOB + 648) = SendMessageW(*(int*)((nint)d + 10664), 327, 0, 0) + 1;
-        *(int*)((nint)objST_IMAP_MIGRATION_JOB + 652) = SendMessageW(*(int*)((nint)d + 13344), 327, 0, 0) + 1;
+        *(int*)((nint)objST_IMAP_MIGRATION_JOB + 640) = SendMessageW(*(int*)((nint)d + 5304), CB_GETCURSEL, 0, 0) + 1;
+        *(int*)((nint)objST_IMAP_MIGRATION_JOB + 644) = SendMessageW(*(int*)((nint)d + 7984), CB_GETCURSEL, 0, 0) + 1;
+        *(int*)((nint)objST_IMAP_MIGRATION_JOB + 648) = SendMessageW(*(int*)((nint)d + 10664), CB_GETCURSEL, 0, 0) + 1;
+        *(int*)((nint)objST_IMAP_MIGRATION_JOB + 652) = SendMessageW(*(int*)((nint)d + 13344), CB_GETCURSEL, 0, 0) + 1;
         if (*(int*)((nint)d + 5264) == 1)
         {
             *(int*)((nint)objST_IMAP_MIGRATION_JOB + 700) = *(int*)((nint)d + 15992);
-            if (SendMessageW(*(int*)((nint)d + 16032), 327, 0, 0) == 1)
+            if (SendMessageW(*(int*)((nint)d + 16032), CB_GETCURSEL, 0, 0) == 1)
             {
                 *(int*)((nint)objST_IMAP_MIGRATION_JOB + 684) = 1;
             }
@@ -36,18 +36,18 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool JobEditSetting_SetJobData(CDlgDravilixImapJobEditSetting* d, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
     {
-        SendMessageW(*(int*)((nint)d + 5304), 334, (uint)(*(int*)((nint)objST_IMAP_MIGRATION_JOB + 640) - 1), 0);
-        SendMessageW(*(int*)((nint)d + 7984), 334, (uint)(*(int*)((nint)objST_IMAP_MIGRATION_JOB + 644) - 1), 0);
-        SendMessageW(*(int*)((nint)d + 10664), 334, (uint)(*(int*)((nint)objST_IMAP_MIGRATION_JOB + 648) - 1), 0);
-        SendMessageW(*(int*)((nint)d + 13344), 334, (uint)(*(int*)((nint)objST_IMAP_MIGRATION_JOB + 652) - 1), 0);
+        SendMessageW(*(int*)((nint)d + 5304), CB_SETCURSEL, (uint)(*(int*)((nint)objST_IMAP_MIGRATION_JOB + 640) - 1), 0);
+        SendMessageW(*(int*)((nint)d + 7984), CB_SETCURSEL, (uint)(*(int*)((nint)objST_IMAP_MIGRATION_JOB + 644) - 1), 0);
+        SendMessageW(*(int*)((nint)d + 10664), CB_SETCURSEL, (uint)(*(int*)((nint)objST_IMAP_MIGRATION_JOB + 648) - 1), 0);
+        SendMessageW(*(int*)((nint)d + 13344), CB_SETCURSEL, (uint)(*(int*)((nint)objST_IMAP_MIGRATION_JOB + 652) - 1), 0);
         *(int*)((nint)d + 15992) = *(int*)((nint)objST_IMAP_MIGRATION_JOB + 700);
         if (*(int*)((nint)objST_IMAP_MIGRATION_JOB + 684) != 0)
         {
-            SendMessageW(*(int*)((nint)d + 16032), 334, 1, 0);
+            SendMessageW(*(int*)((nint)d + 16032), CB_SETCURSEL, 1, 0);
         }
         else
         {
-            SendMessageW(*(int*)((nint)d + 16032), 334, 0, 0);
+            SendMessageW(*(int*)((nint)d + 16032), CB_SETCURSEL, 0, 0);
         }
         *(int*)((nint)d + 21528) = *(int*)((nint)objST_IMAP_MIGRATION_JOB + 696);
         *(int*)((nint)d + 21532) = *(int*)((nint)objST_IMAP_MIGRATION_JOB + 692) / 1000 / 60;
@@ -138,7 +138,7 @@ internal partial class Module1
     internal unsafe static void MultipleMailboxes_OnCheckBoxClicked(CDlgDravilixImapMultipleMailboxes* d)
     {
         bool bChk;
-        if (SendMessageW(*(int*)((nint)d + 21272), 240, 0, 0) != 1)
+        if (SendMessageW(*(int*)((nint)d + 21272), BM_GETCHECK, 0, 0) != 1)
         {
             bChk = false;
         }
@@ -151,7 +151,7 @@ internal partial class Module1
     internal unsafe static void MultipleMailboxes_GetServerInfo(CDlgDravilixImapMultipleMailboxes* d, ST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE* refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE)
     {
         bool bChk;
-        if (SendMessageW(*(int*)((nint)d + 21272), 240, 0, 0) != 1)
+        if (SendMessageW(*(int*)((nint)d + 21272), BM_GETCHECK, 0, 0) != 1)
         {
             bChk = false;
         }
@@ -260,7 +260,7 @@ internal partial class Module1
         *(CString*)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE = *(CString*)((nint)d + 5268);
         *(CString*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 4) = *(CString*)((nint)d + 5276);
         bool bChk;
-        if (SendMessageW(*(int*)((nint)d + 5312), 240, 0, 0) != 1)
+        if (SendMessageW(*(int*)((nint)d + 5312), BM_GETCHECK, 0, 0) != 1)
         {
             bChk = false;
         }
@@ -283,7 +283,7 @@ internal partial class Module1
     internal unsafe static void SingleMailBox_OnCheckBoxClicked(CDlgDravilixImapSingleMailBox* d)
     {
         bool bChk;
-        if (SendMessageW(*(int*)((nint)d + 5312), 240, 0, 0) != 1)
+        if (SendMessageW(*(int*)((nint)d + 5312), BM_GETCHECK, 0, 0) != 1)
         {
             bChk = false;
         }

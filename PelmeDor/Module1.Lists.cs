@@ -313,7 +313,7 @@ internal partial class Module1
 
     internal static unsafe int SingleInstance_AlreadyExists(CSingleInstanceApp* app)
     {
-        return *(int*)app == 183 ? 1 : 0;
+        return *(int*)app == ERROR_ALREADY_EXISTS ? 1 : 0;
     }
 
     internal static unsafe void CheckBoxGrid_OnRowCheckBoxClick(CCheckBoxBCGPGridCtrl* grid, CBCGPGridRow* pRow)
