@@ -12,14 +12,14 @@ internal static partial class Module1
 		{
 			objST_IMAP_MIGRATION_JOB.chEnableEmailAddress = d.bEmailAddress != 0;
 			IntPtr argm_hWnd = d.m_cmbEmailAddressInclude.m_hWnd;
-			objST_IMAP_MIGRATION_JOB.chEmailAddressFilterInclude = SendMessageW(argm_hWnd, 0x147u, 0u, 0) == 0 ? true : false;
+			objST_IMAP_MIGRATION_JOB.chEmailAddressFilterInclude = SendMessageW(argm_hWnd, CB_GETCURSEL, 0u, 0) == 0 ? true : false;
 			AddEditJobFilterEmails(d, m_objMailFilter.m_pEmailAddressList);
 		}
-		if (SendMessageW(d.m_cmbDateCreaterion.m_hWnd, 0x1004u, 0u, 0) > 0 || d.bDateBased == 1)
+		if (SendMessageW(d.m_cmbDateCreaterion.m_hWnd, LVM_GETITEMCOUNT, 0u, 0) > 0 || d.bDateBased == 1)
 		{
 			objST_IMAP_MIGRATION_JOB.chEnableDateBased = d.bDateBased != 0;
 			IntPtr argm_hWnd1 = d.m_cmbDateInclude.m_hWnd;
-			objST_IMAP_MIGRATION_JOB.chDateBasedInclude = SendMessageW(argm_hWnd1, 0x147u, 0u, 0) == 0 ? true : false;
+			objST_IMAP_MIGRATION_JOB.chDateBasedInclude = SendMessageW(argm_hWnd1, CB_GETCURSEL, 0u, 0) == 0 ? true : false;
 			SetEditJobFilterDates(d, objST_IMAP_MIGRATION_JOB.m_arrDateList);
 		}
 		objST_IMAP_MIGRATION_JOB.nMultiDateOption = d.m_bIsMultiple;
@@ -57,15 +57,15 @@ internal static partial class Module1
 		EnableWindow(d.m_cListFrom, bStatus);
 	}
 
-	internal static void SelectEditJobFilterEmailInclude(in CDlgEditJobFilter d, ref bool m_bMultiDateInclude)
+	internal static void SelectEditJobFilterEmailInclude(in CDlgEditJobFilter d, ref bool bEmailAddressInclude)
 	{
-		if (m_bMultiDateInclude)
+		if (bEmailAddressInclude)
 		{
-			SendMessageW(d.m_cmbEmailAddressInclude.m_hWnd, 0x14Eu, 0u, 0);
+			SendMessageW(d.m_cmbEmailAddressInclude.m_hWnd, CB_SETCURSEL, 0u, 0);
 		}
 		else
 		{
-			SendMessageW(d.m_cmbEmailAddressInclude.m_hWnd, 0x14Eu, 1u, 0);
+			SendMessageW(d.m_cmbEmailAddressInclude.m_hWnd, CB_SETCURSEL, 1u, 0);
 		}
 	}
 
@@ -77,22 +77,22 @@ internal static partial class Module1
 		EnableEditJobFilterDateControls(d, bStatus);
 	}
 
-	internal static void SelectEditJobFilterDateInclude(in CDlgEditJobFilter d, ref bool m_bFolderNameInclude)
+	internal static void SelectEditJobFilterDateInclude(in CDlgEditJobFilter d, ref bool bDateBasedInclude)
 	{
-		if (m_bFolderNameInclude)
+		if (bDateBasedInclude)
 		{
-			SendMessageW(d.m_cmbDateInclude.m_hWnd, 0x14Eu, 0u, 0);
+			SendMessageW(d.m_cmbDateInclude.m_hWnd, CB_SETCURSEL, 0u, 0);
 		}
 		else
 		{
-			SendMessageW(d.m_cmbDateInclude.m_hWnd, 0x14Eu, 1u, 0);
+			SendMessageW(d.m_cmbDateInclude.m_hWnd, CB_SETCURSEL, 1u, 0);
 		}
 	}
 
 	internal static int GetNextSelectedItem(CListCtrl d, ref int pos)
 	{
 		uint nItem = (uint)(pos - 1);
-		pos = SendMessageW(d.m_hWnd, 0x100Cu, nItem, 2) + 1;
+		pos = SendMessageW(d.m_hWnd, LVM_GETNEXTITEM, nItem, 2) + 1;
 		return (int)nItem;
 	}
 
@@ -395,13 +395,13 @@ internal static partial class Module1
 		if (nCountSelected > 0 && d.bEmailAddress == 1)
 		{
 			objST_IMAP_MIGRATION_JOB.chEnableEmailAddress = true;
-			objST_IMAP_MIGRATION_JOB.chEmailAddressFilterInclude = SendMessageW(d.m_cmbEmailAddressInclude.m_hWnd, 0x147u, 0u, 0) == 0 ? true : false;
+			objST_IMAP_MIGRATION_JOB.chEmailAddressFilterInclude = SendMessageW(d.m_cmbEmailAddressInclude.m_hWnd, CB_GETCURSEL, 0u, 0) == 0 ? true : false;
 			AddJobFilterEmails(d, m_objMailFilter.m_pEmailAddressList);
 		}
-		if (SendMessageW(d.m_cmbDateCreaterion.m_hWnd, 0x1004u, 0u, 0) > 0 && d.bDateBased == 1)
+		if (SendMessageW(d.m_cmbDateCreaterion.m_hWnd, LVM_GETITEMCOUNT, 0u, 0) > 0 && d.bDateBased == 1)
 		{
 			objST_IMAP_MIGRATION_JOB.chEnableDateBased = true;
-			objST_IMAP_MIGRATION_JOB.chDateBasedInclude = SendMessageW(d.m_cmbDateInclude.m_hWnd, 0x147u, 0u, 0) == 0 ? true : false;
+			objST_IMAP_MIGRATION_JOB.chDateBasedInclude = SendMessageW(d.m_cmbDateInclude.m_hWnd, CB_GETCURSEL, 0u, 0) == 0 ? true : false;
 			SetJobFilterDates(d, objST_IMAP_MIGRATION_JOB.m_arrDateList);
 		}
 		UpdateData(d, 1);
@@ -497,7 +497,7 @@ internal static partial class Module1
 		}
 		if (objST_IMAP_MIGRATION_JOB.chOption == 1)
 		{
-			SendMessageW(GetDlgItem(d, 1060).m_hWnd, 0xF1u, 1u, 0);
+			SendMessageW(GetDlgItem(d, 1060).m_hWnd, BM_SETCHECK, 1u, 0);
 		}
 		d.bOption = d.bOption == 0 ? 1 : 0;
 		UpdateData(d, 0);
@@ -653,18 +653,18 @@ internal static partial class Module1
 	{
 		UpdateData(d, 1);
 		IntPtr argm_hWnd = d.m_cmbSubject.m_hWnd;
-		objST_IMAP_MIGRATION_JOB.m_nSubject = SendMessageW(argm_hWnd, 0x147u, 0u, 0) + 1;
+		objST_IMAP_MIGRATION_JOB.m_nSubject = SendMessageW(argm_hWnd, CB_GETCURSEL, 0u, 0) + 1;
 		IntPtr argm_hWnd1 = d.m_cmbFrom.m_hWnd;
-		objST_IMAP_MIGRATION_JOB.m_nFrom = SendMessageW(argm_hWnd1, 0x147u, 0u, 0) + 1;
+		objST_IMAP_MIGRATION_JOB.m_nFrom = SendMessageW(argm_hWnd1, CB_GETCURSEL, 0u, 0) + 1;
 		IntPtr argm_hWnd2 = d.m_cmbTo.m_hWnd;
-		objST_IMAP_MIGRATION_JOB.m_nTo = SendMessageW(argm_hWnd2, 0x147u, 0u, 0) + 1;
+		objST_IMAP_MIGRATION_JOB.m_nTo = SendMessageW(argm_hWnd2, CB_GETCURSEL, 0u, 0) + 1;
 		IntPtr argm_hWnd3 = d.m_cmbCC.m_hWnd;
-		objST_IMAP_MIGRATION_JOB.m_nCC = SendMessageW(argm_hWnd3, 0x147u, 0u, 0) + 1;
+		objST_IMAP_MIGRATION_JOB.m_nCC = SendMessageW(argm_hWnd3, CB_GETCURSEL, 0u, 0) + 1;
 		if (d.bLogEvent == 1)
 		{
 			objST_IMAP_MIGRATION_JOB.m_nLogLevel = d.m_nLogLevel;
 
-			if (SendMessageW(d.m_cmbTOCreation.m_hWnd, 0x147u, 0u, 0) == 1)
+			if (SendMessageW(d.m_cmbTOCreation.m_hWnd, CB_GETCURSEL, 0u, 0) == 1)
 			{
 				objST_IMAP_MIGRATION_JOB.m_nTOFileCreation = 1;
 			}
@@ -813,7 +813,7 @@ internal static partial class Module1
 	internal static void OnAddNewMailBoxOverrideChanged(in CDlgDravilixImapAddNewMailBox d)
 	{
 		int nStatus;
-		if (SendMessageW(d.m_chkOverride.m_hWnd, 0xF0u, 0u, 0) == 1)
+		if (SendMessageW(d.m_chkOverride.m_hWnd, BM_GETCHECK, 0u, 0) == 1)
 		{
 			nStatus = 1;
 		}
