@@ -11,15 +11,13 @@ internal static partial class Module1
 		if (GetRowCount(d.m_cListFrom, 0) > 0 || d.bEmailAddress == 1)
 		{
 			objST_IMAP_MIGRATION_JOB.chEnableEmailAddress = d.bEmailAddress != 0;
-			IntPtr argm_hWnd = d.m_cmbEmailAddressInclude.m_hWnd;
-			objST_IMAP_MIGRATION_JOB.chEmailAddressFilterInclude = SendMessageW(argm_hWnd, CB_GETCURSEL, 0u, 0) == 0 ? true : false;
+			objST_IMAP_MIGRATION_JOB.chEmailAddressFilterInclude = SendMessageW(d.m_cmbEmailAddressInclude.m_hWnd, CB_GETCURSEL, 0u, 0) == 0 ? true : false;
 			AddEditJobFilterEmails(d, m_objMailFilter.m_pEmailAddressList);
 		}
 		if (SendMessageW(d.m_cmbDateCreaterion.m_hWnd, LVM_GETITEMCOUNT, 0u, 0) > 0 || d.bDateBased == 1)
 		{
 			objST_IMAP_MIGRATION_JOB.chEnableDateBased = d.bDateBased != 0;
-			IntPtr argm_hWnd1 = d.m_cmbDateInclude.m_hWnd;
-			objST_IMAP_MIGRATION_JOB.chDateBasedInclude = SendMessageW(argm_hWnd1, CB_GETCURSEL, 0u, 0) == 0 ? true : false;
+			objST_IMAP_MIGRATION_JOB.chDateBasedInclude = SendMessageW(d.m_cmbDateInclude.m_hWnd, CB_GETCURSEL, 0u, 0) == 0 ? true : false;
 			SetEditJobFilterDates(d, objST_IMAP_MIGRATION_JOB.m_arrDateList);
 		}
 		objST_IMAP_MIGRATION_JOB.nMultiDateOption = d.m_bIsMultiple;
@@ -652,14 +650,10 @@ internal static partial class Module1
 	internal static bool SaveJobSettings(ref CDlgJobSettings d, ref ST_IMAP_MIGRATION_JOB objST_IMAP_MIGRATION_JOB)
 	{
 		UpdateData(d, 1);
-		IntPtr argm_hWnd = d.m_cmbSubject.m_hWnd;
-		objST_IMAP_MIGRATION_JOB.m_nSubject = SendMessageW(argm_hWnd, CB_GETCURSEL, 0u, 0) + 1;
-		IntPtr argm_hWnd1 = d.m_cmbFrom.m_hWnd;
-		objST_IMAP_MIGRATION_JOB.m_nFrom = SendMessageW(argm_hWnd1, CB_GETCURSEL, 0u, 0) + 1;
-		IntPtr argm_hWnd2 = d.m_cmbTo.m_hWnd;
-		objST_IMAP_MIGRATION_JOB.m_nTo = SendMessageW(argm_hWnd2, CB_GETCURSEL, 0u, 0) + 1;
-		IntPtr argm_hWnd3 = d.m_cmbCC.m_hWnd;
-		objST_IMAP_MIGRATION_JOB.m_nCC = SendMessageW(argm_hWnd3, CB_GETCURSEL, 0u, 0) + 1;
+		objST_IMAP_MIGRATION_JOB.m_nSubject = SendMessageW(d.m_cmbSubject.m_hWnd, CB_GETCURSEL, 0u, 0) + 1;
+		objST_IMAP_MIGRATION_JOB.m_nFrom = SendMessageW(d.m_cmbFrom.m_hWnd, CB_GETCURSEL, 0u, 0) + 1;
+		objST_IMAP_MIGRATION_JOB.m_nTo = SendMessageW(d.m_cmbTo.m_hWnd, CB_GETCURSEL, 0u, 0) + 1;
+		objST_IMAP_MIGRATION_JOB.m_nCC = SendMessageW(d.m_cmbCC.m_hWnd, CB_GETCURSEL, 0u, 0) + 1;
 		if (d.bLogEvent == 1)
 		{
 			objST_IMAP_MIGRATION_JOB.m_nLogLevel = d.m_nLogLevel;
