@@ -336,52 +336,52 @@ internal partial class Module1
     }
     internal unsafe static void EditJobTab_SetActiveTab(CEditJobTab* d, int iActiveTab)
     {
-        var cEditJobTab = (CEditJobTab*)((nint)d + 16064);
-        ShowWindow((CWnd*)cEditJobTab, 0);
-        var cEditJobTab2 = (CEditJobTab*)((nint)d + 21360);
-        ShowWindow((CWnd*)cEditJobTab2, 0);
-        var cEditJobTab3 = (CEditJobTab*)((nint)d + 40464);
-        ShowWindow((CWnd*)cEditJobTab3, 0);
-        var cEditJobTab4 = (CEditJobTab*)((nint)d + 45744);
-        ShowWindow((CWnd*)cEditJobTab4, 0);
-        CEditJobTab* cEditJobTab5 = (CEditJobTab*)((nint)d + 67280);
-        ShowWindow((CWnd*)cEditJobTab5, 0);
+        var credentialPage = (CEditJobTab*)((nint)d + 16064);
+        ShowWindow((CWnd*)credentialPage, 0);
+        var filterPage = (CEditJobTab*)((nint)d + 21360);
+        ShowWindow((CWnd*)filterPage, 0);
+        var schedulerPage = (CEditJobTab*)((nint)d + 40464);
+        ShowWindow((CWnd*)schedulerPage, 0);
+        var settingsPage = (CEditJobTab*)((nint)d + 45744);
+        ShowWindow((CWnd*)settingsPage, 0);
+        CEditJobTab* directoryPage = (CEditJobTab*)((nint)d + 67280);
+        ShowWindow((CWnd*)directoryPage, 0);
         if (iActiveTab == 0)
         {
-            ShowWindow((CWnd*)cEditJobTab, 5);
+            ShowWindow((CWnd*)credentialPage, 5);
         }
         else if (iActiveTab == 1)
         {
-            ShowWindow((CWnd*)cEditJobTab5, 5);
+            ShowWindow((CWnd*)directoryPage, 5);
         }
         else if (iActiveTab == 2)
         {
-            ShowWindow((CWnd*)cEditJobTab2, 5);
+            ShowWindow((CWnd*)filterPage, 5);
         }
         else if (iActiveTab == 3)
         {
-            ShowWindow((CWnd*)cEditJobTab3, 5);
+            ShowWindow((CWnd*)schedulerPage, 5);
         }
         else if (iActiveTab == 4)
         {
-            var num = 1;
-            ShowWindow((CWnd*)cEditJobTab4, 5);
-            var cWnd = (CWnd*)cEditJobTab5;
-            if (cWnd != null && *(int*)((nint)cWnd + 32) != 0)
+            var enableFlag = 1;
+            ShowWindow((CWnd*)settingsPage, 5);
+            var directoryWindow = (CWnd*)directoryPage;
+            if (directoryWindow != null && *(int*)((nint)directoryWindow + 32) != 0)
             {
-                UpdateData((CWnd*)cEditJobTab5, 1);
-                int b2;
+                UpdateData((CWnd*)directoryPage, 1);
+                int flag;
                 if (*(int*)((nint)d + 82808) == 0)
                 {
-                    b2 = num;
+                    flag = enableFlag;
                 }
                 else
                 {
-                    b2 = 0;
+                    flag = 0;
                 }
-                num = b2;
+                enableFlag = flag;
             }
-            JobEditSetting_EnableLog((CDlgDravilixImapJobEditSetting*)cEditJobTab4, num, 1);
+            JobEditSetting_EnableLog((CDlgDravilixImapJobEditSetting*)settingsPage, enableFlag, 1);
         }
     }
     internal unsafe static void EditJobTab_OnSize(CEditJobTab* d, uint nType, int cx, int cy)
@@ -402,21 +402,21 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool EditJobTab_GetJobData(CEditJobTab* d, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
     {
-        var num = true;
+        var expected = true;
         bool flag = SaveEditJobCredential((CDlgEditJobCradencial*)((nint)d + 16064), objST_IMAP_MIGRATION_JOB);
-        if (flag == num)
+        if (flag == expected)
         {
             flag = SaveEditBackupDirectory((CDlgEditBackupDirectory*)((nint)d + 67280), objST_IMAP_MIGRATION_JOB);
-            if (flag == num)
+            if (flag == expected)
             {
                 flag = SaveEditJobFilter((CDlgEditJobFilter*)((nint)d + 21360), objST_IMAP_MIGRATION_JOB);
-                if (flag == num)
+                if (flag == expected)
                 {
                     flag = SaveEditJobScheduler((CDlgEditJobScheduler*)((nint)d + 40464), objST_IMAP_MIGRATION_JOB);
-                    if (flag == num)
+                    if (flag == expected)
                     {
                         flag = JobEditSetting_GetJobData((CDlgDravilixImapJobEditSetting*)((nint)d + 45744), objST_IMAP_MIGRATION_JOB);
-                        if (flag == num)
+                        if (flag == expected)
                         {
                             SaveJobItemsOption((CDlgJobItemsOption*)((nint)d + 82816), objST_IMAP_MIGRATION_JOB);
                         }
@@ -429,21 +429,21 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool EditJobTab_SetJobData(CEditJobTab* d, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
     {
-        var num = true;
+        var expected = true;
         bool flag = LoadEditJobCredential((CDlgEditJobCradencial*)((nint)d + 16064), objST_IMAP_MIGRATION_JOB);
-        if (flag == num)
+        if (flag == expected)
         {
             flag = LoadEditBackupDirectory((CDlgEditBackupDirectory*)((nint)d + 67280), objST_IMAP_MIGRATION_JOB);
-            if (flag == num)
+            if (flag == expected)
             {
                 flag = LoadEditJobFilter((CDlgEditJobFilter*)((nint)d + 21360), objST_IMAP_MIGRATION_JOB);
-                if (flag == num)
+                if (flag == expected)
                 {
                     flag = LoadEditJobScheduler((CDlgEditJobScheduler*)((nint)d + 40464), objST_IMAP_MIGRATION_JOB);
-                    if (flag == num)
+                    if (flag == expected)
                     {
                         flag = JobEditSetting_SetJobData((CDlgDravilixImapJobEditSetting*)((nint)d + 45744), objST_IMAP_MIGRATION_JOB);
-                        if (flag == num)
+                        if (flag == expected)
                         {
                             LoadJobItemsOption((CDlgJobItemsOption*)((nint)d + 82816), objST_IMAP_MIGRATION_JOB);
                         }

@@ -1,5 +1,5 @@
-// The names this part uses for members of MFC, BCGControlBar, ATL and the C++/CLI runtime (stubs/Mfc),
-// including the by-reference forms Module1.JobPages.cs calls them in, and the runtime's module state.
+// The forms of MFC, BCGControlBar, ATL and C++/CLI runtime members (stubs/Mfc) that this part needs beyond the
+// stand-in's, including the by-reference forms Module1.JobPages.cs calls them in, and the runtime's module state.
 using System;
 using System.Runtime.InteropServices;
 
