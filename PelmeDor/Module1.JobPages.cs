@@ -7,26 +7,24 @@ internal static partial class Module1
 	internal static bool SaveEditJobFilter(ref CDlgEditJobFilter d, ref ST_IMAP_MIGRATION_JOB objST_IMAP_MIGRATION_JOB)
 	{
 		var m_objMailFilter = objST_IMAP_MIGRATION_JOB.m_objMailFilter;
-		bad(m_objMailFilter);
-		if (car(d.m_cListFrom, 0) > 0 || d.bEmailAddress == 1)
+		ClearMailFilter(m_objMailFilter);
+		if (GetRowCount(d.m_cListFrom, 0) > 0 || d.bEmailAddress == 1)
 		{
 			objST_IMAP_MIGRATION_JOB.chEnableEmailAddress = d.bEmailAddress != 0;
-			IntPtr argm_hWnd = d.m_cmbEmailAddressInclude.m_hWnd;
-			objST_IMAP_MIGRATION_JOB.chEmailAddressFilterInclude = SendMessageW(argm_hWnd, 0x147u, 0u, 0) == 0 ? true : false;
-			azb(d, m_objMailFilter.m_pEmailAddressList);
+			objST_IMAP_MIGRATION_JOB.chEmailAddressFilterInclude = SendMessageW(d.m_cmbEmailAddressInclude.m_hWnd, CB_GETCURSEL, 0u, 0) == 0 ? true : false;
+			AddEditJobFilterEmails(d, m_objMailFilter.m_pEmailAddressList);
 		}
-		if (SendMessageW(d.m_cmbDateCreaterion.m_hWnd, 0x1004u, 0u, 0) > 0 || d.bDateBased == 1)
+		if (SendMessageW(d.m_cmbDateCreaterion.m_hWnd, LVM_GETITEMCOUNT, 0u, 0) > 0 || d.bDateBased == 1)
 		{
 			objST_IMAP_MIGRATION_JOB.chEnableDateBased = d.bDateBased != 0;
-			IntPtr argm_hWnd1 = d.m_cmbDateInclude.m_hWnd;
-			objST_IMAP_MIGRATION_JOB.chDateBasedInclude = SendMessageW(argm_hWnd1, 0x147u, 0u, 0) == 0 ? true : false;
-			azh(d, objST_IMAP_MIGRATION_JOB.m_arrDateList);
+			objST_IMAP_MIGRATION_JOB.chDateBasedInclude = SendMessageW(d.m_cmbDateInclude.m_hWnd, CB_GETCURSEL, 0u, 0) == 0 ? true : false;
+			SetEditJobFilterDates(d, objST_IMAP_MIGRATION_JOB.m_arrDateList);
 		}
 		objST_IMAP_MIGRATION_JOB.nMultiDateOption = d.m_bIsMultiple;
 		return true;
 	}
 
-	internal static void ReleaseEditJobFilter(CDlgEditJobFilter d)
+	internal static void ResetEditJobFilter(CDlgEditJobFilter d)
 	{
 	}
 
@@ -40,32 +38,32 @@ internal static partial class Module1
 
 	internal static void EnableEditJobFilterDateControls(in CDlgEditJobFilter d, int bStatus)
 	{
-		cbi(cbj(d, 1056), bStatus);
-		cbi(cbj(d, 1057), bStatus);
-		cbi(cbj(d, 1058), bStatus);
-		cbi(cbj(d, 1017), bStatus);
-		cbi(cbj(d, 1070), bStatus);
+		EnableWindow(GetDlgItem(d, 1056), bStatus);
+		EnableWindow(GetDlgItem(d, 1057), bStatus);
+		EnableWindow(GetDlgItem(d, 1058), bStatus);
+		EnableWindow(GetDlgItem(d, 1017), bStatus);
+		EnableWindow(GetDlgItem(d, 1070), bStatus);
 	}
 
 	internal static void EnableEditJobFilterEmailControls(in CDlgEditJobFilter d, int bStatus)
 	{
-		cbi(cbj(d, 1063), bStatus);
-		cbi(cbj(d, 1064), bStatus);
-		cbi(cbj(d, 1059), bStatus);
-		cbi(cbj(d, 1062), bStatus);
-		cbi(cbj(d, 1069), bStatus);
-		cbi(d.m_cListFrom, bStatus);
+		EnableWindow(GetDlgItem(d, 1063), bStatus);
+		EnableWindow(GetDlgItem(d, 1064), bStatus);
+		EnableWindow(GetDlgItem(d, 1059), bStatus);
+		EnableWindow(GetDlgItem(d, 1062), bStatus);
+		EnableWindow(GetDlgItem(d, 1069), bStatus);
+		EnableWindow(d.m_cListFrom, bStatus);
 	}
 
-	internal static void SelectEditJobFilterEmailInclude(in CDlgEditJobFilter d, ref bool m_bMultiDateInclude)
+	internal static void SelectEditJobFilterEmailInclude(in CDlgEditJobFilter d, ref bool bEmailAddressInclude)
 	{
-		if (m_bMultiDateInclude)
+		if (bEmailAddressInclude)
 		{
-			SendMessageW(d.m_cmbEmailAddressInclude.m_hWnd, 0x14Eu, 0u, 0);
+			SendMessageW(d.m_cmbEmailAddressInclude.m_hWnd, CB_SETCURSEL, 0u, 0);
 		}
 		else
 		{
-			SendMessageW(d.m_cmbEmailAddressInclude.m_hWnd, 0x14Eu, 1u, 0);
+			SendMessageW(d.m_cmbEmailAddressInclude.m_hWnd, CB_SETCURSEL, 1u, 0);
 		}
 	}
 
@@ -77,22 +75,22 @@ internal static partial class Module1
 		EnableEditJobFilterDateControls(d, bStatus);
 	}
 
-	internal static void SelectEditJobFilterDateInclude(in CDlgEditJobFilter d, ref bool m_bFolderNameInclude)
+	internal static void SelectEditJobFilterDateInclude(in CDlgEditJobFilter d, ref bool bDateBasedInclude)
 	{
-		if (m_bFolderNameInclude)
+		if (bDateBasedInclude)
 		{
-			SendMessageW(d.m_cmbDateInclude.m_hWnd, 0x14Eu, 0u, 0);
+			SendMessageW(d.m_cmbDateInclude.m_hWnd, CB_SETCURSEL, 0u, 0);
 		}
 		else
 		{
-			SendMessageW(d.m_cmbDateInclude.m_hWnd, 0x14Eu, 1u, 0);
+			SendMessageW(d.m_cmbDateInclude.m_hWnd, CB_SETCURSEL, 1u, 0);
 		}
 	}
 
 	internal static int GetNextSelectedItem(CListCtrl d, ref int pos)
 	{
 		uint nItem = (uint)(pos - 1);
-		pos = SendMessageW(d.m_hWnd, 0x100Cu, nItem, 2) + 1;
+		pos = SendMessageW(d.m_hWnd, LVM_GETNEXTITEM, nItem, 2) + 1;
 		return (int)nItem;
 	}
 
@@ -109,7 +107,7 @@ internal static partial class Module1
 			while (nRemaining > 0u)
 			{
 				uint nChunk = nRemaining >= 0x1FFFFFFFu ? 0x1FFFFFFFu : nRemaining;
-				bzu(ar, pData, nChunk * 4u);
+				Write(ar, pData, nChunk * 4u);
 				nRemaining -= nChunk;
 				pData += (int)(nChunk * 4u);
 			}
@@ -122,7 +120,7 @@ internal static partial class Module1
 			{
 				uint nChunk = nRemaining >= 0x1FFFFFFFu ? 0x1FFFFFFFu : nRemaining;
 				uint cbChunk = nChunk * 4u;
-				if (bzw(ar, pData, cbChunk) != cbChunk)
+				if (Read(ar, pData, cbChunk) != cbChunk)
 				{
 					AfxThrowArchiveException((int)CArchiveException.endOfFile, 0);
 					break;
@@ -133,9 +131,9 @@ internal static partial class Module1
 		}
 	}
 
-	internal static void RemoveAllNodes(ref dq d)
+	internal static void RemoveAllNodes(ref GridItemList d)
 	{
-		dq.CNode pNode = d.m_pNodeHead;
+		GridItemList.CNode pNode = d.m_pNodeHead;
 		while (pNode != null)
 		{
 			pNode = pNode.pNext;
@@ -144,7 +142,7 @@ internal static partial class Module1
 		d.m_pNodeFree = null;
 		d.m_pNodeTail = null;
 		d.m_pNodeHead = null;
-		cay(d.m_pBlocks);
+		FreeDataChain(d.m_pBlocks);
 		d.m_pBlocks = null;
 	}
 
@@ -157,9 +155,9 @@ internal static partial class Module1
 		return d;
 	}
 
-	internal static void RemoveAllNodes(ref dp d)
+	internal static void RemoveAllNodes(ref DateRangeList d)
 	{
-		dp.CNode pNode = d.m_pNodeHead;
+		DateRangeList.CNode pNode = d.m_pNodeHead;
 		while (pNode != null)
 		{
 			pNode = pNode.pNext;
@@ -168,7 +166,7 @@ internal static partial class Module1
 		d.m_pNodeFree = null;
 		d.m_pNodeTail = null;
 		d.m_pNodeHead = null;
-		cay(d.m_pBlocks);
+		FreeDataChain(d.m_pBlocks);
 		d.m_pBlocks = null;
 	}
 
@@ -185,7 +183,7 @@ internal static partial class Module1
 			while (nRemaining > 0u)
 			{
 				uint nChunk = nRemaining >= 0x1FFFFFFFu ? 0x1FFFFFFFu : nRemaining;
-				bzu(ar, pData, nChunk * 4u);
+				Write(ar, pData, nChunk * 4u);
 				nRemaining -= nChunk;
 				pData += (int)(nChunk * 4u);
 			}
@@ -198,7 +196,7 @@ internal static partial class Module1
 			{
 				uint nChunk = nRemaining >= 0x1FFFFFFFu ? 0x1FFFFFFFu : nRemaining;
 				uint cbChunk = nChunk * 4u;
-				if (bzw(ar, pData, cbChunk) != cbChunk)
+				if (Read(ar, pData, cbChunk) != cbChunk)
 				{
 					AfxThrowArchiveException((int)CArchiveException.endOfFile, 0);
 					break;
@@ -211,7 +209,7 @@ internal static partial class Module1
 
 	internal static CRuntimeClass GetEditJobSchedulerBaseClass()
 	{
-		return bva();
+		return SimpleDialogRuntimeClass();
 	}
 
 	internal static void EditJobSchedulerDataExchange(ref CDlgEditJobScheduler d, in CDataExchange pDX)
@@ -220,7 +218,7 @@ internal static partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetEditJobSchedulerMessageMap(ref CDlgEditJobScheduler d)
 	{
-		return ban();
+		return GetEditJobSchedulerThisMessageMap();
 	}
 
 	internal static void InitEditJobScheduler(CDlgEditJobScheduler d)
@@ -233,14 +231,14 @@ internal static partial class Module1
 
 	internal static void UpdateEditJobSchedulerOption(in CDlgEditJobScheduler d)
 	{
-		CWnd pWnd = cbj(d, 1111);
+		CWnd pWnd = GetDlgItem(d, 1111);
 		if (d.m_nOptionFilebased == 0)
 		{
-			cbi(pWnd, 0);
+			EnableWindow(pWnd, 0);
 		}
 		else
 		{
-			cbi(pWnd, 1);
+			EnableWindow(pWnd, 1);
 		}
 	}
 
@@ -254,7 +252,7 @@ internal static partial class Module1
 	{
 		d.m_nOptionFilebased = 1;
 		UpdateEditJobSchedulerOption(d);
-		bax(d);
+		OpenEditJobScheduler(d);
 	}
 
 	internal static int CopyFile(string lpExistingFileName, string lpNewFileName, int bFailIfExists)
@@ -264,7 +262,7 @@ internal static partial class Module1
 
 	internal static CRuntimeClass GetJobAddBackupDirectoryBaseClass()
 	{
-		return bva();
+		return SimpleDialogRuntimeClass();
 	}
 
 	internal static void JobAddBackupDirectoryDataExchange(ref CDlgJobAddBackupDirectory d, in CDataExchange pDX)
@@ -275,7 +273,7 @@ internal static partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetJobAddBackupDirectoryMessageMap(ref CDlgJobAddBackupDirectory d)
 	{
-		return bbf();
+		return GetJobAddBackupDirectoryThisMessageMap();
 	}
 
 	internal static void InitJobAddBackupDirectory(CDlgJobAddBackupDirectory d)
@@ -288,7 +286,7 @@ internal static partial class Module1
 
 	internal static CRuntimeClass GetJobCredentialBaseClass()
 	{
-		return bva();
+		return SimpleDialogRuntimeClass();
 	}
 
 	internal static void JobCredentialDataExchange(ref CDlgJobCradencial d, in CDataExchange pDX)
@@ -308,11 +306,11 @@ internal static partial class Module1
 		bool bResult;
 		if (d.m_nCredentialType == 1000)
 		{
-			bResult = boj(d.m_pDlgCredentialList, ref strError);
+			bResult = MultipleMailboxes_Check(d.m_pDlgCredentialList, ref strError);
 		}
 		else
 		{
-			bResult = bqn(d.m_pDlgImapCredential, ref strError);
+			bResult = SingleMailBox_Check(d.m_pDlgImapCredential, ref strError);
 		}
 		return bResult;
 	}
@@ -322,11 +320,11 @@ internal static partial class Module1
 		bool bResult;
 		if (d.m_nCredentialType == 1000)
 		{
-			bResult = bok(d.m_pDlgCredentialList, ref strError);
+			bResult = MultipleMailboxes_Verify(d.m_pDlgCredentialList, ref strError);
 		}
 		else
 		{
-			bResult = bqo(d.m_pDlgImapCredential, ref strError);
+			bResult = SingleMailBox_Verify(d.m_pDlgImapCredential, ref strError);
 		}
 		return bResult;
 	}
@@ -336,11 +334,11 @@ internal static partial class Module1
 		bool bResult;
 		if (d.m_nCredentialType == 1000)
 		{
-			bResult = bol(d.m_pDlgCredentialList, objST_IMAP_MIGRATION_JOB);
+			bResult = MultipleMailboxes_Save(d.m_pDlgCredentialList, objST_IMAP_MIGRATION_JOB);
 		}
 		else
 		{
-			bResult = bqp(d.m_pDlgImapCredential, objST_IMAP_MIGRATION_JOB);
+			bResult = SingleMailBox_Save(d.m_pDlgImapCredential, objST_IMAP_MIGRATION_JOB);
 		}
 		return bResult;
 	}
@@ -350,14 +348,14 @@ internal static partial class Module1
 		bool bResult = false;
 		if (d.m_nCredentialType == 1000)
 		{
-			bResult = box(d.m_pDlgCredentialList);
+			bResult = MultipleMailboxes_IsModeSelected(d.m_pDlgCredentialList);
 		}
 		return bResult;
 	}
 
 	internal static CRuntimeClass GetJobFilterBaseClass()
 	{
-		return bva();
+		return SimpleDialogRuntimeClass();
 	}
 
 	internal static void JobFilterDataExchange(ref CDlgJobFilter d, in CDataExchange pDX)
@@ -375,7 +373,7 @@ internal static partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetJobFilterMessageMap(ref CDlgJobFilter d)
 	{
-		return bcj();
+		return GetJobFilterThisMessageMap();
 	}
 
 	internal static void InitJobFilter(CDlgJobFilter d)
@@ -389,22 +387,22 @@ internal static partial class Module1
 	internal static bool SaveJobFilter(ref CDlgJobFilter d, ref ST_IMAP_MIGRATION_JOB objST_IMAP_MIGRATION_JOB)
 	{
 		var m_objMailFilter = objST_IMAP_MIGRATION_JOB.m_objMailFilter;
-		bad(m_objMailFilter);
+		ClearMailFilter(m_objMailFilter);
 		int nCountSelected;
-		nCountSelected = car(d.m_cListFrom, 0);
+		nCountSelected = GetRowCount(d.m_cListFrom, 0);
 		if (nCountSelected > 0 && d.bEmailAddress == 1)
 		{
 			objST_IMAP_MIGRATION_JOB.chEnableEmailAddress = true;
-			objST_IMAP_MIGRATION_JOB.chEmailAddressFilterInclude = SendMessageW(d.m_cmbEmailAddressInclude.m_hWnd, 0x147u, 0u, 0) == 0 ? true : false;
-			bcx(d, m_objMailFilter.m_pEmailAddressList);
+			objST_IMAP_MIGRATION_JOB.chEmailAddressFilterInclude = SendMessageW(d.m_cmbEmailAddressInclude.m_hWnd, CB_GETCURSEL, 0u, 0) == 0 ? true : false;
+			AddJobFilterEmails(d, m_objMailFilter.m_pEmailAddressList);
 		}
-		if (SendMessageW(d.m_cmbDateCreaterion.m_hWnd, 0x1004u, 0u, 0) > 0 && d.bDateBased == 1)
+		if (SendMessageW(d.m_cmbDateCreaterion.m_hWnd, LVM_GETITEMCOUNT, 0u, 0) > 0 && d.bDateBased == 1)
 		{
 			objST_IMAP_MIGRATION_JOB.chEnableDateBased = true;
-			objST_IMAP_MIGRATION_JOB.chDateBasedInclude = SendMessageW(d.m_cmbDateInclude.m_hWnd, 0x147u, 0u, 0) == 0 ? true : false;
-			bdc(d, objST_IMAP_MIGRATION_JOB.m_arrDateList);
+			objST_IMAP_MIGRATION_JOB.chDateBasedInclude = SendMessageW(d.m_cmbDateInclude.m_hWnd, CB_GETCURSEL, 0u, 0) == 0 ? true : false;
+			SetJobFilterDates(d, objST_IMAP_MIGRATION_JOB.m_arrDateList);
 		}
-		cca(d, 1);
+		UpdateData(d, 1);
 		objST_IMAP_MIGRATION_JOB.nMultiDateOption = d.m_bIsMultiple;
 		return true;
 	}
@@ -423,21 +421,21 @@ internal static partial class Module1
 
 	internal static void EnableJobFilterDateControls(in CDlgJobFilter d, int bStatus)
 	{
-		cbi(cbj(d, 1056), bStatus);
-		cbi(cbj(d, 1057), bStatus);
-		cbi(cbj(d, 1058), bStatus);
-		cbi(cbj(d, 1017), bStatus);
-		cbi(cbj(d, 1070), bStatus);
+		EnableWindow(GetDlgItem(d, 1056), bStatus);
+		EnableWindow(GetDlgItem(d, 1057), bStatus);
+		EnableWindow(GetDlgItem(d, 1058), bStatus);
+		EnableWindow(GetDlgItem(d, 1017), bStatus);
+		EnableWindow(GetDlgItem(d, 1070), bStatus);
 	}
 
 	internal static void EnableJobFilterEmailControls(in CDlgJobFilter d, int bStatus)
 	{
-		cbi(cbj(d, 1063), bStatus);
-		cbi(cbj(d, 1064), bStatus);
-		cbi(cbj(d, 1059), bStatus);
-		cbi(cbj(d, 1062), bStatus);
-		cbi(cbj(d, 1069), bStatus);
-		cbi(d.m_cListFrom, bStatus);
+		EnableWindow(GetDlgItem(d, 1063), bStatus);
+		EnableWindow(GetDlgItem(d, 1064), bStatus);
+		EnableWindow(GetDlgItem(d, 1059), bStatus);
+		EnableWindow(GetDlgItem(d, 1062), bStatus);
+		EnableWindow(GetDlgItem(d, 1069), bStatus);
+		EnableWindow(d.m_cListFrom, bStatus);
 	}
 
 	internal static void ToggleJobFilterDateBased(ref CDlgJobFilter d)
@@ -450,7 +448,7 @@ internal static partial class Module1
 
 	internal static CRuntimeClass GetJobItemsOptionBaseClass()
 	{
-		return bva();
+		return SimpleDialogRuntimeClass();
 	}
 
 	internal static void JobItemsOptionDataExchange(ref CDlgJobItemsOption d, in CDataExchange pDX)
@@ -462,7 +460,7 @@ internal static partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetJobItemsOptionMessageMap(ref CDlgJobItemsOption d)
 	{
-		return bdk();
+		return GetJobItemsOptionThisMessageMap();
 	}
 
 	internal static void InitJobItemsOption(CDlgJobItemsOption d)
@@ -475,7 +473,7 @@ internal static partial class Module1
 
 	internal static bool SaveJobItemsOption(ref CDlgJobItemsOption d, ref ST_IMAP_MIGRATION_JOB objST_IMAP_MIGRATION_JOB)
 	{
-		cca(d, 1);
+		UpdateData(d, 1);
 		objST_IMAP_MIGRATION_JOB.chOption = d.bOption;
 		objST_IMAP_MIGRATION_JOB.chSkipPreviousFailed = d.bSkipPreviousFailed;
 		objST_IMAP_MIGRATION_JOB.chMessageOption = d.m_nMessageOption;
@@ -497,10 +495,10 @@ internal static partial class Module1
 		}
 		if (objST_IMAP_MIGRATION_JOB.chOption == 1)
 		{
-			SendMessageW(cbj(d, 1060).m_hWnd, 0xF1u, 1u, 0);
+			SendMessageW(GetDlgItem(d, 1060).m_hWnd, BM_SETCHECK, 1u, 0);
 		}
 		d.bOption = d.bOption == 0 ? 1 : 0;
-		cca(d, 0);
+		UpdateData(d, 0);
 		d.bOption = d.bOption == 0 ? 1 : 0;
 		UpdateJobItemsOptionControls(ref d);
 		return true;
@@ -516,9 +514,9 @@ internal static partial class Module1
 	{
 		int bStatus = 0;
 		bStatus = d.bOption;
-		cbi(cbj(d, 1138), bStatus);
-		cbi(cbj(d, 1139), bStatus);
-		cbi(cbj(d, 1140), bStatus);
+		EnableWindow(GetDlgItem(d, 1138), bStatus);
+		EnableWindow(GetDlgItem(d, 1139), bStatus);
+		EnableWindow(GetDlgItem(d, 1140), bStatus);
 		var bEnableWindow = true;
 		if (bStatus == 1)
 		{
@@ -529,11 +527,11 @@ internal static partial class Module1
 
 	internal static void EnableSkipPreviousFailed(ref CDlgJobItemsOption d, int bEnableWindow)
 	{
-		cbi(cbj(d, 1061), bEnableWindow);
+		EnableWindow(GetDlgItem(d, 1061), bEnableWindow);
 		if (bEnableWindow == 0)
 		{
 			d.bSkipPreviousFailed = 1;
-			cca(d, 0);
+			UpdateData(d, 0);
 		}
 	}
 
@@ -554,7 +552,7 @@ internal static partial class Module1
 
 	internal static CRuntimeClass GetJobSchedulerBaseClass()
 	{
-		return bva();
+		return SimpleDialogRuntimeClass();
 	}
 
 	internal static void JobSchedulerDataExchange(ref CDlgJobScheduler d, in CDataExchange pDX)
@@ -564,7 +562,7 @@ internal static partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetJobSchedulerMessageMap(ref CDlgJobScheduler d)
 	{
-		return bed();
+		return GetJobSchedulerThisMessageMap();
 	}
 
 	internal static void InitJobScheduler(CDlgJobScheduler d)
@@ -577,16 +575,16 @@ internal static partial class Module1
 
 	internal static void UpdateJobSchedulerOption(in CDlgJobScheduler d)
 	{
-		CWnd pWnd = cbj(d, 1111);
+		CWnd pWnd = GetDlgItem(d, 1111);
 		if (d.m_nOptionUser == 0)
 		{
-			cbi(cbj(d, 1060), 1);
-			cbi(pWnd, 0);
+			EnableWindow(GetDlgItem(d, 1060), 1);
+			EnableWindow(pWnd, 0);
 		}
 		else
 		{
-			cbi(cbj(d, 1060), 0);
-			cbi(pWnd, 1);
+			EnableWindow(GetDlgItem(d, 1060), 0);
+			EnableWindow(pWnd, 1);
 		}
 	}
 
@@ -600,12 +598,12 @@ internal static partial class Module1
 	{
 		d.m_nOptionUser = 1;
 		UpdateJobSchedulerOption(d);
-		bem(d);
+		OpenJobScheduler(d);
 	}
 
 	internal static CRuntimeClass GetJobSettingsBaseClass()
 	{
-		return bva();
+		return SimpleDialogRuntimeClass();
 	}
 
 	internal static void JobSettingsDataExchange(ref CDlgJobSettings d, in CDataExchange pDX)
@@ -634,10 +632,10 @@ internal static partial class Module1
 		d.bLogEvent = bIsEnable;
 		if (bIsGUIUpdate != 0)
 		{
-			ccb(cbj(d, 1128), d.bLogEvent);
-			ccb(cbj(d, 1050), d.bLogEvent);
-			ccb(cbj(d, 1078), d.bLogEvent);
-			ccb(cbj(d, 1108), d.bLogEvent);
+			ShowWindow(GetDlgItem(d, 1128), d.bLogEvent);
+			ShowWindow(GetDlgItem(d, 1050), d.bLogEvent);
+			ShowWindow(GetDlgItem(d, 1078), d.bLogEvent);
+			ShowWindow(GetDlgItem(d, 1108), d.bLogEvent);
 		}
 	}
 
@@ -651,20 +649,16 @@ internal static partial class Module1
 
 	internal static bool SaveJobSettings(ref CDlgJobSettings d, ref ST_IMAP_MIGRATION_JOB objST_IMAP_MIGRATION_JOB)
 	{
-		cca(d, 1);
-		IntPtr argm_hWnd = d.m_cmbSubject.m_hWnd;
-		objST_IMAP_MIGRATION_JOB.m_nSubject = SendMessageW(argm_hWnd, 0x147u, 0u, 0) + 1;
-		IntPtr argm_hWnd1 = d.m_cmbFrom.m_hWnd;
-		objST_IMAP_MIGRATION_JOB.m_nFrom = SendMessageW(argm_hWnd1, 0x147u, 0u, 0) + 1;
-		IntPtr argm_hWnd2 = d.m_cmbTo.m_hWnd;
-		objST_IMAP_MIGRATION_JOB.m_nTo = SendMessageW(argm_hWnd2, 0x147u, 0u, 0) + 1;
-		IntPtr argm_hWnd3 = d.m_cmbCC.m_hWnd;
-		objST_IMAP_MIGRATION_JOB.m_nCC = SendMessageW(argm_hWnd3, 0x147u, 0u, 0) + 1;
+		UpdateData(d, 1);
+		objST_IMAP_MIGRATION_JOB.m_nSubject = SendMessageW(d.m_cmbSubject.m_hWnd, CB_GETCURSEL, 0u, 0) + 1;
+		objST_IMAP_MIGRATION_JOB.m_nFrom = SendMessageW(d.m_cmbFrom.m_hWnd, CB_GETCURSEL, 0u, 0) + 1;
+		objST_IMAP_MIGRATION_JOB.m_nTo = SendMessageW(d.m_cmbTo.m_hWnd, CB_GETCURSEL, 0u, 0) + 1;
+		objST_IMAP_MIGRATION_JOB.m_nCC = SendMessageW(d.m_cmbCC.m_hWnd, CB_GETCURSEL, 0u, 0) + 1;
 		if (d.bLogEvent == 1)
 		{
 			objST_IMAP_MIGRATION_JOB.m_nLogLevel = d.m_nLogLevel;
 
-			if (SendMessageW(d.m_cmbTOCreation.m_hWnd, 0x147u, 0u, 0) == 1)
+			if (SendMessageW(d.m_cmbTOCreation.m_hWnd, CB_GETCURSEL, 0u, 0) == 1)
 			{
 				objST_IMAP_MIGRATION_JOB.m_nTOFileCreation = 1;
 			}
@@ -680,7 +674,7 @@ internal static partial class Module1
 
 	internal static CRuntimeClass GetMailboxValidateBaseClass()
 	{
-		return bva();
+		return SimpleDialogRuntimeClass();
 	}
 
 	internal static void MailboxValidateDataExchange(ref CDlgMailboxValidate d, in CDataExchange pDX)
@@ -690,14 +684,14 @@ internal static partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetMailboxValidateMessageMap(ref CDlgMailboxValidate d)
 	{
-		return bfh();
+		return GetMailboxValidateThisMessageMap();
 	}
 
 	internal static int OnMailboxValidateFinished(ref CDlgMailboxValidate d, uint wParam, int lParam)
 	{
 		Sleep(100u);
 		d.m_bValidating = 0;
-		cds(d);
+		CDialogOnCancel(d);
 		return 0;
 	}
 
@@ -711,7 +705,7 @@ internal static partial class Module1
 
 	internal static CRuntimeClass GetOpenSchedulerBaseClass()
 	{
-		return cea();
+		return DialogRuntimeClass();
 	}
 
 	internal static void OpenSchedulerDataExchange(ref CDlgOpenScheduler d, in CDataExchange pDX)
@@ -720,13 +714,13 @@ internal static partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetOpenSchedulerMessageMap(ref CDlgOpenScheduler d)
 	{
-		return bfv();
+		return GetOpenSchedulerThisMessageMap();
 	}
 
 	internal static int OnOpenSchedulerFinished(ref CDlgOpenScheduler d, uint wParam, int lParam)
 	{
 		Sleep(300u);
-		cdx(d);
+		CDialogOnOK(d);
 		return 0;
 	}
 
@@ -740,7 +734,7 @@ internal static partial class Module1
 
 	internal static unsafe void OnOpenSchedulerWindowPosChanging(ref CDlgOpenScheduler d, tagWINDOWPOS* lpwndpos)
 	{
-		cdv(d);
+		Default(d);
 		if (lpwndpos != null)
 		{
 			lpwndpos->flags = lpwndpos->flags & ~0x40;
@@ -749,7 +743,7 @@ internal static partial class Module1
 
 	internal static int CreateDialogFromTemplate(in CDialog d, uint nIDTemplate, in CWnd pParentWnd)
 	{
-		return bgh(d, (ushort)nIDTemplate, pParentWnd);
+		return CreateDialog(d, (ushort)nIDTemplate, pParentWnd);
 	}
 
 	internal static void ReleaseOpenSchedulerSettings(ST_OPEN_SCHDULAR d)
@@ -762,7 +756,7 @@ internal static partial class Module1
 
 	internal static CRuntimeClass GetAddBackupDirBaseClass()
 	{
-		return bva();
+		return SimpleDialogRuntimeClass();
 	}
 
 	internal static void AddBackupDirDataExchange(ref CDlgDravilixImapAddBackupDir d, in CDataExchange pDX)
@@ -773,12 +767,12 @@ internal static partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetAddBackupDirMessageMap(ref CDlgDravilixImapAddBackupDir d)
 	{
-		return bgs();
+		return GetAddBackupDirThisMessageMap();
 	}
 
 	internal static CRuntimeClass GetAddNewMailBoxBaseClass()
 	{
-		return bva();
+		return SimpleDialogRuntimeClass();
 	}
 
 	internal static void AddNewMailBoxDataExchange(ref CDlgDravilixImapAddNewMailBox d, in CDataExchange pDX)
@@ -796,24 +790,24 @@ internal static partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetAddNewMailBoxMessageMap(ref CDlgDravilixImapAddNewMailBox d)
 	{
-		return bhd();
+		return GetAddNewMailBoxThisMessageMap();
 	}
 
 	internal static void CloseAddNewMailBox(in CDlgDravilixImapAddNewMailBox d)
 	{
-		ceb(d);
+		CDialogOnCancel(d);
 	}
 
 	internal static void EnableAddNewMailBoxLimits(in CDlgDravilixImapAddNewMailBox d, int bStatus)
 	{
-		cbi(cbj(d, 1106), bStatus);
-		cbi(cbj(d, 1107), bStatus);
+		EnableWindow(GetDlgItem(d, 1106), bStatus);
+		EnableWindow(GetDlgItem(d, 1107), bStatus);
 	}
 
 	internal static void OnAddNewMailBoxOverrideChanged(in CDlgDravilixImapAddNewMailBox d)
 	{
 		int nStatus;
-		if (SendMessageW(d.m_chkOverride.m_hWnd, 0xF0u, 0u, 0) == 1)
+		if (SendMessageW(d.m_chkOverride.m_hWnd, BM_GETCHECK, 0u, 0) == 1)
 		{
 			nStatus = 1;
 		}
@@ -824,8 +818,8 @@ internal static partial class Module1
 		EnableAddNewMailBoxLimits(d, nStatus);
 	}
 
-	internal static CRuntimeClass GetNextDialogBaseClass()
+	internal static CRuntimeClass GetJobEditSettingBaseClass()
 	{
-		return bva();
+		return SimpleDialogRuntimeClass();
 	}
 }

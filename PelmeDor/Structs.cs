@@ -3,7 +3,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-// A window handle as Module1.cs reads it (IntPtr) in the 4-byte slot at +32.
+// A window handle as Module1.JobPages.cs reads it (IntPtr) in the 4-byte slot at +32.
 [StructLayout(LayoutKind.Sequential)]
 internal struct Hwnd32
 {
@@ -19,9 +19,9 @@ internal struct CtlWnd
     [FieldOffset(32)] public Hwnd32 m_hWnd;
 }
 
-// Module1.cs's CList<T*> by value: a node "pointer" is a 4-byte slot whose pNext is the node's first field.
+// Module1.JobPages.cs's CList<T*> by value: a node "pointer" is a 4-byte slot whose pNext is the node's first field.
 [StructLayout(LayoutKind.Sequential)]
-internal unsafe struct dq
+internal unsafe struct GridItemList
 {
     public int vptr;
     public CNode m_pNodeHead, m_pNodeTail;
@@ -51,7 +51,7 @@ internal unsafe struct dq
 }
 
 [StructLayout(LayoutKind.Sequential)]
-internal unsafe struct dp
+internal unsafe struct DateRangeList
 {
     public int vptr;
     public CNode m_pNodeHead, m_pNodeTail;
@@ -79,24 +79,12 @@ internal unsafe struct dp
         public override int GetHashCode() => value;
     }
 }
-
-// CList<T*> of the pointer files
-[StructLayout(LayoutKind.Explicit, Size = 28)] internal struct bw { internal struct CNode { } }
-[StructLayout(LayoutKind.Explicit, Size = 28)] internal struct da { internal struct CNode { } }
-[StructLayout(LayoutKind.Explicit, Size = 28)] internal struct de { internal struct CNode { } }
 
 // CTempBuffer<char>, CTempBuffer<wchar_t>: the buffer, then the fixed space; a handle holder; gcroot<String^>
-[StructLayout(LayoutKind.Explicit, Size = 260)] internal struct bm { }
-[StructLayout(LayoutKind.Explicit, Size = 516)] internal struct bn { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] internal struct bl { }
-[StructLayout(LayoutKind.Explicit, Size = 4)] internal struct fy { [FieldOffset(0)] public int handle; }
-
-namespace ATL
-{
-    // CStringW and its CSimpleStringT base under their other names
-    [StructLayout(LayoutKind.Explicit, Size = 4)] internal struct u { [FieldOffset(0)] public CString value; }
-    [StructLayout(LayoutKind.Explicit, Size = 4)] internal struct v { [FieldOffset(0)] public CString value; }
-}
+[StructLayout(LayoutKind.Explicit, Size = 260)] internal struct CTempBufferA { }
+[StructLayout(LayoutKind.Explicit, Size = 516)] internal struct CTempBufferW { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] internal struct CHandle { }
+[StructLayout(LayoutKind.Explicit, Size = 4)] internal struct gcroot { [FieldOffset(0)] public int handle; }
 
 namespace std
 {
@@ -249,9 +237,9 @@ internal struct CDlgJobSettings
     [FieldOffset(13312)] public CtlWnd m_cmbCC;
     [FieldOffset(15992)] public int m_nLogLevel;
     [FieldOffset(16000)] public CtlWnd m_cmbTOCreation;
-    [FieldOffset(18680)] public ATL.u m_strValue1;
-    [FieldOffset(18684)] public ATL.u m_strValue2;
-    [FieldOffset(18688)] public ATL.u m_strValue3;
+    [FieldOffset(18680)] public CString m_strValue1;
+    [FieldOffset(18684)] public CString m_strValue2;
+    [FieldOffset(18688)] public CString m_strValue3;
     [FieldOffset(18692)] public CtlWnd m_editValue1;
     [FieldOffset(18728)] public CtlWnd m_editValue2;
     [FieldOffset(18764)] public CtlWnd m_editValue3;
@@ -312,11 +300,11 @@ internal struct CDlgDravilixImapAddBackupDir
 internal struct CDlgDravilixImapAddNewMailBox
 {
     [FieldOffset(5264)] public int m_nPortNumber;
-    [FieldOffset(5268)] public ATL.u m_strServer;
-    [FieldOffset(5272)] public ATL.u m_strPassword;
-    [FieldOffset(5276)] public ATL.u m_strUserName;
+    [FieldOffset(5268)] public CString m_strServer;
+    [FieldOffset(5272)] public CString m_strPassword;
+    [FieldOffset(5276)] public CString m_strUserName;
     [FieldOffset(5280)] public CtlWnd m_chkOverride;
-    [FieldOffset(8144)] public ATL.u m_strNewMailsFromDate;
+    [FieldOffset(8144)] public CString m_strNewMailsFromDate;
     [FieldOffset(8148)] public int m_nFolderTransferLimit;
     [FieldOffset(8184)] public CtlWnd m_cmbEncryption;
     [FieldOffset(11088)] public CtlWnd m_cmbAuthentication;

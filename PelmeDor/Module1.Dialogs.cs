@@ -12,15 +12,15 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool JobEditSetting_GetJobData(CDlgDravilixImapJobEditSetting* d, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
     {
-        cca((CWnd*)d, 1);
-        *(int*)((nint)objST_IMAP_MIGRATION_JOB + 640) = SendMessageW(*(int*)((nint)d + 5304), 327, 0, 0) + 1;
-        *(int*)((nint)objST_IMAP_MIGRATION_JOB + 644) = SendMessageW(*(int*)((nint)d + 7984), 327, 0, 0) + 1;
-        *(int*)((nint)objST_IMAP_MIGRATION_JOB + 648) = SendMessageW(*(int*)((nint)d + 10664), 327, 0, 0) + 1;
-        *(int*)((nint)objST_IMAP_MIGRATION_JOB + 652) = SendMessageW(*(int*)((nint)d + 13344), 327, 0, 0) + 1;
+        UpdateData((CWnd*)d, 1);
+        *(int*)((nint)objST_IMAP_MIGRATION_JOB + 640) = SendMessageW(*(int*)((nint)d + 5304), CB_GETCURSEL, 0, 0) + 1;
+        *(int*)((nint)objST_IMAP_MIGRATION_JOB + 644) = SendMessageW(*(int*)((nint)d + 7984), CB_GETCURSEL, 0, 0) + 1;
+        *(int*)((nint)objST_IMAP_MIGRATION_JOB + 648) = SendMessageW(*(int*)((nint)d + 10664), CB_GETCURSEL, 0, 0) + 1;
+        *(int*)((nint)objST_IMAP_MIGRATION_JOB + 652) = SendMessageW(*(int*)((nint)d + 13344), CB_GETCURSEL, 0, 0) + 1;
         if (*(int*)((nint)d + 5264) == 1)
         {
             *(int*)((nint)objST_IMAP_MIGRATION_JOB + 700) = *(int*)((nint)d + 15992);
-            if (SendMessageW(*(int*)((nint)d + 16032), 327, 0, 0) == 1)
+            if (SendMessageW(*(int*)((nint)d + 16032), CB_GETCURSEL, 0, 0) == 1)
             {
                 *(int*)((nint)objST_IMAP_MIGRATION_JOB + 684) = 1;
             }
@@ -36,43 +36,43 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool JobEditSetting_SetJobData(CDlgDravilixImapJobEditSetting* d, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
     {
-        SendMessageW(*(int*)((nint)d + 5304), 334, (uint)(*(int*)((nint)objST_IMAP_MIGRATION_JOB + 640) - 1), 0);
-        SendMessageW(*(int*)((nint)d + 7984), 334, (uint)(*(int*)((nint)objST_IMAP_MIGRATION_JOB + 644) - 1), 0);
-        SendMessageW(*(int*)((nint)d + 10664), 334, (uint)(*(int*)((nint)objST_IMAP_MIGRATION_JOB + 648) - 1), 0);
-        SendMessageW(*(int*)((nint)d + 13344), 334, (uint)(*(int*)((nint)objST_IMAP_MIGRATION_JOB + 652) - 1), 0);
+        SendMessageW(*(int*)((nint)d + 5304), CB_SETCURSEL, (uint)(*(int*)((nint)objST_IMAP_MIGRATION_JOB + 640) - 1), 0);
+        SendMessageW(*(int*)((nint)d + 7984), CB_SETCURSEL, (uint)(*(int*)((nint)objST_IMAP_MIGRATION_JOB + 644) - 1), 0);
+        SendMessageW(*(int*)((nint)d + 10664), CB_SETCURSEL, (uint)(*(int*)((nint)objST_IMAP_MIGRATION_JOB + 648) - 1), 0);
+        SendMessageW(*(int*)((nint)d + 13344), CB_SETCURSEL, (uint)(*(int*)((nint)objST_IMAP_MIGRATION_JOB + 652) - 1), 0);
         *(int*)((nint)d + 15992) = *(int*)((nint)objST_IMAP_MIGRATION_JOB + 700);
         if (*(int*)((nint)objST_IMAP_MIGRATION_JOB + 684) != 0)
         {
-            SendMessageW(*(int*)((nint)d + 16032), 334, 1, 0);
+            SendMessageW(*(int*)((nint)d + 16032), CB_SETCURSEL, 1, 0);
         }
         else
         {
-            SendMessageW(*(int*)((nint)d + 16032), 334, 0, 0);
+            SendMessageW(*(int*)((nint)d + 16032), CB_SETCURSEL, 0, 0);
         }
         *(int*)((nint)d + 21528) = *(int*)((nint)objST_IMAP_MIGRATION_JOB + 696);
         *(int*)((nint)d + 21532) = *(int*)((nint)objST_IMAP_MIGRATION_JOB + 692) / 1000 / 60;
-        cca((CWnd*)d, 0);
+        UpdateData((CWnd*)d, 0);
         return true;
     }
-    internal unsafe static CRuntimeClass* JobEditSetting_GetBaseClass()
+    internal unsafe static CRuntimeClass* MultipleMailboxes_GetBaseClass()
     {
-        return bva();
+        return SimpleDialogRuntimeClass();
     }
     internal unsafe static void MultipleMailboxes_DoDataExchange(CDlgDravilixImapMultipleMailboxes* d, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1015, (CWnd*)((nint)d + 5272));
         DDX_Control(pDX, 1016, (CWnd*)((nint)d + 8136));
         DDX_Control(pDX, 1017, (CWnd*)((nint)d + 11000));
-        DDX_Text(pDX, 1088, (ATL.u*)((nint)d + 21232));
+        DDX_Text(pDX, 1088, (CString*)((nint)d + 21232));
         DDX_Text(pDX, 1089, (int*)((nint)d + 21236));
         DDX_Control(pDX, 1060, (CWnd*)((nint)d + 21240));
         DDX_Text(pDX, 1097, (int*)((nint)d + 24104));
-        DDX_Text(pDX, 1096, (ATL.u*)((nint)d + 24108));
+        DDX_Text(pDX, 1096, (CString*)((nint)d + 24108));
         DDX_Control(pDX, 1129, (CWnd*)((nint)d + 24112));
     }
     internal unsafe static AFX_MSGMAP* MultipleMailboxes_GetMessageMap(CDlgDravilixImapMultipleMailboxes* d)
     {
-        return bnz();
+        return MultipleMailboxes_GetThisMessageMap();
     }
     internal unsafe static void MultipleMailboxes_Handler1(CDlgDravilixImapMultipleMailboxes* d)
     {
@@ -95,7 +95,7 @@ internal partial class Module1
         *(sbyte*)intPtr = b;
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal unsafe static bool MultipleMailboxes_Validate(CDlgDravilixImapMultipleMailboxes* d, ATL.u* strError)
+    internal unsafe static bool MultipleMailboxes_Validate(CDlgDravilixImapMultipleMailboxes* d, CString* strError)
     {
         return true;
     }
@@ -110,35 +110,35 @@ internal partial class Module1
         {
             iSw = 0;
         }
-        cbi(cbj((CWnd*)d, 1096), iSw);
-        cbi(cbj((CWnd*)d, 1097), iSw);
-        cbi(cbj((CWnd*)d, 1099), iSw);
+        EnableWindow(GetDlgItem((CWnd*)d, 1096), iSw);
+        EnableWindow(GetDlgItem((CWnd*)d, 1097), iSw);
+        EnableWindow(GetDlgItem((CWnd*)d, 1099), iSw);
     }
     internal unsafe static void MultipleMailboxes_EnableStopButton(CDlgDravilixImapMultipleMailboxes* d, [MarshalAs(UnmanagedType.U1)] bool bIsEnableStopButton)
     {
         if (bIsEnableStopButton == true)
         {
             *(sbyte*)((nint)d + 5264) = 1;
-            cbi(cbj((CWnd*)d, 1017), 0);
-            cbi(cbj((CWnd*)d, 1016), 0);
-            cbi(cbj((CWnd*)d, 1015), 0);
-            cbi(cbj((CWnd*)d, 1098), 0);
-            ccb(cbj((CWnd*)d, 1100), 5);
+            EnableWindow(GetDlgItem((CWnd*)d, 1017), 0);
+            EnableWindow(GetDlgItem((CWnd*)d, 1016), 0);
+            EnableWindow(GetDlgItem((CWnd*)d, 1015), 0);
+            EnableWindow(GetDlgItem((CWnd*)d, 1098), 0);
+            ShowWindow(GetDlgItem((CWnd*)d, 1100), 5);
         }
         else
         {
             *(sbyte*)((nint)d + 5264) = 0;
-            cbi(cbj((CWnd*)d, 1017), 1);
-            cbi(cbj((CWnd*)d, 1016), 1);
-            cbi(cbj((CWnd*)d, 1015), 1);
-            cbi(cbj((CWnd*)d, 1098), 1);
-            ccb(cbj((CWnd*)d, 1100), 0);
+            EnableWindow(GetDlgItem((CWnd*)d, 1017), 1);
+            EnableWindow(GetDlgItem((CWnd*)d, 1016), 1);
+            EnableWindow(GetDlgItem((CWnd*)d, 1015), 1);
+            EnableWindow(GetDlgItem((CWnd*)d, 1098), 1);
+            ShowWindow(GetDlgItem((CWnd*)d, 1100), 0);
         }
     }
     internal unsafe static void MultipleMailboxes_OnCheckBoxClicked(CDlgDravilixImapMultipleMailboxes* d)
     {
         bool bChk;
-        if (SendMessageW(*(int*)((nint)d + 21272), 240, 0, 0) != 1)
+        if (SendMessageW(*(int*)((nint)d + 21272), BM_GETCHECK, 0, 0) != 1)
         {
             bChk = false;
         }
@@ -151,7 +151,7 @@ internal partial class Module1
     internal unsafe static void MultipleMailboxes_GetServerInfo(CDlgDravilixImapMultipleMailboxes* d, ST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE* refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE)
     {
         bool bChk;
-        if (SendMessageW(*(int*)((nint)d + 21272), 240, 0, 0) != 1)
+        if (SendMessageW(*(int*)((nint)d + 21272), BM_GETCHECK, 0, 0) != 1)
         {
             bChk = false;
         }
@@ -159,10 +159,10 @@ internal partial class Module1
         {
             bChk = true;
         }
-        byo((ATL.u*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 8), (ATL.u*)((nint)d + 21232));
+        *(CString*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 8) = *(CString*)((nint)d + 21232);
         *(int*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 12) = *(int*)((nint)d + 21236);
         *(bool*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 16) = bChk;
-        byo((ATL.u*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 20), (ATL.u*)((nint)d + 24108));
+        *(CString*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 20) = *(CString*)((nint)d + 24108);
         *(int*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 24) = *(int*)((nint)d + 24104);
     }
     [return: MarshalAs(UnmanagedType.U1)]
@@ -177,9 +177,9 @@ internal partial class Module1
                 return false;
         }
     }
-    internal unsafe static CRuntimeClass* MultipleMailboxes_GetBaseClass()
+    internal unsafe static CRuntimeClass* Office365Multiple_GetBaseClass()
     {
-        return bva();
+        return SimpleDialogRuntimeClass();
     }
     internal unsafe static void Office365Multiple_DoDataExchange(CDlgDravilixImapOffice365MultipleMailboxes* d, CDataExchange* pDX)
     {
@@ -191,7 +191,7 @@ internal partial class Module1
     }
     internal unsafe static AFX_MSGMAP* Office365Multiple_GetMessageMap(CDlgDravilixImapOffice365MultipleMailboxes* d)
     {
-        return bpf();
+        return Office365Multiple_GetThisMessageMap();
     }
     internal unsafe static void Office365Multiple_Handler1(CDlgDravilixImapOffice365MultipleMailboxes* d)
     {
@@ -206,22 +206,22 @@ internal partial class Module1
     {
         cbn((CBCGPGridCtrl*)((nint)d + 5904), 1);
     }
-    internal unsafe static CRuntimeClass* Office365Multiple_GetBaseClass()
+    internal unsafe static CRuntimeClass* ExchangeSingle_GetBaseClass()
     {
-        return bva();
+        return SimpleDialogRuntimeClass();
     }
     internal unsafe static void ExchangeSingle_DoDataExchange(CDlgDravilixImapExchangeSingleMailBox* d, CDataExchange* pDX)
     {
         DDX_Text(pDX, 1001, (int*)((nint)d + 5264));
-        DDX_Text(pDX, 1000, (ATL.u*)((nint)d + 5268));
-        DDX_Text(pDX, 1002, (ATL.u*)((nint)d + 5272));
-        DDX_Text(pDX, 1003, (ATL.u*)((nint)d + 5276));
+        DDX_Text(pDX, 1000, (CString*)((nint)d + 5268));
+        DDX_Text(pDX, 1002, (CString*)((nint)d + 5272));
+        DDX_Text(pDX, 1003, (CString*)((nint)d + 5276));
         DDX_Control(pDX, 1129, (CWnd*)((nint)d + 5280));
         DDX_Control(pDX, 1117, (CWnd*)((nint)d + 8184));
     }
     internal unsafe static AFX_MSGMAP* ExchangeSingle_GetMessageMap(CDlgDravilixImapExchangeSingleMailBox* d)
     {
-        return bpt();
+        return ExchangeSingle_GetThisMessageMap();
     }
     internal unsafe static void ExchangeSingle_Handler1(CDlgDravilixImapExchangeSingleMailBox* d)
     {
@@ -229,25 +229,25 @@ internal partial class Module1
     internal unsafe static void ExchangeSingle_Handler2(CDlgDravilixImapExchangeSingleMailBox* d)
     {
     }
-    internal unsafe static CRuntimeClass* ExchangeSingle_GetBaseClass()
+    internal unsafe static CRuntimeClass* SingleMailBox_GetBaseClass()
     {
-        return bva();
+        return SimpleDialogRuntimeClass();
     }
     internal unsafe static void SingleMailBox_DoDataExchange(CDlgDravilixImapSingleMailBox* d, CDataExchange* pDX)
     {
-        DDX_Text(pDX, 1000, (ATL.u*)((nint)d + 5268));
-        DDX_Text(pDX, 1002, (ATL.u*)((nint)d + 5272));
-        DDX_Text(pDX, 1003, (ATL.u*)((nint)d + 5276));
+        DDX_Text(pDX, 1000, (CString*)((nint)d + 5268));
+        DDX_Text(pDX, 1002, (CString*)((nint)d + 5272));
+        DDX_Text(pDX, 1003, (CString*)((nint)d + 5276));
         DDX_Text(pDX, 1001, (int*)((nint)d + 5264));
         DDX_Control(pDX, 1060, (CWnd*)((nint)d + 5280));
-        DDX_Text(pDX, 1102, (ATL.u*)((nint)d + 8144));
+        DDX_Text(pDX, 1102, (CString*)((nint)d + 8144));
         DDX_Text(pDX, 1103, (int*)((nint)d + 8148));
         DDX_Control(pDX, 1129, (CWnd*)((nint)d + 8184));
         DDX_Control(pDX, 1117, (CWnd*)((nint)d + 11088));
     }
     internal unsafe static AFX_MSGMAP* SingleMailBox_GetMessageMap(CDlgDravilixImapSingleMailBox* d)
     {
-        return bqf();
+        return SingleMailBox_GetThisMessageMap();
     }
     internal unsafe static void SingleMailBox_Handler1(CDlgDravilixImapSingleMailBox* d)
     {
@@ -257,10 +257,10 @@ internal partial class Module1
     }
     internal unsafe static void SingleMailBox_GetServerInfo(CDlgDravilixImapSingleMailBox* d, ST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE* refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE)
     {
-        byo((ATL.u*)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE, (ATL.u*)((nint)d + 5268));
-        byo((ATL.u*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 4), (ATL.u*)((nint)d + 5276));
+        *(CString*)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE = *(CString*)((nint)d + 5268);
+        *(CString*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 4) = *(CString*)((nint)d + 5276);
         bool bChk;
-        if (SendMessageW(*(int*)((nint)d + 5312), 240, 0, 0) != 1)
+        if (SendMessageW(*(int*)((nint)d + 5312), BM_GETCHECK, 0, 0) != 1)
         {
             bChk = false;
         }
@@ -268,22 +268,22 @@ internal partial class Module1
         {
             bChk = true;
         }
-        byo((ATL.u*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 8), (ATL.u*)((nint)d + 5272));
+        *(CString*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 8) = *(CString*)((nint)d + 5272);
         *(int*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 12) = *(int*)((nint)d + 5264);
         *(bool*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 16) = bChk;
-        byo((ATL.u*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 20), (ATL.u*)((nint)d + 8144));
+        *(CString*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 20) = *(CString*)((nint)d + 8144);
         *(int*)((nint)refST_BACKUP_JOB_CHECK_SERVER_INFO_UPDATE + 24) = *(int*)((nint)d + 8148);
     }
     internal unsafe static void SingleMailBox_EnableOptionalControls(CDlgDravilixImapSingleMailBox* d, int bStatus)
     {
-        cbi(cbj((CWnd*)d, 1102), bStatus);
-        cbi(cbj((CWnd*)d, 1103), bStatus);
-        cbi(cbj((CWnd*)d, 1099), bStatus);
+        EnableWindow(GetDlgItem((CWnd*)d, 1102), bStatus);
+        EnableWindow(GetDlgItem((CWnd*)d, 1103), bStatus);
+        EnableWindow(GetDlgItem((CWnd*)d, 1099), bStatus);
     }
     internal unsafe static void SingleMailBox_OnCheckBoxClicked(CDlgDravilixImapSingleMailBox* d)
     {
         bool bChk;
-        if (SendMessageW(*(int*)((nint)d + 5312), 240, 0, 0) != 1)
+        if (SendMessageW(*(int*)((nint)d + 5312), BM_GETCHECK, 0, 0) != 1)
         {
             bChk = false;
         }
@@ -293,24 +293,24 @@ internal partial class Module1
         }
         SingleMailBox_EnableOptionalControls(d, bChk ? 1 : 0);
     }
-    internal unsafe static CRuntimeClass* SingleMailBox_GetBaseClass()
+    internal unsafe static CRuntimeClass* Office365Single_GetBaseClass()
     {
-        return bva();
+        return SimpleDialogRuntimeClass();
     }
     internal unsafe static void Office365Single_DoDataExchange(CDlgDravilixImapOffice365SingleMailBox* d, CDataExchange* pDX)
     {
         DDX_Text(pDX, 1001, (int*)((nint)d + 5264));
-        DDX_Text(pDX, 1000, (ATL.u*)((nint)d + 5268));
-        DDX_Text(pDX, 1002, (ATL.u*)((nint)d + 5272));
-        DDX_Text(pDX, 1003, (ATL.u*)((nint)d + 5276));
+        DDX_Text(pDX, 1000, (CString*)((nint)d + 5268));
+        DDX_Text(pDX, 1002, (CString*)((nint)d + 5272));
+        DDX_Text(pDX, 1003, (CString*)((nint)d + 5276));
     }
     internal unsafe static AFX_MSGMAP* Office365Single_GetMessageMap(CDlgDravilixImapOffice365SingleMailBox* d)
     {
-        return bra();
+        return Office365Single_GetThisMessageMap();
     }
     internal unsafe static int Office365Single_OnInitDialog(CDlgDravilixImapOffice365SingleMailBox* d)
     {
-        bvh((CDravilixSimpleDialog*)d);
+        SimpleDialog_OnInitDialog((CDravilixSimpleDialog*)d);
         return 1;
     }
     internal unsafe static void Office365Single_Handler1(CDlgDravilixImapOffice365SingleMailBox* d)
@@ -319,106 +319,106 @@ internal partial class Module1
     internal unsafe static void Office365Single_Handler2(CDlgDravilixImapOffice365SingleMailBox* d)
     {
     }
-    internal unsafe static CRuntimeClass* Office365Single_GetBaseClass()
+    internal unsafe static CRuntimeClass* DlgTest_GetBaseClass()
     {
-        return cea();
+        return DialogRuntimeClass();
     }
     internal unsafe static void DlgTest_DoDataExchange(CDlgTest* d, CDataExchange* pDX)
     {
     }
-    internal unsafe static CRuntimeClass* DlgTest_GetBaseClass()
+    internal unsafe static CRuntimeClass* EditJobTab_GetBaseClass()
     {
-        return cce();
+        return CBCGPTabWndGetThisClass();
     }
     internal unsafe static AFX_MSGMAP* EditJobTab_GetMessageMap(CEditJobTab* d)
     {
-        return brs();
+        return EditJobTab_GetThisMessageMap();
     }
     internal unsafe static void EditJobTab_SetActiveTab(CEditJobTab* d, int iActiveTab)
     {
-        var cEditJobTab = (CEditJobTab*)((nint)d + 16064);
-        ccb((CWnd*)cEditJobTab, 0);
-        var cEditJobTab2 = (CEditJobTab*)((nint)d + 21360);
-        ccb((CWnd*)cEditJobTab2, 0);
-        var cEditJobTab3 = (CEditJobTab*)((nint)d + 40464);
-        ccb((CWnd*)cEditJobTab3, 0);
-        var cEditJobTab4 = (CEditJobTab*)((nint)d + 45744);
-        ccb((CWnd*)cEditJobTab4, 0);
-        CEditJobTab* cEditJobTab5 = (CEditJobTab*)((nint)d + 67280);
-        ccb((CWnd*)cEditJobTab5, 0);
+        var credentialPage = (CEditJobTab*)((nint)d + 16064);
+        ShowWindow((CWnd*)credentialPage, 0);
+        var filterPage = (CEditJobTab*)((nint)d + 21360);
+        ShowWindow((CWnd*)filterPage, 0);
+        var schedulerPage = (CEditJobTab*)((nint)d + 40464);
+        ShowWindow((CWnd*)schedulerPage, 0);
+        var settingsPage = (CEditJobTab*)((nint)d + 45744);
+        ShowWindow((CWnd*)settingsPage, 0);
+        CEditJobTab* directoryPage = (CEditJobTab*)((nint)d + 67280);
+        ShowWindow((CWnd*)directoryPage, 0);
         if (iActiveTab == 0)
         {
-            ccb((CWnd*)cEditJobTab, 5);
+            ShowWindow((CWnd*)credentialPage, 5);
         }
         else if (iActiveTab == 1)
         {
-            ccb((CWnd*)cEditJobTab5, 5);
+            ShowWindow((CWnd*)directoryPage, 5);
         }
         else if (iActiveTab == 2)
         {
-            ccb((CWnd*)cEditJobTab2, 5);
+            ShowWindow((CWnd*)filterPage, 5);
         }
         else if (iActiveTab == 3)
         {
-            ccb((CWnd*)cEditJobTab3, 5);
+            ShowWindow((CWnd*)schedulerPage, 5);
         }
         else if (iActiveTab == 4)
         {
-            var num = 1;
-            ccb((CWnd*)cEditJobTab4, 5);
-            var cWnd = (CWnd*)cEditJobTab5;
-            if (cWnd != null && *(int*)((nint)cWnd + 32) != 0)
+            var enableFlag = 1;
+            ShowWindow((CWnd*)settingsPage, 5);
+            var directoryWindow = (CWnd*)directoryPage;
+            if (directoryWindow != null && *(int*)((nint)directoryWindow + 32) != 0)
             {
-                cca((CWnd*)cEditJobTab5, 1);
-                int b2;
+                UpdateData((CWnd*)directoryPage, 1);
+                int flag;
                 if (*(int*)((nint)d + 82808) == 0)
                 {
-                    b2 = num;
+                    flag = enableFlag;
                 }
                 else
                 {
-                    b2 = 0;
+                    flag = 0;
                 }
-                num = b2;
+                enableFlag = flag;
             }
-            bnm((CDlgDravilixImapJobEditSetting*)cEditJobTab4, num, 1);
+            JobEditSetting_EnableLog((CDlgDravilixImapJobEditSetting*)settingsPage, enableFlag, 1);
         }
     }
     internal unsafe static void EditJobTab_OnSize(CEditJobTab* d, uint nType, int cx, int cy)
     {
-        cbz((CBCGPTabWnd*)d, nType, cx, cy);
+        CBCGPTabWndOnSize((CBCGPTabWnd*)d, nType, cx, cy);
     }
     internal unsafe static void EditJobTab_SetClientIcon(CEditJobTab* d, int iClientIconID, uint dwData)
     {
         *(int*)((nint)d + 88100) = iClientIconID;
         *(int*)((nint)d + 88104) = (int)dwData;
-        axz((CDlgEditJobCradencial*)((nint)d + 16064), iClientIconID, dwData);
+        SetEditJobCredentialClientIcon((CDlgEditJobCradencial*)((nint)d + 16064), iClientIconID, dwData);
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal unsafe static bool EditJobTab_Validate(CEditJobTab* d, ATL.u* strError)
+    internal unsafe static bool EditJobTab_Validate(CEditJobTab* d, CString* strError)
     {
-        return ayb((CDlgEditJobCradencial*)((nint)d + 16064), strError);
+        return VerifyEditJobCredential((CDlgEditJobCradencial*)((nint)d + 16064), strError);
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool EditJobTab_GetJobData(CEditJobTab* d, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
     {
-        var num = true;
-        bool flag = ayc((CDlgEditJobCradencial*)((nint)d + 16064), objST_IMAP_MIGRATION_JOB);
-        if (flag == num)
+        var expected = true;
+        bool flag = SaveEditJobCredential((CDlgEditJobCradencial*)((nint)d + 16064), objST_IMAP_MIGRATION_JOB);
+        if (flag == expected)
         {
-            flag = avt((CDlgEditBackupDirectory*)((nint)d + 67280), objST_IMAP_MIGRATION_JOB);
-            if (flag == num)
+            flag = SaveEditBackupDirectory((CDlgEditBackupDirectory*)((nint)d + 67280), objST_IMAP_MIGRATION_JOB);
+            if (flag == expected)
             {
-                flag = ayr((CDlgEditJobFilter*)((nint)d + 21360), objST_IMAP_MIGRATION_JOB);
-                if (flag == num)
+                flag = SaveEditJobFilter((CDlgEditJobFilter*)((nint)d + 21360), objST_IMAP_MIGRATION_JOB);
+                if (flag == expected)
                 {
-                    flag = bat((CDlgEditJobScheduler*)((nint)d + 40464), objST_IMAP_MIGRATION_JOB);
-                    if (flag == num)
+                    flag = SaveEditJobScheduler((CDlgEditJobScheduler*)((nint)d + 40464), objST_IMAP_MIGRATION_JOB);
+                    if (flag == expected)
                     {
                         flag = JobEditSetting_GetJobData((CDlgDravilixImapJobEditSetting*)((nint)d + 45744), objST_IMAP_MIGRATION_JOB);
-                        if (flag == num)
+                        if (flag == expected)
                         {
-                            bdo((CDlgJobItemsOption*)((nint)d + 82816), objST_IMAP_MIGRATION_JOB);
+                            SaveJobItemsOption((CDlgJobItemsOption*)((nint)d + 82816), objST_IMAP_MIGRATION_JOB);
                         }
                     }
                 }
@@ -429,23 +429,23 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool EditJobTab_SetJobData(CEditJobTab* d, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
     {
-        var num = true;
-        bool flag = ayd((CDlgEditJobCradencial*)((nint)d + 16064), objST_IMAP_MIGRATION_JOB);
-        if (flag == num)
+        var expected = true;
+        bool flag = LoadEditJobCredential((CDlgEditJobCradencial*)((nint)d + 16064), objST_IMAP_MIGRATION_JOB);
+        if (flag == expected)
         {
-            flag = avu((CDlgEditBackupDirectory*)((nint)d + 67280), objST_IMAP_MIGRATION_JOB);
-            if (flag == num)
+            flag = LoadEditBackupDirectory((CDlgEditBackupDirectory*)((nint)d + 67280), objST_IMAP_MIGRATION_JOB);
+            if (flag == expected)
             {
-                flag = ays((CDlgEditJobFilter*)((nint)d + 21360), objST_IMAP_MIGRATION_JOB);
-                if (flag == num)
+                flag = LoadEditJobFilter((CDlgEditJobFilter*)((nint)d + 21360), objST_IMAP_MIGRATION_JOB);
+                if (flag == expected)
                 {
-                    flag = bas((CDlgEditJobScheduler*)((nint)d + 40464), objST_IMAP_MIGRATION_JOB);
-                    if (flag == num)
+                    flag = LoadEditJobScheduler((CDlgEditJobScheduler*)((nint)d + 40464), objST_IMAP_MIGRATION_JOB);
+                    if (flag == expected)
                     {
                         flag = JobEditSetting_SetJobData((CDlgDravilixImapJobEditSetting*)((nint)d + 45744), objST_IMAP_MIGRATION_JOB);
-                        if (flag == num)
+                        if (flag == expected)
                         {
-                            bdp((CDlgJobItemsOption*)((nint)d + 82816), objST_IMAP_MIGRATION_JOB);
+                            LoadJobItemsOption((CDlgJobItemsOption*)((nint)d + 82816), objST_IMAP_MIGRATION_JOB);
                         }
                     }
                 }
@@ -459,7 +459,7 @@ internal partial class Module1
         bool result = false;
         if (*(int*)((nint)d + 88104) == 1000)
         {
-            result = aye((CDlgEditJobCradencial*)((nint)d + 16064));
+            result = IsEditJobCredentialConfirmed((CDlgEditJobCradencial*)((nint)d + 16064));
         }
         return result;
     }
@@ -518,26 +518,26 @@ internal partial class Module1
     }
     internal unsafe static void AboutDlg_Construct(CAboutDlg* d)
     {
-        bve((CDravilixSimpleDialog*)d);
+        SimpleDialog_Construct((CDravilixSimpleDialog*)d);
     }
     internal unsafe static void AboutDlg_DoDataExchange(CAboutDlg* d, CDataExchange* pDX)
     {
     }
     internal unsafe static AFX_MSGMAP* AboutDlg_GetMessageMap(CAboutDlg* d)
     {
-        return btn();
+        return AboutDlg_GetThisMessageMap();
     }
     internal unsafe static void MainDlg_DoDataExchange(CPelmeDorDlg* d, CDataExchange* pDX)
     {
     }
     internal unsafe static AFX_MSGMAP* MainDlg_GetMessageMap(CPelmeDorDlg* d)
     {
-        return bts();
+        return MainDlg_GetThisMessageMap();
     }
     internal unsafe static int MainDlg_OnCloseRequest(CPelmeDorDlg* d, uint wParam, int lParam)
     {
         Sleep(200);
-        cdx((CDialog*)d);
+        CDialogOnOK((CDialog*)d);
         return 0;
     }
     internal unsafe static HICON__* MainDlg_GetIcon(CPelmeDorDlg* d)
@@ -555,7 +555,7 @@ internal partial class Module1
             var lpData = (ST_OPEN_CREATE_EDIT_JOB*)*(int*)((nint)pCopyDataStruct + 8);
             if (lpData != null)
             {
-                bue(d, lpData);
+                MainDlg_CreateJob(d, lpData);
                 return 1;
             }
         }
@@ -564,24 +564,24 @@ internal partial class Module1
             var lpData = (ST_OPEN_CREATE_EDIT_JOB*)*(int*)((nint)pCopyDataStruct + 8);
             if (lpData != null)
             {
-                buf(d, lpData);
+                MainDlg_EditJob(d, lpData);
                 return 1;
             }
         }
 
-        return cdv((CWnd*)d);
+        return Default((CWnd*)d);
     }
     internal unsafe static void MainDlg_OnWindowPosChanging(CPelmeDorDlg* d, tagWINDOWPOS* lpwndpos)
     {
-        cdv((CWnd*)d);
+        Default((CWnd*)d);
         if (lpwndpos != null)
         {
             *(int*)((nint)lpwndpos + 24) = *(int*)((nint)lpwndpos + 24) & -65;
         }
     }
-    internal unsafe static CRuntimeClass* MainDlg_GetBaseClass()
+    internal unsafe static CRuntimeClass* PropertyWindowLeft_GetBaseClass()
     {
-        return cgb();
+        return CDialogGetThisClass();
     }
     internal unsafe static void PropertyWindowLeft_DoDataExchange(CDravilixPropertyWindowLeft* d, CDataExchange* pDX)
     {
@@ -589,7 +589,7 @@ internal partial class Module1
     }
     internal unsafe static AFX_MSGMAP* PropertyWindowLeft_GetMessageMap(CDravilixPropertyWindowLeft* d)
     {
-        return bup();
+        return PropertyWindowLeft_GetThisMessageMap();
     }
     internal unsafe static void PropertyWindowLeft_Handler1(CDravilixPropertyWindowLeft* d)
     {
@@ -602,7 +602,7 @@ internal partial class Module1
         if (iBitMapID != 0)
         {
             *(int*)((nint)d + 4640) = iBitMapID;
-            cfx((CBCGPDialog*)d, colorBackgroun, 1);
+            SetBackgroundColor((CBCGPDialog*)d, colorBackgroun, 1);
             if (Bitmap_LoadBitmap((CBitmap*)((nint)d + 4632), (uint)(*(int*)((nint)d + 4640))) == 0)
             {
                 *(int*)((nint)d + 4640) = 0;
@@ -613,7 +613,7 @@ internal partial class Module1
     {
         var num = (ushort)nIDResource;
         void* hObject = (void*)LoadBitmapW(AfxFindResourceHandle(num, 2), num);
-        return cfw((CGdiObject*)d, hObject);
+        return Attach((CGdiObject*)d, hObject);
     }
     internal unsafe static ST_BUTTON_PRPPERTY* ButtonProperty_Construct(ST_BUTTON_PRPPERTY* d)
     {
@@ -627,13 +627,13 @@ internal partial class Module1
         *(int*)((nint)d + 28) = 0;
         return d;
     }
-    internal unsafe static CRuntimeClass* PropertyWindowLeft_GetBaseClass()
+    internal unsafe static CRuntimeClass* SimpleDialog_GetBaseClass()
     {
-        return cgb();
+        return CDialogGetThisClass();
     }
     internal unsafe static AFX_MSGMAP* SimpleDialog_GetMessageMap(CDravilixSimpleDialog* d)
     {
-        return bvg();
+        return SimpleDialog_GetThisMessageMap();
     }
     internal unsafe static void SimpleDialog_SetBorderLines(CDravilixSimpleDialog* d, int bIsSetTopBoderLine, int bIsSetBottomBoderLine, int iLineHight, uint clrBoderColor, int iBotomLineMargine)
     {
@@ -659,26 +659,26 @@ internal partial class Module1
         if (nCtlColor == 6)
         {
             var num = *(int*)((nint)d + 4288);
-            if (num == 1 && cgg(pWnd) == 1130)
+            if (num == 1 && GetDlgCtrlID(pWnd) == 1130)
             {
-                cey(pDC, 1);
+                SetBkMode(pDC, 1);
                 return (HBRUSH__*)*(int*)((nint)d + 4304);
             }
             num = *(int*)((nint)d + 4292);
-            if (num == 1 && cgg(pWnd) == 1131)
+            if (num == 1 && GetDlgCtrlID(pWnd) == 1131)
             {
-                cey(pDC, 1);
+                SetBkMode(pDC, 1);
                 return (HBRUSH__*)*(int*)((nint)d + 4304);
             }
         }
-        return cfv((CBCGPDialog*)d, pDC, pWnd, nCtlColor);
+        return OnCtlColor((CBCGPDialog*)d, pDC, pWnd, nCtlColor);
     }
     internal unsafe static  void delete(void* A_0, void* A_1, c.__clr_placement_new_t A_2)
     {
     }
     internal unsafe static void RegisterAtExitCallback()
     {
-        _atexit_m((delegate*<void>)(&bvu));
+        _atexit_m((delegate*<void>)(&DestructApp));
     }
     internal static void ThrowNestedModuleLoadException(Exception innerException, Exception nestedException)
     {
@@ -721,10 +721,10 @@ internal partial class Module1
     }
     [return: MarshalAs(UnmanagedType.U1)]
     [SecuritySafeCritical]
-    internal static bool ShouldInitializeNative()
+    internal static bool NeedsInitialization()
     {
         int reservedChar;
-        if (bwe() && !apo || bwf() && !apv && (int)__scrt_current_native_startup_state == 0)
+        if (HasPerProcess() && !DefaultInitializedPerProcess || HasNative() && !DefaultInitializedNative && (int)__scrt_current_native_startup_state == 0)
         {
             reservedChar = 1;
         }
@@ -735,50 +735,50 @@ internal partial class Module1
         return (byte)reservedChar != 0;
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool GetNativeStartupFlag()
+    internal static bool NeedsUninitialization()
     {
-        return apm;
+        return DefaultDomainEntered;
     }
-    internal static void ResetCounter1()
+    internal static void ResetDomainInitialized()
     {
-        apq = 0;
+        DomainInitialized = 0;
     }
-    internal static void ResetCounter2()
+    internal static void ResetDomainUninitialized()
     {
-        apk = 0;
+        DomainUninitialized = 0;
     }
-    internal static void ResetFlag()
+    internal static void ResetIsDefaultDomain()
     {
-        apt = false;
+        IsDefaultDomain = false;
     }
-    internal static void ResetProgress1()
+    internal static void ResetInitializedVtables()
     {
-        apu = b.Progress.NotStarted;
+        InitializedVtables = b.Progress.NotStarted;
     }
-    internal static void ResetProgress2()
+    internal static void ResetInitializedNative()
     {
-        apr = b.Progress.NotStarted;
+        InitializedNative = b.Progress.NotStarted;
     }
-    internal static void ResetProgress3()
+    internal static void ResetInitializedPerProcess()
     {
-        api = b.Progress.NotStarted;
+        InitializedPerProcess = b.Progress.NotStarted;
     }
-    internal static void ResetProgress4()
+    internal static void ResetInitializedPerAppDomain()
     {
-        apl = b.Progress.NotStarted;
+        InitializedPerAppDomain = b.Progress.NotStarted;
     }
     [SecuritySafeCritical]
     internal unsafe static void InitializeDefaultAppDomain(b.LanguageSupport* d)
     {
-        bxg((fy*)d, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-        bwi();
+        GcrootAssign((gcroot*)d, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        DefaultDomainInitialize();
     }
     [DebuggerStepThrough]
     [SecurityCritical]
     internal unsafe static void InitializeUninitializer(b.LanguageSupport* d)
     {
-        bxg((fy*)d, "The C++ module failed to load during registration for the unload events.\n");
-        RegisterModuleUninitializer(new EventHandler(bxa));
+        GcrootAssign((gcroot*)d, "The C++ module failed to load during registration for the unload events.\n");
+        RegisterModuleUninitializer(new EventHandler(DomainUnload));
     }
     [SecurityCritical]
     internal static void AppExitCallback()
