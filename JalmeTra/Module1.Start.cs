@@ -17,7 +17,7 @@ internal partial class Module1
     // domain), then the application.
     internal static unsafe int Main(string[] args)
     {
-        b.LanguageSupport* languageSupport = LanguageSupportConstruct((b.LanguageSupport*)@new((uint)sizeof(b.LanguageSupport)));
+        CrtImplementationDetails.LanguageSupport* languageSupport = LanguageSupportConstruct((CrtImplementationDetails.LanguageSupport*)@new((uint)sizeof(CrtImplementationDetails.LanguageSupport)));
         try
         {
             ResetDomainInitialized(); ResetDomainUninitialized(); ResetIsDefaultDomain(); ResetInitializedVtables(); ResetInitializedNative(); ResetInitializedPerProcess(); ResetInitializedPerAppDomain();

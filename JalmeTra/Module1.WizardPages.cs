@@ -464,23 +464,23 @@ internal partial class Module1 {
         return 0;
     }
     #endregion
-    internal static unsafe void delete(void* pointer, void* place, c.__clr_placement_new_t tag) {
+    internal static unsafe void delete(void* pointer, void* place, __clr_placement_new_t tag) {
     }
     #region Miscellaneous
     internal static unsafe void RegisterAtExitCallback() {
         _atexit_m(&DestructApp);
     }
     internal static void ThrowNestedModuleLoadException(Exception innerException, Exception nestedException) {
-        throw new b.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
+        throw new CrtImplementationDetails.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
     }
     internal static void ThrowModuleLoadException(string errorMessage) {
-        throw new b.ModuleLoadException(errorMessage);
+        throw new CrtImplementationDetails.ModuleLoadException(errorMessage);
     }
     internal static void ThrowModuleLoadException(string errorMessage, Exception innerException) {
-        throw new b.ModuleLoadException(errorMessage, innerException);
+        throw new CrtImplementationDetails.ModuleLoadException(errorMessage, innerException);
     }
     internal static void RegisterModuleUninitializer(EventHandler handler) {
-        b.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
+        CrtImplementationDetails.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
     }
     [System.Security.SecuritySafeCritical]
     internal static unsafe Guid FromGUID(_GUID* guid) {
@@ -530,13 +530,13 @@ internal partial class Module1 {
         InitializedPerAppDomain = 0;
     }
     [System.Security.SecuritySafeCritical]
-    internal static unsafe void InitializeDefaultAppDomain(b.LanguageSupport* languageSupport) {
+    internal static unsafe void InitializeDefaultAppDomain(CrtImplementationDetails.LanguageSupport* languageSupport) {
         GcrootAssign((gcroot*)languageSupport, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
         DefaultDomainInitialize();
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static unsafe void InitializeUninitializer(b.LanguageSupport* languageSupport) {
+    internal static unsafe void InitializeUninitializer(CrtImplementationDetails.LanguageSupport* languageSupport) {
         GcrootAssign((gcroot*)languageSupport, "The C++ module failed to load during registration for the unload events.\n");
         RegisterModuleUninitializer(new EventHandler(DomainUnload));
     }
@@ -571,7 +571,7 @@ internal partial class Module1 {
     [System.Diagnostics.DebuggerStepThrough]
     [System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
     [System.Security.SecurityCritical]
-    internal static unsafe void LanguageSupportCleanup(b.LanguageSupport* languageSupport, Exception innerException) {
+    internal static unsafe void LanguageSupportCleanup(CrtImplementationDetails.LanguageSupport* languageSupport, Exception innerException) {
         try {
             bool lastDomain = Interlocked.Decrement(ref AllDomainsCount) == 0;
             UninitializeAppDomain();
@@ -587,12 +587,12 @@ internal partial class Module1 {
         }
     }
     [System.Security.SecurityCritical]
-    internal static unsafe b.LanguageSupport* LanguageSupportConstruct(b.LanguageSupport* languageSupport) {
+    internal static unsafe CrtImplementationDetails.LanguageSupport* LanguageSupportConstruct(CrtImplementationDetails.LanguageSupport* languageSupport) {
         GcrootConstruct((gcroot*)languageSupport);
         return languageSupport;
     }
     [System.Security.SecurityCritical]
-    internal static unsafe void LanguageSupportDestructor(b.LanguageSupport* languageSupport) {
+    internal static unsafe void LanguageSupportDestructor(CrtImplementationDetails.LanguageSupport* languageSupport) {
         GcrootDestructor((gcroot*)languageSupport);
     }
     #endregion

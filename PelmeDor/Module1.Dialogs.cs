@@ -673,7 +673,7 @@ internal partial class Module1
         }
         return OnCtlColor((CBCGPDialog*)d, pDC, pWnd, nCtlColor);
     }
-    internal unsafe static  void delete(void* A_0, void* A_1, c.__clr_placement_new_t A_2)
+    internal unsafe static  void delete(void* A_0, void* A_1, __clr_placement_new_t A_2)
     {
     }
     internal unsafe static void RegisterAtExitCallback()
@@ -682,19 +682,19 @@ internal partial class Module1
     }
     internal static void ThrowNestedModuleLoadException(Exception innerException, Exception nestedException)
     {
-        throw new b.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
+        throw new CrtImplementationDetails.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
     }
     internal static void ThrowModuleLoadException(string errorMessage)
     {
-        throw new b.ModuleLoadException(errorMessage);
+        throw new CrtImplementationDetails.ModuleLoadException(errorMessage);
     }
     internal static void ThrowModuleLoadException(string errorMessage, Exception innerException)
     {
-        throw new b.ModuleLoadException(errorMessage, innerException);
+        throw new CrtImplementationDetails.ModuleLoadException(errorMessage, innerException);
     }
     internal static void RegisterModuleUninitializer(EventHandler handler)
     {
-        b.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
+        CrtImplementationDetails.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
     }
     [SecuritySafeCritical]
     internal unsafe static Guid ToGuid(_GUID* guid)
@@ -753,29 +753,29 @@ internal partial class Module1
     }
     internal static void ResetInitializedVtables()
     {
-        InitializedVtables = b.Progress.NotStarted;
+        InitializedVtables = CrtImplementationDetails.Progress.NotStarted;
     }
     internal static void ResetInitializedNative()
     {
-        InitializedNative = b.Progress.NotStarted;
+        InitializedNative = CrtImplementationDetails.Progress.NotStarted;
     }
     internal static void ResetInitializedPerProcess()
     {
-        InitializedPerProcess = b.Progress.NotStarted;
+        InitializedPerProcess = CrtImplementationDetails.Progress.NotStarted;
     }
     internal static void ResetInitializedPerAppDomain()
     {
-        InitializedPerAppDomain = b.Progress.NotStarted;
+        InitializedPerAppDomain = CrtImplementationDetails.Progress.NotStarted;
     }
     [SecuritySafeCritical]
-    internal unsafe static void InitializeDefaultAppDomain(b.LanguageSupport* d)
+    internal unsafe static void InitializeDefaultAppDomain(CrtImplementationDetails.LanguageSupport* d)
     {
         GcrootAssign((gcroot*)d, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
         DefaultDomainInitialize();
     }
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal unsafe static void InitializeUninitializer(b.LanguageSupport* d)
+    internal unsafe static void InitializeUninitializer(CrtImplementationDetails.LanguageSupport* d)
     {
         GcrootAssign((gcroot*)d, "The C++ module failed to load during registration for the unload events.\n");
         RegisterModuleUninitializer(new EventHandler(DomainUnload));

@@ -11,13 +11,13 @@ internal static partial class Module1
 		if (GetRowCount(d.m_cListFrom, 0) > 0 || d.bEmailAddress == 1)
 		{
 			objST_IMAP_MIGRATION_JOB.chEnableEmailAddress = d.bEmailAddress != 0;
-			objST_IMAP_MIGRATION_JOB.chEmailAddressFilterInclude = SendMessageW(d.m_cmbEmailAddressInclude.m_hWnd, CB_GETCURSEL, 0u, 0) == 0 ? true : false;
+			objST_IMAP_MIGRATION_JOB.chEmailAddressFilterInclude = SendMessageW(d.m_cmbEmailAddressInclude.m_hWnd, CB_GETCURSEL, 0u, 0) == 0;
 			AddEditJobFilterEmails(d, m_objMailFilter.m_pEmailAddressList);
 		}
 		if (SendMessageW(d.m_cmbDateCreaterion.m_hWnd, LVM_GETITEMCOUNT, 0u, 0) > 0 || d.bDateBased == 1)
 		{
 			objST_IMAP_MIGRATION_JOB.chEnableDateBased = d.bDateBased != 0;
-			objST_IMAP_MIGRATION_JOB.chDateBasedInclude = SendMessageW(d.m_cmbDateInclude.m_hWnd, CB_GETCURSEL, 0u, 0) == 0 ? true : false;
+			objST_IMAP_MIGRATION_JOB.chDateBasedInclude = SendMessageW(d.m_cmbDateInclude.m_hWnd, CB_GETCURSEL, 0u, 0) == 0;
 			SetEditJobFilterDates(d, objST_IMAP_MIGRATION_JOB.m_arrDateList);
 		}
 		objST_IMAP_MIGRATION_JOB.nMultiDateOption = d.m_bIsMultiple;
@@ -393,13 +393,13 @@ internal static partial class Module1
 		if (nCountSelected > 0 && d.bEmailAddress == 1)
 		{
 			objST_IMAP_MIGRATION_JOB.chEnableEmailAddress = true;
-			objST_IMAP_MIGRATION_JOB.chEmailAddressFilterInclude = SendMessageW(d.m_cmbEmailAddressInclude.m_hWnd, CB_GETCURSEL, 0u, 0) == 0 ? true : false;
+			objST_IMAP_MIGRATION_JOB.chEmailAddressFilterInclude = SendMessageW(d.m_cmbEmailAddressInclude.m_hWnd, CB_GETCURSEL, 0u, 0) == 0;
 			AddJobFilterEmails(d, m_objMailFilter.m_pEmailAddressList);
 		}
 		if (SendMessageW(d.m_cmbDateCreaterion.m_hWnd, LVM_GETITEMCOUNT, 0u, 0) > 0 && d.bDateBased == 1)
 		{
 			objST_IMAP_MIGRATION_JOB.chEnableDateBased = true;
-			objST_IMAP_MIGRATION_JOB.chDateBasedInclude = SendMessageW(d.m_cmbDateInclude.m_hWnd, CB_GETCURSEL, 0u, 0) == 0 ? true : false;
+			objST_IMAP_MIGRATION_JOB.chDateBasedInclude = SendMessageW(d.m_cmbDateInclude.m_hWnd, CB_GETCURSEL, 0u, 0) == 0;
 			SetJobFilterDates(d, objST_IMAP_MIGRATION_JOB.m_arrDateList);
 		}
 		UpdateData(d, 1);
@@ -520,7 +520,7 @@ internal static partial class Module1
 		var bEnableWindow = true;
 		if (bStatus == 1)
 		{
-			bEnableWindow = d.m_nSelectFileOption != 0 ? true : false;
+			bEnableWindow = d.m_nSelectFileOption != 0;
 		}
 		EnableSkipPreviousFailed(ref d, bEnableWindow ? 1 : 0);
 	}

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using ATL;
-using std;
 
 internal partial class Module1
 {

@@ -103,5 +103,5 @@ internal static unsafe partial class Module1
     internal static void DefaultDomainInitialize() => DefaultDomainCallback(null);
     internal static int DomainInitialized, DomainUninitialized;
     internal static bool DefaultInitializedPerProcess, DefaultInitializedNative, DefaultDomainEntered, IsDefaultDomain;
-    internal static b.Progress InitializedVtables, InitializedNative, InitializedPerProcess, InitializedPerAppDomain;
+    internal static CrtImplementationDetails.Progress InitializedVtables, InitializedNative, InitializedPerProcess, InitializedPerAppDomain;
 }

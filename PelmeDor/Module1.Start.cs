@@ -25,7 +25,7 @@ internal static unsafe partial class Module1
 
     internal static int Main(string[] args)
     {
-        b.LanguageSupport* languageSupport = (b.LanguageSupport*)@new((uint)sizeof(b.LanguageSupport));
+        CrtImplementationDetails.LanguageSupport* languageSupport = (CrtImplementationDetails.LanguageSupport*)@new((uint)sizeof(CrtImplementationDetails.LanguageSupport));
         ((gcroot*)languageSupport)->handle = (int)System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(null));
         try
         {

@@ -86,10 +86,6 @@ internal unsafe struct DateRangeList
 [StructLayout(LayoutKind.Explicit, Size = 4)] internal struct CHandle { }
 [StructLayout(LayoutKind.Explicit, Size = 4)] internal struct gcroot { [FieldOffset(0)] public int handle; }
 
-namespace std
-{
-}
-
 // The request another program sends with WM_COPYDATA 1433 (create) or 1432 (edit): the job file, then the credential type (1000: a list of mailboxes).
 [StructLayout(LayoutKind.Sequential)]
 internal unsafe struct ST_OPEN_CREATE_EDIT_JOB

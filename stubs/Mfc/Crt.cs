@@ -12,7 +12,7 @@ public struct _GUID
     public uint Data1;
 }
 
-namespace b
+namespace CrtImplementationDetails
 {
     // LanguageSupport holds one gcroot<String^>: the message of the step being run.
     [StructLayout(LayoutKind.Sequential, Size = 4)]
@@ -59,11 +59,8 @@ namespace b
     }
 }
 
-namespace c
+public struct __clr_placement_new_t
 {
-    public struct __clr_placement_new_t
-    {
-    }
 }
 
 public static unsafe partial class Mfc
@@ -113,7 +110,7 @@ public static unsafe partial class Mfc
     }
 }
 
-namespace b
+namespace CrtImplementationDetails
 {
     public enum Progress
     {

@@ -13,7 +13,7 @@ public unsafe class JobTests
         Assert.Contains("copydata 1431 answered 1\nhwnd 1 <- message 1124 wParam 0 lParam 0", output.Replace("\r", ""));
         Assert.DoesNotContain("> windows", output.Substring(output.IndexOf("message 1124")));
         Assert.True(AfxGetApp() != null);
-        b.ModuleUninitializer._ModuleUninitializer.Uninitialize();
+        CrtImplementationDetails.ModuleUninitializer._ModuleUninitializer.Uninitialize();
         Assert.True(AfxGetApp() == null && Module1.theApp == null);
     }
 

@@ -28,7 +28,7 @@ internal static class Desk
         JobFile = jobFile ?? Path.Combine(Path.GetTempPath(), "pelmedor-" + Guid.NewGuid().ToString("N") + ".job");
         Desktop.Reset(new StringReader(input.Replace("JOB", JobFile)), new StringWriter());
         Assert.Equal(0, Module1.Main(new string[0]));
-        b.ModuleUninitializer._ModuleUninitializer.Uninitialize();
+        CrtImplementationDetails.ModuleUninitializer._ModuleUninitializer.Uninitialize();
         return Desktop.Output.ToString().Replace("\r", "");
     }
 
