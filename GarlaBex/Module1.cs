@@ -181,7 +181,7 @@ internal partial class Module1
             while (remaining > 0u)
             {
                 uint chunk = remaining >= MaxPointersPerChunk ? MaxPointersPerChunk : remaining;
-                ArchiveWrite(ar, (void*)cursor, chunk * 4u);
+                ArchiveWrite(ar, cursor, chunk * 4u);
                 remaining -= chunk;
                 cursor = (ST_BUTTON_INFO**)((nint)cursor + (int)(chunk * 4u));
             }
@@ -192,7 +192,7 @@ internal partial class Module1
             {
                 uint chunk = remaining >= MaxPointersPerChunk ? MaxPointersPerChunk : remaining;
                 uint byteCount = chunk * 4u;
-                if (ArchiveRead(ar, (void*)cursor, byteCount) != byteCount)
+                if (ArchiveRead(ar, cursor, byteCount) != byteCount)
                 {
                     AfxThrowArchiveException(ArchiveEndOfFile, null);
                     return;
@@ -273,9 +273,9 @@ internal partial class Module1
         FailedItemsLogDetailDestruct(detail);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)detail, 48u);
+            delete(detail, 48u);
         }
-        return (void*)detail;
+        return detail;
     }
 
     internal static unsafe void FailedItemsLogListRemoveAll(TFailedItemsLogList* list)
@@ -308,7 +308,7 @@ internal partial class Module1
             while (remaining > 0u)
             {
                 uint chunk = remaining >= MaxPointersPerChunk ? MaxPointersPerChunk : remaining;
-                ArchiveWrite(ar, (void*)cursor, chunk * 4u);
+                ArchiveWrite(ar, cursor, chunk * 4u);
                 remaining -= chunk;
                 cursor = (ST_FAILED_ITEMS_LOG_DETAIL**)((nint)cursor + (int)(chunk * 4u));
             }
@@ -319,7 +319,7 @@ internal partial class Module1
             {
                 uint chunk = remaining >= MaxPointersPerChunk ? MaxPointersPerChunk : remaining;
                 uint byteCount = chunk * 4u;
-                if (ArchiveRead(ar, (void*)cursor, byteCount) != byteCount)
+                if (ArchiveRead(ar, cursor, byteCount) != byteCount)
                 {
                     AfxThrowArchiveException(ArchiveEndOfFile, null);
                     return;
@@ -377,9 +377,9 @@ internal partial class Module1
         FailedItemsPathDetailDestruct(detail);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)detail, 48u);
+            delete(detail, 48u);
         }
-        return (void*)detail;
+        return detail;
     }
 
     internal static unsafe void FailedItemsPathListRemoveAll(TFailedItemsPathList* list)
@@ -412,7 +412,7 @@ internal partial class Module1
             while (remaining > 0u)
             {
                 uint chunk = remaining >= MaxPointersPerChunk ? MaxPointersPerChunk : remaining;
-                ArchiveWrite(ar, (void*)cursor, chunk * 4u);
+                ArchiveWrite(ar, cursor, chunk * 4u);
                 remaining -= chunk;
                 cursor = (ST_FAILED_ITEMS_PATH_DETAIL**)((nint)cursor + (int)(chunk * 4u));
             }
@@ -423,7 +423,7 @@ internal partial class Module1
             {
                 uint chunk = remaining >= MaxPointersPerChunk ? MaxPointersPerChunk : remaining;
                 uint byteCount = chunk * 4u;
-                if (ArchiveRead(ar, (void*)cursor, byteCount) != byteCount)
+                if (ArchiveRead(ar, cursor, byteCount) != byteCount)
                 {
                     AfxThrowArchiveException(ArchiveEndOfFile, null);
                     return;
@@ -483,7 +483,7 @@ internal partial class Module1
         }
         catch
         {
-            delete((void*)dashboard);
+            delete(dashboard);
             throw;
         }
     }
@@ -679,7 +679,7 @@ internal partial class Module1
         }
         catch
         {
-            delete((void*)frame);
+            delete(frame);
             throw;
         }
     }
@@ -761,7 +761,7 @@ internal partial class Module1
         {
             do
             {
-                MessageStopLoop((void*)thread);
+                MessageStopLoop(thread);
             } while (!WaitForHandle(*(int*)((nint)thread + 56), 200));
         }
     }
@@ -999,7 +999,7 @@ internal partial class Module1
         }
         catch
         {
-            delete((void*)view);
+            delete(view);
             throw;
         }
     }
