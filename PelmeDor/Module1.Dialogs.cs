@@ -402,21 +402,20 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool EditJobTab_GetJobData(CEditJobTab* d, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
     {
-        var expected = true;
         bool flag = SaveEditJobCredential((CDlgEditJobCradencial*)((nint)d + 16064), objST_IMAP_MIGRATION_JOB);
-        if (flag == expected)
+        if (flag)
         {
             flag = SaveEditBackupDirectory((CDlgEditBackupDirectory*)((nint)d + 67280), objST_IMAP_MIGRATION_JOB);
-            if (flag == expected)
+            if (flag)
             {
                 flag = SaveEditJobFilter((CDlgEditJobFilter*)((nint)d + 21360), objST_IMAP_MIGRATION_JOB);
-                if (flag == expected)
+                if (flag)
                 {
                     flag = SaveEditJobScheduler((CDlgEditJobScheduler*)((nint)d + 40464), objST_IMAP_MIGRATION_JOB);
-                    if (flag == expected)
+                    if (flag)
                     {
                         flag = JobEditSetting_GetJobData((CDlgDravilixImapJobEditSetting*)((nint)d + 45744), objST_IMAP_MIGRATION_JOB);
-                        if (flag == expected)
+                        if (flag)
                         {
                             SaveJobItemsOption((CDlgJobItemsOption*)((nint)d + 82816), objST_IMAP_MIGRATION_JOB);
                         }
@@ -429,21 +428,20 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool EditJobTab_SetJobData(CEditJobTab* d, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
     {
-        var expected = true;
         bool flag = LoadEditJobCredential((CDlgEditJobCradencial*)((nint)d + 16064), objST_IMAP_MIGRATION_JOB);
-        if (flag == expected)
+        if (flag)
         {
             flag = LoadEditBackupDirectory((CDlgEditBackupDirectory*)((nint)d + 67280), objST_IMAP_MIGRATION_JOB);
-            if (flag == expected)
+            if (flag)
             {
                 flag = LoadEditJobFilter((CDlgEditJobFilter*)((nint)d + 21360), objST_IMAP_MIGRATION_JOB);
-                if (flag == expected)
+                if (flag)
                 {
                     flag = LoadEditJobScheduler((CDlgEditJobScheduler*)((nint)d + 40464), objST_IMAP_MIGRATION_JOB);
-                    if (flag == expected)
+                    if (flag)
                     {
                         flag = JobEditSetting_SetJobData((CDlgDravilixImapJobEditSetting*)((nint)d + 45744), objST_IMAP_MIGRATION_JOB);
-                        if (flag == expected)
+                        if (flag)
                         {
                             LoadJobItemsOption((CDlgJobItemsOption*)((nint)d + 82816), objST_IMAP_MIGRATION_JOB);
                         }

@@ -31,8 +31,7 @@ internal static partial class Module1
 	internal static void ToggleEditJobFilterEmailAddress(ref CDlgEditJobFilter d)
 	{
 		d.bEmailAddress = d.bEmailAddress == 0 ? 1 : 0;
-		int bStatus = 0;
-		bStatus = d.bEmailAddress == 1 ? 1 : 0;
+		int bStatus = d.bEmailAddress == 1 ? 1 : 0;
 		EnableEditJobFilterEmailControls(d, bStatus);
 	}
 
@@ -70,8 +69,7 @@ internal static partial class Module1
 	internal static void ToggleEditJobFilterDateBased(ref CDlgEditJobFilter d)
 	{
 		d.bDateBased = d.bDateBased == 0 ? 1 : 0;
-		int bStatus = 0;
-		bStatus = d.bDateBased == 1 ? 1 : 0;
+		int bStatus = d.bDateBased == 1 ? 1 : 0;
 		EnableEditJobFilterDateControls(d, bStatus);
 	}
 
@@ -414,8 +412,7 @@ internal static partial class Module1
 	internal static void ToggleJobFilterEmailAddress(ref CDlgJobFilter d)
 	{
 		d.bEmailAddress = d.bEmailAddress == 0 ? 1 : 0;
-		int bStatus = 0;
-		bStatus = d.bEmailAddress == 1 ? 1 : 0;
+		int bStatus = d.bEmailAddress == 1 ? 1 : 0;
 		EnableJobFilterEmailControls(d, bStatus);
 	}
 
@@ -441,8 +438,7 @@ internal static partial class Module1
 	internal static void ToggleJobFilterDateBased(ref CDlgJobFilter d)
 	{
 		d.bDateBased = d.bDateBased == 0 ? 1 : 0;
-		int bStatus = 0;
-		bStatus = d.bDateBased == 1 ? 1 : 0;
+		int bStatus = d.bDateBased == 1 ? 1 : 0;
 		EnableJobFilterDateControls(d, bStatus);
 	}
 
@@ -512,8 +508,7 @@ internal static partial class Module1
 
 	internal static void UpdateJobItemsOptionControls(ref CDlgJobItemsOption d)
 	{
-		int bStatus = 0;
-		bStatus = d.bOption;
+		int bStatus = d.bOption;
 		EnableWindow(GetDlgItem(d, 1138), bStatus);
 		EnableWindow(GetDlgItem(d, 1139), bStatus);
 		EnableWindow(GetDlgItem(d, 1140), bStatus);
