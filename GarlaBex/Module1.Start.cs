@@ -92,7 +92,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* MainFrameGetThisMessageMap() => s_mainFrameMap != null ? s_mainFrameMap : s_mainFrameMap = MessageMap(CFrameWndGetThisMessageMap(),
         ON_WM_CREATE<CMainFrame>(&MainFrameOnCreate),
-        ON_MESSAGE<CMainFrame>(InfoBoxButtonMessage, &MainFrameOnUserMessage),
+        ON_MESSAGE<CMainFrame>(InfoBoxButtonMessage, &MainFrameOnInfoBoxButton),
         ON_COMMAND<CMainFrame>(ID_VIEW_INFO_BOX, &MainFrameOnViewInfoBox),
         ON_COMMAND<CMainFrame>(ID_VIEW_RESET_INFO_BOX, &MainFrameOnViewResetInfoBox),
         ON_COMMAND<CMainFrame>(ID_VIEW_FAILED_ITEMS_REPORT, &MainFrameOnViewFailedItemsReport),

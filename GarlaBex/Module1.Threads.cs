@@ -24,7 +24,7 @@ internal partial class Module1
         return thread;
     }
 
-    private static unsafe uint RefreshBackupDirectoryThreadProc(void* thread) => RefreshThreadStart((CRefreshBackupDirectoryThread*)thread) ? 1u : 0u;
+    private static unsafe uint RefreshBackupDirectoryThreadProc(void* thread) => RefreshThreadRun((CRefreshBackupDirectoryThread*)thread) ? 1u : 0u;
 
     internal static unsafe void RefreshThreadBegin(CRefreshBackupDirectoryThread* thread)
     {
@@ -108,7 +108,7 @@ internal partial class Module1
         return threadLock;
     }
 
-    internal static unsafe void ReleaseLockHandle(CSCSingleThreadLock* threadLock) => EventSet((CEvent*)threadLock);
+    internal static unsafe void SingleThreadLockRelease(CSCSingleThreadLock* threadLock) => EventSet((CEvent*)threadLock);
 
     internal static unsafe void SingleThreadLockSetOwner(CSCSingleThreadLock* threadLock) => EventReset((CEvent*)threadLock);
 }

@@ -703,7 +703,7 @@ internal partial class Module1
         return 0;
     }
 
-    internal static unsafe int MainFrameOnUserMessage(CMainFrame* frame, uint wParam, int lParam)
+    internal static unsafe int MainFrameOnInfoBoxButton(CMainFrame* frame, uint wParam, int lParam)
     {
         return 0;
     }
@@ -767,7 +767,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool RefreshThreadStart(CRefreshBackupDirectoryThread* thread)
+    internal static unsafe bool RefreshThreadRun(CRefreshBackupDirectoryThread* thread)
     {
         if (*(byte*)((nint)thread + 52) == 1)
         {
@@ -810,7 +810,7 @@ internal partial class Module1
 
     internal static unsafe void SingleThreadLockUnlock(CSCSingleThreadLock* threadLock)
     {
-        ReleaseLockHandle(threadLock);
+        SingleThreadLockRelease(threadLock);
     }
 
     internal static unsafe int EventReset(CEvent* ev)
@@ -852,47 +852,47 @@ internal partial class Module1
         WinAppWinHelp((CWinApp*)app, dwData, nCmd);
     }
 
-    internal static unsafe uint AppGetDefaultInterval(CWinApp* app)
+    internal static unsafe uint AppGetApplicationRecoveryPingInterval(CWinApp* app)
     {
         return 5000u;
     }
 
-    internal static unsafe void* AppGetAuxiliaryPointer(CWinApp* app)
+    internal static unsafe void* AppGetApplicationRecoveryParameter(CWinApp* app)
     {
         return null;
     }
 
-    internal static unsafe uint AppGetAuxiliaryId(CWinApp* app)
+    internal static unsafe uint AppGetApplicationRestartFlags(CWinApp* app)
     {
         return 0u;
     }
 
-    internal static unsafe int AppTestFlag32(CWinApp* app)
+    internal static unsafe int AppRestoreAutosavedFilesAtRestart(CWinApp* app)
     {
         return *(int*)((nint)app + 172) & 32;
     }
 
-    internal static unsafe int AppTestFlag16(CWinApp* app)
+    internal static unsafe int AppReopenPreviousFilesAtRestart(CWinApp* app)
     {
         return *(int*)((nint)app + 172) & 16;
     }
 
-    internal static unsafe int AppTestFlag8(CWinApp* app)
+    internal static unsafe int AppSupportsAutosaveAtInterval(CWinApp* app)
     {
         return *(int*)((nint)app + 172) & 8;
     }
 
-    internal static unsafe int AppTestFlag4(CWinApp* app)
+    internal static unsafe int AppSupportsAutosaveAtRestart(CWinApp* app)
     {
         return *(int*)((nint)app + 172) & 4;
     }
 
-    internal static unsafe int AppTestFlag2(CWinApp* app)
+    internal static unsafe int AppSupportsApplicationRecovery(CWinApp* app)
     {
         return *(int*)((nint)app + 172) & 2;
     }
 
-    internal static unsafe int AppTestFlag1(CWinApp* app)
+    internal static unsafe int AppSupportsRestartManager(CWinApp* app)
     {
         return *(int*)((nint)app + 172) & 1;
     }
@@ -1023,7 +1023,7 @@ internal partial class Module1
     {
     }
 
-    internal static unsafe int ViewOnUserMessageA(CDravilixExchangeMigratorView* view, uint wp, int lp)
+    internal static unsafe int ViewOnUserMessageA(CDravilixExchangeMigratorView* view, uint wParam, int lParam)
     {
         return 0;
     }
@@ -1045,7 +1045,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe int ViewOnUserMessageC(CDravilixExchangeMigratorView* view, uint wp, int lp)
+    internal static unsafe int ViewOnUserMessageC(CDravilixExchangeMigratorView* view, uint wParam, int lParam)
     {
         return 0;
     }

@@ -188,10 +188,10 @@ public unsafe class RuleTests
     public void Refresh_start_refuses_while_running_or_without_a_window()
     {
         CRefreshBackupDirectoryThread* thread = (CRefreshBackupDirectoryThread*)@new(64u);
-        Assert.False(Module1.RefreshThreadStart(thread));
+        Assert.False(Module1.RefreshThreadRun(thread));
         *(int*)thread = 1;
         *(byte*)((nint)thread + 52) = 1;
-        Assert.False(Module1.RefreshThreadStart(thread));
+        Assert.False(Module1.RefreshThreadRun(thread));
         Assert.True(Module1.RefreshThreadIsRunning(thread));
     }
 
