@@ -6,7 +6,6 @@ internal partial class Module1
     private const uint InfoBoxButtonMessage = 1588u;
     private const uint OnlineLicenceUpdatedMessage = 1040u;
     private const uint MaxPointersPerChunk = 536870911u;
-    private const int ArchiveEndOfFile = 3;
 
     // =========================================================================
     // DlgDravilixInfoBox
@@ -176,7 +175,7 @@ internal partial class Module1
 
         uint remaining = (uint)nCount;
         ST_BUTTON_INFO** cursor = pElements;
-        if ((*(int*)((nint)ar + 24) & 1) == 0)
+        if ((*(int*)((nint)ar + 24) & CArchive.load) == 0)
         {
             while (remaining > 0u)
             {
@@ -194,7 +193,7 @@ internal partial class Module1
                 uint byteCount = chunk * 4u;
                 if (ArchiveRead(ar, cursor, byteCount) != byteCount)
                 {
-                    AfxThrowArchiveException(ArchiveEndOfFile, null);
+                    AfxThrowArchiveException(CArchiveException.endOfFile, null);
                     return;
                 }
                 remaining -= chunk;
@@ -257,7 +256,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool FolderFailedItemsLogSerialize(ST_FOLDER_FAILED_ITEMS_LOG* log, CArchive* ar)
     {
-        if ((*(int*)((nint)ar + 24) & 1) == 0)
+        if ((*(int*)((nint)ar + 24) & CArchive.load) == 0)
         {
             FolderFailedItemsLogStore(log, ar);
         }
@@ -303,7 +302,7 @@ internal partial class Module1
 
         uint remaining = (uint)nCount;
         ST_FAILED_ITEMS_LOG_DETAIL** cursor = pElements;
-        if ((*(int*)((nint)ar + 24) & 1) == 0)
+        if ((*(int*)((nint)ar + 24) & CArchive.load) == 0)
         {
             while (remaining > 0u)
             {
@@ -321,7 +320,7 @@ internal partial class Module1
                 uint byteCount = chunk * 4u;
                 if (ArchiveRead(ar, cursor, byteCount) != byteCount)
                 {
-                    AfxThrowArchiveException(ArchiveEndOfFile, null);
+                    AfxThrowArchiveException(CArchiveException.endOfFile, null);
                     return;
                 }
                 remaining -= chunk;
@@ -361,7 +360,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool FailedItemsPathsSerialize(ST_FAILED_ITEMS_PATHS* paths, CArchive* ar)
     {
-        if ((*(int*)((nint)ar + 24) & 1) == 0)
+        if ((*(int*)((nint)ar + 24) & CArchive.load) == 0)
         {
             FailedItemsPathsStore(paths, ar);
         }
@@ -407,7 +406,7 @@ internal partial class Module1
 
         uint remaining = (uint)nCount;
         ST_FAILED_ITEMS_PATH_DETAIL** cursor = pElements;
-        if ((*(int*)((nint)ar + 24) & 1) == 0)
+        if ((*(int*)((nint)ar + 24) & CArchive.load) == 0)
         {
             while (remaining > 0u)
             {
@@ -425,7 +424,7 @@ internal partial class Module1
                 uint byteCount = chunk * 4u;
                 if (ArchiveRead(ar, cursor, byteCount) != byteCount)
                 {
-                    AfxThrowArchiveException(ArchiveEndOfFile, null);
+                    AfxThrowArchiveException(CArchiveException.endOfFile, null);
                     return;
                 }
                 remaining -= chunk;
@@ -799,7 +798,7 @@ internal partial class Module1
     internal static unsafe void SingleThreadLockLock(CSCSingleThreadLock* threadLock)
     {
         uint waitResult = WaitForLockObject(*(int*)((nint)threadLock + 16), 1000u, 0, 0u);
-        while (waitResult == 258u)
+        while (waitResult == WAIT_TIMEOUT)
         {
             Sleep((uint)(*(int*)((nint)threadLock + 24)));
             waitResult = WaitForLockObject(*(int*)((nint)threadLock + 16), 1000u, 0, 0u);
