@@ -60,7 +60,7 @@ internal partial class Module1
         return true;
     }
 
-    internal static unsafe void MessageStopLoop(void* p)
+    internal static unsafe void PumpPendingMessages(void* p)
     {
         tagMSG msg;
         while (PeekMessageW(&msg, 0, 0u, 0u, 1u) != 0)

@@ -760,7 +760,7 @@ internal partial class Module1
         {
             do
             {
-                MessageStopLoop(thread);
+                PumpPendingMessages(thread);
             } while (!WaitForHandle(*(int*)((nint)thread + 56), 200));
         }
     }
