@@ -7,9 +7,9 @@ internal partial class Module1
         DDX_DateTimeCtrl(pDX, 1020, &pThis->m_DateFrom);
         DDX_DateTimeCtrl(pDX, 1021, &pThis->m_DateTo);
         DDX_Control(pDX, 1023, &pThis->m_btnDateRange);
-        DDX_Control(pDX, 1027, &pThis->m_btnAdd);
-        DDX_Control(pDX, 1028, &pThis->m_btnMailAddress);
-        DDX_Control(pDX, 1029, &pThis->m_btnDelete);
+        DDX_Control(pDX, IDC_ADD_FOLDER_NAME, &pThis->m_btnAdd);
+        DDX_Control(pDX, IDC_MULTI_TO, &pThis->m_btnMailAddress);
+        DDX_Control(pDX, IDC_FOLDER_NAME, &pThis->m_btnDelete);
         DDX_Control(pDX, 1030, &pThis->m_btnFolderName);
         DDX_Control(pDX, 1058, &pThis->m_editFolderName);
         DDX_Control(pDX, 1059, &pThis->m_editFolderNameText);
@@ -60,16 +60,16 @@ internal partial class Module1
     {
         pThis->GetDlgItem(1020)->EnableWindow(bStatus);
         pThis->GetDlgItem(1021)->EnableWindow(bStatus);
-        pThis->GetDlgItem(1022)->EnableWindow(bStatus);
+        pThis->GetDlgItem(IDC_ADD_DATE_RANGE)->EnableWindow(bStatus);
         pThis->GetDlgItem(1014)->EnableWindow(bStatus);
         pThis->GetDlgItem(1023)->EnableWindow(bStatus);
         pThis->m_gridCtrlDataTo.EnableWindow(bStatus);
     }
     internal static unsafe void EditFilterSetFolderNameControlsStatus(CDlgDravilixImapRestoreEditFilter* pThis, int bStatus)
     {
-        pThis->GetDlgItem(1026)->EnableWindow(bStatus);
+        pThis->GetDlgItem(IDC_DELETE_FOLDER_NAME)->EnableWindow(bStatus);
         pThis->GetDlgItem(1015)->EnableWindow(bStatus);
-        pThis->GetDlgItem(1027)->EnableWindow(bStatus);
+        pThis->GetDlgItem(IDC_ADD_FOLDER_NAME)->EnableWindow(bStatus);
         pThis->GetDlgItem(1030)->EnableWindow(bStatus);
         pThis->m_editFolderName.EnableWindow(bStatus);
     }
@@ -166,7 +166,7 @@ internal partial class Module1
                     uint nBytes = nChunk * 4;
                     if (ar->Read(pData, nBytes) != nBytes)
                     {
-                        AfxThrowArchiveException(3, 0);
+                        AfxThrowArchiveException(CArchiveException.endOfFile, 0);
                         break;
                     }
 
@@ -237,7 +237,7 @@ internal partial class Module1
     }
     internal static unsafe void EditJobDoDataExchange(CDlgDravilixImapRestoreEditJob* pThis, CDataExchange* pDX)
     {
-        DDX_Control(pDX, 1014, &pThis->m_btnSetting);
+        DDX_Control(pDX, IDC_EDIT_SETTING, &pThis->m_btnSetting);
         DDX_Control(pDX, 1054, &pThis->m_editProtocol);
         DDX_Text(pDX, 1051, &pThis->m_strIPAddress);
         DDX_Text(pDX, 1055, &pThis->m_strID);
@@ -263,7 +263,7 @@ internal partial class Module1
         pThis->GetDlgItem(1038)->EnableWindow(bEnable);
         pThis->GetDlgItem(1039)->EnableWindow(bEnable);
         pThis->GetDlgItem(1041)->EnableWindow(bEnable);
-        pThis->GetDlgItem(1037)->EnableWindow(bEnable);
+        pThis->GetDlgItem(IDC_EDIT_FILTER)->EnableWindow(bEnable);
         pThis->GetDlgItem(1042)->EnableWindow(bEnable);
         pThis->GetDlgItem(1043)->EnableWindow(bEnable);
         pThis->GetDlgItem(IDC_CHECK_SERVER)->EnableWindow(bEnable);
@@ -579,9 +579,9 @@ internal partial class Module1
         DDX_DateTimeCtrl(pDX, 1020, &pThis->m_DateFrom);
         DDX_DateTimeCtrl(pDX, 1021, &pThis->m_DateTo);
         DDX_Control(pDX, 1023, &pThis->m_btnDateRange);
-        DDX_Control(pDX, 1027, &pThis->m_btnAdd);
-        DDX_Control(pDX, 1028, &pThis->m_btnMailAddress);
-        DDX_Control(pDX, 1029, &pThis->m_btnDelete);
+        DDX_Control(pDX, IDC_ADD_FOLDER_NAME, &pThis->m_btnAdd);
+        DDX_Control(pDX, IDC_MULTI_TO, &pThis->m_btnMailAddress);
+        DDX_Control(pDX, IDC_FOLDER_NAME, &pThis->m_btnDelete);
         DDX_Control(pDX, 1030, &pThis->m_btnFolderName);
         DDX_Control(pDX, 1056, &pThis->m_editFolderName);
         DDX_Control(pDX, 1057, &pThis->m_editFolderNameText);
@@ -647,16 +647,16 @@ internal partial class Module1
     {
         pThis->GetDlgItem(1020)->EnableWindow(bStatus);
         pThis->GetDlgItem(1021)->EnableWindow(bStatus);
-        pThis->GetDlgItem(1022)->EnableWindow(bStatus);
+        pThis->GetDlgItem(IDC_ADD_DATE_RANGE)->EnableWindow(bStatus);
         pThis->GetDlgItem(1014)->EnableWindow(bStatus);
         pThis->GetDlgItem(1023)->EnableWindow(bStatus);
         pThis->m_gridCtrlDataTo.EnableWindow(bStatus);
     }
     internal static unsafe void FilterPageSetFolderNameControlsStatus(CDravilixImapSRFilterPage* pThis, int bStatus)
     {
-        pThis->GetDlgItem(1026)->EnableWindow(bStatus);
+        pThis->GetDlgItem(IDC_DELETE_FOLDER_NAME)->EnableWindow(bStatus);
         pThis->GetDlgItem(1015)->EnableWindow(bStatus);
-        pThis->GetDlgItem(1027)->EnableWindow(bStatus);
+        pThis->GetDlgItem(IDC_ADD_FOLDER_NAME)->EnableWindow(bStatus);
         pThis->GetDlgItem(1024)->EnableWindow(bStatus);
         pThis->GetDlgItem(1030)->EnableWindow(bStatus);
         pThis->m_editFolderName.EnableWindow(bStatus);

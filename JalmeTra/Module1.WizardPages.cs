@@ -195,7 +195,7 @@ internal partial class Module1 {
             uint chunk = remaining >= 536870911u ? 536870911u : remaining;
             uint byteCount = chunk * 4u;
             if (Read(ar, cursor, byteCount) != byteCount) {
-                AfxThrowArchiveException(3, 0);
+                AfxThrowArchiveException(CArchiveException.endOfFile, 0);
                 return;
             }
             remaining = remaining - chunk;
@@ -281,7 +281,7 @@ internal partial class Module1 {
     }
     internal static unsafe int StatusPageOnSetActive(CDravilixImapSRStatusPage* page) {
         CDravilixImapSRSheet* sheet = (CDravilixImapSRSheet*)FromHandle((int)GetParent((HWND__*)*(int*)((nint)page + 32)));
-        *(CString*)((nint)page + 9536) = *(CString*)((nint)sheet + 40260);
+        *(CString*)((nint)page + 9536) = *(CString*)((nint)sheet + SheetJobFilePath);
         PostMessageW((HWND__*)*(int*)((nint)sheet + 32), PSM_SETWIZBUTTONS, 0u, 5);
         if (!StatusPageUpdate(page)) {
             return -1;
