@@ -8,8 +8,8 @@ internal partial class Module1
         DDX_DateTimeCtrl(pDX, 1021, &pThis->m_DateTo);
         DDX_Control(pDX, 1023, &pThis->m_btnDateRange);
         DDX_Control(pDX, IDC_ADD_FOLDER_NAME, &pThis->m_btnAdd);
-        DDX_Control(pDX, IDC_MULTI_TO, &pThis->m_btnMailAddress);
-        DDX_Control(pDX, IDC_FOLDER_NAME, &pThis->m_btnDelete);
+        DDX_Control(pDX, IDC_MULTI_TO, &pThis->m_checkBoxMultiTo);
+        DDX_Control(pDX, IDC_FOLDER_NAME, &pThis->m_checkBoxFolderName);
         DDX_Control(pDX, 1030, &pThis->m_btnFolderName);
         DDX_Control(pDX, 1058, &pThis->m_editFolderName);
         DDX_Control(pDX, 1059, &pThis->m_editFolderNameText);
@@ -238,7 +238,7 @@ internal partial class Module1
     internal static unsafe void EditJobDoDataExchange(CDlgDravilixImapRestoreEditJob* pThis, CDataExchange* pDX)
     {
         DDX_Control(pDX, IDC_EDIT_SETTING, &pThis->m_btnSetting);
-        DDX_Control(pDX, 1054, &pThis->m_editProtocol);
+        DDX_Control(pDX, 1054, &pThis->m_checkBoxSSL);
         DDX_Text(pDX, 1051, &pThis->m_strIPAddress);
         DDX_Text(pDX, 1055, &pThis->m_strID);
         DDX_Control(pDX, 1059, &pThis->m_editPassword);
@@ -274,7 +274,7 @@ internal partial class Module1
     internal static unsafe void EditJobGetServerInfo(CDlgDravilixImapRestoreEditJob* pThis, ST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE* info)
     {
         bool bSSL = false;
-        if (SendMessageW(pThis->m_editProtocol.GetSafeHwnd(), BM_GETCHECK, 0, 0) == 1)
+        if (SendMessageW(pThis->m_checkBoxSSL.GetSafeHwnd(), BM_GETCHECK, 0, 0) == 1)
         {
             bSSL = true;
         }
@@ -311,7 +311,7 @@ internal partial class Module1
     internal static unsafe void EditJobOnProtocolClicked(CDlgDravilixImapRestoreEditJob* pThis)
     {
         int bIsEnable = 0;
-        if (SendMessageW(pThis->m_editProtocol.GetSafeHwnd(), BM_GETCHECK, 0, 0) == 1)
+        if (SendMessageW(pThis->m_checkBoxSSL.GetSafeHwnd(), BM_GETCHECK, 0, 0) == 1)
         {
             bIsEnable = 1;
         }
@@ -463,7 +463,7 @@ internal partial class Module1
         pThis->btnStyle = pSource->btnStyle;
         pThis->idButton = pSource->idButton;
     }
-    internal static unsafe void CreateJobAppOnActivate(CJalmeTraApp* pThis, CWnd* pWndActive)
+    internal static unsafe void AppOnActivate(CJalmeTraApp* pThis, CWnd* pWndActive)
     {
     }
     internal static unsafe uint AppGetApplicationRecoveryPingInterval(CWinApp* pThis)
@@ -521,8 +521,6 @@ internal partial class Module1
         {
             pThis->BaseOnSysCommand(nID, lParam);
         }
-
-        return;
     }
     internal static unsafe HICON__* CreateJobDlgOnQueryDragIcon(CJalmeTraDlg* pThis)
     {
@@ -580,8 +578,8 @@ internal partial class Module1
         DDX_DateTimeCtrl(pDX, 1021, &pThis->m_DateTo);
         DDX_Control(pDX, 1023, &pThis->m_btnDateRange);
         DDX_Control(pDX, IDC_ADD_FOLDER_NAME, &pThis->m_btnAdd);
-        DDX_Control(pDX, IDC_MULTI_TO, &pThis->m_btnMailAddress);
-        DDX_Control(pDX, IDC_FOLDER_NAME, &pThis->m_btnDelete);
+        DDX_Control(pDX, IDC_MULTI_TO, &pThis->m_checkBoxMultiTo);
+        DDX_Control(pDX, IDC_FOLDER_NAME, &pThis->m_checkBoxFolderName);
         DDX_Control(pDX, 1030, &pThis->m_btnFolderName);
         DDX_Control(pDX, 1056, &pThis->m_editFolderName);
         DDX_Control(pDX, 1057, &pThis->m_editFolderNameText);

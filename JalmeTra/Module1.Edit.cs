@@ -26,7 +26,7 @@ internal partial class Module1
     {
         CDialogOnInitDialog(dialog);
         ST_IMAP_RESTORE_JOB* job = dialog->m_pstJob;
-        SendMessageW(dialog->m_editProtocol.GetSafeHwnd(), BM_SETCHECK, (uint)job->bSSL, 0);
+        SendMessageW(dialog->m_checkBoxSSL.GetSafeHwnd(), BM_SETCHECK, (uint)job->bSSL, 0);
         GetControl(dialog->m_base.m_hWnd, IDC_PORT, null, "edit").Text = job->nProtocol.ToString();
         FindWnd(dialog->m_editPassword.m_hWnd).Text = CString.Get(&job->strPassword);
         EditJobOnProtocolClicked(dialog);

@@ -197,7 +197,7 @@ internal unsafe struct CDravilixImapSRFilterPage
     public byte m_bKillActive, m_bMultiTo, m_bFolderName;
     public COleDateTime m_DateFrom, m_DateTo;
     public CBCGPComboBox m_btnDateRange, m_btnFolderName;
-    public CBCGPButton m_btnAdd, m_btnMailAddress, m_btnDelete;
+    public CBCGPButton m_btnAdd, m_checkBoxMultiTo, m_checkBoxFolderName;
     public CListCtrl m_editFolderName;
     public CBCGPEdit m_editFolderNameText;
     public CBCGPGridCtrl m_gridCtrlDataTo;
@@ -228,7 +228,7 @@ internal unsafe struct CDlgDravilixImapRestoreEditFilter
     public byte m_bMultiTo, m_bFolderName;
     public COleDateTime m_DateFrom, m_DateTo;
     public CBCGPComboBox m_btnDateRange, m_btnFolderName;
-    public CBCGPButton m_btnAdd, m_btnMailAddress, m_btnDelete;
+    public CBCGPButton m_btnAdd, m_checkBoxMultiTo, m_checkBoxFolderName;
     public CListCtrl m_editFolderName;
     public CBCGPEdit m_editFolderNameText;
     public CBCGPGridCtrl m_gridCtrlDataTo;
@@ -249,7 +249,7 @@ internal unsafe struct CDlgDravilixImapRestoreEditFilter
 internal unsafe struct CDlgDravilixImapRestoreEditJob
 {
     public CBCGPDialog m_base;
-    public CBCGPButton m_btnSetting, m_editProtocol;
+    public CBCGPButton m_btnSetting, m_checkBoxSSL;
     public CBCGPEdit m_editPassword;
     public CString m_strIPAddress, m_strID;
     public int m_bUserAccountReadOnly, m_bUserAccountFullControl, m_nProtocol, m_nConnectionTimeout, m_bChecking;
