@@ -269,8 +269,7 @@ internal partial class Module1 {
         }
     }
     internal static unsafe void MailboxMapPageOnProtocolClicked(CDravilixImapSRSourcePSTToImapMailboxMapPage* page) {
-        int enable = SendMessageW((HWND__*)*(int*)((nint)page + 8728), BM_GETCHECK, 0u, 0) == 1 ? 1 : 0;
-        MailboxMapPageSetUserAccountControlsStatus(page, enable);
+        MailboxMapPageSetUserAccountControlsStatus(page, SendMessageW((HWND__*)*(int*)((nint)page + 8728), BM_GETCHECK, 0u, 0) == 1 ? 1 : 0);
     }
     internal static unsafe CRuntimeClass* MailboxMapPageGetBaseClass() {
         return CBCGPPropertyPageGetThisClass();
