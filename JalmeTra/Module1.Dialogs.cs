@@ -18,9 +18,9 @@ internal partial class Module1
     {
         return CDlgDravilixImapRestoreEditFilter.GetThisMessageMap();
     }
-    internal static unsafe void EditFilterGetFilter(CDlgDravilixImapRestoreEditFilter* pThis, ST_IMAP_RESTORE_JOB* job)
+    internal static unsafe void EditFilterGetFilter(CDlgDravilixImapRestoreEditFilter* pThis, ST_IMAP_RESTORE_JOB* objST_IMAP_RESTORE_JOB)
     {
-        ST_IMAP_RESTORE_FILTER* pstFilter = &job->stFilter;
+        ST_IMAP_RESTORE_FILTER* pstFilter = &objST_IMAP_RESTORE_JOB->stFilter;
         ClearFilter(pstFilter);
         if (pThis->m_gridCtrlDataTo.GetRowCount(0) > 0 && pThis->m_bMultiTo == 1)
         {
@@ -36,7 +36,7 @@ internal partial class Module1
             pThis->GetListStrFolderName(&pstFilter->listFolderName);
         }
 
-        job->nFilterType = 0;
+        objST_IMAP_RESTORE_JOB->nFilterType = 0;
     }
     internal static unsafe void EditFilterOnMultiToClicked(CDlgDravilixImapRestoreEditFilter* pThis)
     {
@@ -196,9 +196,9 @@ internal partial class Module1
         CPlex.FreeDataChain(pThis->m_pBlocks);
         pThis->m_pBlocks = null;
     }
-    internal static unsafe bool OleDateTimeGreater(COleDateTime* pLeft, COleDateTime* pRight)
+    internal static unsafe bool OleDateTimeGreater(COleDateTime* pLeft, COleDateTime* date)
     {
-        if (pLeft->m_status == 0 && 0 == pRight->m_status)
+        if (pLeft->m_status == 0 && 0 == date->m_status)
         {
             double dtLeft = pLeft->m_dt;
             double dLeft;
@@ -213,7 +213,7 @@ internal partial class Module1
                 dLeft = fLeft - (dtLeft - fLeft);
             }
 
-            double dtRight = pRight->m_dt;
+            double dtRight = date->m_dt;
             double dRight;
             if (dtRight > -5.787037037037037E-06)
             {
@@ -271,7 +271,7 @@ internal partial class Module1
         pThis->GetDlgItem(IDCANCEL)->EnableWindow(bEnable);
         pThis->GetDlgItem(IDC_STOP_CHECK)->ShowWindow(nShowCmd);
     }
-    internal static unsafe void EditJobGetServerInfo(CDlgDravilixImapRestoreEditJob* pThis, ST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE* info)
+    internal static unsafe void EditJobGetServerInfo(CDlgDravilixImapRestoreEditJob* pThis, ST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE* refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE)
     {
         bool bSSL = false;
         if (SendMessageW(pThis->m_checkBoxSSL.GetSafeHwnd(), BM_GETCHECK, 0, 0) == 1)
@@ -279,11 +279,11 @@ internal partial class Module1
             bSSL = true;
         }
 
-        info->strIPAddress = pThis->m_strIPAddress;
-        info->nProtocol = pThis->m_nProtocol;
-        info->bSSL = bSSL;
-        info->strID = pThis->m_strID;
-        info->nConnectionTimeout = pThis->m_nConnectionTimeout;
+        refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE->strIPAddress = pThis->m_strIPAddress;
+        refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE->nProtocol = pThis->m_nProtocol;
+        refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE->bSSL = bSSL;
+        refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE->strID = pThis->m_strID;
+        refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE->nConnectionTimeout = pThis->m_nConnectionTimeout;
     }
     internal static unsafe ST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE* ServerInfoAssign(ST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE* pThis, ST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE* pSource)
     {
@@ -346,9 +346,9 @@ internal partial class Module1
         pThis->nRemainTimeSeconds = pSource->nRemainTimeSeconds;
         return pThis;
     }
-    internal static unsafe bool ServerInfoEquals(ST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE* pThis, ST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE* pOther)
+    internal static unsafe bool ServerInfoEquals(ST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE* pThis, ST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE* refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE)
     {
-        if (pThis->strIPAddress.Compare(pOther->strIPAddress.GetString()) == 0 && pThis->nProtocol == pOther->nProtocol && pThis->bSSL == pOther->bSSL && pThis->strID.Compare(pOther->strID.GetString()) == 0 && pThis->nConnectionTimeout == pOther->nConnectionTimeout)
+        if (pThis->strIPAddress.Compare(refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE->strIPAddress.GetString()) == 0 && pThis->nProtocol == refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE->nProtocol && pThis->bSSL == refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE->bSSL && pThis->strID.Compare(refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE->strID.GetString()) == 0 && pThis->nConnectionTimeout == refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE->nConnectionTimeout)
         {
             return true;
         }
@@ -405,36 +405,36 @@ internal partial class Module1
     {
         pThis->BaseDestructor();
     }
-    internal static unsafe bool EditSettingGetJobSetting(CDlgDravilixImapRestoreJobEditSetting* pThis, ST_IMAP_RESTORE_JOB* job)
+    internal static unsafe bool EditSettingGetJobSetting(CDlgDravilixImapRestoreJobEditSetting* pThis, ST_IMAP_RESTORE_JOB* objST_IMAP_RESTORE_JOB)
     {
         pThis->UpdateData(1);
-        job->nCreateIndexLevel = SendMessageW(pThis->m_editCreateTemp.GetSafeHwnd(), CB_GETCURSEL, 0, 0) + 1;
-        job->nDeleteIndexLevel = SendMessageW(pThis->m_editError.GetSafeHwnd(), CB_GETCURSEL, 0, 0) + 1;
-        job->nDuplicatedIndexLevel = SendMessageW(pThis->m_editDuplicated.GetSafeHwnd(), CB_GETCURSEL, 0, 0) + 1;
-        job->nMsgFileIndexLevel = SendMessageW(pThis->m_editMsgFile.GetSafeHwnd(), CB_GETCURSEL, 0, 0) + 1;
-        job->nDeleteSourceMessage = pThis->m_bDeleteMessage;
+        objST_IMAP_RESTORE_JOB->nCreateIndexLevel = SendMessageW(pThis->m_editCreateTemp.GetSafeHwnd(), CB_GETCURSEL, 0, 0) + 1;
+        objST_IMAP_RESTORE_JOB->nDeleteIndexLevel = SendMessageW(pThis->m_editError.GetSafeHwnd(), CB_GETCURSEL, 0, 0) + 1;
+        objST_IMAP_RESTORE_JOB->nDuplicatedIndexLevel = SendMessageW(pThis->m_editDuplicated.GetSafeHwnd(), CB_GETCURSEL, 0, 0) + 1;
+        objST_IMAP_RESTORE_JOB->nMsgFileIndexLevel = SendMessageW(pThis->m_editMsgFile.GetSafeHwnd(), CB_GETCURSEL, 0, 0) + 1;
+        objST_IMAP_RESTORE_JOB->nDeleteSourceMessage = pThis->m_bDeleteMessage;
         if (SendMessageW(pThis->m_checkBoxMailStorage.GetSafeHwnd(), CB_GETCURSEL, 0, 0) == 1)
         {
-            job->bSaveEmlFile = 1;
+            objST_IMAP_RESTORE_JOB->bSaveEmlFile = 1;
         }
 
         else
         {
-            job->bSaveEmlFile = 0;
+            objST_IMAP_RESTORE_JOB->bSaveEmlFile = 0;
         }
 
-        job->nLogLevel = pThis->m_nLogLevel_combobox;
-        job->nLogSize = pThis->m_nLogSize * 60000;
+        objST_IMAP_RESTORE_JOB->nLogLevel = pThis->m_nLogLevel_combobox;
+        objST_IMAP_RESTORE_JOB->nLogSize = pThis->m_nLogSize * 60000;
         return true;
     }
-    internal static unsafe bool EditSettingSetJobSetting(CDlgDravilixImapRestoreJobEditSetting* pThis, ST_IMAP_RESTORE_JOB* job)
+    internal static unsafe bool EditSettingSetJobSetting(CDlgDravilixImapRestoreJobEditSetting* pThis, ST_IMAP_RESTORE_JOB* objST_IMAP_RESTORE_JOB)
     {
-        SendMessageW(pThis->m_editCreateTemp.GetSafeHwnd(), CB_SETCURSEL, (uint)(job->nCreateIndexLevel - 1), 0);
-        SendMessageW(pThis->m_editError.GetSafeHwnd(), CB_SETCURSEL, (uint)(job->nDeleteIndexLevel - 1), 0);
-        SendMessageW(pThis->m_editDuplicated.GetSafeHwnd(), CB_SETCURSEL, (uint)(job->nDuplicatedIndexLevel - 1), 0);
-        SendMessageW(pThis->m_editMsgFile.GetSafeHwnd(), CB_SETCURSEL, (uint)(job->nMsgFileIndexLevel - 1), 0);
-        pThis->m_bDeleteMessage = job->nDeleteSourceMessage;
-        if (job->bSaveEmlFile != 0)
+        SendMessageW(pThis->m_editCreateTemp.GetSafeHwnd(), CB_SETCURSEL, (uint)(objST_IMAP_RESTORE_JOB->nCreateIndexLevel - 1), 0);
+        SendMessageW(pThis->m_editError.GetSafeHwnd(), CB_SETCURSEL, (uint)(objST_IMAP_RESTORE_JOB->nDeleteIndexLevel - 1), 0);
+        SendMessageW(pThis->m_editDuplicated.GetSafeHwnd(), CB_SETCURSEL, (uint)(objST_IMAP_RESTORE_JOB->nDuplicatedIndexLevel - 1), 0);
+        SendMessageW(pThis->m_editMsgFile.GetSafeHwnd(), CB_SETCURSEL, (uint)(objST_IMAP_RESTORE_JOB->nMsgFileIndexLevel - 1), 0);
+        pThis->m_bDeleteMessage = objST_IMAP_RESTORE_JOB->nDeleteSourceMessage;
+        if (objST_IMAP_RESTORE_JOB->bSaveEmlFile != 0)
         {
             SendMessageW(pThis->m_checkBoxMailStorage.GetSafeHwnd(), CB_SETCURSEL, 1, 0);
         }
@@ -444,24 +444,24 @@ internal partial class Module1
             SendMessageW(pThis->m_checkBoxMailStorage.GetSafeHwnd(), CB_SETCURSEL, 0, 0);
         }
 
-        pThis->m_nLogLevel_combobox = job->nLogLevel;
-        pThis->m_nLogSize = job->nLogSize / 1000 / 60;
+        pThis->m_nLogLevel_combobox = objST_IMAP_RESTORE_JOB->nLogLevel;
+        pThis->m_nLogSize = objST_IMAP_RESTORE_JOB->nLogSize / 1000 / 60;
         pThis->UpdateData(0);
         return true;
     }
     internal static unsafe void ButtonPropertyDestructor(ST_BUTTON_PRPPERTY* pThis)
     {
     }
-    internal static unsafe void ButtonPropertyCopy(ST_BUTTON_PRPPERTY* pThis, ST_BUTTON_PRPPERTY* pSource)
+    internal static unsafe void ButtonPropertyCopy(ST_BUTTON_PRPPERTY* pThis, ST_BUTTON_PRPPERTY* pST_BUTTON_PRPPERTY)
     {
-        pThis->rectButton = pSource->rectButton;
-        pThis->nState = pSource->nState;
-        pThis->bstrCaption = pSource->bstrCaption;
-        pThis->dwStyle = pSource->dwStyle;
-        pThis->dwStyleEx = pSource->dwStyleEx;
-        pThis->pWndOwner = pSource->pWndOwner;
-        pThis->btnStyle = pSource->btnStyle;
-        pThis->idButton = pSource->idButton;
+        pThis->rectButton = pST_BUTTON_PRPPERTY->rectButton;
+        pThis->nState = pST_BUTTON_PRPPERTY->nState;
+        pThis->bstrCaption = pST_BUTTON_PRPPERTY->bstrCaption;
+        pThis->dwStyle = pST_BUTTON_PRPPERTY->dwStyle;
+        pThis->dwStyleEx = pST_BUTTON_PRPPERTY->dwStyleEx;
+        pThis->pWndOwner = pST_BUTTON_PRPPERTY->pWndOwner;
+        pThis->btnStyle = pST_BUTTON_PRPPERTY->btnStyle;
+        pThis->idButton = pST_BUTTON_PRPPERTY->idButton;
     }
     internal static unsafe void AppOnActivate(CJalmeTraApp* pThis, CWnd* pWndActive)
     {
@@ -603,9 +603,9 @@ internal partial class Module1
         pThis->m_bKillActive = 1;
         return pThis->BaseOnSetActive();
     }
-    internal static unsafe bool FilterPageGetFilter(CDravilixImapSRFilterPage* pThis, ST_IMAP_RESTORE_JOB* job, CString* strError)
+    internal static unsafe bool FilterPageGetFilter(CDravilixImapSRFilterPage* pThis, ST_IMAP_RESTORE_JOB* objST_IMAP_RESTORE_JOB, CString* strError)
     {
-        ST_IMAP_RESTORE_FILTER* pstFilter = &job->stFilter;
+        ST_IMAP_RESTORE_FILTER* pstFilter = &objST_IMAP_RESTORE_JOB->stFilter;
         ClearFilter(pstFilter);
         if (pThis->m_gridCtrlDataTo.GetRowCount(0) > 0 && pThis->m_bMultiTo == 1)
         {

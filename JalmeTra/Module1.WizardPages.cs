@@ -29,24 +29,24 @@ internal partial class Module1 {
     internal static unsafe void SettingsPageOnCancel(CDravilixImapSRSettingsPage* page) {
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool SettingsPageGetJobSetting(CDravilixImapSRSettingsPage* page, ST_IMAP_RESTORE_JOB* job) {
+    internal static unsafe bool SettingsPageGetJobSetting(CDravilixImapSRSettingsPage* page, ST_IMAP_RESTORE_JOB* objST_IMAP_RESTORE_JOB) {
         UpdateData(page, 1);
-        *(int*)((nint)job + 368) = SendMessageW((HWND__*)*(int*)((nint)page + 1344), CB_GETCURSEL, 0u, 0) + 1;
-        *(int*)((nint)job + 372) = SendMessageW((HWND__*)*(int*)((nint)page + 4024), CB_GETCURSEL, 0u, 0) + 1;
-        *(int*)((nint)job + 376) = SendMessageW((HWND__*)*(int*)((nint)page + 6704), CB_GETCURSEL, 0u, 0) + 1;
-        *(int*)((nint)job + 380) = SendMessageW((HWND__*)*(int*)((nint)page + 9384), CB_GETCURSEL, 0u, 0) + 1;
-        *(int*)((nint)job + 428) = *(int*)((nint)page + 12032);
+        *(int*)((nint)objST_IMAP_RESTORE_JOB + 368) = SendMessageW((HWND__*)*(int*)((nint)page + 1344), CB_GETCURSEL, 0u, 0) + 1;
+        *(int*)((nint)objST_IMAP_RESTORE_JOB + 372) = SendMessageW((HWND__*)*(int*)((nint)page + 4024), CB_GETCURSEL, 0u, 0) + 1;
+        *(int*)((nint)objST_IMAP_RESTORE_JOB + 376) = SendMessageW((HWND__*)*(int*)((nint)page + 6704), CB_GETCURSEL, 0u, 0) + 1;
+        *(int*)((nint)objST_IMAP_RESTORE_JOB + 380) = SendMessageW((HWND__*)*(int*)((nint)page + 9384), CB_GETCURSEL, 0u, 0) + 1;
+        *(int*)((nint)objST_IMAP_RESTORE_JOB + 428) = *(int*)((nint)page + 12032);
         if (SendMessageW((HWND__*)*(int*)((nint)page + 12072), CB_GETCURSEL, 0u, 0) == 1) {
-            *(int*)((nint)job + 412) = 1;
+            *(int*)((nint)objST_IMAP_RESTORE_JOB + 412) = 1;
         }
         else {
-            *(int*)((nint)job + 412) = 0;
+            *(int*)((nint)objST_IMAP_RESTORE_JOB + 412) = 0;
         }
-        *(int*)((nint)job + 424) = *(int*)((nint)page + 17696);
-        *(int*)((nint)job + 420) = *(int*)((nint)page + 17700) * 60000;
-        *(int*)((nint)job + 4) = 0;
+        *(int*)((nint)objST_IMAP_RESTORE_JOB + 424) = *(int*)((nint)page + 17696);
+        *(int*)((nint)objST_IMAP_RESTORE_JOB + 420) = *(int*)((nint)page + 17700) * 60000;
+        *(int*)((nint)objST_IMAP_RESTORE_JOB + 4) = 0;
         if (SendMessageW((HWND__*)*(int*)((nint)page + 17128), BM_GETCHECK, 0u, 0) == 1) {
-            *(int*)((nint)job + 4) = 1;
+            *(int*)((nint)objST_IMAP_RESTORE_JOB + 4) = 1;
         }
         return true;
     }
@@ -250,13 +250,13 @@ internal partial class Module1 {
             }
         }
     }
-    internal static unsafe void MailboxMapPageGetServerInfo(CDravilixImapSRSourcePSTToImapMailboxMapPage* page, ST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE* info) {
+    internal static unsafe void MailboxMapPageGetServerInfo(CDravilixImapSRSourcePSTToImapMailboxMapPage* page, ST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE* refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE) {
         bool bSSL = SendMessageW((HWND__*)*(int*)((nint)page + 8728), BM_GETCHECK, 0u, 0) == 1;
-        *(CString*)info = *(CString*)((nint)page + 8688);
-        *(int*)((nint)info + 4) = *(int*)((nint)page + 8692);
-        *(bool*)((nint)info + 8) = bSSL;
-        *(CString*)((nint)info + 12) = *(CString*)((nint)page + 11560);
-        *(int*)((nint)info + 16) = *(int*)((nint)page + 11564);
+        *(CString*)refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE = *(CString*)((nint)page + 8688);
+        *(int*)((nint)refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE + 4) = *(int*)((nint)page + 8692);
+        *(bool*)((nint)refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE + 8) = bSSL;
+        *(CString*)((nint)refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE + 12) = *(CString*)((nint)page + 11560);
+        *(int*)((nint)refST_RESTORE_JOB_CHECK_SERVER_INFO_UPDATE + 16) = *(int*)((nint)page + 11564);
     }
     internal static unsafe void MailboxMapPageSetUserAccountControlsStatus(CDravilixImapSRSourcePSTToImapMailboxMapPage* page, int bIsEnable) {
         if (bIsEnable == 1) {
