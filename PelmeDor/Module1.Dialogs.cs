@@ -82,17 +82,17 @@ internal partial class Module1
     }
     internal unsafe static void MultipleMailboxes_ToggleFlag(CDlgDravilixImapMultipleMailboxes* d)
     {
-        var intPtr = (CDlgDravilixImapMultipleMailboxes*)((nint)d + 21192);
-        sbyte b;
+        var flag = (CDlgDravilixImapMultipleMailboxes*)((nint)d + 21192);
+        sbyte newValue;
         if (*(byte*)((nint)d + 21192) == 0)
         {
-            b = 1;
+            newValue = 1;
         }
         else
         {
-            b = 0;
+            newValue = 0;
         }
-        *(sbyte*)intPtr = b;
+        *(sbyte*)flag = newValue;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool MultipleMailboxes_Validate(CDlgDravilixImapMultipleMailboxes* d, CString* strError)
@@ -102,7 +102,7 @@ internal partial class Module1
     internal unsafe static void MultipleMailboxes_EnableOptionalControls(CDlgDravilixImapMultipleMailboxes* d, [MarshalAs(UnmanagedType.U1)] bool bIsEnable)
     {
         int iSw;
-        if (bIsEnable == true)
+        if (bIsEnable)
         {
             iSw = 1;
         }
@@ -116,7 +116,7 @@ internal partial class Module1
     }
     internal unsafe static void MultipleMailboxes_EnableStopButton(CDlgDravilixImapMultipleMailboxes* d, [MarshalAs(UnmanagedType.U1)] bool bIsEnableStopButton)
     {
-        if (bIsEnableStopButton == true)
+        if (bIsEnableStopButton)
         {
             *(sbyte*)((nint)d + 5264) = 1;
             EnableWindow(GetDlgItem((CWnd*)d, 1017), 0);
@@ -402,20 +402,20 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool EditJobTab_GetJobData(CEditJobTab* d, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
     {
-        bool flag = SaveEditJobCredential((CDlgEditJobCradencial*)((nint)d + 16064), objST_IMAP_MIGRATION_JOB);
-        if (flag)
+        bool result = SaveEditJobCredential((CDlgEditJobCradencial*)((nint)d + 16064), objST_IMAP_MIGRATION_JOB);
+        if (result)
         {
-            flag = SaveEditBackupDirectory((CDlgEditBackupDirectory*)((nint)d + 67280), objST_IMAP_MIGRATION_JOB);
-            if (flag)
+            result = SaveEditBackupDirectory((CDlgEditBackupDirectory*)((nint)d + 67280), objST_IMAP_MIGRATION_JOB);
+            if (result)
             {
-                flag = SaveEditJobFilter((CDlgEditJobFilter*)((nint)d + 21360), objST_IMAP_MIGRATION_JOB);
-                if (flag)
+                result = SaveEditJobFilter((CDlgEditJobFilter*)((nint)d + 21360), objST_IMAP_MIGRATION_JOB);
+                if (result)
                 {
-                    flag = SaveEditJobScheduler((CDlgEditJobScheduler*)((nint)d + 40464), objST_IMAP_MIGRATION_JOB);
-                    if (flag)
+                    result = SaveEditJobScheduler((CDlgEditJobScheduler*)((nint)d + 40464), objST_IMAP_MIGRATION_JOB);
+                    if (result)
                     {
-                        flag = JobEditSetting_GetJobData((CDlgDravilixImapJobEditSetting*)((nint)d + 45744), objST_IMAP_MIGRATION_JOB);
-                        if (flag)
+                        result = JobEditSetting_GetJobData((CDlgDravilixImapJobEditSetting*)((nint)d + 45744), objST_IMAP_MIGRATION_JOB);
+                        if (result)
                         {
                             SaveJobItemsOption((CDlgJobItemsOption*)((nint)d + 82816), objST_IMAP_MIGRATION_JOB);
                         }
@@ -423,25 +423,25 @@ internal partial class Module1
                 }
             }
         }
-        return flag;
+        return result;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool EditJobTab_SetJobData(CEditJobTab* d, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
     {
-        bool flag = LoadEditJobCredential((CDlgEditJobCradencial*)((nint)d + 16064), objST_IMAP_MIGRATION_JOB);
-        if (flag)
+        bool result = LoadEditJobCredential((CDlgEditJobCradencial*)((nint)d + 16064), objST_IMAP_MIGRATION_JOB);
+        if (result)
         {
-            flag = LoadEditBackupDirectory((CDlgEditBackupDirectory*)((nint)d + 67280), objST_IMAP_MIGRATION_JOB);
-            if (flag)
+            result = LoadEditBackupDirectory((CDlgEditBackupDirectory*)((nint)d + 67280), objST_IMAP_MIGRATION_JOB);
+            if (result)
             {
-                flag = LoadEditJobFilter((CDlgEditJobFilter*)((nint)d + 21360), objST_IMAP_MIGRATION_JOB);
-                if (flag)
+                result = LoadEditJobFilter((CDlgEditJobFilter*)((nint)d + 21360), objST_IMAP_MIGRATION_JOB);
+                if (result)
                 {
-                    flag = LoadEditJobScheduler((CDlgEditJobScheduler*)((nint)d + 40464), objST_IMAP_MIGRATION_JOB);
-                    if (flag)
+                    result = LoadEditJobScheduler((CDlgEditJobScheduler*)((nint)d + 40464), objST_IMAP_MIGRATION_JOB);
+                    if (result)
                     {
-                        flag = JobEditSetting_SetJobData((CDlgDravilixImapJobEditSetting*)((nint)d + 45744), objST_IMAP_MIGRATION_JOB);
-                        if (flag)
+                        result = JobEditSetting_SetJobData((CDlgDravilixImapJobEditSetting*)((nint)d + 45744), objST_IMAP_MIGRATION_JOB);
+                        if (result)
                         {
                             LoadJobItemsOption((CDlgJobItemsOption*)((nint)d + 82816), objST_IMAP_MIGRATION_JOB);
                         }
@@ -449,7 +449,7 @@ internal partial class Module1
                 }
             }
         }
-        return flag;
+        return result;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool EditJobTab_CheckCredentials(CEditJobTab* d)
@@ -609,8 +609,8 @@ internal partial class Module1
     }
     internal unsafe static int Bitmap_LoadBitmap(CBitmap* d, uint nIDResource)
     {
-        var num = (ushort)nIDResource;
-        void* hObject = (void*)LoadBitmapW(AfxFindResourceHandle(num, 2), num);
+        var nID = (ushort)nIDResource;
+        void* hObject = (void*)LoadBitmapW(AfxFindResourceHandle(nID, 2), nID);
         return Attach((CGdiObject*)d, hObject);
     }
     internal unsafe static ST_BUTTON_PRPPERTY* ButtonProperty_Construct(ST_BUTTON_PRPPERTY* d)
@@ -643,10 +643,10 @@ internal partial class Module1
                 *(int*)((nint)d + 4288) = bIsSetTopBoderLine;
                 *(int*)((nint)d + 4292) = bIsSetBottomBoderLine;
                 *(int*)((nint)d + 4300) = iLineHight;
-                var num = (uint)(*(int*)((nint)d + 4304));
-                if (num != 0)
+                var oldBrush = (uint)(*(int*)((nint)d + 4304));
+                if (oldBrush != 0)
                 {
-                    DeleteObject(num);
+                    DeleteObject(oldBrush);
                 }
                 *(int*)((nint)d + 4304) = CreateSolidBrush(clrBoderColor);
             }
@@ -656,14 +656,14 @@ internal partial class Module1
     {
         if (nCtlColor == 6)
         {
-            var num = *(int*)((nint)d + 4288);
-            if (num == 1 && GetDlgCtrlID(pWnd) == 1130)
+            var bLineSet = *(int*)((nint)d + 4288);
+            if (bLineSet == 1 && GetDlgCtrlID(pWnd) == 1130)
             {
                 SetBkMode(pDC, 1);
                 return (HBRUSH__*)*(int*)((nint)d + 4304);
             }
-            num = *(int*)((nint)d + 4292);
-            if (num == 1 && GetDlgCtrlID(pWnd) == 1131)
+            bLineSet = *(int*)((nint)d + 4292);
+            if (bLineSet == 1 && GetDlgCtrlID(pWnd) == 1131)
             {
                 SetBkMode(pDC, 1);
                 return (HBRUSH__*)*(int*)((nint)d + 4304);
@@ -671,7 +671,7 @@ internal partial class Module1
         }
         return OnCtlColor((CBCGPDialog*)d, pDC, pWnd, nCtlColor);
     }
-    internal unsafe static  void delete(void* A_0, void* A_1, __clr_placement_new_t A_2)
+    internal unsafe static  void delete(void* p, void* place, __clr_placement_new_t tag)
     {
     }
     internal unsafe static void RegisterAtExitCallback()
@@ -697,8 +697,7 @@ internal partial class Module1
     [SecuritySafeCritical]
     internal unsafe static Guid ToGuid(_GUID* guid)
     {
-        var _guid = new Guid((uint)(*(int*)guid), *(ushort*)((nint)guid + 4), *(ushort*)((nint)guid + 6), *(byte*)((nint)guid + 8), *(byte*)((nint)guid + 9), *(byte*)((nint)guid + 10), *(byte*)((nint)guid + 11), *(byte*)((nint)guid + 12), *(byte*)((nint)guid + 13), *(byte*)((nint)guid + 14), *(byte*)((nint)guid + 15));
-        return _guid;
+        return new Guid((uint)(*(int*)guid), *(ushort*)((nint)guid + 4), *(ushort*)((nint)guid + 6), *(byte*)((nint)guid + 8), *(byte*)((nint)guid + 9), *(byte*)((nint)guid + 10), *(byte*)((nint)guid + 11), *(byte*)((nint)guid + 12), *(byte*)((nint)guid + 13), *(byte*)((nint)guid + 14), *(byte*)((nint)guid + 15));
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool __scrt_is_safe_for_managed_code()
@@ -721,16 +720,16 @@ internal partial class Module1
     [SecuritySafeCritical]
     internal static bool NeedsInitialization()
     {
-        int reservedChar;
+        int needed;
         if (HasPerProcess() && !DefaultInitializedPerProcess || HasNative() && !DefaultInitializedNative && (int)__scrt_current_native_startup_state == 0)
         {
-            reservedChar = 1;
+            needed = 1;
         }
         else
         {
-            reservedChar = 0;
+            needed = 0;
         }
-        return (byte)reservedChar != 0;
+        return (byte)needed != 0;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool NeedsUninitialization()
