@@ -35,8 +35,7 @@ internal partial class Module1
             else
             {
                 rightCeiling = Math.Ceiling(right);
-                double mirrored = rightCeiling - (right - rightCeiling);
-                rightValue = mirrored;
+                rightValue = rightCeiling - (right - rightCeiling);
             }
 
             int greater;
@@ -97,7 +96,7 @@ internal partial class Module1
     internal static unsafe CArchive* StoreString(CArchive* archive, CString* str)
     {
         AfxWriteStringLength(archive, (uint)GetLength(str), 1);
-        Write(archive, (void*)GetString(str), (uint)(GetLength(str) << 1));
+        Write(archive, GetString(str), (uint)(GetLength(str) << 1));
         return archive;
     }
 
@@ -262,7 +261,7 @@ internal partial class Module1
                     }
 
                     writeChunk = (uint)limited;
-                    Write(ar, (void*)writeCursor, writeChunk * 4);
+                    Write(ar, writeCursor, writeChunk * 4);
                     writeRemaining -= writeChunk;
                     writeCursor = (ST_CSV_FILE_LINE_DATA**)((IntPtr)writeCursor + (int)(writeChunk * 4));
                 } while (writeRemaining > 0);
@@ -288,7 +287,7 @@ internal partial class Module1
 
                     readChunk = (uint)limited;
                     uint byteCount = readChunk * 4;
-                    if (Read(ar, (void*)readCursor, byteCount) != byteCount)
+                    if (Read(ar, readCursor, byteCount) != byteCount)
                     {
                         AfxThrowArchiveException(ArchiveEndOfFile, 0);
                         return;
@@ -359,9 +358,8 @@ internal partial class Module1
             return CompareRows((CBCGPGridCtrl*)grid, pRow1, pRow2, iColumn);
         }
 
-        int state2;
         int state1 = GetCheck(pRow1);
-        state2 = GetCheck(pRow2);
+        int state2 = GetCheck(pRow2);
 
         if (state1 == 1)
         {
@@ -394,9 +392,8 @@ internal partial class Module1
             return CompareGroup((CBCGPGridCtrl*)grid, pRow1, pRow2, iColumn);
         }
 
-        int state2;
         int state1 = GetCheck(pRow1);
-        state2 = GetCheck(pRow2);
+        int state2 = GetCheck(pRow2);
 
         if (state1 == 1)
         {
@@ -420,9 +417,8 @@ internal partial class Module1
             return DoMultiColumnCompare((CBCGPGridCtrl*)grid, pRow1, pRow2);
         }
 
-        int state2;
         int state1 = GetCheck(pRow1);
-        state2 = GetCheck(pRow2);
+        int state2 = GetCheck(pRow2);
 
         if (state1 == 1)
         {
@@ -546,21 +542,20 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool CreateJobTab_GetJobData(CCreateJobTab* tab, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
     {
-        bool expected = true;
         bool result = SaveJobCredential((CDlgJobCradencial*)((IntPtr)tab + 16064), objST_IMAP_MIGRATION_JOB);
-        if (result == expected)
+        if (result)
         {
             result = SaveJobAddBackupDirectory((CDlgJobAddBackupDirectory*)((IntPtr)tab + 77160), objST_IMAP_MIGRATION_JOB);
-            if (result == expected)
+            if (result)
             {
                 result = SaveJobFilter((CDlgJobFilter*)((IntPtr)tab + 21360), objST_IMAP_MIGRATION_JOB);
-                if (result == expected)
+                if (result)
                 {
                     result = SaveJobScheduler((CDlgJobScheduler*)((IntPtr)tab + 47488), objST_IMAP_MIGRATION_JOB);
-                    if (result == expected)
+                    if (result)
                     {
                         result = SaveJobSettings((CDlgJobSettings*)((IntPtr)tab + 55624), objST_IMAP_MIGRATION_JOB);
-                        if (result == expected)
+                        if (result)
                         {
                             result = SaveJobItemsOption((CDlgJobItemsOption*)((IntPtr)tab + 92696), objST_IMAP_MIGRATION_JOB);
                         }
@@ -697,9 +692,9 @@ internal partial class Module1
         ReleaseJobName(job);
         if ((flags & 1) != 0)
         {
-            delete((void*)job, 80u);
+            delete(job, 80u);
         }
-        return (void*)job;
+        return job;
     }
 
     internal static unsafe void RemoveAllJobNames(CList* list)
@@ -752,7 +747,7 @@ internal partial class Module1
                     }
 
                     writeChunk = (uint)limited;
-                    Write(ar, (void*)writeCursor, writeChunk * 4);
+                    Write(ar, writeCursor, writeChunk * 4);
                     writeRemaining -= writeChunk;
                     writeCursor = (ST_JOB_NAME**)((IntPtr)writeCursor + (int)(writeChunk * 4));
                 } while (writeRemaining > 0);
@@ -778,7 +773,7 @@ internal partial class Module1
 
                     readChunk = (uint)limited;
                     uint byteCount = readChunk * 4;
-                    if (Read(ar, (void*)readCursor, byteCount) != byteCount)
+                    if (Read(ar, readCursor, byteCount) != byteCount)
                     {
                         AfxThrowArchiveException(ArchiveEndOfFile, 0);
                         return;
@@ -858,9 +853,9 @@ internal partial class Module1
         ReleaseBackupDirectoryName(directory);
         if ((flags & 1) != 0)
         {
-            delete((void*)directory, 72u);
+            delete(directory, 72u);
         }
-        return (void*)directory;
+        return directory;
     }
 
     internal static unsafe void RemoveAllBackupDirectoryNames(CList* list)
@@ -912,7 +907,7 @@ internal partial class Module1
                         limited = (int)writeRemaining;
                     }
                     writeChunk = (uint)limited;
-                    Write(ar, (void*)writeCursor, writeChunk * 4);
+                    Write(ar, writeCursor, writeChunk * 4);
                     writeRemaining -= writeChunk;
                     writeCursor = (ST_BACKUP_DIRECTORY_NAME**)((IntPtr)writeCursor + (int)(writeChunk * 4));
                 } while (writeRemaining > 0);
@@ -937,7 +932,7 @@ internal partial class Module1
                     }
                     readChunk = (uint)limited;
                     uint byteCount = readChunk * 4;
-                    if (Read(ar, (void*)readCursor, byteCount) != byteCount)
+                    if (Read(ar, readCursor, byteCount) != byteCount)
                     {
                         AfxThrowArchiveException(ArchiveEndOfFile, 0);
                         return;
