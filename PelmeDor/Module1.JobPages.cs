@@ -6,13 +6,13 @@ internal static partial class Module1
 {
 	internal static bool SaveEditJobFilter(ref CDlgEditJobFilter d, ref ST_IMAP_MIGRATION_JOB objST_IMAP_MIGRATION_JOB)
 	{
-		var m_objMailFilter = objST_IMAP_MIGRATION_JOB.m_objMailFilter;
-		ClearMailFilter(m_objMailFilter);
+		var mailFilter = objST_IMAP_MIGRATION_JOB.m_objMailFilter;
+		ClearMailFilter(mailFilter);
 		if (GetRowCount(d.m_cListFrom, 0) > 0 || d.bEmailAddress == 1)
 		{
 			objST_IMAP_MIGRATION_JOB.chEnableEmailAddress = d.bEmailAddress != 0;
 			objST_IMAP_MIGRATION_JOB.chEmailAddressFilterInclude = SendMessageW(d.m_cmbEmailAddressInclude.m_hWnd, CB_GETCURSEL, 0u, 0) == 0;
-			AddEditJobFilterEmails(d, m_objMailFilter.m_pEmailAddressList);
+			AddEditJobFilterEmails(d, mailFilter.m_pEmailAddressList);
 		}
 		if (SendMessageW(d.m_cmbDateCreaterion.m_hWnd, LVM_GETITEMCOUNT, 0u, 0) > 0 || d.bDateBased == 1)
 		{
@@ -31,8 +31,7 @@ internal static partial class Module1
 	internal static void ToggleEditJobFilterEmailAddress(ref CDlgEditJobFilter d)
 	{
 		d.bEmailAddress = d.bEmailAddress == 0 ? 1 : 0;
-		int bStatus = d.bEmailAddress == 1 ? 1 : 0;
-		EnableEditJobFilterEmailControls(d, bStatus);
+		EnableEditJobFilterEmailControls(d, d.bEmailAddress == 1 ? 1 : 0);
 	}
 
 	internal static void EnableEditJobFilterDateControls(in CDlgEditJobFilter d, int bStatus)
@@ -69,8 +68,7 @@ internal static partial class Module1
 	internal static void ToggleEditJobFilterDateBased(ref CDlgEditJobFilter d)
 	{
 		d.bDateBased = d.bDateBased == 0 ? 1 : 0;
-		int bStatus = d.bDateBased == 1 ? 1 : 0;
-		EnableEditJobFilterDateControls(d, bStatus);
+		EnableEditJobFilterDateControls(d, d.bDateBased == 1 ? 1 : 0);
 	}
 
 	internal static void SelectEditJobFilterDateInclude(in CDlgEditJobFilter d, ref bool bDateBasedInclude)
@@ -384,15 +382,14 @@ internal static partial class Module1
 
 	internal static bool SaveJobFilter(ref CDlgJobFilter d, ref ST_IMAP_MIGRATION_JOB objST_IMAP_MIGRATION_JOB)
 	{
-		var m_objMailFilter = objST_IMAP_MIGRATION_JOB.m_objMailFilter;
-		ClearMailFilter(m_objMailFilter);
-		int nCountSelected;
-		nCountSelected = GetRowCount(d.m_cListFrom, 0);
+		var mailFilter = objST_IMAP_MIGRATION_JOB.m_objMailFilter;
+		ClearMailFilter(mailFilter);
+		int nCountSelected = GetRowCount(d.m_cListFrom, 0);
 		if (nCountSelected > 0 && d.bEmailAddress == 1)
 		{
 			objST_IMAP_MIGRATION_JOB.chEnableEmailAddress = true;
 			objST_IMAP_MIGRATION_JOB.chEmailAddressFilterInclude = SendMessageW(d.m_cmbEmailAddressInclude.m_hWnd, CB_GETCURSEL, 0u, 0) == 0;
-			AddJobFilterEmails(d, m_objMailFilter.m_pEmailAddressList);
+			AddJobFilterEmails(d, mailFilter.m_pEmailAddressList);
 		}
 		if (SendMessageW(d.m_cmbDateCreaterion.m_hWnd, LVM_GETITEMCOUNT, 0u, 0) > 0 && d.bDateBased == 1)
 		{
@@ -412,8 +409,7 @@ internal static partial class Module1
 	internal static void ToggleJobFilterEmailAddress(ref CDlgJobFilter d)
 	{
 		d.bEmailAddress = d.bEmailAddress == 0 ? 1 : 0;
-		int bStatus = d.bEmailAddress == 1 ? 1 : 0;
-		EnableJobFilterEmailControls(d, bStatus);
+		EnableJobFilterEmailControls(d, d.bEmailAddress == 1 ? 1 : 0);
 	}
 
 	internal static void EnableJobFilterDateControls(in CDlgJobFilter d, int bStatus)
@@ -438,8 +434,7 @@ internal static partial class Module1
 	internal static void ToggleJobFilterDateBased(ref CDlgJobFilter d)
 	{
 		d.bDateBased = d.bDateBased == 0 ? 1 : 0;
-		int bStatus = d.bDateBased == 1 ? 1 : 0;
-		EnableJobFilterDateControls(d, bStatus);
+		EnableJobFilterDateControls(d, d.bDateBased == 1 ? 1 : 0);
 	}
 
 	internal static CRuntimeClass GetJobItemsOptionBaseClass()
