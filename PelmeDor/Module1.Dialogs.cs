@@ -60,7 +60,7 @@ internal partial class Module1
     }
     internal unsafe static void MultipleMailboxes_DoDataExchange(CDlgDravilixImapMultipleMailboxes* d, CDataExchange* pDX)
     {
-        DDX_Control(pDX, 1015, (CWnd*)((nint)d + 5272));
+        DDX_Control(pDX, IDC_ADD_MAILBOX, (CWnd*)((nint)d + 5272));
         DDX_Control(pDX, 1016, (CWnd*)((nint)d + 8136));
         DDX_Control(pDX, 1017, (CWnd*)((nint)d + 11000));
         DDX_Text(pDX, 1088, (CString*)((nint)d + 21232));
@@ -121,7 +121,7 @@ internal partial class Module1
             *(sbyte*)((nint)d + 5264) = 1;
             EnableWindow(GetDlgItem((CWnd*)d, 1017), 0);
             EnableWindow(GetDlgItem((CWnd*)d, 1016), 0);
-            EnableWindow(GetDlgItem((CWnd*)d, 1015), 0);
+            EnableWindow(GetDlgItem((CWnd*)d, IDC_ADD_MAILBOX), 0);
             EnableWindow(GetDlgItem((CWnd*)d, 1098), 0);
             ShowWindow(GetDlgItem((CWnd*)d, 1100), 5);
         }
@@ -130,7 +130,7 @@ internal partial class Module1
             *(sbyte*)((nint)d + 5264) = 0;
             EnableWindow(GetDlgItem((CWnd*)d, 1017), 1);
             EnableWindow(GetDlgItem((CWnd*)d, 1016), 1);
-            EnableWindow(GetDlgItem((CWnd*)d, 1015), 1);
+            EnableWindow(GetDlgItem((CWnd*)d, IDC_ADD_MAILBOX), 1);
             EnableWindow(GetDlgItem((CWnd*)d, 1098), 1);
             ShowWindow(GetDlgItem((CWnd*)d, 1100), 0);
         }
