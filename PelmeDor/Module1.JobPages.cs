@@ -118,7 +118,7 @@ internal static partial class Module1
 				uint cbChunk = nChunk * 4u;
 				if (Read(ar, pData, cbChunk) != cbChunk)
 				{
-					AfxThrowArchiveException((int)CArchiveException.endOfFile, 0);
+					AfxThrowArchiveException(CArchiveException.endOfFile, 0);
 					break;
 				}
 				nRemaining -= nChunk;
@@ -194,7 +194,7 @@ internal static partial class Module1
 				uint cbChunk = nChunk * 4u;
 				if (Read(ar, pData, cbChunk) != cbChunk)
 				{
-					AfxThrowArchiveException((int)CArchiveException.endOfFile, 0);
+					AfxThrowArchiveException(CArchiveException.endOfFile, 0);
 					break;
 				}
 				nRemaining -= nChunk;

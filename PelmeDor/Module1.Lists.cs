@@ -6,7 +6,6 @@ internal partial class Module1
 {
     private const int HResultOutOfMemory = -2147024882;
     private const int HResultArithmeticOverflow = -2147024362;
-    private const int ArchiveEndOfFile = 3;
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool DateIsAfter(COleDateTime* self, COleDateTime* date)
@@ -113,8 +112,7 @@ internal partial class Module1
 
     internal static unsafe void TempBuffer_FreeHeap(CTempBufferA* buffer)
     {
-        void* memory = (void*)*(int*)buffer;
-        free(memory);
+        free((void*)*(int*)buffer);
     }
 
     internal static unsafe void TempBuffer_Destruct(CTempBufferA* buffer)
@@ -153,8 +151,7 @@ internal partial class Module1
 
     internal static unsafe void TempBuffer_FreeHeap(CTempBufferW* buffer)
     {
-        void* memory = (void*)*(int*)buffer;
-        free(memory);
+        free((void*)*(int*)buffer);
     }
 
     internal static unsafe void TempBuffer_Destruct(CTempBufferW* buffer)
@@ -289,7 +286,7 @@ internal partial class Module1
                     uint byteCount = readChunk * 4;
                     if (Read(ar, readCursor, byteCount) != byteCount)
                     {
-                        AfxThrowArchiveException(ArchiveEndOfFile, 0);
+                        AfxThrowArchiveException(CArchiveException.endOfFile, 0);
                         return;
                     }
 
@@ -775,7 +772,7 @@ internal partial class Module1
                     uint byteCount = readChunk * 4;
                     if (Read(ar, readCursor, byteCount) != byteCount)
                     {
-                        AfxThrowArchiveException(ArchiveEndOfFile, 0);
+                        AfxThrowArchiveException(CArchiveException.endOfFile, 0);
                         return;
                     }
 
@@ -934,7 +931,7 @@ internal partial class Module1
                     uint byteCount = readChunk * 4;
                     if (Read(ar, readCursor, byteCount) != byteCount)
                     {
-                        AfxThrowArchiveException(ArchiveEndOfFile, 0);
+                        AfxThrowArchiveException(CArchiveException.endOfFile, 0);
                         return;
                     }
                     readRemaining -= readChunk;
