@@ -101,18 +101,18 @@ internal partial class Module1
     }
     internal unsafe static void MultipleMailboxes_EnableOptionalControls(CDlgDravilixImapMultipleMailboxes* d, [MarshalAs(UnmanagedType.U1)] bool bIsEnable)
     {
-        int iSw;
+        int bStatus;
         if (bIsEnable)
         {
-            iSw = 1;
+            bStatus = 1;
         }
         else
         {
-            iSw = 0;
+            bStatus = 0;
         }
-        EnableWindow(GetDlgItem((CWnd*)d, 1096), iSw);
-        EnableWindow(GetDlgItem((CWnd*)d, 1097), iSw);
-        EnableWindow(GetDlgItem((CWnd*)d, 1099), iSw);
+        EnableWindow(GetDlgItem((CWnd*)d, 1096), bStatus);
+        EnableWindow(GetDlgItem((CWnd*)d, 1097), bStatus);
+        EnableWindow(GetDlgItem((CWnd*)d, 1099), bStatus);
     }
     internal unsafe static void MultipleMailboxes_EnableStopButton(CDlgDravilixImapMultipleMailboxes* d, [MarshalAs(UnmanagedType.U1)] bool bIsEnableStopButton)
     {

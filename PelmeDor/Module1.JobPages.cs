@@ -384,8 +384,7 @@ internal static partial class Module1
 	{
 		var mailFilter = objST_IMAP_MIGRATION_JOB.m_objMailFilter;
 		ClearMailFilter(mailFilter);
-		int nCountSelected = GetRowCount(d.m_cListFrom, 0);
-		if (nCountSelected > 0 && d.bEmailAddress == 1)
+		if (GetRowCount(d.m_cListFrom, 0) > 0 && d.bEmailAddress == 1)
 		{
 			objST_IMAP_MIGRATION_JOB.chEnableEmailAddress = true;
 			objST_IMAP_MIGRATION_JOB.chEmailAddressFilterInclude = SendMessageW(d.m_cmbEmailAddressInclude.m_hWnd, CB_GETCURSEL, 0u, 0) == 0;
