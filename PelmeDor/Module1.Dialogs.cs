@@ -721,7 +721,7 @@ internal partial class Module1
     internal static bool NeedsInitialization()
     {
         int needed;
-        if (HasPerProcess() && !DefaultInitializedPerProcess || HasNative() && !DefaultInitializedNative && (int)__scrt_current_native_startup_state == 0)
+        if (HasPerProcess() && !DefaultInitializedPerProcess || HasNative() && !DefaultInitializedNative && __scrt_current_native_startup_state == 0)
         {
             needed = 1;
         }

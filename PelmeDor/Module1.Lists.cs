@@ -85,10 +85,10 @@ internal partial class Module1
 
     internal static unsafe void Handle_Destruct(CHandle* self)
     {
-        uint value = (uint)(*(int*)self);
-        if (value != 0)
+        uint handle = (uint)(*(int*)self);
+        if (handle != 0)
         {
-            CloseHandle((void*)value);
+            CloseHandle((void*)handle);
         }
     }
 
