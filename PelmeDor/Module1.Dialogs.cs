@@ -610,8 +610,7 @@ internal partial class Module1
     internal unsafe static int Bitmap_LoadBitmap(CBitmap* d, uint nIDResource)
     {
         var nID = (ushort)nIDResource;
-        void* hObject = (void*)LoadBitmapW(AfxFindResourceHandle(nID, 2), nID);
-        return Attach((CGdiObject*)d, hObject);
+        return Attach((CGdiObject*)d, (void*)LoadBitmapW(AfxFindResourceHandle(nID, 2), nID));
     }
     internal unsafe static ST_BUTTON_PRPPERTY* ButtonProperty_Construct(ST_BUTTON_PRPPERTY* d)
     {
