@@ -177,11 +177,11 @@ internal partial class Module1
                 return false;
         }
     }
-    internal unsafe static CRuntimeClass* Office365Multiple_GetBaseClass()
+    internal unsafe static CRuntimeClass* Office365MultipleMailboxes_GetBaseClass()
     {
         return SimpleDialogRuntimeClass();
     }
-    internal unsafe static void Office365Multiple_DoDataExchange(CDlgDravilixImapOffice365MultipleMailboxes* d, CDataExchange* pDX)
+    internal unsafe static void Office365MultipleMailboxes_DoDataExchange(CDlgDravilixImapOffice365MultipleMailboxes* d, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1021, (CWnd*)((nint)d + 5264));
         DDX_Control(pDX, 1022, (CWnd*)((nint)d + 5392));
@@ -189,28 +189,28 @@ internal partial class Module1
         DDX_Control(pDX, 1024, (CWnd*)((nint)d + 5648));
         DDX_Control(pDX, 1025, (CWnd*)((nint)d + 5776));
     }
-    internal unsafe static AFX_MSGMAP* Office365Multiple_GetMessageMap(CDlgDravilixImapOffice365MultipleMailboxes* d)
+    internal unsafe static AFX_MSGMAP* Office365MultipleMailboxes_GetMessageMap(CDlgDravilixImapOffice365MultipleMailboxes* d)
     {
-        return Office365Multiple_GetThisMessageMap();
+        return Office365MultipleMailboxes_GetThisMessageMap();
     }
-    internal unsafe static void Office365Multiple_Handler1(CDlgDravilixImapOffice365MultipleMailboxes* d)
-    {
-    }
-    internal unsafe static void Office365Multiple_Handler2(CDlgDravilixImapOffice365MultipleMailboxes* d)
+    internal unsafe static void Office365MultipleMailboxes_Handler1(CDlgDravilixImapOffice365MultipleMailboxes* d)
     {
     }
-    internal unsafe static void Office365Multiple_Handler3(CDlgDravilixImapOffice365MultipleMailboxes* d)
+    internal unsafe static void Office365MultipleMailboxes_Handler2(CDlgDravilixImapOffice365MultipleMailboxes* d)
     {
     }
-    internal unsafe static void Office365Multiple_UpdateGrid(CDlgDravilixImapOffice365MultipleMailboxes* d)
+    internal unsafe static void Office365MultipleMailboxes_Handler3(CDlgDravilixImapOffice365MultipleMailboxes* d)
+    {
+    }
+    internal unsafe static void Office365MultipleMailboxes_UpdateGrid(CDlgDravilixImapOffice365MultipleMailboxes* d)
     {
         cbn((CBCGPGridCtrl*)((nint)d + 5904), 1);
     }
-    internal unsafe static CRuntimeClass* ExchangeSingle_GetBaseClass()
+    internal unsafe static CRuntimeClass* ExchangeSingleMailBox_GetBaseClass()
     {
         return SimpleDialogRuntimeClass();
     }
-    internal unsafe static void ExchangeSingle_DoDataExchange(CDlgDravilixImapExchangeSingleMailBox* d, CDataExchange* pDX)
+    internal unsafe static void ExchangeSingleMailBox_DoDataExchange(CDlgDravilixImapExchangeSingleMailBox* d, CDataExchange* pDX)
     {
         DDX_Text(pDX, 1001, (int*)((nint)d + 5264));
         DDX_Text(pDX, 1000, (CString*)((nint)d + 5268));
@@ -219,14 +219,14 @@ internal partial class Module1
         DDX_Control(pDX, 1129, (CWnd*)((nint)d + 5280));
         DDX_Control(pDX, 1117, (CWnd*)((nint)d + 8184));
     }
-    internal unsafe static AFX_MSGMAP* ExchangeSingle_GetMessageMap(CDlgDravilixImapExchangeSingleMailBox* d)
+    internal unsafe static AFX_MSGMAP* ExchangeSingleMailBox_GetMessageMap(CDlgDravilixImapExchangeSingleMailBox* d)
     {
-        return ExchangeSingle_GetThisMessageMap();
+        return ExchangeSingleMailBox_GetThisMessageMap();
     }
-    internal unsafe static void ExchangeSingle_Handler1(CDlgDravilixImapExchangeSingleMailBox* d)
+    internal unsafe static void ExchangeSingleMailBox_Handler1(CDlgDravilixImapExchangeSingleMailBox* d)
     {
     }
-    internal unsafe static void ExchangeSingle_Handler2(CDlgDravilixImapExchangeSingleMailBox* d)
+    internal unsafe static void ExchangeSingleMailBox_Handler2(CDlgDravilixImapExchangeSingleMailBox* d)
     {
     }
     internal unsafe static CRuntimeClass* SingleMailBox_GetBaseClass()
@@ -293,30 +293,30 @@ internal partial class Module1
         }
         SingleMailBox_EnableOptionalControls(d, bChk ? 1 : 0);
     }
-    internal unsafe static CRuntimeClass* Office365Single_GetBaseClass()
+    internal unsafe static CRuntimeClass* Office365SingleMailBox_GetBaseClass()
     {
         return SimpleDialogRuntimeClass();
     }
-    internal unsafe static void Office365Single_DoDataExchange(CDlgDravilixImapOffice365SingleMailBox* d, CDataExchange* pDX)
+    internal unsafe static void Office365SingleMailBox_DoDataExchange(CDlgDravilixImapOffice365SingleMailBox* d, CDataExchange* pDX)
     {
         DDX_Text(pDX, 1001, (int*)((nint)d + 5264));
         DDX_Text(pDX, 1000, (CString*)((nint)d + 5268));
         DDX_Text(pDX, 1002, (CString*)((nint)d + 5272));
         DDX_Text(pDX, 1003, (CString*)((nint)d + 5276));
     }
-    internal unsafe static AFX_MSGMAP* Office365Single_GetMessageMap(CDlgDravilixImapOffice365SingleMailBox* d)
+    internal unsafe static AFX_MSGMAP* Office365SingleMailBox_GetMessageMap(CDlgDravilixImapOffice365SingleMailBox* d)
     {
-        return Office365Single_GetThisMessageMap();
+        return Office365SingleMailBox_GetThisMessageMap();
     }
-    internal unsafe static int Office365Single_OnInitDialog(CDlgDravilixImapOffice365SingleMailBox* d)
+    internal unsafe static int Office365SingleMailBox_OnInitDialog(CDlgDravilixImapOffice365SingleMailBox* d)
     {
         SimpleDialog_OnInitDialog((CDravilixSimpleDialog*)d);
         return 1;
     }
-    internal unsafe static void Office365Single_Handler1(CDlgDravilixImapOffice365SingleMailBox* d)
+    internal unsafe static void Office365SingleMailBox_Handler1(CDlgDravilixImapOffice365SingleMailBox* d)
     {
     }
-    internal unsafe static void Office365Single_Handler2(CDlgDravilixImapOffice365SingleMailBox* d)
+    internal unsafe static void Office365SingleMailBox_Handler2(CDlgDravilixImapOffice365SingleMailBox* d)
     {
     }
     internal unsafe static CRuntimeClass* DlgTest_GetBaseClass()

@@ -261,9 +261,9 @@ internal static unsafe partial class Module1
     internal static AFX_MSGMAP* GetJobAddBackupDirectoryThisMessageMap() => SimpleMap();
     internal static AFX_MSGMAP* GetAddBackupDirThisMessageMap() => SimpleMap();
     internal static AFX_MSGMAP* GetEditBackupDirectoryThisMessageMap() => SimpleMap();
-    internal static AFX_MSGMAP* Office365Multiple_GetThisMessageMap() => SimpleMap();
-    internal static AFX_MSGMAP* ExchangeSingle_GetThisMessageMap() => SimpleMap();
-    internal static AFX_MSGMAP* Office365Single_GetThisMessageMap() => SimpleMap();
+    internal static AFX_MSGMAP* Office365MultipleMailboxes_GetThisMessageMap() => SimpleMap();
+    internal static AFX_MSGMAP* ExchangeSingleMailBox_GetThisMessageMap() => SimpleMap();
+    internal static AFX_MSGMAP* Office365SingleMailBox_GetThisMessageMap() => SimpleMap();
     internal static AFX_MSGMAP* PropertyWindowLeft_GetThisMessageMap() => CDialogGetThisMessageMap();
 
     internal static AFX_MSGMAP* GetOpenSchedulerThisMessageMap() => s_openSchedulerMap != null ? s_openSchedulerMap : s_openSchedulerMap = MessageMap(CDialogGetThisMessageMap(),

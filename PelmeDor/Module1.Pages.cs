@@ -78,12 +78,12 @@ internal static unsafe partial class Module1
             SimpleDialog_Construct((CDravilixSimpleDialog*)dialog);
             CDialogConstruct(dialog, exchange ? IDD_EXCHANGE_MAILBOX : IDD_OFFICE365_MAILBOX, (CWnd*)page, exchange
                 ? PageVtable(ref s_exchangeClass, "CDlgDravilixImapExchangeSingleMailBox", (uint)sizeof(CDlgDravilixImapExchangeSingleMailBox),
-                    (VtDoDataExchange, (nint)(delegate*<CDlgDravilixImapExchangeSingleMailBox*, CDataExchange*, void>)&ExchangeSingle_DoDataExchange),
-                    (VtGetMessageMap, (nint)(delegate*<CDlgDravilixImapExchangeSingleMailBox*, AFX_MSGMAP*>)&ExchangeSingle_GetMessageMap))
+                    (VtDoDataExchange, (nint)(delegate*<CDlgDravilixImapExchangeSingleMailBox*, CDataExchange*, void>)&ExchangeSingleMailBox_DoDataExchange),
+                    (VtGetMessageMap, (nint)(delegate*<CDlgDravilixImapExchangeSingleMailBox*, AFX_MSGMAP*>)&ExchangeSingleMailBox_GetMessageMap))
                 : PageVtable(ref s_office365Class, "CDlgDravilixImapOffice365SingleMailBox", (uint)sizeof(CDlgDravilixImapOffice365SingleMailBox),
-                    (VtDoDataExchange, (nint)(delegate*<CDlgDravilixImapOffice365SingleMailBox*, CDataExchange*, void>)&Office365Single_DoDataExchange),
-                    (VtGetMessageMap, (nint)(delegate*<CDlgDravilixImapOffice365SingleMailBox*, AFX_MSGMAP*>)&Office365Single_GetMessageMap),
-                    Init<CDlgDravilixImapOffice365SingleMailBox>(&Office365Single_OnInitDialog)));
+                    (VtDoDataExchange, (nint)(delegate*<CDlgDravilixImapOffice365SingleMailBox*, CDataExchange*, void>)&Office365SingleMailBox_DoDataExchange),
+                    (VtGetMessageMap, (nint)(delegate*<CDlgDravilixImapOffice365SingleMailBox*, AFX_MSGMAP*>)&Office365SingleMailBox_GetMessageMap),
+                    Init<CDlgDravilixImapOffice365SingleMailBox>(&Office365SingleMailBox_OnInitDialog)));
             *(int*)((nint)page + 5264) = (int)dialog;
         }
         else
