@@ -10,7 +10,7 @@ using ATL;
 internal partial class Module1
 {
     [return: MarshalAs(UnmanagedType.U1)]
-    internal unsafe static bool JobEditSetting_GetJobData(CDlgDravilixImapJobEditSetting* d, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
+    internal unsafe static bool SaveEditJobSettings(CDlgDravilixImapJobEditSetting* d, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
     {
         UpdateData((CWnd*)d, 1);
         *(int*)((nint)objST_IMAP_MIGRATION_JOB + 640) = SendMessageW(*(int*)((nint)d + 5304), CB_GETCURSEL, 0, 0) + 1;
@@ -34,7 +34,7 @@ internal partial class Module1
         return true;
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal unsafe static bool JobEditSetting_SetJobData(CDlgDravilixImapJobEditSetting* d, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
+    internal unsafe static bool LoadEditJobSettings(CDlgDravilixImapJobEditSetting* d, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
     {
         SendMessageW(*(int*)((nint)d + 5304), CB_SETCURSEL, (uint)(*(int*)((nint)objST_IMAP_MIGRATION_JOB + 640) - 1), 0);
         SendMessageW(*(int*)((nint)d + 7984), CB_SETCURSEL, (uint)(*(int*)((nint)objST_IMAP_MIGRATION_JOB + 644) - 1), 0);
@@ -381,7 +381,7 @@ internal partial class Module1
                 }
                 enableFlag = flag;
             }
-            JobEditSetting_EnableLog((CDlgDravilixImapJobEditSetting*)settingsPage, enableFlag, 1);
+            EnableEditJobSettingsLog((CDlgDravilixImapJobEditSetting*)settingsPage, enableFlag, 1);
         }
     }
     internal unsafe static void EditJobTab_OnSize(CEditJobTab* d, uint nType, int cx, int cy)
@@ -414,7 +414,7 @@ internal partial class Module1
                     result = SaveEditJobScheduler((CDlgEditJobScheduler*)((nint)d + 40464), objST_IMAP_MIGRATION_JOB);
                     if (result)
                     {
-                        result = JobEditSetting_GetJobData((CDlgDravilixImapJobEditSetting*)((nint)d + 45744), objST_IMAP_MIGRATION_JOB);
+                        result = SaveEditJobSettings((CDlgDravilixImapJobEditSetting*)((nint)d + 45744), objST_IMAP_MIGRATION_JOB);
                         if (result)
                         {
                             SaveJobItemsOption((CDlgJobItemsOption*)((nint)d + 82816), objST_IMAP_MIGRATION_JOB);
@@ -440,7 +440,7 @@ internal partial class Module1
                     result = LoadEditJobScheduler((CDlgEditJobScheduler*)((nint)d + 40464), objST_IMAP_MIGRATION_JOB);
                     if (result)
                     {
-                        result = JobEditSetting_SetJobData((CDlgDravilixImapJobEditSetting*)((nint)d + 45744), objST_IMAP_MIGRATION_JOB);
+                        result = LoadEditJobSettings((CDlgDravilixImapJobEditSetting*)((nint)d + 45744), objST_IMAP_MIGRATION_JOB);
                         if (result)
                         {
                             LoadJobItemsOption((CDlgJobItemsOption*)((nint)d + 82816), objST_IMAP_MIGRATION_JOB);

@@ -227,7 +227,7 @@ internal static unsafe partial class Module1
 
     internal static void EnableJobSettingsLog(CDlgJobSettings* d, int bIsEnable, int bIsGUIUpdate) => EnableJobSettingsLog(ref *d, bIsEnable, bIsGUIUpdate);
 
-    internal static void JobEditSetting_EnableLog(CDlgDravilixImapJobEditSetting* d, int bIsEnable, int bIsGUIUpdate) => EnableJobSettingsLog(ref *(CDlgJobSettings*)d, bIsEnable, bIsGUIUpdate);
+    internal static void EnableEditJobSettingsLog(CDlgDravilixImapJobEditSetting* d, int bIsEnable, int bIsGUIUpdate) => EnableJobSettingsLog(ref *(CDlgJobSettings*)d, bIsEnable, bIsGUIUpdate);
 
     internal static bool SaveJobSettings(CDlgJobSettings* d, ST_IMAP_MIGRATION_JOB* job) => SaveJobSettings(ref *d, ref *job);
 

@@ -807,7 +807,7 @@ internal static partial class Module1
 		EnableAddNewMailBoxLimits(d, nStatus);
 	}
 
-	internal static CRuntimeClass GetJobEditSettingBaseClass()
+	internal static CRuntimeClass GetEditJobSettingsBaseClass()
 	{
 		return SimpleDialogRuntimeClass();
 	}
