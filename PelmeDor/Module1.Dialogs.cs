@@ -10,7 +10,7 @@ using ATL;
 internal partial class Module1
 {
     [return: MarshalAs(UnmanagedType.U1)]
-    internal unsafe static bool JobEditSetting_GetJobData(CDlgDravilixImapJobEditSetting* d, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
+    internal unsafe static bool SaveEditJobSettings(CDlgDravilixImapJobEditSetting* d, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
     {
         UpdateData((CWnd*)d, 1);
         *(int*)((nint)objST_IMAP_MIGRATION_JOB + 640) = SendMessageW(*(int*)((nint)d + 5304), CB_GETCURSEL, 0, 0) + 1;
@@ -34,7 +34,7 @@ internal partial class Module1
         return true;
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal unsafe static bool JobEditSetting_SetJobData(CDlgDravilixImapJobEditSetting* d, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
+    internal unsafe static bool LoadEditJobSettings(CDlgDravilixImapJobEditSetting* d, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
     {
         SendMessageW(*(int*)((nint)d + 5304), CB_SETCURSEL, (uint)(*(int*)((nint)objST_IMAP_MIGRATION_JOB + 640) - 1), 0);
         SendMessageW(*(int*)((nint)d + 7984), CB_SETCURSEL, (uint)(*(int*)((nint)objST_IMAP_MIGRATION_JOB + 644) - 1), 0);
@@ -60,7 +60,7 @@ internal partial class Module1
     }
     internal unsafe static void MultipleMailboxes_DoDataExchange(CDlgDravilixImapMultipleMailboxes* d, CDataExchange* pDX)
     {
-        DDX_Control(pDX, 1015, (CWnd*)((nint)d + 5272));
+        DDX_Control(pDX, IDC_ADD_MAILBOX, (CWnd*)((nint)d + 5272));
         DDX_Control(pDX, 1016, (CWnd*)((nint)d + 8136));
         DDX_Control(pDX, 1017, (CWnd*)((nint)d + 11000));
         DDX_Text(pDX, 1088, (CString*)((nint)d + 21232));
@@ -82,17 +82,17 @@ internal partial class Module1
     }
     internal unsafe static void MultipleMailboxes_ToggleFlag(CDlgDravilixImapMultipleMailboxes* d)
     {
-        var intPtr = (CDlgDravilixImapMultipleMailboxes*)((nint)d + 21192);
-        sbyte b;
+        var flag = (CDlgDravilixImapMultipleMailboxes*)((nint)d + 21192);
+        sbyte newValue;
         if (*(byte*)((nint)d + 21192) == 0)
         {
-            b = 1;
+            newValue = 1;
         }
         else
         {
-            b = 0;
+            newValue = 0;
         }
-        *(sbyte*)intPtr = b;
+        *(sbyte*)flag = newValue;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool MultipleMailboxes_Validate(CDlgDravilixImapMultipleMailboxes* d, CString* strError)
@@ -101,27 +101,27 @@ internal partial class Module1
     }
     internal unsafe static void MultipleMailboxes_EnableOptionalControls(CDlgDravilixImapMultipleMailboxes* d, [MarshalAs(UnmanagedType.U1)] bool bIsEnable)
     {
-        int iSw;
-        if (bIsEnable == true)
+        int bStatus;
+        if (bIsEnable)
         {
-            iSw = 1;
+            bStatus = 1;
         }
         else
         {
-            iSw = 0;
+            bStatus = 0;
         }
-        EnableWindow(GetDlgItem((CWnd*)d, 1096), iSw);
-        EnableWindow(GetDlgItem((CWnd*)d, 1097), iSw);
-        EnableWindow(GetDlgItem((CWnd*)d, 1099), iSw);
+        EnableWindow(GetDlgItem((CWnd*)d, 1096), bStatus);
+        EnableWindow(GetDlgItem((CWnd*)d, 1097), bStatus);
+        EnableWindow(GetDlgItem((CWnd*)d, 1099), bStatus);
     }
     internal unsafe static void MultipleMailboxes_EnableStopButton(CDlgDravilixImapMultipleMailboxes* d, [MarshalAs(UnmanagedType.U1)] bool bIsEnableStopButton)
     {
-        if (bIsEnableStopButton == true)
+        if (bIsEnableStopButton)
         {
             *(sbyte*)((nint)d + 5264) = 1;
             EnableWindow(GetDlgItem((CWnd*)d, 1017), 0);
             EnableWindow(GetDlgItem((CWnd*)d, 1016), 0);
-            EnableWindow(GetDlgItem((CWnd*)d, 1015), 0);
+            EnableWindow(GetDlgItem((CWnd*)d, IDC_ADD_MAILBOX), 0);
             EnableWindow(GetDlgItem((CWnd*)d, 1098), 0);
             ShowWindow(GetDlgItem((CWnd*)d, 1100), 5);
         }
@@ -130,7 +130,7 @@ internal partial class Module1
             *(sbyte*)((nint)d + 5264) = 0;
             EnableWindow(GetDlgItem((CWnd*)d, 1017), 1);
             EnableWindow(GetDlgItem((CWnd*)d, 1016), 1);
-            EnableWindow(GetDlgItem((CWnd*)d, 1015), 1);
+            EnableWindow(GetDlgItem((CWnd*)d, IDC_ADD_MAILBOX), 1);
             EnableWindow(GetDlgItem((CWnd*)d, 1098), 1);
             ShowWindow(GetDlgItem((CWnd*)d, 1100), 0);
         }
@@ -177,11 +177,11 @@ internal partial class Module1
                 return false;
         }
     }
-    internal unsafe static CRuntimeClass* Office365Multiple_GetBaseClass()
+    internal unsafe static CRuntimeClass* Office365MultipleMailboxes_GetBaseClass()
     {
         return SimpleDialogRuntimeClass();
     }
-    internal unsafe static void Office365Multiple_DoDataExchange(CDlgDravilixImapOffice365MultipleMailboxes* d, CDataExchange* pDX)
+    internal unsafe static void Office365MultipleMailboxes_DoDataExchange(CDlgDravilixImapOffice365MultipleMailboxes* d, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1021, (CWnd*)((nint)d + 5264));
         DDX_Control(pDX, 1022, (CWnd*)((nint)d + 5392));
@@ -189,28 +189,28 @@ internal partial class Module1
         DDX_Control(pDX, 1024, (CWnd*)((nint)d + 5648));
         DDX_Control(pDX, 1025, (CWnd*)((nint)d + 5776));
     }
-    internal unsafe static AFX_MSGMAP* Office365Multiple_GetMessageMap(CDlgDravilixImapOffice365MultipleMailboxes* d)
+    internal unsafe static AFX_MSGMAP* Office365MultipleMailboxes_GetMessageMap(CDlgDravilixImapOffice365MultipleMailboxes* d)
     {
-        return Office365Multiple_GetThisMessageMap();
+        return Office365MultipleMailboxes_GetThisMessageMap();
     }
-    internal unsafe static void Office365Multiple_Handler1(CDlgDravilixImapOffice365MultipleMailboxes* d)
-    {
-    }
-    internal unsafe static void Office365Multiple_Handler2(CDlgDravilixImapOffice365MultipleMailboxes* d)
+    internal unsafe static void Office365MultipleMailboxes_Handler1(CDlgDravilixImapOffice365MultipleMailboxes* d)
     {
     }
-    internal unsafe static void Office365Multiple_Handler3(CDlgDravilixImapOffice365MultipleMailboxes* d)
+    internal unsafe static void Office365MultipleMailboxes_Handler2(CDlgDravilixImapOffice365MultipleMailboxes* d)
     {
     }
-    internal unsafe static void Office365Multiple_UpdateGrid(CDlgDravilixImapOffice365MultipleMailboxes* d)
+    internal unsafe static void Office365MultipleMailboxes_Handler3(CDlgDravilixImapOffice365MultipleMailboxes* d)
+    {
+    }
+    internal unsafe static void Office365MultipleMailboxes_UpdateGrid(CDlgDravilixImapOffice365MultipleMailboxes* d)
     {
         cbn((CBCGPGridCtrl*)((nint)d + 5904), 1);
     }
-    internal unsafe static CRuntimeClass* ExchangeSingle_GetBaseClass()
+    internal unsafe static CRuntimeClass* ExchangeSingleMailBox_GetBaseClass()
     {
         return SimpleDialogRuntimeClass();
     }
-    internal unsafe static void ExchangeSingle_DoDataExchange(CDlgDravilixImapExchangeSingleMailBox* d, CDataExchange* pDX)
+    internal unsafe static void ExchangeSingleMailBox_DoDataExchange(CDlgDravilixImapExchangeSingleMailBox* d, CDataExchange* pDX)
     {
         DDX_Text(pDX, 1001, (int*)((nint)d + 5264));
         DDX_Text(pDX, 1000, (CString*)((nint)d + 5268));
@@ -219,14 +219,14 @@ internal partial class Module1
         DDX_Control(pDX, 1129, (CWnd*)((nint)d + 5280));
         DDX_Control(pDX, 1117, (CWnd*)((nint)d + 8184));
     }
-    internal unsafe static AFX_MSGMAP* ExchangeSingle_GetMessageMap(CDlgDravilixImapExchangeSingleMailBox* d)
+    internal unsafe static AFX_MSGMAP* ExchangeSingleMailBox_GetMessageMap(CDlgDravilixImapExchangeSingleMailBox* d)
     {
-        return ExchangeSingle_GetThisMessageMap();
+        return ExchangeSingleMailBox_GetThisMessageMap();
     }
-    internal unsafe static void ExchangeSingle_Handler1(CDlgDravilixImapExchangeSingleMailBox* d)
+    internal unsafe static void ExchangeSingleMailBox_Handler1(CDlgDravilixImapExchangeSingleMailBox* d)
     {
     }
-    internal unsafe static void ExchangeSingle_Handler2(CDlgDravilixImapExchangeSingleMailBox* d)
+    internal unsafe static void ExchangeSingleMailBox_Handler2(CDlgDravilixImapExchangeSingleMailBox* d)
     {
     }
     internal unsafe static CRuntimeClass* SingleMailBox_GetBaseClass()
@@ -293,30 +293,30 @@ internal partial class Module1
         }
         SingleMailBox_EnableOptionalControls(d, bChk ? 1 : 0);
     }
-    internal unsafe static CRuntimeClass* Office365Single_GetBaseClass()
+    internal unsafe static CRuntimeClass* Office365SingleMailBox_GetBaseClass()
     {
         return SimpleDialogRuntimeClass();
     }
-    internal unsafe static void Office365Single_DoDataExchange(CDlgDravilixImapOffice365SingleMailBox* d, CDataExchange* pDX)
+    internal unsafe static void Office365SingleMailBox_DoDataExchange(CDlgDravilixImapOffice365SingleMailBox* d, CDataExchange* pDX)
     {
         DDX_Text(pDX, 1001, (int*)((nint)d + 5264));
         DDX_Text(pDX, 1000, (CString*)((nint)d + 5268));
         DDX_Text(pDX, 1002, (CString*)((nint)d + 5272));
         DDX_Text(pDX, 1003, (CString*)((nint)d + 5276));
     }
-    internal unsafe static AFX_MSGMAP* Office365Single_GetMessageMap(CDlgDravilixImapOffice365SingleMailBox* d)
+    internal unsafe static AFX_MSGMAP* Office365SingleMailBox_GetMessageMap(CDlgDravilixImapOffice365SingleMailBox* d)
     {
-        return Office365Single_GetThisMessageMap();
+        return Office365SingleMailBox_GetThisMessageMap();
     }
-    internal unsafe static int Office365Single_OnInitDialog(CDlgDravilixImapOffice365SingleMailBox* d)
+    internal unsafe static int Office365SingleMailBox_OnInitDialog(CDlgDravilixImapOffice365SingleMailBox* d)
     {
         SimpleDialog_OnInitDialog((CDravilixSimpleDialog*)d);
         return 1;
     }
-    internal unsafe static void Office365Single_Handler1(CDlgDravilixImapOffice365SingleMailBox* d)
+    internal unsafe static void Office365SingleMailBox_Handler1(CDlgDravilixImapOffice365SingleMailBox* d)
     {
     }
-    internal unsafe static void Office365Single_Handler2(CDlgDravilixImapOffice365SingleMailBox* d)
+    internal unsafe static void Office365SingleMailBox_Handler2(CDlgDravilixImapOffice365SingleMailBox* d)
     {
     }
     internal unsafe static CRuntimeClass* DlgTest_GetBaseClass()
@@ -381,7 +381,7 @@ internal partial class Module1
                 }
                 enableFlag = flag;
             }
-            JobEditSetting_EnableLog((CDlgDravilixImapJobEditSetting*)settingsPage, enableFlag, 1);
+            EnableEditJobSettingsLog((CDlgDravilixImapJobEditSetting*)settingsPage, enableFlag, 1);
         }
     }
     internal unsafe static void EditJobTab_OnSize(CEditJobTab* d, uint nType, int cx, int cy)
@@ -402,20 +402,20 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool EditJobTab_GetJobData(CEditJobTab* d, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
     {
-        bool flag = SaveEditJobCredential((CDlgEditJobCradencial*)((nint)d + 16064), objST_IMAP_MIGRATION_JOB);
-        if (flag)
+        bool result = SaveEditJobCredential((CDlgEditJobCradencial*)((nint)d + 16064), objST_IMAP_MIGRATION_JOB);
+        if (result)
         {
-            flag = SaveEditBackupDirectory((CDlgEditBackupDirectory*)((nint)d + 67280), objST_IMAP_MIGRATION_JOB);
-            if (flag)
+            result = SaveEditBackupDirectory((CDlgEditBackupDirectory*)((nint)d + 67280), objST_IMAP_MIGRATION_JOB);
+            if (result)
             {
-                flag = SaveEditJobFilter((CDlgEditJobFilter*)((nint)d + 21360), objST_IMAP_MIGRATION_JOB);
-                if (flag)
+                result = SaveEditJobFilter((CDlgEditJobFilter*)((nint)d + 21360), objST_IMAP_MIGRATION_JOB);
+                if (result)
                 {
-                    flag = SaveEditJobScheduler((CDlgEditJobScheduler*)((nint)d + 40464), objST_IMAP_MIGRATION_JOB);
-                    if (flag)
+                    result = SaveEditJobScheduler((CDlgEditJobScheduler*)((nint)d + 40464), objST_IMAP_MIGRATION_JOB);
+                    if (result)
                     {
-                        flag = JobEditSetting_GetJobData((CDlgDravilixImapJobEditSetting*)((nint)d + 45744), objST_IMAP_MIGRATION_JOB);
-                        if (flag)
+                        result = SaveEditJobSettings((CDlgDravilixImapJobEditSetting*)((nint)d + 45744), objST_IMAP_MIGRATION_JOB);
+                        if (result)
                         {
                             SaveJobItemsOption((CDlgJobItemsOption*)((nint)d + 82816), objST_IMAP_MIGRATION_JOB);
                         }
@@ -423,25 +423,25 @@ internal partial class Module1
                 }
             }
         }
-        return flag;
+        return result;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool EditJobTab_SetJobData(CEditJobTab* d, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
     {
-        bool flag = LoadEditJobCredential((CDlgEditJobCradencial*)((nint)d + 16064), objST_IMAP_MIGRATION_JOB);
-        if (flag)
+        bool result = LoadEditJobCredential((CDlgEditJobCradencial*)((nint)d + 16064), objST_IMAP_MIGRATION_JOB);
+        if (result)
         {
-            flag = LoadEditBackupDirectory((CDlgEditBackupDirectory*)((nint)d + 67280), objST_IMAP_MIGRATION_JOB);
-            if (flag)
+            result = LoadEditBackupDirectory((CDlgEditBackupDirectory*)((nint)d + 67280), objST_IMAP_MIGRATION_JOB);
+            if (result)
             {
-                flag = LoadEditJobFilter((CDlgEditJobFilter*)((nint)d + 21360), objST_IMAP_MIGRATION_JOB);
-                if (flag)
+                result = LoadEditJobFilter((CDlgEditJobFilter*)((nint)d + 21360), objST_IMAP_MIGRATION_JOB);
+                if (result)
                 {
-                    flag = LoadEditJobScheduler((CDlgEditJobScheduler*)((nint)d + 40464), objST_IMAP_MIGRATION_JOB);
-                    if (flag)
+                    result = LoadEditJobScheduler((CDlgEditJobScheduler*)((nint)d + 40464), objST_IMAP_MIGRATION_JOB);
+                    if (result)
                     {
-                        flag = JobEditSetting_SetJobData((CDlgDravilixImapJobEditSetting*)((nint)d + 45744), objST_IMAP_MIGRATION_JOB);
-                        if (flag)
+                        result = LoadEditJobSettings((CDlgDravilixImapJobEditSetting*)((nint)d + 45744), objST_IMAP_MIGRATION_JOB);
+                        if (result)
                         {
                             LoadJobItemsOption((CDlgJobItemsOption*)((nint)d + 82816), objST_IMAP_MIGRATION_JOB);
                         }
@@ -449,7 +449,7 @@ internal partial class Module1
                 }
             }
         }
-        return flag;
+        return result;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool EditJobTab_CheckCredentials(CEditJobTab* d)
@@ -609,9 +609,8 @@ internal partial class Module1
     }
     internal unsafe static int Bitmap_LoadBitmap(CBitmap* d, uint nIDResource)
     {
-        var num = (ushort)nIDResource;
-        void* hObject = (void*)LoadBitmapW(AfxFindResourceHandle(num, 2), num);
-        return Attach((CGdiObject*)d, hObject);
+        var nID = (ushort)nIDResource;
+        return Attach((CGdiObject*)d, (void*)LoadBitmapW(AfxFindResourceHandle(nID, 2), nID));
     }
     internal unsafe static ST_BUTTON_PRPPERTY* ButtonProperty_Construct(ST_BUTTON_PRPPERTY* d)
     {
@@ -643,10 +642,10 @@ internal partial class Module1
                 *(int*)((nint)d + 4288) = bIsSetTopBoderLine;
                 *(int*)((nint)d + 4292) = bIsSetBottomBoderLine;
                 *(int*)((nint)d + 4300) = iLineHight;
-                var num = (uint)(*(int*)((nint)d + 4304));
-                if (num != 0)
+                var oldBrush = (uint)(*(int*)((nint)d + 4304));
+                if (oldBrush != 0)
                 {
-                    DeleteObject(num);
+                    DeleteObject(oldBrush);
                 }
                 *(int*)((nint)d + 4304) = CreateSolidBrush(clrBoderColor);
             }
@@ -656,14 +655,14 @@ internal partial class Module1
     {
         if (nCtlColor == 6)
         {
-            var num = *(int*)((nint)d + 4288);
-            if (num == 1 && GetDlgCtrlID(pWnd) == 1130)
+            var bLineSet = *(int*)((nint)d + 4288);
+            if (bLineSet == 1 && GetDlgCtrlID(pWnd) == 1130)
             {
                 SetBkMode(pDC, 1);
                 return (HBRUSH__*)*(int*)((nint)d + 4304);
             }
-            num = *(int*)((nint)d + 4292);
-            if (num == 1 && GetDlgCtrlID(pWnd) == 1131)
+            bLineSet = *(int*)((nint)d + 4292);
+            if (bLineSet == 1 && GetDlgCtrlID(pWnd) == 1131)
             {
                 SetBkMode(pDC, 1);
                 return (HBRUSH__*)*(int*)((nint)d + 4304);
@@ -671,7 +670,7 @@ internal partial class Module1
         }
         return OnCtlColor((CBCGPDialog*)d, pDC, pWnd, nCtlColor);
     }
-    internal unsafe static  void delete(void* A_0, void* A_1, __clr_placement_new_t A_2)
+    internal unsafe static  void delete(void* p, void* place, __clr_placement_new_t tag)
     {
     }
     internal unsafe static void RegisterAtExitCallback()
@@ -697,8 +696,7 @@ internal partial class Module1
     [SecuritySafeCritical]
     internal unsafe static Guid ToGuid(_GUID* guid)
     {
-        var _guid = new Guid((uint)(*(int*)guid), *(ushort*)((nint)guid + 4), *(ushort*)((nint)guid + 6), *(byte*)((nint)guid + 8), *(byte*)((nint)guid + 9), *(byte*)((nint)guid + 10), *(byte*)((nint)guid + 11), *(byte*)((nint)guid + 12), *(byte*)((nint)guid + 13), *(byte*)((nint)guid + 14), *(byte*)((nint)guid + 15));
-        return _guid;
+        return new Guid((uint)(*(int*)guid), *(ushort*)((nint)guid + 4), *(ushort*)((nint)guid + 6), *(byte*)((nint)guid + 8), *(byte*)((nint)guid + 9), *(byte*)((nint)guid + 10), *(byte*)((nint)guid + 11), *(byte*)((nint)guid + 12), *(byte*)((nint)guid + 13), *(byte*)((nint)guid + 14), *(byte*)((nint)guid + 15));
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool __scrt_is_safe_for_managed_code()
@@ -721,16 +719,16 @@ internal partial class Module1
     [SecuritySafeCritical]
     internal static bool NeedsInitialization()
     {
-        int reservedChar;
-        if (HasPerProcess() && !DefaultInitializedPerProcess || HasNative() && !DefaultInitializedNative && (int)__scrt_current_native_startup_state == 0)
+        int needed;
+        if (HasPerProcess() && !DefaultInitializedPerProcess || HasNative() && !DefaultInitializedNative && __scrt_current_native_startup_state == 0)
         {
-            reservedChar = 1;
+            needed = 1;
         }
         else
         {
-            reservedChar = 0;
+            needed = 0;
         }
-        return (byte)reservedChar != 0;
+        return (byte)needed != 0;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool NeedsUninitialization()

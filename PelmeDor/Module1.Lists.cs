@@ -6,7 +6,6 @@ internal partial class Module1
 {
     private const int HResultOutOfMemory = -2147024882;
     private const int HResultArithmeticOverflow = -2147024362;
-    private const int ArchiveEndOfFile = 3;
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool DateIsAfter(COleDateTime* self, COleDateTime* date)
@@ -35,8 +34,7 @@ internal partial class Module1
             else
             {
                 rightCeiling = Math.Ceiling(right);
-                double mirrored = rightCeiling - (right - rightCeiling);
-                rightValue = mirrored;
+                rightValue = rightCeiling - (right - rightCeiling);
             }
 
             int greater;
@@ -87,17 +85,17 @@ internal partial class Module1
 
     internal static unsafe void Handle_Destruct(CHandle* self)
     {
-        uint value = (uint)(*(int*)self);
-        if (value != 0)
+        uint handle = (uint)(*(int*)self);
+        if (handle != 0)
         {
-            CloseHandle((void*)value);
+            CloseHandle((void*)handle);
         }
     }
 
     internal static unsafe CArchive* StoreString(CArchive* archive, CString* str)
     {
         AfxWriteStringLength(archive, (uint)GetLength(str), 1);
-        Write(archive, (void*)GetString(str), (uint)(GetLength(str) << 1));
+        Write(archive, GetString(str), (uint)(GetLength(str) << 1));
         return archive;
     }
 
@@ -114,8 +112,7 @@ internal partial class Module1
 
     internal static unsafe void TempBuffer_FreeHeap(CTempBufferA* buffer)
     {
-        void* memory = (void*)*(int*)buffer;
-        free(memory);
+        free((void*)*(int*)buffer);
     }
 
     internal static unsafe void TempBuffer_Destruct(CTempBufferA* buffer)
@@ -154,8 +151,7 @@ internal partial class Module1
 
     internal static unsafe void TempBuffer_FreeHeap(CTempBufferW* buffer)
     {
-        void* memory = (void*)*(int*)buffer;
-        free(memory);
+        free((void*)*(int*)buffer);
     }
 
     internal static unsafe void TempBuffer_Destruct(CTempBufferW* buffer)
@@ -262,7 +258,7 @@ internal partial class Module1
                     }
 
                     writeChunk = (uint)limited;
-                    Write(ar, (void*)writeCursor, writeChunk * 4);
+                    Write(ar, writeCursor, writeChunk * 4);
                     writeRemaining -= writeChunk;
                     writeCursor = (ST_CSV_FILE_LINE_DATA**)((IntPtr)writeCursor + (int)(writeChunk * 4));
                 } while (writeRemaining > 0);
@@ -288,9 +284,9 @@ internal partial class Module1
 
                     readChunk = (uint)limited;
                     uint byteCount = readChunk * 4;
-                    if (Read(ar, (void*)readCursor, byteCount) != byteCount)
+                    if (Read(ar, readCursor, byteCount) != byteCount)
                     {
-                        AfxThrowArchiveException(ArchiveEndOfFile, 0);
+                        AfxThrowArchiveException(CArchiveException.endOfFile, 0);
                         return;
                     }
 
@@ -359,9 +355,8 @@ internal partial class Module1
             return CompareRows((CBCGPGridCtrl*)grid, pRow1, pRow2, iColumn);
         }
 
-        int state2;
         int state1 = GetCheck(pRow1);
-        state2 = GetCheck(pRow2);
+        int state2 = GetCheck(pRow2);
 
         if (state1 == 1)
         {
@@ -394,9 +389,8 @@ internal partial class Module1
             return CompareGroup((CBCGPGridCtrl*)grid, pRow1, pRow2, iColumn);
         }
 
-        int state2;
         int state1 = GetCheck(pRow1);
-        state2 = GetCheck(pRow2);
+        int state2 = GetCheck(pRow2);
 
         if (state1 == 1)
         {
@@ -420,9 +414,8 @@ internal partial class Module1
             return DoMultiColumnCompare((CBCGPGridCtrl*)grid, pRow1, pRow2);
         }
 
-        int state2;
         int state1 = GetCheck(pRow1);
-        state2 = GetCheck(pRow2);
+        int state2 = GetCheck(pRow2);
 
         if (state1 == 1)
         {
@@ -546,21 +539,20 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool CreateJobTab_GetJobData(CCreateJobTab* tab, ST_IMAP_MIGRATION_JOB* objST_IMAP_MIGRATION_JOB)
     {
-        bool expected = true;
         bool result = SaveJobCredential((CDlgJobCradencial*)((IntPtr)tab + 16064), objST_IMAP_MIGRATION_JOB);
-        if (result == expected)
+        if (result)
         {
             result = SaveJobAddBackupDirectory((CDlgJobAddBackupDirectory*)((IntPtr)tab + 77160), objST_IMAP_MIGRATION_JOB);
-            if (result == expected)
+            if (result)
             {
                 result = SaveJobFilter((CDlgJobFilter*)((IntPtr)tab + 21360), objST_IMAP_MIGRATION_JOB);
-                if (result == expected)
+                if (result)
                 {
                     result = SaveJobScheduler((CDlgJobScheduler*)((IntPtr)tab + 47488), objST_IMAP_MIGRATION_JOB);
-                    if (result == expected)
+                    if (result)
                     {
                         result = SaveJobSettings((CDlgJobSettings*)((IntPtr)tab + 55624), objST_IMAP_MIGRATION_JOB);
-                        if (result == expected)
+                        if (result)
                         {
                             result = SaveJobItemsOption((CDlgJobItemsOption*)((IntPtr)tab + 92696), objST_IMAP_MIGRATION_JOB);
                         }
@@ -697,9 +689,9 @@ internal partial class Module1
         ReleaseJobName(job);
         if ((flags & 1) != 0)
         {
-            delete((void*)job, 80u);
+            delete(job, 80u);
         }
-        return (void*)job;
+        return job;
     }
 
     internal static unsafe void RemoveAllJobNames(CList* list)
@@ -752,7 +744,7 @@ internal partial class Module1
                     }
 
                     writeChunk = (uint)limited;
-                    Write(ar, (void*)writeCursor, writeChunk * 4);
+                    Write(ar, writeCursor, writeChunk * 4);
                     writeRemaining -= writeChunk;
                     writeCursor = (ST_JOB_NAME**)((IntPtr)writeCursor + (int)(writeChunk * 4));
                 } while (writeRemaining > 0);
@@ -778,9 +770,9 @@ internal partial class Module1
 
                     readChunk = (uint)limited;
                     uint byteCount = readChunk * 4;
-                    if (Read(ar, (void*)readCursor, byteCount) != byteCount)
+                    if (Read(ar, readCursor, byteCount) != byteCount)
                     {
-                        AfxThrowArchiveException(ArchiveEndOfFile, 0);
+                        AfxThrowArchiveException(CArchiveException.endOfFile, 0);
                         return;
                     }
 
@@ -858,9 +850,9 @@ internal partial class Module1
         ReleaseBackupDirectoryName(directory);
         if ((flags & 1) != 0)
         {
-            delete((void*)directory, 72u);
+            delete(directory, 72u);
         }
-        return (void*)directory;
+        return directory;
     }
 
     internal static unsafe void RemoveAllBackupDirectoryNames(CList* list)
@@ -912,7 +904,7 @@ internal partial class Module1
                         limited = (int)writeRemaining;
                     }
                     writeChunk = (uint)limited;
-                    Write(ar, (void*)writeCursor, writeChunk * 4);
+                    Write(ar, writeCursor, writeChunk * 4);
                     writeRemaining -= writeChunk;
                     writeCursor = (ST_BACKUP_DIRECTORY_NAME**)((IntPtr)writeCursor + (int)(writeChunk * 4));
                 } while (writeRemaining > 0);
@@ -937,9 +929,9 @@ internal partial class Module1
                     }
                     readChunk = (uint)limited;
                     uint byteCount = readChunk * 4;
-                    if (Read(ar, (void*)readCursor, byteCount) != byteCount)
+                    if (Read(ar, readCursor, byteCount) != byteCount)
                     {
-                        AfxThrowArchiveException(ArchiveEndOfFile, 0);
+                        AfxThrowArchiveException(CArchiveException.endOfFile, 0);
                         return;
                     }
                     readRemaining -= readChunk;
