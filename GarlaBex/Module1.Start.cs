@@ -1,6 +1,6 @@
 // GarlaBex's start: the application, its SDI document template (document, main frame, view),
 // the frame's left tool-box pane, the view's tab window, the About box, and the class records,
-// vtables and message maps that join the first commit's functions.
+// vtables and message maps that join the part's functions.
 internal partial class Module1
 {
     // resource and command ids

@@ -6,7 +6,7 @@ using System.IO;
 
 internal static unsafe partial class Module1
 {
-    // control ids the first commit does not give
+    // control ids of the job pages and mailbox dialogs
     internal const int IDC_EMAIL_FILTER = 1066, IDC_DATE_FILTER = 1067, IDC_EMAIL_LIST = 1068, IDC_ADD_MAILBOX = 1015, IDC_MAILBOX_LIST = 1090;
     private static CRuntimeClass* s_credentialClass, s_directoryClass, s_filterClass, s_schedulerClass, s_settingsClass, s_itemsClass,
         s_exchangeClass, s_office365Class, s_editCredentialClass, s_editDirectoryClass, s_editFilterClass, s_editSchedulerClass, s_editSettingsClass, s_singleClass, s_multipleClass, s_addMailboxClass, s_validateClass;

@@ -1,5 +1,5 @@
 // PelmeDor's own structs: the sizes the code frees them with or its offsets reach, named fields
-// where a first-commit line names them, at the offsets the pointer files use.
+// where a line of the code names them, at the offsets the pointer files use.
 using System;
 using System.Runtime.InteropServices;
 
