@@ -288,9 +288,9 @@ internal unsafe partial class Module1
 	[SecurityCritical]
 	internal static unsafe gcroot<IAsyncResult>* AsyncResultRootAssign(gcroot<IAsyncResult>* root, IAsyncResult value)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)root);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Target = value;
+		IntPtr pointer = new IntPtr(*(int*)root);
+		GCHandle gcHandle = (GCHandle)pointer;
+		gcHandle.Target = value;
 		return root;
 	}
 
@@ -298,9 +298,9 @@ internal unsafe partial class Module1
 	[SecurityCritical]
 	internal static unsafe void AsyncResultRootFree(gcroot<IAsyncResult>* root)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)root);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		IntPtr pointer = new IntPtr(*(int*)root);
+		GCHandle gcHandle = (GCHandle)pointer;
+		gcHandle.Free();
 		*(int*)root = 0;
 	}
 
@@ -308,8 +308,8 @@ internal unsafe partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe gcroot<IAsyncResult>* AsyncResultRootInit(gcroot<IAsyncResult>* root)
 	{
-		IntPtr value = (IntPtr)GCHandle.Alloc(null);
-		*(int*)root = (int)value.ToPointer();
+		IntPtr pointer = (IntPtr)GCHandle.Alloc(null);
+		*(int*)root = (int)pointer.ToPointer();
 		return root;
 	}
 
@@ -317,9 +317,9 @@ internal unsafe partial class Module1
 	[SecurityCritical]
 	internal static unsafe gcroot<FolderInfo>* FolderInfoRootAssign(gcroot<FolderInfo>* root, FolderInfo value)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)root);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Target = value;
+		IntPtr pointer = new IntPtr(*(int*)root);
+		GCHandle gcHandle = (GCHandle)pointer;
+		gcHandle.Target = value;
 		return root;
 	}
 
@@ -327,9 +327,9 @@ internal unsafe partial class Module1
 	[SecurityCritical]
 	internal static unsafe void FolderInfoRootFree(gcroot<FolderInfo>* root)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)root);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		IntPtr pointer = new IntPtr(*(int*)root);
+		GCHandle gcHandle = (GCHandle)pointer;
+		gcHandle.Free();
 		*(int*)root = 0;
 	}
 
@@ -337,8 +337,8 @@ internal unsafe partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe gcroot<FolderInfo>* FolderInfoRootInit(gcroot<FolderInfo>* root)
 	{
-		IntPtr value = (IntPtr)GCHandle.Alloc(null);
-		*(int*)root = (int)value.ToPointer();
+		IntPtr pointer = (IntPtr)GCHandle.Alloc(null);
+		*(int*)root = (int)pointer.ToPointer();
 		return root;
 	}
 
@@ -346,9 +346,9 @@ internal unsafe partial class Module1
 	[SecurityCritical]
 	internal static unsafe void FreeMapiMessage(gcroot<Aspose.Email.Mapi.MapiMessage>* root)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)root);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		IntPtr pointer = new IntPtr(*(int*)root);
+		GCHandle gcHandle = (GCHandle)pointer;
+		gcHandle.Free();
 		*(int*)root = 0;
 	}
 
@@ -356,8 +356,8 @@ internal unsafe partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe gcroot<Aspose.Email.Mapi.MapiMessage>* AllocMapiMessage(gcroot<Aspose.Email.Mapi.MapiMessage>* root)
 	{
-		IntPtr value = (IntPtr)GCHandle.Alloc(null);
-		*(int*)root = (int)value.ToPointer();
+		IntPtr pointer = (IntPtr)GCHandle.Alloc(null);
+		*(int*)root = (int)pointer.ToPointer();
 		return root;
 	}
 
@@ -365,9 +365,9 @@ internal unsafe partial class Module1
 	[SecurityCritical]
 	internal static unsafe void FreePstMessageInfo(gcroot<MessageInfo>* root)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)root);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		IntPtr pointer = new IntPtr(*(int*)root);
+		GCHandle gcHandle = (GCHandle)pointer;
+		gcHandle.Free();
 		*(int*)root = 0;
 	}
 
@@ -375,8 +375,8 @@ internal unsafe partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe gcroot<MessageInfo>* AllocPstMessageInfo(gcroot<MessageInfo>* root)
 	{
-		IntPtr value = (IntPtr)GCHandle.Alloc(null);
-		*(int*)root = (int)value.ToPointer();
+		IntPtr pointer = (IntPtr)GCHandle.Alloc(null);
+		*(int*)root = (int)pointer.ToPointer();
 		return root;
 	}
 
@@ -384,9 +384,9 @@ internal unsafe partial class Module1
 	[SecurityCritical]
 	internal static unsafe void FreeMailMessage(gcroot<Aspose.Email.MailMessage>* root)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)root);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		IntPtr pointer = new IntPtr(*(int*)root);
+		GCHandle gcHandle = (GCHandle)pointer;
+		gcHandle.Free();
 		*(int*)root = 0;
 	}
 
@@ -394,8 +394,8 @@ internal unsafe partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe gcroot<Aspose.Email.MailMessage>* AllocMailMessage(gcroot<Aspose.Email.MailMessage>* root)
 	{
-		IntPtr value = (IntPtr)GCHandle.Alloc(null);
-		*(int*)root = (int)value.ToPointer();
+		IntPtr pointer = (IntPtr)GCHandle.Alloc(null);
+		*(int*)root = (int)pointer.ToPointer();
 		return root;
 	}
 
@@ -403,9 +403,9 @@ internal unsafe partial class Module1
 	[SecurityCritical]
 	internal static unsafe void FreeOlmMessageInfo(gcroot<Aspose.Email.Storage.Olm.OlmMessageInfo>* root)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)root);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		IntPtr pointer = new IntPtr(*(int*)root);
+		GCHandle gcHandle = (GCHandle)pointer;
+		gcHandle.Free();
 		*(int*)root = 0;
 	}
 
@@ -413,8 +413,8 @@ internal unsafe partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe gcroot<Aspose.Email.Storage.Olm.OlmMessageInfo>* AllocOlmMessageInfo(gcroot<Aspose.Email.Storage.Olm.OlmMessageInfo>* root)
 	{
-		IntPtr value = (IntPtr)GCHandle.Alloc(null);
-		*(int*)root = (int)value.ToPointer();
+		IntPtr pointer = (IntPtr)GCHandle.Alloc(null);
+		*(int*)root = (int)pointer.ToPointer();
 		return root;
 	}
 
@@ -584,7 +584,7 @@ internal unsafe partial class Module1
 		return CWinThreadGetThisClass();
 	}
 
-	internal static unsafe int RestoreImapMailboxesInitInstance(CThreadRestoreImapMailboxes* thread)
+	internal static unsafe int RestoreImapMailboxesCreateDialog(CThreadRestoreImapMailboxes* thread)
 	{
 		CDlgThreadRestoreAllMailboxes* memory = (CDlgThreadRestoreAllMailboxes*)@new(200u);
 		CDlgThreadRestoreAllMailboxes* dialog = null;
@@ -609,7 +609,7 @@ internal unsafe partial class Module1
 		return 0;
 	}
 
-	internal static unsafe int RestoreImapMailboxesIsActive(CThreadRestoreImapMailboxes* thread)
+	internal static unsafe int RestoreImapMailboxesInitInstance(CThreadRestoreImapMailboxes* thread)
 	{
 		return 1;
 	}
@@ -779,7 +779,7 @@ internal unsafe partial class Module1
 		return 0;
 	}
 
-	internal static unsafe int SingleImapUserMailboxIsActive(CThreadRestoreSingleImapUserMailbox* thread)
+	internal static unsafe int SingleImapUserMailboxInitInstance(CThreadRestoreSingleImapUserMailbox* thread)
 	{
 		return 1;
 	}

@@ -14,11 +14,11 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe gcroot<Aspose.Email.MailMessage>* SetMailMessage(gcroot<Aspose.Email.MailMessage>* root, Aspose.Email.MailMessage t)
+    internal static unsafe gcroot<Aspose.Email.MailMessage>* SetMailMessage(gcroot<Aspose.Email.MailMessage>* root, Aspose.Email.MailMessage value)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
-        gcHandle.Target = t;
+        gcHandle.Target = value;
         return root;
     }
 
@@ -134,19 +134,19 @@ internal partial class Module1
         return false;
     }
 
-    internal static unsafe void CopyFolderItemDetail(ST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL* d, ST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL* pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL)
+    internal static unsafe void CopyFolderItemDetail(ST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL* detail, ST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL* other)
     {
-        ResetFolderItemDetail(d);
-        *(CString*)d = *(CString*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL;
-        *(CString*)((byte*)d + 4) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 4);
-        *(CString*)((byte*)d + 8) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 8);
-        *(CString*)((byte*)d + 12) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 12);
-        *(CString*)((byte*)d + 16) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 16);
-        *(CString*)((byte*)d + 20) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 20);
-        *(CString*)((byte*)d + 24) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 24);
-        *(CString*)((byte*)d + 28) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 28);
-        *(CString*)((byte*)d + 32) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 32);
-        *(int*)((byte*)d + 36) = *(int*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 36);
+        ResetFolderItemDetail(detail);
+        *(CString*)detail = *(CString*)other;
+        *(CString*)((byte*)detail + 4) = *(CString*)((byte*)other + 4);
+        *(CString*)((byte*)detail + 8) = *(CString*)((byte*)other + 8);
+        *(CString*)((byte*)detail + 12) = *(CString*)((byte*)other + 12);
+        *(CString*)((byte*)detail + 16) = *(CString*)((byte*)other + 16);
+        *(CString*)((byte*)detail + 20) = *(CString*)((byte*)other + 20);
+        *(CString*)((byte*)detail + 24) = *(CString*)((byte*)other + 24);
+        *(CString*)((byte*)detail + 28) = *(CString*)((byte*)other + 28);
+        *(CString*)((byte*)detail + 32) = *(CString*)((byte*)other + 32);
+        *(int*)((byte*)detail + 36) = *(int*)((byte*)other + 36);
     }
 
     internal static unsafe CRuntimeClass* GetMBOXRestoreDialogBaseClass()
@@ -287,11 +287,11 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe gcroot<Aspose.Email.Storage.Mbox.MboxrdStorageReader>* SetMboxReader(gcroot<Aspose.Email.Storage.Mbox.MboxrdStorageReader>* root, Aspose.Email.Storage.Mbox.MboxrdStorageReader t)
+    internal static unsafe gcroot<Aspose.Email.Storage.Mbox.MboxrdStorageReader>* SetMboxReader(gcroot<Aspose.Email.Storage.Mbox.MboxrdStorageReader>* root, Aspose.Email.Storage.Mbox.MboxrdStorageReader value)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
-        gcHandle.Target = t;
+        gcHandle.Target = value;
         return root;
     }
 
@@ -435,11 +435,11 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe gcroot<Aspose.Email.Mapi.MapiMessage>* SetMapiMessage(gcroot<Aspose.Email.Mapi.MapiMessage>* root, Aspose.Email.Mapi.MapiMessage t)
+    internal static unsafe gcroot<Aspose.Email.Mapi.MapiMessage>* SetMapiMessage(gcroot<Aspose.Email.Mapi.MapiMessage>* root, Aspose.Email.Mapi.MapiMessage value)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
-        gcHandle.Target = t;
+        gcHandle.Target = value;
         return root;
     }
 
@@ -573,11 +573,11 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe gcroot<CAsposeEmailOLMManager>* SetOLMManager(gcroot<CAsposeEmailOLMManager>* root, CAsposeEmailOLMManager t)
+    internal static unsafe gcroot<CAsposeEmailOLMManager>* SetOLMManager(gcroot<CAsposeEmailOLMManager>* root, CAsposeEmailOLMManager value)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
-        gcHandle.Target = t;
+        gcHandle.Target = value;
         return root;
     }
 
@@ -626,11 +626,11 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe gcroot<Aspose.Email.Storage.Olm.OlmMessageInfo>* SetOlmMessageInfo(gcroot<Aspose.Email.Storage.Olm.OlmMessageInfo>* root, Aspose.Email.Storage.Olm.OlmMessageInfo t)
+    internal static unsafe gcroot<Aspose.Email.Storage.Olm.OlmMessageInfo>* SetOlmMessageInfo(gcroot<Aspose.Email.Storage.Olm.OlmMessageInfo>* root, Aspose.Email.Storage.Olm.OlmMessageInfo value)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
-        gcHandle.Target = t;
+        gcHandle.Target = value;
         return root;
     }
 
@@ -764,11 +764,11 @@ internal partial class Module1
 
     [SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe gcroot<CAsposeEmailPSTManager>* SetPSTManager(gcroot<CAsposeEmailPSTManager>* root, CAsposeEmailPSTManager t)
+    internal static unsafe gcroot<CAsposeEmailPSTManager>* SetPSTManager(gcroot<CAsposeEmailPSTManager>* root, CAsposeEmailPSTManager value)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
-        gcHandle.Target = t;
+        gcHandle.Target = value;
         return root;
     }
 
@@ -809,11 +809,11 @@ internal partial class Module1
 
     [SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe gcroot<Aspose.Email.Storage.Pst.MessageInfo>* SetPstMessageInfo(gcroot<Aspose.Email.Storage.Pst.MessageInfo>* root, Aspose.Email.Storage.Pst.MessageInfo t)
+    internal static unsafe gcroot<Aspose.Email.Storage.Pst.MessageInfo>* SetPstMessageInfo(gcroot<Aspose.Email.Storage.Pst.MessageInfo>* root, Aspose.Email.Storage.Pst.MessageInfo value)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
-        gcHandle.Target = t;
+        gcHandle.Target = value;
         return root;
     }
 

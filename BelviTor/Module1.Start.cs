@@ -157,7 +157,7 @@ internal partial class Module1
     {
         CDialogOnInitDialog(dialog);
         CWinThread* thread = AfxBeginThread(RestoreImapMailboxesClass(), 0, 0u, CREATE_SUSPENDED);
-        RestoreImapMailboxesInitInstance((CThreadRestoreImapMailboxes*)thread);
+        RestoreImapMailboxesCreateDialog((CThreadRestoreImapMailboxes*)thread);
         ResumeThread(thread);
         return 1;
     }
@@ -176,7 +176,7 @@ internal partial class Module1
     {
         CObject* thread = (CObject*)@new(72u);
         SetVtable(thread, ClassVtable(null, RestoreImapMailboxesClass(),
-            (VtInitInstance, (nint)(delegate*<CThreadRestoreImapMailboxes*, int>)&RestoreImapMailboxesIsActive),
+            (VtInitInstance, (nint)(delegate*<CThreadRestoreImapMailboxes*, int>)&RestoreImapMailboxesInitInstance),
             (VtExitInstance, (nint)(delegate*<CThreadRestoreImapMailboxes*, int>)&RestoreImapMailboxesExitInstance)));
         return thread;
     }
@@ -184,7 +184,7 @@ internal partial class Module1
     internal static unsafe CThreadRestoreSingleImapUserMailbox* SingleImapUserMailboxConstruct(CThreadRestoreSingleImapUserMailbox* thread)
     {
         SetVtable(thread, ClassVtable(null, SingleImapUserMailboxClass(),
-            (VtInitInstance, (nint)(delegate*<CThreadRestoreSingleImapUserMailbox*, int>)&SingleImapUserMailboxIsActive),
+            (VtInitInstance, (nint)(delegate*<CThreadRestoreSingleImapUserMailbox*, int>)&SingleImapUserMailboxInitInstance),
             (VtExitInstance, (nint)(delegate*<CThreadRestoreSingleImapUserMailbox*, int>)&SingleImapUserMailboxExitInstance)));
         return thread;
     }
