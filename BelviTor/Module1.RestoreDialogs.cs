@@ -128,7 +128,7 @@ internal partial class Module1
                 return false;
             }
 
-            return (byte)((status == 2) ? 1u : 0u) != 0;
+            return status == 2;
         }
 
         return false;
@@ -212,14 +212,13 @@ internal partial class Module1
 
     internal static unsafe void WaitForMBOXRestoreLogProcesses(CDlgThreadRestoreMBOXinSingleMailbox* dialog)
     {
-        bool finished = true;
-        if (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true) != finished)
+        if (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true))
         {
             do
             {
                 SingleMBOXRestoreInImapMBMessageLoop(dialog);
             }
-            while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true) != finished);
+            while (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true));
         }
     }
 
@@ -241,14 +240,13 @@ internal partial class Module1
 
     internal static unsafe void WaitForAllMBOXRestoreProcesses(CDlgThreadRestoreMBOXinSingleMailbox* dialog)
     {
-        bool finished = true;
-        if (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true) != finished)
+        if (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true))
         {
             do
             {
                 SingleMBOXRestoreInImapMBMessageLoop(dialog);
             }
-            while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true) != finished);
+            while (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true));
         }
 
         uint logManager = (uint)(*(int*)((byte*)dialog + 208));
@@ -368,14 +366,13 @@ internal partial class Module1
 
     internal static unsafe void WaitForMSGRestoreLogProcesses(CDlgThreadRestoreMSGinSingleMailbox* dialog)
     {
-        bool finished = true;
-        if (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 288), 200, true) != finished)
+        if (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 288), 200, true))
         {
             do
             {
                 SingleMSGRestoreInImapMBMessageLoop(dialog);
             }
-            while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 288), 200, true) != finished);
+            while (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 288), 200, true));
         }
     }
 
@@ -397,14 +394,13 @@ internal partial class Module1
 
     internal static unsafe void WaitForAllMSGRestoreProcesses(CDlgThreadRestoreMSGinSingleMailbox* dialog)
     {
-        bool finished = true;
-        if (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 280), 200, true) != finished)
+        if (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 280), 200, true))
         {
             do
             {
                 SingleMSGRestoreInImapMBMessageLoop(dialog);
             }
-            while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 280), 200, true) != finished);
+            while (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 280), 200, true));
         }
 
         uint logManager = (uint)(*(int*)((byte*)dialog + 204));
@@ -506,14 +502,13 @@ internal partial class Module1
 
     internal static unsafe void WaitForOLMRestoreLogProcesses(CDlgThreadRestoreOLMinSingleMailbox* dialog)
     {
-        bool finished = true;
-        if (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true) != finished)
+        if (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true))
         {
             do
             {
                 SingleOLMRestoreInImapMBMessageLoop(dialog);
             }
-            while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true) != finished);
+            while (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true));
         }
     }
 
@@ -535,14 +530,13 @@ internal partial class Module1
 
     internal static unsafe void WaitForAllOLMRestoreProcesses(CDlgThreadRestoreOLMinSingleMailbox* dialog)
     {
-        bool finished = true;
-        if (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true) != finished)
+        if (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true))
         {
             do
             {
                 SingleOLMRestoreInImapMBMessageLoop(dialog);
             }
-            while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true) != finished);
+            while (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true));
         }
 
         uint logManager = (uint)(*(int*)((byte*)dialog + 208));
@@ -697,14 +691,13 @@ internal partial class Module1
 
     internal static unsafe void WaitForPSTRestoreLogProcesses(CDlgThreadRestorePSTinSingleMailbox* dialog)
     {
-        bool finished = true;
-        if (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true) != finished)
+        if (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true))
         {
             do
             {
                 SinglePSTRestoreInImapMBMessageLoop(dialog);
             }
-            while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true) != finished);
+            while (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true));
         }
     }
 
@@ -726,14 +719,13 @@ internal partial class Module1
 
     internal static unsafe void WaitForAllPSTRestoreProcesses(CDlgThreadRestorePSTinSingleMailbox* dialog)
     {
-        bool finished = true;
-        if (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true) != finished)
+        if (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true))
         {
             do
             {
                 SinglePSTRestoreInImapMBMessageLoop(dialog);
             }
-            while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true) != finished);
+            while (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true));
         }
 
         uint logManager = (uint)(*(int*)((byte*)dialog + 208));
@@ -909,11 +901,10 @@ internal partial class Module1
 
     internal static unsafe void WaitForDuplicateItemProcesses(CSCDuplicateItemDataManager* manager)
     {
-        bool finished = true;
         uint logThread = (uint)(*(int*)((byte*)manager + 16));
-        if (logThread != 0 && DuplicateItemLogThreadLockAll((CSCDuplicateItemLogThread*)logThread, 200, true) != finished)
+        if (logThread != 0 && !DuplicateItemLogThreadLockAll((CSCDuplicateItemLogThread*)logThread, 200, true))
         {
-            while (DuplicateItemLogThreadLockAll((CSCDuplicateItemLogThread*)*(int*)((byte*)manager + 16), 200, true) != finished)
+            while (!DuplicateItemLogThreadLockAll((CSCDuplicateItemLogThread*)*(int*)((byte*)manager + 16), 200, true))
             {
             }
         }
@@ -946,7 +937,7 @@ internal partial class Module1
             AfxThrowInvalidArgException();
         }
 
-        if ((*(int*)((byte*)ar + 24) & 1) == 0)
+        if ((*(int*)((byte*)ar + 24) & CArchive.load) == 0)
         {
             uint remaining = (uint)nCount;
             ST_TABLE_DUPLICATE_ITEM_DATA** element = pElements;
@@ -997,7 +988,7 @@ internal partial class Module1
                 uint byteCount = chunkCount * 4;
                 if (Read(ar, element, byteCount) != byteCount)
                 {
-                    AfxThrowArchiveException(3, 0);
+                    AfxThrowArchiveException(CArchiveException.endOfFile, 0);
                     return;
                 }
 
