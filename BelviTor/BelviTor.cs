@@ -456,47 +456,47 @@ internal unsafe partial class Module1
 		return CWinAppExitInstance((CWinApp*)app);
 	}
 
-	internal static unsafe uint GetDefaultInterval(CWinApp* app)
+	internal static unsafe uint AppGetApplicationRecoveryPingInterval(CWinApp* app)
 	{
 		return 5000u;
 	}
 
-	internal static unsafe void* GetDefaultParameter(CWinApp* app)
+	internal static unsafe void* AppGetApplicationRecoveryParameter(CWinApp* app)
 	{
 		return null;
 	}
 
-	internal static unsafe uint GetDefaultFlags(CWinApp* app)
+	internal static unsafe uint AppGetApplicationRestartFlags(CWinApp* app)
 	{
 		return 0u;
 	}
 
-	internal static unsafe int HasSupportFlag32(CWinApp* app)
+	internal static unsafe int AppRestoreAutosavedFilesAtRestart(CWinApp* app)
 	{
 		return *(int*)((nint)app + 172) & 32;
 	}
 
-	internal static unsafe int HasSupportFlag16(CWinApp* app)
+	internal static unsafe int AppReopenPreviousFilesAtRestart(CWinApp* app)
 	{
 		return *(int*)((nint)app + 172) & 16;
 	}
 
-	internal static unsafe int HasSupportFlag8(CWinApp* app)
+	internal static unsafe int AppSupportsAutosaveAtInterval(CWinApp* app)
 	{
 		return *(int*)((nint)app + 172) & 8;
 	}
 
-	internal static unsafe int HasSupportFlag4(CWinApp* app)
+	internal static unsafe int AppSupportsAutosaveAtRestart(CWinApp* app)
 	{
 		return *(int*)((nint)app + 172) & 4;
 	}
 
-	internal static unsafe int HasSupportFlag2(CWinApp* app)
+	internal static unsafe int AppSupportsApplicationRecovery(CWinApp* app)
 	{
 		return *(int*)((nint)app + 172) & 2;
 	}
 
-	internal static unsafe int HasSupportFlag1(CWinApp* app)
+	internal static unsafe int AppSupportsRestartManager(CWinApp* app)
 	{
 		return *(int*)((nint)app + 172) & 1;
 	}
