@@ -7,8 +7,8 @@ internal partial class Module1
     [SecuritySafeCritical]
     internal static unsafe Aspose.Email.MailMessage GetMailMessage(gcroot<Aspose.Email.MailMessage>* root)
     {
-        System.IntPtr pointer = new IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle gcHandle = (GCHandle)(pointer);
+        IntPtr pointer = new IntPtr(*(int*)root);
+        GCHandle gcHandle = (GCHandle)(pointer);
         return (Aspose.Email.MailMessage)gcHandle.Target;
     }
 
@@ -51,16 +51,7 @@ internal partial class Module1
                 otherCeiling = Math.Ceiling(other);
                 adjustedOther = otherCeiling - (other - otherCeiling);
             }
-            byte result;
-            if (adjustedValue < adjustedOther)
-            {
-                result = 1;
-            }
-            else
-            {
-                result = 0;
-            }
-            return (result != 0);
+            return adjustedValue < adjustedOther;
         }
 
         return false;
@@ -95,16 +86,7 @@ internal partial class Module1
                 otherCeiling = Math.Ceiling(other);
                 adjustedOther = otherCeiling - (other - otherCeiling);
             }
-            byte result;
-            if (adjustedValue > adjustedOther)
-            {
-                result = 1;
-            }
-            else
-            {
-                result = 0;
-            }
-            return (result != 0);
+            return adjustedValue > adjustedOther;
         }
 
         return false;
