@@ -286,7 +286,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe gcroot<IAsyncResult>* AsyncResultRootAssign(gcroot<IAsyncResult>* root, IAsyncResult value)
+	internal static unsafe gcroot<IAsyncResult>* SetAsyncResult(gcroot<IAsyncResult>* root, IAsyncResult value)
 	{
 		IntPtr pointer = new IntPtr(*(int*)root);
 		GCHandle gcHandle = (GCHandle)pointer;
@@ -296,7 +296,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void AsyncResultRootFree(gcroot<IAsyncResult>* root)
+	internal static unsafe void FreeAsyncResult(gcroot<IAsyncResult>* root)
 	{
 		IntPtr pointer = new IntPtr(*(int*)root);
 		GCHandle gcHandle = (GCHandle)pointer;
@@ -306,7 +306,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static unsafe gcroot<IAsyncResult>* AsyncResultRootInit(gcroot<IAsyncResult>* root)
+	internal static unsafe gcroot<IAsyncResult>* AllocAsyncResult(gcroot<IAsyncResult>* root)
 	{
 		IntPtr pointer = (IntPtr)GCHandle.Alloc(null);
 		*(int*)root = (int)pointer.ToPointer();
@@ -315,7 +315,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe gcroot<FolderInfo>* FolderInfoRootAssign(gcroot<FolderInfo>* root, FolderInfo value)
+	internal static unsafe gcroot<FolderInfo>* SetFolderInfo(gcroot<FolderInfo>* root, FolderInfo value)
 	{
 		IntPtr pointer = new IntPtr(*(int*)root);
 		GCHandle gcHandle = (GCHandle)pointer;
@@ -325,7 +325,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FolderInfoRootFree(gcroot<FolderInfo>* root)
+	internal static unsafe void FreeFolderInfo(gcroot<FolderInfo>* root)
 	{
 		IntPtr pointer = new IntPtr(*(int*)root);
 		GCHandle gcHandle = (GCHandle)pointer;
@@ -335,7 +335,7 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static unsafe gcroot<FolderInfo>* FolderInfoRootInit(gcroot<FolderInfo>* root)
+	internal static unsafe gcroot<FolderInfo>* AllocFolderInfo(gcroot<FolderInfo>* root)
 	{
 		IntPtr pointer = (IntPtr)GCHandle.Alloc(null);
 		*(int*)root = (int)pointer.ToPointer();

@@ -278,7 +278,7 @@ internal partial class Module1
         });
         if (result != null)
         {
-            AsyncResultRootAssign(result, task);
+            SetAsyncResult(result, task);
         }
     }
 
@@ -413,20 +413,20 @@ internal partial class Module1
     {
         CEventConstruct((CEvent*)((nint)item + 52), 1, 1);
         AllocMailMessage((gcroot<MailMessage>*)item);
-        AsyncResultRootInit((gcroot<IAsyncResult>*)((nint)item + 4));
+        AllocAsyncResult((gcroot<IAsyncResult>*)((nint)item + 4));
         return item;
     }
 
     internal static unsafe void MultiProcessDestruct(ST_MULTI_PROCESS* item)
     {
         FreeMailMessage((gcroot<MailMessage>*)item);
-        AsyncResultRootFree((gcroot<IAsyncResult>*)((nint)item + 4));
+        FreeAsyncResult((gcroot<IAsyncResult>*)((nint)item + 4));
     }
 
     internal static unsafe void MultiProcessReset(ST_MULTI_PROCESS* item)
     {
         SetMailMessage((gcroot<MailMessage>*)item, null);
-        AsyncResultRootAssign((gcroot<IAsyncResult>*)((nint)item + 4), null);
+        SetAsyncResult((gcroot<IAsyncResult>*)((nint)item + 4), null);
     }
 
     internal static unsafe ST_DUPLICATE_ITEM_MULTI_PROCESS* DuplicateItemProcessConstruct(ST_DUPLICATE_ITEM_MULTI_PROCESS* item)
