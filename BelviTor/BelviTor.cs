@@ -579,7 +579,7 @@ internal unsafe partial class Module1
 		}
 	}
 
-	internal static unsafe CRuntimeClass* GetRestoreImapMailboxesRuntimeClass()
+	internal static unsafe CRuntimeClass* GetRestoreImapMailboxesBaseClass()
 	{
 		return CWinThreadGetThisClass();
 	}
@@ -644,7 +644,7 @@ internal unsafe partial class Module1
 		return (CObject*)thread;
 	}
 
-	internal static unsafe CRuntimeClass* GetSingleImapUserMailboxRuntimeClass()
+	internal static unsafe CRuntimeClass* GetSingleImapUserMailboxBaseClass()
 	{
 		return CWinThreadGetThisClass();
 	}

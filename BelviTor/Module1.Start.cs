@@ -167,10 +167,10 @@ internal partial class Module1
     private static unsafe CRuntimeClass* s_allMailboxesThreadClass, s_singleMailboxThreadClass;
 
     internal static unsafe CRuntimeClass* RestoreImapMailboxesClass() => s_allMailboxesThreadClass != null ? s_allMailboxesThreadClass :
-        s_allMailboxesThreadClass = RuntimeClass("CThreadRestoreImapMailboxes", 72u, (nint)(delegate*<CObject*>)&CreateRestoreImapMailboxesThread, (nint)(delegate*<CRuntimeClass*>)&GetRestoreImapMailboxesRuntimeClass);
+        s_allMailboxesThreadClass = RuntimeClass("CThreadRestoreImapMailboxes", 72u, (nint)(delegate*<CObject*>)&CreateRestoreImapMailboxesThread, (nint)(delegate*<CRuntimeClass*>)&GetRestoreImapMailboxesBaseClass);
 
     internal static unsafe CRuntimeClass* SingleImapUserMailboxClass() => s_singleMailboxThreadClass != null ? s_singleMailboxThreadClass :
-        s_singleMailboxThreadClass = RuntimeClass("CThreadRestoreSingleImapUserMailbox", 92u, (nint)(delegate*<CObject*>)&CreateSingleImapUserMailboxThread, (nint)(delegate*<CRuntimeClass*>)&GetSingleImapUserMailboxRuntimeClass);
+        s_singleMailboxThreadClass = RuntimeClass("CThreadRestoreSingleImapUserMailbox", 92u, (nint)(delegate*<CObject*>)&CreateSingleImapUserMailboxThread, (nint)(delegate*<CRuntimeClass*>)&GetSingleImapUserMailboxBaseClass);
 
     internal static unsafe CObject* CreateRestoreImapMailboxesThread()
     {
