@@ -102,12 +102,7 @@ internal partial class Module1
             {
                 double value = *(double*)self;
                 double other = *(double*)date;
-                if (value + 5.787037037037037e-06 > other && value - 5.787037037037037e-06 < other)
-                {
-                    return true;
-                }
-
-                return false;
+                return value + 5.787037037037037e-06 > other && value - 5.787037037037037e-06 < other;
             }
 
             return status == 2;
