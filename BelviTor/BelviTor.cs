@@ -286,59 +286,59 @@ internal unsafe partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe gcroot<IAsyncResult>* AsyncResultRootAssign(gcroot<IAsyncResult>* root, IAsyncResult value)
+	internal static unsafe gcroot<IAsyncResult>* SetAsyncResult(gcroot<IAsyncResult>* root, IAsyncResult value)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)root);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Target = value;
+		IntPtr pointer = new IntPtr(*(int*)root);
+		GCHandle gcHandle = (GCHandle)pointer;
+		gcHandle.Target = value;
 		return root;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void AsyncResultRootFree(gcroot<IAsyncResult>* root)
+	internal static unsafe void FreeAsyncResult(gcroot<IAsyncResult>* root)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)root);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		IntPtr pointer = new IntPtr(*(int*)root);
+		GCHandle gcHandle = (GCHandle)pointer;
+		gcHandle.Free();
 		*(int*)root = 0;
 	}
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static unsafe gcroot<IAsyncResult>* AsyncResultRootInit(gcroot<IAsyncResult>* root)
+	internal static unsafe gcroot<IAsyncResult>* AllocAsyncResult(gcroot<IAsyncResult>* root)
 	{
-		IntPtr value = (IntPtr)GCHandle.Alloc(null);
-		*(int*)root = (int)value.ToPointer();
+		IntPtr pointer = (IntPtr)GCHandle.Alloc(null);
+		*(int*)root = (int)pointer.ToPointer();
 		return root;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe gcroot<FolderInfo>* FolderInfoRootAssign(gcroot<FolderInfo>* root, FolderInfo value)
+	internal static unsafe gcroot<FolderInfo>* SetFolderInfo(gcroot<FolderInfo>* root, FolderInfo value)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)root);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Target = value;
+		IntPtr pointer = new IntPtr(*(int*)root);
+		GCHandle gcHandle = (GCHandle)pointer;
+		gcHandle.Target = value;
 		return root;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FolderInfoRootFree(gcroot<FolderInfo>* root)
+	internal static unsafe void FreeFolderInfo(gcroot<FolderInfo>* root)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)root);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		IntPtr pointer = new IntPtr(*(int*)root);
+		GCHandle gcHandle = (GCHandle)pointer;
+		gcHandle.Free();
 		*(int*)root = 0;
 	}
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal static unsafe gcroot<FolderInfo>* FolderInfoRootInit(gcroot<FolderInfo>* root)
+	internal static unsafe gcroot<FolderInfo>* AllocFolderInfo(gcroot<FolderInfo>* root)
 	{
-		IntPtr value = (IntPtr)GCHandle.Alloc(null);
-		*(int*)root = (int)value.ToPointer();
+		IntPtr pointer = (IntPtr)GCHandle.Alloc(null);
+		*(int*)root = (int)pointer.ToPointer();
 		return root;
 	}
 
@@ -346,9 +346,9 @@ internal unsafe partial class Module1
 	[SecurityCritical]
 	internal static unsafe void FreeMapiMessage(gcroot<Aspose.Email.Mapi.MapiMessage>* root)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)root);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		IntPtr pointer = new IntPtr(*(int*)root);
+		GCHandle gcHandle = (GCHandle)pointer;
+		gcHandle.Free();
 		*(int*)root = 0;
 	}
 
@@ -356,8 +356,8 @@ internal unsafe partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe gcroot<Aspose.Email.Mapi.MapiMessage>* AllocMapiMessage(gcroot<Aspose.Email.Mapi.MapiMessage>* root)
 	{
-		IntPtr value = (IntPtr)GCHandle.Alloc(null);
-		*(int*)root = (int)value.ToPointer();
+		IntPtr pointer = (IntPtr)GCHandle.Alloc(null);
+		*(int*)root = (int)pointer.ToPointer();
 		return root;
 	}
 
@@ -365,9 +365,9 @@ internal unsafe partial class Module1
 	[SecurityCritical]
 	internal static unsafe void FreePstMessageInfo(gcroot<MessageInfo>* root)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)root);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		IntPtr pointer = new IntPtr(*(int*)root);
+		GCHandle gcHandle = (GCHandle)pointer;
+		gcHandle.Free();
 		*(int*)root = 0;
 	}
 
@@ -375,8 +375,8 @@ internal unsafe partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe gcroot<MessageInfo>* AllocPstMessageInfo(gcroot<MessageInfo>* root)
 	{
-		IntPtr value = (IntPtr)GCHandle.Alloc(null);
-		*(int*)root = (int)value.ToPointer();
+		IntPtr pointer = (IntPtr)GCHandle.Alloc(null);
+		*(int*)root = (int)pointer.ToPointer();
 		return root;
 	}
 
@@ -384,9 +384,9 @@ internal unsafe partial class Module1
 	[SecurityCritical]
 	internal static unsafe void FreeMailMessage(gcroot<Aspose.Email.MailMessage>* root)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)root);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		IntPtr pointer = new IntPtr(*(int*)root);
+		GCHandle gcHandle = (GCHandle)pointer;
+		gcHandle.Free();
 		*(int*)root = 0;
 	}
 
@@ -394,8 +394,8 @@ internal unsafe partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe gcroot<Aspose.Email.MailMessage>* AllocMailMessage(gcroot<Aspose.Email.MailMessage>* root)
 	{
-		IntPtr value = (IntPtr)GCHandle.Alloc(null);
-		*(int*)root = (int)value.ToPointer();
+		IntPtr pointer = (IntPtr)GCHandle.Alloc(null);
+		*(int*)root = (int)pointer.ToPointer();
 		return root;
 	}
 
@@ -403,9 +403,9 @@ internal unsafe partial class Module1
 	[SecurityCritical]
 	internal static unsafe void FreeOlmMessageInfo(gcroot<Aspose.Email.Storage.Olm.OlmMessageInfo>* root)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)root);
-		GCHandle gCHandle = (GCHandle)intPtr;
-		gCHandle.Free();
+		IntPtr pointer = new IntPtr(*(int*)root);
+		GCHandle gcHandle = (GCHandle)pointer;
+		gcHandle.Free();
 		*(int*)root = 0;
 	}
 
@@ -413,8 +413,8 @@ internal unsafe partial class Module1
 	[SecuritySafeCritical]
 	internal static unsafe gcroot<Aspose.Email.Storage.Olm.OlmMessageInfo>* AllocOlmMessageInfo(gcroot<Aspose.Email.Storage.Olm.OlmMessageInfo>* root)
 	{
-		IntPtr value = (IntPtr)GCHandle.Alloc(null);
-		*(int*)root = (int)value.ToPointer();
+		IntPtr pointer = (IntPtr)GCHandle.Alloc(null);
+		*(int*)root = (int)pointer.ToPointer();
 		return root;
 	}
 
@@ -456,47 +456,47 @@ internal unsafe partial class Module1
 		return CWinAppExitInstance((CWinApp*)app);
 	}
 
-	internal static unsafe uint GetDefaultInterval(CWinApp* app)
+	internal static unsafe uint AppGetApplicationRecoveryPingInterval(CWinApp* app)
 	{
 		return 5000u;
 	}
 
-	internal static unsafe void* GetDefaultParameter(CWinApp* app)
+	internal static unsafe void* AppGetApplicationRecoveryParameter(CWinApp* app)
 	{
 		return null;
 	}
 
-	internal static unsafe uint GetDefaultFlags(CWinApp* app)
+	internal static unsafe uint AppGetApplicationRestartFlags(CWinApp* app)
 	{
 		return 0u;
 	}
 
-	internal static unsafe int HasSupportFlag32(CWinApp* app)
+	internal static unsafe int AppRestoreAutosavedFilesAtRestart(CWinApp* app)
 	{
 		return *(int*)((nint)app + 172) & 32;
 	}
 
-	internal static unsafe int HasSupportFlag16(CWinApp* app)
+	internal static unsafe int AppReopenPreviousFilesAtRestart(CWinApp* app)
 	{
 		return *(int*)((nint)app + 172) & 16;
 	}
 
-	internal static unsafe int HasSupportFlag8(CWinApp* app)
+	internal static unsafe int AppSupportsAutosaveAtInterval(CWinApp* app)
 	{
 		return *(int*)((nint)app + 172) & 8;
 	}
 
-	internal static unsafe int HasSupportFlag4(CWinApp* app)
+	internal static unsafe int AppSupportsAutosaveAtRestart(CWinApp* app)
 	{
 		return *(int*)((nint)app + 172) & 4;
 	}
 
-	internal static unsafe int HasSupportFlag2(CWinApp* app)
+	internal static unsafe int AppSupportsApplicationRecovery(CWinApp* app)
 	{
 		return *(int*)((nint)app + 172) & 2;
 	}
 
-	internal static unsafe int HasSupportFlag1(CWinApp* app)
+	internal static unsafe int AppSupportsRestartManager(CWinApp* app)
 	{
 		return *(int*)((nint)app + 172) & 1;
 	}
@@ -579,12 +579,12 @@ internal unsafe partial class Module1
 		}
 	}
 
-	internal static unsafe CRuntimeClass* GetRestoreImapMailboxesRuntimeClass()
+	internal static unsafe CRuntimeClass* GetRestoreImapMailboxesBaseClass()
 	{
 		return CWinThreadGetThisClass();
 	}
 
-	internal static unsafe int RestoreImapMailboxesInitInstance(CThreadRestoreImapMailboxes* thread)
+	internal static unsafe int RestoreImapMailboxesCreateDialog(CThreadRestoreImapMailboxes* thread)
 	{
 		CDlgThreadRestoreAllMailboxes* memory = (CDlgThreadRestoreAllMailboxes*)@new(200u);
 		CDlgThreadRestoreAllMailboxes* dialog = null;
@@ -609,7 +609,7 @@ internal unsafe partial class Module1
 		return 0;
 	}
 
-	internal static unsafe int RestoreImapMailboxesIsActive(CThreadRestoreImapMailboxes* thread)
+	internal static unsafe int RestoreImapMailboxesInitInstance(CThreadRestoreImapMailboxes* thread)
 	{
 		return 1;
 	}
@@ -644,7 +644,7 @@ internal unsafe partial class Module1
 		return (CObject*)thread;
 	}
 
-	internal static unsafe CRuntimeClass* GetSingleImapUserMailboxRuntimeClass()
+	internal static unsafe CRuntimeClass* GetSingleImapUserMailboxBaseClass()
 	{
 		return CWinThreadGetThisClass();
 	}
@@ -779,7 +779,7 @@ internal unsafe partial class Module1
 		return 0;
 	}
 
-	internal static unsafe int SingleImapUserMailboxIsActive(CThreadRestoreSingleImapUserMailbox* thread)
+	internal static unsafe int SingleImapUserMailboxInitInstance(CThreadRestoreSingleImapUserMailbox* thread)
 	{
 		return 1;
 	}

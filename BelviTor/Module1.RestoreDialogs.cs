@@ -7,18 +7,18 @@ internal partial class Module1
     [SecuritySafeCritical]
     internal static unsafe Aspose.Email.MailMessage GetMailMessage(gcroot<Aspose.Email.MailMessage>* root)
     {
-        System.IntPtr pointer = new IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle gcHandle = (GCHandle)(pointer);
+        IntPtr pointer = new IntPtr(*(int*)root);
+        GCHandle gcHandle = (GCHandle)(pointer);
         return (Aspose.Email.MailMessage)gcHandle.Target;
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe gcroot<Aspose.Email.MailMessage>* SetMailMessage(gcroot<Aspose.Email.MailMessage>* root, Aspose.Email.MailMessage t)
+    internal static unsafe gcroot<Aspose.Email.MailMessage>* SetMailMessage(gcroot<Aspose.Email.MailMessage>* root, Aspose.Email.MailMessage value)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
-        gcHandle.Target = t;
+        gcHandle.Target = value;
         return root;
     }
 
@@ -51,16 +51,7 @@ internal partial class Module1
                 otherCeiling = Math.Ceiling(other);
                 adjustedOther = otherCeiling - (other - otherCeiling);
             }
-            byte result;
-            if (adjustedValue < adjustedOther)
-            {
-                result = 1;
-            }
-            else
-            {
-                result = 0;
-            }
-            return (result != 0);
+            return adjustedValue < adjustedOther;
         }
 
         return false;
@@ -95,16 +86,7 @@ internal partial class Module1
                 otherCeiling = Math.Ceiling(other);
                 adjustedOther = otherCeiling - (other - otherCeiling);
             }
-            byte result;
-            if (adjustedValue > adjustedOther)
-            {
-                result = 1;
-            }
-            else
-            {
-                result = 0;
-            }
-            return (result != 0);
+            return adjustedValue > adjustedOther;
         }
 
         return false;
@@ -120,33 +102,28 @@ internal partial class Module1
             {
                 double value = *(double*)self;
                 double other = *(double*)date;
-                if (value + 5.787037037037037e-06 > other && value - 5.787037037037037e-06 < other)
-                {
-                    return true;
-                }
-
-                return false;
+                return value + 5.787037037037037e-06 > other && value - 5.787037037037037e-06 < other;
             }
 
-            return (byte)((status == 2) ? 1u : 0u) != 0;
+            return status == 2;
         }
 
         return false;
     }
 
-    internal static unsafe void CopyFolderItemDetail(ST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL* d, ST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL* pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL)
+    internal static unsafe void CopyFolderItemDetail(ST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL* detail, ST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL* other)
     {
-        ResetFolderItemDetail(d);
-        *(CString*)d = *(CString*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL;
-        *(CString*)((byte*)d + 4) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 4);
-        *(CString*)((byte*)d + 8) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 8);
-        *(CString*)((byte*)d + 12) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 12);
-        *(CString*)((byte*)d + 16) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 16);
-        *(CString*)((byte*)d + 20) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 20);
-        *(CString*)((byte*)d + 24) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 24);
-        *(CString*)((byte*)d + 28) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 28);
-        *(CString*)((byte*)d + 32) = *(CString*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 32);
-        *(int*)((byte*)d + 36) = *(int*)((byte*)pST_SEND_RESTORE_JOB_FOLDER_ITEM_DETAIL + 36);
+        ResetFolderItemDetail(detail);
+        *(CString*)detail = *(CString*)other;
+        *(CString*)((byte*)detail + 4) = *(CString*)((byte*)other + 4);
+        *(CString*)((byte*)detail + 8) = *(CString*)((byte*)other + 8);
+        *(CString*)((byte*)detail + 12) = *(CString*)((byte*)other + 12);
+        *(CString*)((byte*)detail + 16) = *(CString*)((byte*)other + 16);
+        *(CString*)((byte*)detail + 20) = *(CString*)((byte*)other + 20);
+        *(CString*)((byte*)detail + 24) = *(CString*)((byte*)other + 24);
+        *(CString*)((byte*)detail + 28) = *(CString*)((byte*)other + 28);
+        *(CString*)((byte*)detail + 32) = *(CString*)((byte*)other + 32);
+        *(int*)((byte*)detail + 36) = *(int*)((byte*)other + 36);
     }
 
     internal static unsafe CRuntimeClass* GetMBOXRestoreDialogBaseClass()
@@ -212,14 +189,13 @@ internal partial class Module1
 
     internal static unsafe void WaitForMBOXRestoreLogProcesses(CDlgThreadRestoreMBOXinSingleMailbox* dialog)
     {
-        bool finished = true;
-        if (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true) != finished)
+        if (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true))
         {
             do
             {
                 SingleMBOXRestoreInImapMBMessageLoop(dialog);
             }
-            while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true) != finished);
+            while (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true));
         }
     }
 
@@ -241,14 +217,13 @@ internal partial class Module1
 
     internal static unsafe void WaitForAllMBOXRestoreProcesses(CDlgThreadRestoreMBOXinSingleMailbox* dialog)
     {
-        bool finished = true;
-        if (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true) != finished)
+        if (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true))
         {
             do
             {
                 SingleMBOXRestoreInImapMBMessageLoop(dialog);
             }
-            while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true) != finished);
+            while (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true));
         }
 
         uint logManager = (uint)(*(int*)((byte*)dialog + 208));
@@ -287,11 +262,11 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe gcroot<Aspose.Email.Storage.Mbox.MboxrdStorageReader>* SetMboxReader(gcroot<Aspose.Email.Storage.Mbox.MboxrdStorageReader>* root, Aspose.Email.Storage.Mbox.MboxrdStorageReader t)
+    internal static unsafe gcroot<Aspose.Email.Storage.Mbox.MboxrdStorageReader>* SetMboxReader(gcroot<Aspose.Email.Storage.Mbox.MboxrdStorageReader>* root, Aspose.Email.Storage.Mbox.MboxrdStorageReader value)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
-        gcHandle.Target = t;
+        gcHandle.Target = value;
         return root;
     }
 
@@ -368,14 +343,13 @@ internal partial class Module1
 
     internal static unsafe void WaitForMSGRestoreLogProcesses(CDlgThreadRestoreMSGinSingleMailbox* dialog)
     {
-        bool finished = true;
-        if (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 288), 200, true) != finished)
+        if (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 288), 200, true))
         {
             do
             {
                 SingleMSGRestoreInImapMBMessageLoop(dialog);
             }
-            while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 288), 200, true) != finished);
+            while (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 288), 200, true));
         }
     }
 
@@ -397,14 +371,13 @@ internal partial class Module1
 
     internal static unsafe void WaitForAllMSGRestoreProcesses(CDlgThreadRestoreMSGinSingleMailbox* dialog)
     {
-        bool finished = true;
-        if (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 280), 200, true) != finished)
+        if (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 280), 200, true))
         {
             do
             {
                 SingleMSGRestoreInImapMBMessageLoop(dialog);
             }
-            while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 280), 200, true) != finished);
+            while (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 280), 200, true));
         }
 
         uint logManager = (uint)(*(int*)((byte*)dialog + 204));
@@ -435,11 +408,11 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe gcroot<Aspose.Email.Mapi.MapiMessage>* SetMapiMessage(gcroot<Aspose.Email.Mapi.MapiMessage>* root, Aspose.Email.Mapi.MapiMessage t)
+    internal static unsafe gcroot<Aspose.Email.Mapi.MapiMessage>* SetMapiMessage(gcroot<Aspose.Email.Mapi.MapiMessage>* root, Aspose.Email.Mapi.MapiMessage value)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
-        gcHandle.Target = t;
+        gcHandle.Target = value;
         return root;
     }
 
@@ -506,14 +479,13 @@ internal partial class Module1
 
     internal static unsafe void WaitForOLMRestoreLogProcesses(CDlgThreadRestoreOLMinSingleMailbox* dialog)
     {
-        bool finished = true;
-        if (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true) != finished)
+        if (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true))
         {
             do
             {
                 SingleOLMRestoreInImapMBMessageLoop(dialog);
             }
-            while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true) != finished);
+            while (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true));
         }
     }
 
@@ -535,14 +507,13 @@ internal partial class Module1
 
     internal static unsafe void WaitForAllOLMRestoreProcesses(CDlgThreadRestoreOLMinSingleMailbox* dialog)
     {
-        bool finished = true;
-        if (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true) != finished)
+        if (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true))
         {
             do
             {
                 SingleOLMRestoreInImapMBMessageLoop(dialog);
             }
-            while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true) != finished);
+            while (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true));
         }
 
         uint logManager = (uint)(*(int*)((byte*)dialog + 208));
@@ -573,11 +544,11 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe gcroot<CAsposeEmailOLMManager>* SetOLMManager(gcroot<CAsposeEmailOLMManager>* root, CAsposeEmailOLMManager t)
+    internal static unsafe gcroot<CAsposeEmailOLMManager>* SetOLMManager(gcroot<CAsposeEmailOLMManager>* root, CAsposeEmailOLMManager value)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
-        gcHandle.Target = t;
+        gcHandle.Target = value;
         return root;
     }
 
@@ -626,11 +597,11 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe gcroot<Aspose.Email.Storage.Olm.OlmMessageInfo>* SetOlmMessageInfo(gcroot<Aspose.Email.Storage.Olm.OlmMessageInfo>* root, Aspose.Email.Storage.Olm.OlmMessageInfo t)
+    internal static unsafe gcroot<Aspose.Email.Storage.Olm.OlmMessageInfo>* SetOlmMessageInfo(gcroot<Aspose.Email.Storage.Olm.OlmMessageInfo>* root, Aspose.Email.Storage.Olm.OlmMessageInfo value)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
-        gcHandle.Target = t;
+        gcHandle.Target = value;
         return root;
     }
 
@@ -697,14 +668,13 @@ internal partial class Module1
 
     internal static unsafe void WaitForPSTRestoreLogProcesses(CDlgThreadRestorePSTinSingleMailbox* dialog)
     {
-        bool finished = true;
-        if (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true) != finished)
+        if (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true))
         {
             do
             {
                 SinglePSTRestoreInImapMBMessageLoop(dialog);
             }
-            while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true) != finished);
+            while (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 292), 200, true));
         }
     }
 
@@ -726,14 +696,13 @@ internal partial class Module1
 
     internal static unsafe void WaitForAllPSTRestoreProcesses(CDlgThreadRestorePSTinSingleMailbox* dialog)
     {
-        bool finished = true;
-        if (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true) != finished)
+        if (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true))
         {
             do
             {
                 SinglePSTRestoreInImapMBMessageLoop(dialog);
             }
-            while (ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true) != finished);
+            while (!ExportMultiItemThreadLockAll((CSCExportMultiItemThread*)*(int*)((byte*)dialog + 284), 200, true));
         }
 
         uint logManager = (uint)(*(int*)((byte*)dialog + 208));
@@ -764,11 +733,11 @@ internal partial class Module1
 
     [SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe gcroot<CAsposeEmailPSTManager>* SetPSTManager(gcroot<CAsposeEmailPSTManager>* root, CAsposeEmailPSTManager t)
+    internal static unsafe gcroot<CAsposeEmailPSTManager>* SetPSTManager(gcroot<CAsposeEmailPSTManager>* root, CAsposeEmailPSTManager value)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
-        gcHandle.Target = t;
+        gcHandle.Target = value;
         return root;
     }
 
@@ -809,11 +778,11 @@ internal partial class Module1
 
     [SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe gcroot<Aspose.Email.Storage.Pst.MessageInfo>* SetPstMessageInfo(gcroot<Aspose.Email.Storage.Pst.MessageInfo>* root, Aspose.Email.Storage.Pst.MessageInfo t)
+    internal static unsafe gcroot<Aspose.Email.Storage.Pst.MessageInfo>* SetPstMessageInfo(gcroot<Aspose.Email.Storage.Pst.MessageInfo>* root, Aspose.Email.Storage.Pst.MessageInfo value)
     {
         IntPtr pointer = new IntPtr(*(int*)root);
         GCHandle gcHandle = (GCHandle)(pointer);
-        gcHandle.Target = t;
+        gcHandle.Target = value;
         return root;
     }
 
@@ -909,11 +878,10 @@ internal partial class Module1
 
     internal static unsafe void WaitForDuplicateItemProcesses(CSCDuplicateItemDataManager* manager)
     {
-        bool finished = true;
         uint logThread = (uint)(*(int*)((byte*)manager + 16));
-        if (logThread != 0 && DuplicateItemLogThreadLockAll((CSCDuplicateItemLogThread*)logThread, 200, true) != finished)
+        if (logThread != 0 && !DuplicateItemLogThreadLockAll((CSCDuplicateItemLogThread*)logThread, 200, true))
         {
-            while (DuplicateItemLogThreadLockAll((CSCDuplicateItemLogThread*)*(int*)((byte*)manager + 16), 200, true) != finished)
+            while (!DuplicateItemLogThreadLockAll((CSCDuplicateItemLogThread*)*(int*)((byte*)manager + 16), 200, true))
             {
             }
         }
@@ -946,7 +914,7 @@ internal partial class Module1
             AfxThrowInvalidArgException();
         }
 
-        if ((*(int*)((byte*)ar + 24) & 1) == 0)
+        if ((*(int*)((byte*)ar + 24) & CArchive.load) == 0)
         {
             uint remaining = (uint)nCount;
             ST_TABLE_DUPLICATE_ITEM_DATA** element = pElements;
@@ -997,7 +965,7 @@ internal partial class Module1
                 uint byteCount = chunkCount * 4;
                 if (Read(ar, element, byteCount) != byteCount)
                 {
-                    AfxThrowArchiveException(3, 0);
+                    AfxThrowArchiveException(CArchiveException.endOfFile, 0);
                     return;
                 }
 

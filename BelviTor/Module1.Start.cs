@@ -157,7 +157,7 @@ internal partial class Module1
     {
         CDialogOnInitDialog(dialog);
         CWinThread* thread = AfxBeginThread(RestoreImapMailboxesClass(), 0, 0u, CREATE_SUSPENDED);
-        RestoreImapMailboxesInitInstance((CThreadRestoreImapMailboxes*)thread);
+        RestoreImapMailboxesCreateDialog((CThreadRestoreImapMailboxes*)thread);
         ResumeThread(thread);
         return 1;
     }
@@ -167,16 +167,16 @@ internal partial class Module1
     private static unsafe CRuntimeClass* s_allMailboxesThreadClass, s_singleMailboxThreadClass;
 
     internal static unsafe CRuntimeClass* RestoreImapMailboxesClass() => s_allMailboxesThreadClass != null ? s_allMailboxesThreadClass :
-        s_allMailboxesThreadClass = RuntimeClass("CThreadRestoreImapMailboxes", 72u, (nint)(delegate*<CObject*>)&CreateRestoreImapMailboxesThread, (nint)(delegate*<CRuntimeClass*>)&GetRestoreImapMailboxesRuntimeClass);
+        s_allMailboxesThreadClass = RuntimeClass("CThreadRestoreImapMailboxes", 72u, (nint)(delegate*<CObject*>)&CreateRestoreImapMailboxesThread, (nint)(delegate*<CRuntimeClass*>)&GetRestoreImapMailboxesBaseClass);
 
     internal static unsafe CRuntimeClass* SingleImapUserMailboxClass() => s_singleMailboxThreadClass != null ? s_singleMailboxThreadClass :
-        s_singleMailboxThreadClass = RuntimeClass("CThreadRestoreSingleImapUserMailbox", 92u, (nint)(delegate*<CObject*>)&CreateSingleImapUserMailboxThread, (nint)(delegate*<CRuntimeClass*>)&GetSingleImapUserMailboxRuntimeClass);
+        s_singleMailboxThreadClass = RuntimeClass("CThreadRestoreSingleImapUserMailbox", 92u, (nint)(delegate*<CObject*>)&CreateSingleImapUserMailboxThread, (nint)(delegate*<CRuntimeClass*>)&GetSingleImapUserMailboxBaseClass);
 
     internal static unsafe CObject* CreateRestoreImapMailboxesThread()
     {
         CObject* thread = (CObject*)@new(72u);
         SetVtable(thread, ClassVtable(null, RestoreImapMailboxesClass(),
-            (VtInitInstance, (nint)(delegate*<CThreadRestoreImapMailboxes*, int>)&RestoreImapMailboxesIsActive),
+            (VtInitInstance, (nint)(delegate*<CThreadRestoreImapMailboxes*, int>)&RestoreImapMailboxesInitInstance),
             (VtExitInstance, (nint)(delegate*<CThreadRestoreImapMailboxes*, int>)&RestoreImapMailboxesExitInstance)));
         return thread;
     }
@@ -184,7 +184,7 @@ internal partial class Module1
     internal static unsafe CThreadRestoreSingleImapUserMailbox* SingleImapUserMailboxConstruct(CThreadRestoreSingleImapUserMailbox* thread)
     {
         SetVtable(thread, ClassVtable(null, SingleImapUserMailboxClass(),
-            (VtInitInstance, (nint)(delegate*<CThreadRestoreSingleImapUserMailbox*, int>)&SingleImapUserMailboxIsActive),
+            (VtInitInstance, (nint)(delegate*<CThreadRestoreSingleImapUserMailbox*, int>)&SingleImapUserMailboxInitInstance),
             (VtExitInstance, (nint)(delegate*<CThreadRestoreSingleImapUserMailbox*, int>)&SingleImapUserMailboxExitInstance)));
         return thread;
     }
